@@ -1,0 +1,16 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class GSpeed : MonoBehaviour{
+	
+	// Use this for initialization
+	public virtual void Start (){
+	
+	}
+	
+	// Update is called once per frame
+	public virtual void Update (){
+		((TextMesh)GetComponent(typeof(TextMesh))).text = "GSpeed: " + GameManager.speed;
+	}
+}

@@ -1,0 +1,93 @@
+using UnityEngine;
+
+[System.Serializable]
+public class RemixWorldButton : MonoBehaviour {
+	[HideInInspector]
+	public World[] allWorlds;
+	[HideInInspector]
+	public World thisWorld;
+	public string worldVar;
+	[HideInInspector]
+	public GameObject[] games;
+	[HideInInspector]
+	public GameObject bossGame;
+	[HideInInspector]
+	public bool selected;
+	public Sprite upSprite;
+	public Sprite downSprite;
+	public GameObject icon;
+	
+	public virtual void  Start (){
+		icon = transform.Find("Icon").gameObject;
+		allWorlds = Camera.main.GetComponent<Master>().worlds;
+		for (var i = 0; i < System.Linq.Enumerable.Count(allWorlds); i++){
+			if (allWorlds[i].basic.worldNameVar == worldVar){
+				games = allWorlds[i].basic.games;
+				bossGame = allWorlds[i].basic.bossGame;
+			}
+		}
+		
+		if (PlayerPrefs.GetInt(worldVar + "BeatEndPlayed") != 1){
+			Destroy(gameObject);
+		}
+		
+		if (games.Length <= 0){
+			var hiddenZ = -100;
+			var z = transform.position;
+			z.z = hiddenZ;
+			transform.position = z;
+			var hiddenY = 1000;
+			var c = transform.position;
+			c.y = hiddenY;
+			transform.position = c;
+		}
+		
+		if (PlayerPrefs.HasKey(worldVar + "RemixIsSelected") && PlayerPrefs.GetInt(worldVar + "RemixIsSelected") == 1){
+			selected = true;
+		}
+		else{
+			PlayerPrefs.SetInt(worldVar + "RemixIsSelected", 0);
+			selected = false;
+		}
+	}
+	
+	public virtual void  Update (){
+		if (selected){
+			GetComponent<SpriteRenderer>().sprite = downSprite;
+			var pressedOffsetY = -0.01f;
+			var y = icon.transform.localPosition;
+			y.y = pressedOffsetY;
+			icon.transform.localPosition = y;
+			var pressedOffsetX = -0.01f;
+			var z2 = icon.transform.localPosition;
+			z2.x = pressedOffsetX;
+			icon.transform.localPosition = z2;
+			icon.GetComponent<SpriteRenderer>().color = Color.gray;
+		}
+		else{
+			GetComponent<SpriteRenderer>().sprite = upSprite;
+			var z3 = 0;
+			var c = icon.transform.localPosition;
+			c.y = z3;
+			icon.transform.localPosition = c;
+			var z4 = 0;
+			var c2 = icon.transform.localPosition;
+			c2.x = z4;
+			icon.transform.localPosition = c2;
+			icon.GetComponent<SpriteRenderer>().color = Color.white;
+		}
+	}
+	
+	public virtual void  Clicked (){
+		if (games.Length > 0 && RemixManager.step == 1){
+			selected = !selected;
+			if (selected){
+				PlayerPrefs.SetInt(worldVar + "RemixIsSelected", 1);
+			}
+			else{
+				PlayerPrefs.SetInt(worldVar + "RemixIsSelected", 0);
+			}
+		}
+	}
+
+}

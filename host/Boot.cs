@@ -1,0 +1,30 @@
+// The host's part: the scenes that a Unity build holds as data, built here in code. Each scene is a static
+// class in host/Scenes with `public const string Name` and `public static void Build()`.
+using System;
+using System.Reflection;
+using UnityEngine;
+
+namespace Host
+{
+	public static class Boot
+	{
+		/// <summary>Registers every scene's builder with the engine.</summary>
+		public static void RegisterAll()
+		{
+			foreach (Type t in typeof(Boot).Assembly.GetTypes())
+			{
+				FieldInfo name = t.GetField("Name", BindingFlags.Public | BindingFlags.Static);
+				MethodInfo build = t.GetMethod("Build", BindingFlags.Public | BindingFlags.Static, null, Type.EmptyTypes, null);
+				if (t.Namespace == "Host.Scenes" && name != null && build != null)
+					Engine.RegisterScene((string)name.GetValue(null), (Action)Delegate.CreateDelegate(typeof(Action), build));
+			}
+		}
+
+		/// <summary>Starts the game from a scene, as the player does: a fresh engine, then that scene.</summary>
+		public static void Start(string scene)
+		{
+			RegisterAll();
+			Engine.LoadLevel(scene);
+		}
+	}
+}

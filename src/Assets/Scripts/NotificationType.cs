@@ -1,0 +1,7 @@
+// The look of a notification.
+public enum NotificationType
+{
+	tutorial,
+	lockedWorld,
+	notEnoughCoins
+}

@@ -1,0 +1,6 @@
+// Who hums along with the music (AudioManager.humCharacter).
+public enum Person
+{
+	None,
+	Peter
+}

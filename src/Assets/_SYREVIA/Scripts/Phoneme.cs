@@ -1,0 +1,5 @@
+// The kind of a mouth shape.
+public enum Phoneme
+{
+	type1
+}

@@ -32,7 +32,8 @@ namespace Host
 				}
 			}
 			List<InputScript.Step> steps = input == null ? new List<InputScript.Step>() : InputScript.Parse(File.ReadAllLines(input));
-			Debug.Logged += (type, message) => Console.WriteLine(Stamp() + (type == LogType.Log ? "[log] " : "[" + type.ToString().ToLowerInvariant() + "] ") + message);
+			Debug.Logged += (type, message) => Console.WriteLine(Stamp() + (type == LogType.Log ? "[log] " : "[" + type.ToString().ToLowerInvariant() + "] ")
+				+ (type == LogType.Exception ? string.Join(" | ", message.Split('\n'), 0, Math.Min(2, message.Split('\n').Length)).Replace("\r", "") : message));
 			Engine.SceneLoaded += name => Console.WriteLine(Stamp() + "[scene] " + name);
 			Engine.MessageSent += (target, name, value) => { if (name == "GameComplete") Console.WriteLine(Stamp() + "[GameComplete] " + value); };
 			if (prefs) PlayerPrefs.Changed += (key, value) => Console.WriteLine(Stamp() + "[prefs] " + key + " = " + (value ?? "(deleted)"));

@@ -27,7 +27,7 @@ namespace Host.Scenes
 			global::MicroTester tester = controller.AddComponent<global::MicroTester>();
 			tester.speed = Speed;
 			tester.difficultyAmount = Difficulty;
-			tester.game = Microgames.Prefab(GameName);
+			tester.game = MicrogamePrefabs.Prefab(GameName);
 			tester.gameCovers = new GameObject[0];
 			tester.instructions = RunPrefabs.Instructions();
 			tester.controls = RunPrefabs.Controls();

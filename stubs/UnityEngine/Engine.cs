@@ -45,7 +45,7 @@ namespace UnityEngine
 		public static void Reset(bool clearPrefs)
 		{
 			foreach (GameObject g in objects) { g.destroyed = true; foreach (Component c in g.components) c.destroyed = true; }
-			objects.Clear(); toDestroy.Clear(); toAwake.Clear(); touchQueue.Clear(); keyQueue.Clear();
+			objects.Clear(); Changed(); toDestroy.Clear(); toAwake.Clear(); touchQueue.Clear(); keyQueue.Clear();
 			building = 0; fixedTime = 0; pendingLevel = null; quitRequested = false; levelLoadTime = 0;
 			Time.time = Time.deltaTime = Time.unscaledTime = Time.unscaledDeltaTime = Time.realtimeSinceStartup = 0f;
 			Time.timeScale = 1f; Time.frameCount = 0;
@@ -77,6 +77,7 @@ namespace UnityEngine
 		{
 			go.asset = true;
 			go.keep = true;
+			Changed();
 			return go;
 		}
 
@@ -236,10 +237,24 @@ namespace UnityEngine
 
 		// ---- objects ----
 
-		internal static void Register(GameObject g) { objects.Add(g); }
+		internal static void Register(GameObject g) { objects.Add(g); Changed(); }
 
-		/// <summary>The scene's objects (prefabs and destroyed objects left out).</summary>
-		public static List<GameObject> AllObjects() { return objects.Where(g => !g.destroyed && !g.transform.root.gameObject.asset).ToList(); }
+		static int version, cachedVersion = -1;
+		static List<GameObject> cached;
+
+		/// <summary>Called when objects are added, ended, parented or made prefabs.</summary>
+		internal static void Changed() { version++; }
+
+		/// <summary>The scene's objects (prefabs and destroyed objects left out); a list that the caller must not change.</summary>
+		public static List<GameObject> AllObjects()
+		{
+			if (cachedVersion != version)
+			{
+				cached = objects.Where(g => !g.destroyed && !g.transform.root.gameObject.asset).ToList();
+				cachedVersion = version;
+			}
+			return cached;
+		}
 
 		internal static void Awaken(MonoBehaviour mb)
 		{
@@ -295,6 +310,7 @@ namespace UnityEngine
 				g.destroyed = true;
 				if (g.transform.parentT != null) g.transform.parentT.children.Remove(g.transform);
 				objects.Remove(g);
+				Changed();
 			}
 			else if (obj is Transform tr) DestroyNow(tr.gameObject);
 			else if (obj is Component c)
@@ -443,6 +459,7 @@ namespace UnityEngine
 				if (position.HasValue) root.transform.position = position.Value;
 				if (rotation.HasValue) root.transform.rotation = rotation.Value;
 				foreach (var pair in map) if (pair.Value is MonoBehaviour mb) toAwake.Add(mb);
+				Changed();
 			});
 			return root;
 		}

@@ -35,6 +35,7 @@ namespace UnityEngine
 			if (parentT != null) parentT.children.Remove(this);
 			parentT = p;
 			if (p != null) p.children.Add(this);
+			Engine.Changed();
 			if (worldPositionStays)
 			{
 				position = pos; rotation = rot;

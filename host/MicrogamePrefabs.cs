@@ -8,7 +8,7 @@ using UnityEngine;
 
 namespace Host
 {
-	public static class Microgames
+	public static class MicrogamePrefabs
 	{
 		/// <summary>The script class of a microgame by its name (the class's or its file's).</summary>
 		public static Type Script(string name)
@@ -20,7 +20,7 @@ namespace Host
 		/// <summary>The prefab of a microgame: its own builder in host/Microgames if it has one, else the generic one.</summary>
 		public static GameObject Prefab(string name)
 		{
-			Type own = typeof(Microgames).Assembly.GetType("Host.Microgames." + name);
+			Type own = typeof(MicrogamePrefabs).Assembly.GetType("Host.Microgames." + name);
 			MethodInfo build = own == null ? null : own.GetMethod("Build", BindingFlags.Public | BindingFlags.Static, null, Type.EmptyTypes, null);
 			if (build != null) return (GameObject)build.Invoke(null, null);
 			MethodInfo setup = own == null ? null : own.GetMethod("Setup", BindingFlags.Public | BindingFlags.Static);

@@ -28,36 +28,13 @@ namespace Host.Scenes
 			tester.speed = Speed;
 			tester.difficultyAmount = Difficulty;
 			tester.game = MicrogamePrefabs.Prefab(GameName);
-			tester.gameCovers = new GameObject[0];
+			tester.gameCovers = new GameObject[2];
+			for (int i = 0; i < 2; i++) RunPrefabs.Cover(tester.gameCovers[i] = new GameObject("Cover" + i), i == 0 ? -1 : 1);
 			tester.instructions = RunPrefabs.Instructions();
 			tester.controls = RunPrefabs.Controls();
-			tester.menu = Art.Prefab("Menu", go => go.AddComponent<SpriteRenderer>());
-			tester.notification = Art.Prefab("Notification", go => go.AddComponent<SpriteRenderer>());
-		}
-	}
-
-	/// <summary>The prefabs that a world run shows around each microgame.</summary>
-	public static class RunPrefabs
-	{
-		public static GameObject Instructions()
-		{
-			return Art.Prefab("Instructions", go =>
-			{
-				go.AddComponent<ObjectShake>();
-				Instruction instruction = go.AddComponent<Instruction>();
-				instruction.children = new TextMesh[7];
-				for (int i = 0; i < 7; i++) instruction.children[i] = Art.Object("Text" + i, go.transform).AddComponent<TextMesh>();
-				instruction.drum = Art.Clip("Drum");
-			});
-		}
-
-		public static GameObject Controls()
-		{
-			return Art.Prefab("Controls", go =>
-			{
-				go.AddComponent<SpriteRenderer>();
-				Art.Fill(go.AddComponent<global::Controls>());
-			});
+			tester.menu = RunPrefabs.Menu();
+			tester.notification = tester.speedUp = RunPrefabs.Notification();
+			Object.Instantiate(RunPrefabs.UI(Name));
 		}
 	}
 }

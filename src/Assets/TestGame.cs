@@ -18,7 +18,7 @@ public class TestGame : MonoBehaviour{
 			if(Application.loadedLevelName == "MicroTester"){
 				((MicroTester)GameObject.FindGameObjectWithTag("GameController").GetComponent(typeof(MicroTester))).GameComplete(false);
 			} else {
-				((MicroTester)GameObject.FindGameObjectWithTag("GameController").GetComponent(typeof(MicroTester))).GameComplete(false);
+				((GameManager)GameObject.FindGameObjectWithTag("GameController").GetComponent(typeof(GameManager))).GameComplete(false);
 			}
 		
 			finished = true;
@@ -28,13 +28,13 @@ public class TestGame : MonoBehaviour{
 				if(Application.loadedLevelName == "MicroTester"){
 					((MicroTester)GameObject.FindGameObjectWithTag("GameController").GetComponent(typeof(MicroTester))).GameComplete(true);
 				} else {
-					((MicroTester)GameObject.FindGameObjectWithTag("GameController").GetComponent(typeof(MicroTester))).GameComplete(true);
+					((GameManager)GameObject.FindGameObjectWithTag("GameController").GetComponent(typeof(GameManager))).GameComplete(true);
 				}
 		
 				finished = true;
 			}
 		}else{
-			timer-= Time.deltaTime * (MicroTester.timeMultiplier / 10);
+			timer-= Time.deltaTime * ((Application.loadedLevelName == "MicroTester" ? MicroTester.timeMultiplier : GameManager.speed) / 10);
 		}
 		
 		((TextMesh)GetComponent(typeof(TextMesh))).text = timer.ToString();

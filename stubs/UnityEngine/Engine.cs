@@ -352,6 +352,8 @@ namespace UnityEngine
 		{
 			MethodInfo m = FindMethod(mb.GetType(), name);
 			if (m == null) return false;
+			if (arg != null && m.GetParameters().Length == 1 && !m.GetParameters()[0].ParameterType.IsInstanceOfType(arg))
+				m = Overload(mb.GetType(), name, arg) ?? m;
 			object[] args = null;
 			ParameterInfo[] ps = m.GetParameters();
 			if (ps.Length == 1) args = new[] { Convert(arg, ps[0].ParameterType) };
@@ -362,6 +364,15 @@ namespace UnityEngine
 			}
 			catch (TargetInvocationException ex) { Debug.LogException(ex.InnerException); }
 			return true;
+		}
+
+		/// <summary>The overload whose one parameter takes the value, as Unity picks it for a message with a value.</summary>
+		static MethodInfo Overload(Type type, string name, object arg)
+		{
+			for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+				foreach (MethodInfo x in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (x.Name == name && x.GetParameters().Length == 1 && x.GetParameters()[0].ParameterType.IsInstanceOfType(arg)) return x;
+			return null;
 		}
 
 		static object Convert(object v, Type to)

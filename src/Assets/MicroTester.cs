@@ -99,6 +99,7 @@ public class MicroTester : MonoBehaviour{
 		}else{
 			speedProgress = 0;
 			failure = true;
+			lives--;
 		}
 		pausable = true;
 		StartCoroutine(BetweenGame());

@@ -138,28 +138,44 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void SpeedAndDifficultyRiseWithTheWins()
+		public void WinsRaiseTheSpeedAndDifficultyAndNoGameComesBackWithinThreeGames()
 		{
-			GameManager manager = StartRun(false);
-			for (int i = 0; i < 3; i++) Win();
-			NextGame();
-			Assert.Equal((1f, 2), (GameManager.speed, GameManager.difficulty));
-			Win();
-			Win();
+			Host.Scenes.GameStart.SettingsOverride = Host.Scenes.GameStart.Settings();
+			Load("GameStart");
+			Run(0.1f);
+			Master.currentWorld.basic.games = Enumerable.Range(0, 6).Select(i => Host.MicrogamePrefabs.Prefab("TestGame")).ToArray();
+			Load("MicroGameLauncher");
+			GameManager manager = Find<GameManager>();
+			var played = new System.Collections.Generic.List<int>();
+			for (int i = 0; i < 5; i++)
+			{
+				TestGame game = NextGame();
+				played.Add(GameManager.gameToLoad);
+				if (i == 3) Assert.Equal((1f, 2), (GameManager.speed, GameManager.difficulty)); // after 3 wins
+				game.timer = 0;
+				Run(0.1f);
+			}
 			Assert.True(RunUntil(() => Find<Notification>() != null, 3));
 			Run(0.05f);
 			Assert.Equal("Speed\nUp!", Find<Notification>().text);
 			Assert.Equal((2f, 1), (GameManager.speed, GameManager.difficulty));
 			NextGame();
-			Assert.Equal("SpeedObject2", GameObject.Find("SpeedNumber").GetComponent<TextMesh>().text == "2" ? "SpeedObject2" : "");
+			played.Add(GameManager.gameToLoad);
+			Assert.Equal("2", GameObject.Find("SpeedNumber").GetComponent<TextMesh>().text);
 			Assert.Equal(2, manager.UI.GetComponentInChildren<SpeedSpriteChanger>().currentSpeed);
+			for (int i = 1; i < played.Count; i++)
+				Assert.DoesNotContain(played[i], played.Skip(System.Math.Max(0, i - 3)).Take(System.Math.Min(i, 3)));
 			NoExceptions();
 		}
 
 		[Fact]
-		public void ThePauseButtonFreezesTheGameAndQuittingGoesToTheResults()
+		public void ThePauseButtonFreezesTheGameAndQuittingAHardRunGoesToTheResultsAndTheMap()
 		{
-			GameManager manager = StartRun();
+			Load("GameStart");
+			Run(0.1f);
+			Master.hardMode = true;
+			Load("MicroGameLauncher");
+			GameManager manager = Find<GameManager>();
 			TestGame game = NextGame();
 			Assert.Equal("on", manager.UI.GetComponentInChildren<UIPauseNotifier>().GetComponent<SpriteRenderer>().sprite.name);
 			Key("escape");
@@ -169,14 +185,20 @@ namespace Game.Tests
 			float timer = game.timer;
 			Run(1);
 			Assert.Equal(timer, game.timer);
-			// the menu's "Title Screen" quits the run
+			// the menu's "Title Screen": the run quits, and the menu lets time run again
 			manager.Quit();
 			Time.timeScale = 1;
 			manager.paused = false;
 			Assert.True(RunUntil(() => manager.currentResults != null, 3));
 			Run(0.1f);
-			Assert.Equal(0, PlayerPrefs.GetInt("GameDevEnd1Played"));
+			Assert.Null(Find<TextManager>());
+			Assert.True(PlayerPrefs.HasKey("GameDevHighScoreHard"));
+			Assert.False(PlayerPrefs.HasKey("GameDevHighScore"));
 			Assert.Equal("off", manager.UI.GetComponentInChildren<UIPauseNotifier>().GetComponent<SpriteRenderer>().sprite.name);
+			Run(2);
+			Tap(4, -6);
+			Assert.True(RunUntil(() => Application.loadedLevelName == "WorldSelect", 3));
+			Assert.False(Master.hardMode);
 			NoExceptions();
 		}
 

@@ -7,6 +7,8 @@ using UnityEngine;
 
 namespace Host
 {
+	using Type = System.Type; // not the game's enum Type (SpriteChoice)
+
 	public static class Art
 	{
 		/// <summary>A blank sprite.</summary>

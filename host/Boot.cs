@@ -6,6 +6,8 @@ using UnityEngine;
 
 namespace Host
 {
+	using Type = System.Type; // not the game's enum Type (SpriteChoice)
+
 	public static class Boot
 	{
 		/// <summary>Registers every scene's builder with the engine.</summary>

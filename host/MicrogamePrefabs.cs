@@ -8,6 +8,8 @@ using UnityEngine;
 
 namespace Host
 {
+	using Type = System.Type; // not the game's enum Type (SpriteChoice)
+
 	public static class MicrogamePrefabs
 	{
 		/// <summary>The script class of a microgame by its name (the class's or its file's).</summary>

@@ -11,6 +11,8 @@ using Xunit;
 
 namespace Game.Tests
 {
+	using Type = System.Type; // not the game's enum Type (SpriteChoice)
+
 	public abstract class GameTest
 	{
 		protected readonly List<string> Logs = new List<string>();

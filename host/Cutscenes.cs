@@ -8,7 +8,8 @@ namespace Host
 		public static SideInfo Side() { return new SideInfo { mouth = new MouthState[0] }; }
 
 		/// <summary>A cutscene prefab: a text box whose TextManager plays the lines on its song, one line a
-		/// string, each ending `seconds` after the last; automatic ones go on by themselves.</summary>
+		/// string, each ending `seconds` after the last; automatic ones go on by themselves. A tap on the box
+		/// (its ButtonSquare sends "Clicked") skips it.</summary>
 		public static GameObject Text(string name, bool automatic, float seconds, params string[] dialogue)
 		{
 			return Art.Prefab(name, go =>
@@ -23,6 +24,21 @@ namespace Host
 				text.background = Art.Object("Background", go.transform).GetComponent<SpriteRenderer>();
 				text.options = new RecordOptions();
 				text.credits = new CreditsInfo();
+				go.AddComponent<ButtonSquare>().boundMultiplier = 16;
+			});
+		}
+
+		/// <summary>A cutscene character: its poses (by sprite type), and a mouth that smiles or frowns, closed, open or wide.</summary>
+		public static GameObject Character(string name)
+		{
+			return Art.Prefab(name, go =>
+			{
+				go.AddComponent<SpriteRenderer>().sprite = Art.Sprite(name);
+				CharacterSpriteController character = go.AddComponent<CharacterSpriteController>();
+				character.mouth = Art.Object("Mouth", go.transform, 0, 1, -0.1f).GetComponent<SpriteRenderer>();
+				character.frownSprites = Art.Sprites(name + "Frown", 3);
+				character.smileSprites = Art.Sprites(name + "Smile", 3);
+				character.characterSprites = Art.Sprites(name + "Pose", 10);
 			});
 		}
 

@@ -1,11 +1,12 @@
-// Prefabs that Master and the scenes share: the notification and the unlock-saving note.
+// Prefabs that Master and the scenes share: the notification, the player character and the unlock-saving note.
 using UnityEngine;
 
 namespace Host
 {
 	public static class Prefabs
 	{
-		/// <summary>The notification: a text box whose TextManager plays one line; NotificationManager gives it the text.</summary>
+		/// <summary>The notification: a text box whose TextManager shows one line (it waits for no song: its time is
+		/// far off) until a tap on the box (its ButtonSquare sends "Clicked"); NotificationManager gives it the text.</summary>
 		public static GameObject Notification()
 		{
 			return Art.Prefab("Notification", go =>
@@ -16,11 +17,59 @@ namespace Host
 				manager.looks = new[] { Art.Object("Tutorial", go.transform), Art.Object("Locked", go.transform), Art.Object("Coins", go.transform) };
 				TextManager text = go.AddComponent<TextManager>();
 				text.notification = true;
-				text.lines = new[] { Cutscenes.EmptyLine("", 0) };
+				text.lines = new[] { Cutscenes.EmptyLine("", 1000) };
 				text.background = Art.Object("Background", go.transform).GetComponent<SpriteRenderer>();
 				text.options = new RecordOptions();
 				text.credits = new CreditsInfo();
+				go.AddComponent<ButtonSquare>().boundMultiplier = 16;
 			});
+		}
+
+		/// <summary>The player character: PlayerManager puts on the saved hair, eyes, top and bottom (items named as their
+		/// unlock keys) in their colours; each part's AnimationManager shows the walking frame of its step.</summary>
+		public static GameObject Player()
+		{
+			return Art.Prefab("Player", go =>
+			{
+				go.tag = "Player";
+				go.AddComponent<SpriteRenderer>();
+				Frames(go.AddComponent<AnimationManager>(), "Body", 4);
+				PlayerManager player = go.AddComponent<PlayerManager>();
+				GameObject mouth = Art.Object("Mouth", go.transform, 0, 1, -0.1f);
+				Frames(mouth.AddComponent<AnimationManager>(), "Mouth", 1);
+				Art.Fill(mouth.AddComponent<MouthMovement>());
+				player.currentMouth = mouth;
+				player.hair = Parts("Hair");
+				player.eyes = Parts("Eyes");
+				player.tops = Parts("Tops");
+				player.bottoms = Parts("Bottoms");
+				Color[] colors = { Color.white, Color.red, Color.blue, Color.green };
+				player.hairColor = colors;
+				player.eyesColor = colors;
+				player.topsColor = colors;
+				player.bottomsColor = colors;
+				player.bodyColor = colors;
+			});
+		}
+
+		static AnimationManager Frames(AnimationManager part, string name, int count)
+		{
+			part.rotatingSprites = Art.Sprites(name, count);
+			part.backSprites = Art.Sprites(name + "Back", count);
+			part.cutsceneSprites = count > 1 ? Art.Sprites(name + "Pose", 10) : new Sprite[0];
+			return part;
+		}
+
+		static GameObject[] Parts(string part)
+		{
+			var items = new GameObject[Wardrobe.PerPart];
+			for (int i = 0; i < items.Length; i++)
+				items[i] = Art.Prefab(part + i, go =>
+				{
+					go.AddComponent<SpriteRenderer>();
+					Frames(go.AddComponent<AnimationManager>(), part + i, 4);
+				});
+			return items;
 		}
 
 		/// <summary>The note that offers to buy the save system.</summary>

@@ -9,6 +9,25 @@ namespace Game.Tests
 	{
 		static void Start() { Load("GameStart"); Run(0.1f); }
 
+		/// <summary>After GameStart, an empty scene of the test's own.</summary>
+		static void InScene() { Start(); Load("Cutscene"); Run(0.1f); }
+
+		static void RunToSong(float time) { Assert.True(RunUntil(() => AudioManager.GetLocation() >= time, time + 1)); }
+
+		static MouthState Mouth(float time, int sprite) { return new MouthState { time = time, sprite = sprite }; }
+
+		/// <summary>Two lines ending at 1 and 2 s of the song: Gideon left, flipped, frowning, speaking, pose 2, his mouth
+		/// open at 0.5 s and shut at 0.8 s; then Gideon gone and Daltevia right in pose 3.</summary>
+		static GameObject Talk()
+		{
+			GameObject prefab = Host.Cutscenes.Text("Talk", true, 1, "Hello there.", "Bye now.");
+			Line[] lines = prefab.GetComponent<TextManager>().lines;
+			lines[0].leftSide = new SideInfo { sprite = Host.Cutscenes.Character("Gideon"), flip = true, frown = true, isSpeaking = true, spriteType = 2, mouth = new[] { Mouth(0.5f, 1), Mouth(0.8f, 0) } };
+			lines[1].leftSide = new SideInfo { empty = true };
+			lines[1].rightSide = new SideInfo { sprite = Host.Cutscenes.Character("Daltevia"), spriteType = 3 };
+			return prefab;
+		}
+
 		static Master Master() { return Camera.main.GetComponent<global::Master>(); }
 
 		static string Shown(TextManager text) { return text.GetComponent<TextMesh>().text; }
@@ -35,6 +54,56 @@ namespace Game.Tests
 			Assert.Null(Find<TextManager>());
 			Assert.False(global::Master.notifying);
 			Assert.False(global::Master.inCutscene);
+			NoExceptions();
+		}
+
+		[Fact]
+		public void ATextPlaysItsLinesOnTheSongsTimeWithItsSidesAndMouthsThenEndsFinished()
+		{
+			InScene();
+			TextManager text = ((GameObject)Object.Instantiate(Talk())).GetComponent<TextManager>();
+			RunToSong(0.6f);
+			Assert.True(global::Master.inCutscene);
+			Assert.Equal("Hello there.", Shown(text));
+			CharacterSpriteController gideon = text.spriteObjects[0].GetComponent<CharacterSpriteController>();
+			Assert.Equal(new Vector3(-6, 1), new Vector3(gideon.transform.position.x, gideon.transform.position.y));
+			Assert.True(gideon.transform.localScale.x < 0);
+			Assert.True(gideon.frown);
+			Assert.Equal(gideon.characterSprites[2], gideon.GetComponent<SpriteRenderer>().sprite);
+			Assert.Equal(gideon.frownSprites[1], gideon.mouth.sprite);
+			RunToSong(0.9f);
+			Assert.Equal(gideon.frownSprites[0], gideon.mouth.sprite);
+			Assert.Equal(0, text.lineMarker);
+
+			RunToSong(1.1f);
+			Assert.Equal(1, text.lineMarker);
+			Assert.True(gideon == null);
+			CharacterSpriteController daltevia = text.spriteObjects[1].GetComponent<CharacterSpriteController>();
+			Assert.Equal(6, daltevia.transform.position.x);
+			Assert.True(daltevia.transform.localScale.x > 0 && !daltevia.frown);
+			Assert.Equal(daltevia.characterSprites[3], daltevia.GetComponent<SpriteRenderer>().sprite);
+			Run(0.4f);
+			Assert.Equal("Bye now.", Shown(text));
+
+			RunToSong(1.9f);
+			Assert.False(text.finished);
+			Assert.True(RunUntil(() => text.finished, 0.2f));
+			Assert.True(RunUntil(() => text == null, 1));
+			Assert.False(global::Master.inCutscene);
+			NoExceptions();
+		}
+
+		[Fact]
+		public void ATapOnTheTextBoxEndsTheTextAndItsSong()
+		{
+			InScene();
+			TextManager text = ((GameObject)Object.Instantiate(Talk())).GetComponent<TextManager>();
+			RunToSong(0.3f);
+			Tap(-7.74f, 10);
+			Assert.True(text.finished);
+			Assert.Equal(0, text.lineMarker);
+			Assert.False(AudioManager.GetPlaying());
+			Assert.True(RunUntil(() => text == null, 1));
 			NoExceptions();
 		}
 

@@ -108,6 +108,62 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ThePlayerWearsTheSavedLookAndWalksOrStandsAsItsStateSays()
+		{
+			InScene();
+			PlayerPrefs.SetInt("HairSelection", 2);
+			PlayerPrefs.SetInt("TopColor", 1);
+			PlayerPrefs.SetInt("BodyColor", 2);
+			CreatePlayer maker = null;
+			Engine.Build(() =>
+			{
+				maker = new GameObject("Maker").AddComponent<CreatePlayer>();
+				maker.playerPrefab = Host.Prefabs.Player();
+				maker.startScale = Vector3.one;
+				maker.currentState = PlayerState.WalkingFront;
+				maker.speedOverride = true;
+				maker.newSpeed = 0.1f;
+			});
+			PlayerManager player = maker.playerManager;
+			SpriteRenderer hair = player.currentHair.GetComponent<SpriteRenderer>();
+			Run(0.05f);
+			Assert.Equal("Hair2", hair.GetComponent<AnimationManager>().rotatingSprites[0].name.Substring(0, 5));
+			Assert.Equal(Color.red, player.currentTop.GetComponent<SpriteRenderer>().color);
+			Assert.Equal(Color.blue, player.GetComponent<SpriteRenderer>().color);
+			Assert.Equal(Color.blue, player.currentMouth.GetComponent<SpriteRenderer>().color);
+
+			var frames = new System.Collections.Generic.HashSet<Sprite>();
+			for (int i = 0; i < 30; i++) { Run(0.02f); frames.Add(hair.sprite); }
+			Assert.Equal(4, frames.Count);
+			player.currentState = PlayerState.StandingFront;
+			Run(0.1f);
+			Assert.Equal(hair.GetComponent<AnimationManager>().rotatingSprites[3], hair.sprite);
+			NoExceptions();
+		}
+
+		[Fact]
+		public void ThePlayerInATextTakesItsPoseAndFlipAndMovesItsMouth()
+		{
+			InScene();
+			GameObject prefab = Host.Cutscenes.Text("Talk", true, 1, "Hi!");
+			prefab.GetComponent<TextManager>().lines[0].center = new SideInfo { sprite = Host.Prefabs.Player(), flip = true, frown = true, spriteType = 5, mouth = new[] { Mouth(0.3f, 1), Mouth(0.6f, 2) } };
+			TextManager text = ((GameObject)Object.Instantiate(prefab)).GetComponent<TextManager>();
+			RunToSong(0.4f);
+			PlayerManager player = text.spriteObjects[2].GetComponent<PlayerManager>();
+			MouthMovement mouth = player.currentMouth.GetComponent<MouthMovement>();
+			AnimationManager body = player.GetComponent<AnimationManager>();
+			Assert.Equal(PlayerState.Cutscene, player.currentState);
+			Assert.Equal(-1, body.flipped);
+			Assert.True(player.transform.localScale.x < 0);
+			Assert.Equal(body.cutsceneSprites[5], player.GetComponent<SpriteRenderer>().sprite);
+			Assert.True(mouth.open);
+			Assert.Equal(mouth.mouthFrownOpen, mouth.GetComponent<SpriteRenderer>().sprite);
+			RunToSong(0.7f);
+			Assert.Equal(mouth.mouthFrownWide, mouth.GetComponent<SpriteRenderer>().sprite);
+			NoExceptions();
+		}
+
+		[Fact]
 		public void TheCreditsRollAndTheSkipButtonTappedTwiceInTimeGoesBackToTheTitleScreen()
 		{
 			Start();

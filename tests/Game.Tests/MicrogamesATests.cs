@@ -1,0 +1,62 @@
+// Microgames, part A: each runs from its start in the MicroTester scene and plays to its own
+// GameComplete(true) and GameComplete(false) from the touches (or keys) the test feeds in.
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>The games call MicroTester.GameComplete directly (no SendMessage): each call sets
+	/// MicroTester.pausable, so its rising edge is taken as one GameComplete(!failure).</summary>
+	public class CompleteWatch : MonoBehaviour
+	{
+		public System.Collections.Generic.List<bool> seen;
+		bool was;
+		int count;
+
+		public void LateUpdate()
+		{
+			if (MicroTester.pausable && !was && seen.Count == count) seen.Add(!MicroTester.failure);
+			was = MicroTester.pausable;
+			count = seen.Count;
+		}
+	}
+
+	public class MicrogamesATests : GameTest
+	{
+		/// <summary>Starts the named microgame in MicroTester, runs the plan on its script, then runs until it completes.</summary>
+		T Play<T>(Action<T> plan = null, float seconds = 15) where T : MonoBehaviour
+		{
+			Host.Scenes.MicroTester.GameName = typeof(T).Name;
+			Load("MicroTester");
+			new GameObject("Watch").AddComponent<CompleteWatch>().seen = Completes;
+			Run(0.1f);
+			T game = Find<T>();
+			Assert.NotNull(game);
+			if (plan != null) plan(game);
+			RunUntil(() => Completes.Count > 0, seconds);
+			Assert.Single(Completes);
+			NoExceptions();
+			return game;
+		}
+
+		static void Wait(Func<bool> condition, float seconds = 10) { Assert.True(RunUntil(condition, seconds)); }
+
+		// BoxFill: a tap drops the lowest bundle; it lands in a box passing under the injector.
+		[Fact]
+		public void BoxFillWinsWhenEveryBundleIsBoxedAndLosesWhenTheLastBoxPasses()
+		{
+			Play<BoxFill>(g => { for (int i = 0; i < g.peanuts.Length; i++) { int k = i; Wait(() => Math.Abs(g.boxes[k].transform.position.x + 0.8f) < 0.2f); Tap(0, 0); } });
+			Assert.True(Completes[0]);
+			Completes.Clear();
+			Run(1);
+			Play<BoxFill>();
+			Assert.False(Completes[0]);
+			Wait(() => Completes.Count == 2, 15);
+			// the 2nd failure counts up to the hint, which MicroGameLauncher shows
+			Assert.Equal(new[] { false, false }, Completes);
+			Assert.Equal(2, PlayerPrefs.GetInt("TutorialFor:BoxFill(Clone)"));
+		}
+	}
+}

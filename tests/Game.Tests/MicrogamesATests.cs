@@ -41,6 +41,15 @@ namespace Game.Tests
 			return game;
 		}
 
+		/// <summary>Holds a finger down at the start and moves it, a step a frame, toward the target until done.</summary>
+		static void Drag(Vector3 start, Func<Vector3> target, Func<bool> done, float step = 1, float seconds = 10)
+		{
+			Vector3 at = start;
+			Down(0, at.x, at.y);
+			Wait(() => { at = Vector3.MoveTowards(at, target(), step); Move(0, at.x, at.y); return done(); }, seconds);
+			Up(0, at.x, at.y);
+		}
+
 		static void Wait(Func<bool> condition, float seconds = 10) { Assert.True(RunUntil(condition, seconds)); }
 
 		// BoxFill: a tap drops the lowest bundle; it lands in a box passing under the injector.
@@ -57,6 +66,18 @@ namespace Game.Tests
 			// the 2nd failure counts up to the hint, which MicroGameLauncher shows
 			Assert.Equal(new[] { false, false }, Completes);
 			Assert.Equal(2, PlayerPrefs.GetInt("TutorialFor:BoxFill(Clone)"));
+		}
+
+		// ItemCatch: the crate follows the finger under the lowest vase still falling.
+		[Fact]
+		public void ItemCatchWinsWhenTheTimerEndsAndLosesWhenAVaseFalls()
+		{
+			Play<ItemCatch>(g => Drag(new Vector3(0, -3), () => new Vector3(g.objectsOnScreen.Where((o, i) => o != null && !g.objectsOnScreenTarget[i])
+				.Select(o => o.transform.position.x).DefaultIfEmpty(0).First(), -3), () => g.finished));
+			Assert.True(Completes[0]);
+			Completes.Clear();
+			Play<ItemCatch>();
+			Assert.False(Completes[0]);
 		}
 	}
 }

@@ -79,5 +79,16 @@ namespace Game.Tests
 			Play<ItemCatch>();
 			Assert.False(Completes[0]);
 		}
+
+		// CEOCapture: the cage drops on a tap; he is caught only while he stands at the peanut.
+		[Fact]
+		public void CEOCaptureWinsWhenTheCageFallsOnHimAtThePeanutAndLosesOnAMiss()
+		{
+			Play<CEOCapture>(g => { Wait(() => Vector3.Distance(g.CEO.transform.position, g.peanutLocation) < 0.1f); Tap(0, 0); });
+			Assert.True(Completes[0]);
+			Completes.Clear();
+			Play<CEOCapture>(g => Tap(0, 0));
+			Assert.False(Completes[0]);
+		}
 	}
 }

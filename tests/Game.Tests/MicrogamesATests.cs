@@ -90,5 +90,16 @@ namespace Game.Tests
 			Play<CEOCapture>(g => Tap(0, 0));
 			Assert.False(Completes[0]);
 		}
+
+		// CastleBuild: a tap drops the shuttle's piece; over its outline it is placed, else it falls.
+		[Fact]
+		public void CastleBuildWinsWhenEachPieceLandsOnItsOutlineAndLosesOnAPieceOffTarget()
+		{
+			Play<CastleBuild>(g => { for (int i = 0; i < 4; i++) { int k = i; Wait(() => Math.Abs(g.shuttle.transform.position.x - g.castleLocations[k].transform.position.x) < 0.5f); Tap(0, 0); } });
+			Assert.True(Completes[0]);
+			Completes.Clear();
+			Play<CastleBuild>(g => Tap(0, 0));
+			Assert.False(Completes[0]);
+		}
 	}
 }

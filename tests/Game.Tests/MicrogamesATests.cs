@@ -101,5 +101,29 @@ namespace Game.Tests
 			Play<CastleBuild>(g => Tap(0, 0));
 			Assert.False(Completes[0]);
 		}
+
+		// MessUp: one finger holds the smoke slider in its range, another taps each switch that goes wrong;
+		// the buttons switched off and the slider pushed out of range lose.
+		[Fact]
+		public void MessUpWinsWhenTheControlsAreKeptRightAndLosesWhenLeftAlone()
+		{
+			Play<MessUp>(g =>
+			{
+				bool down = false;
+				Down(0, 5.6f, -5);
+				Wait(() =>
+				{
+					SpriteRenderer wrong = g.magicButtons.Where((b, i) => !g.magicGood[i]).FirstOrDefault() ?? (g.projectorGood ? null : g.projectorSwitch);
+					if (down) Up(1, 0, 0);
+					else if (wrong != null) Down(1, wrong.transform.position.x, wrong.transform.position.y);
+					down = !down && wrong != null;
+					return g.finished;
+				}, 15);
+			});
+			Assert.True(Completes[0]);
+			Completes.Clear();
+			Play<MessUp>(g => { foreach (var b in g.magicButtons) Tap(b.transform.position.x, b.transform.position.y); Drag(new Vector3(5.6f, -5), () => new Vector3(2, -5), () => g.finished, 0.5f); });
+			Assert.False(Completes[0]);
+		}
 	}
 }

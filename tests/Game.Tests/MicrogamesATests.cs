@@ -125,5 +125,17 @@ namespace Game.Tests
 			Play<MessUp>(g => { foreach (var b in g.magicButtons) Tap(b.transform.position.x, b.transform.position.y); Drag(new Vector3(5.6f, -5), () => new Vector3(2, -5), () => g.finished, 0.5f); });
 			Assert.False(Completes[0]);
 		}
+
+		// OuijaBoard: the planchette, held a unit above the finger, rests on each glowing letter in turn.
+		[Fact]
+		public void OuijaBoardWinsWhenTheWordIsSpelledAndLosesOnTheTimer()
+		{
+			OuijaBoard game = Play<OuijaBoard>(g => Drag(new Vector3(0, -7), () => g.currentWord.letters[Math.Min(g.currentLetter, g.currentWord.letters.Length - 1)].location - Vector3.up, () => g.finished, 0.3f));
+			Assert.True(Completes[0]);
+			Assert.Equal(game.currentWord.word, game.wordDisplay.text);
+			Completes.Clear();
+			Play<OuijaBoard>(seconds: 20);
+			Assert.False(Completes[0]);
+		}
 	}
 }

@@ -194,10 +194,13 @@ namespace UnityEngine
 				float ex = Math.Abs(sx) >= 1f ? Mathf.Sign(sx) * 90f : (float)Math.Asin(sx) * Mathf.Rad2Deg;
 				float ey = (float)Math.Atan2(2f * (w * y + x * z), 1f - 2f * (x * x + y * y)) * Mathf.Rad2Deg;
 				float ez = (float)Math.Atan2(2f * (w * z + x * y), 1f - 2f * (x * x + z * z)) * Mathf.Rad2Deg;
-				return new Vector3(Mathf.Repeat(ex, 360f), Mathf.Repeat(ey, 360f), Mathf.Repeat(ez, 360f));
+				return new Vector3(Positive(ex), Positive(ey), Positive(ez));
 			}
 			set { this = Euler(value); }
 		}
+
+		// as Unity: into [0, 360), except that an angle a hair below 0 (within 0.0001 rad) stays a hair below 0
+		static float Positive(float a) { a = Mathf.Repeat(a, 360f); return a > 360f - 0.0001f * Mathf.Rad2Deg ? a - 360f : a; }
 
 		public static Quaternion operator *(Quaternion a, Quaternion b)
 		{

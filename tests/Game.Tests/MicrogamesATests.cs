@@ -137,5 +137,17 @@ namespace Game.Tests
 			Play<OuijaBoard>(seconds: 20);
 			Assert.False(Completes[0]);
 		}
+
+		// PlanetLine: the lower right corner turns the earth, the upper right the moon, until both stand upright.
+		[Fact]
+		public void PlanetLineWinsWhenEarthAndMoonAreUprightAndLosesOnTheTimer()
+		{
+			Func<GameObject, bool> upright = o => Math.Abs(Mathf.DeltaAngle(o.transform.localRotation.eulerAngles.z, 0)) < 1;
+			Play<PlanetLine>(g => { while (!upright(g.earth)) Tap(6, -6); while (!upright(g.moon)) Tap(6, 6); });
+			Assert.True(Completes[0]);
+			Completes.Clear();
+			Play<PlanetLine>();
+			Assert.False(Completes[0]);
+		}
 	}
 }

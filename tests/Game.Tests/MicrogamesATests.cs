@@ -149,5 +149,16 @@ namespace Game.Tests
 			Play<PlanetLine>();
 			Assert.False(Completes[0]);
 		}
+
+		// CatchTheDrop and SoftShower are unfinished templates: a touch changes nothing, the timer's end wins.
+		[Fact]
+		public void CatchTheDropAndSoftShowerReportSuccessWhenTheirTimerEnds()
+		{
+			Play<CatchTheDrop>(g => Tap(0, 0));
+			Assert.True(Completes[0]);
+			Completes.Clear();
+			Play<SoftShower>(g => Tap(0, 0));
+			Assert.True(Completes[0]);
+		}
 	}
 }

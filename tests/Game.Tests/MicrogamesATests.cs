@@ -31,6 +31,7 @@ namespace Game.Tests
 			Host.Scenes.MicroTester.GameName = typeof(T).Name;
 			Load("MicroTester");
 			new GameObject("Watch").AddComponent<CompleteWatch>().seen = Completes;
+			new GameObject("WorldUI").tag = "WorldUI"; // the world's UI that games recolour; MicroTester's scene lacks it yet
 			Run(0.1f);
 			T game = Find<T>();
 			Assert.NotNull(game);
@@ -159,6 +160,21 @@ namespace Game.Tests
 			Completes.Clear();
 			Play<SoftShower>(g => Tap(0, 0));
 			Assert.True(Completes[0]);
+		}
+
+		// RocketLaunch: the slider over the rocket that launches is dragged to the middle of its rack.
+		[Fact]
+		public void RocketLaunchWinsWhenTheSliderIsDraggedClearAndLosesWhenItIsLeftInThePath()
+		{
+			Play<RocketLaunch>(g =>
+			{
+				GameObject slider = g.rocketOrder[0] == 0 ? g.slider1 : g.slider2;
+				Drag(slider.transform.position, () => new Vector3(0, 2), () => g.rockets[g.rocketOrder[0]].transform.position.y > 6, 0.5f);
+			});
+			Assert.True(Completes[0]);
+			Completes.Clear();
+			Play<RocketLaunch>();
+			Assert.False(Completes[0]);
 		}
 	}
 }

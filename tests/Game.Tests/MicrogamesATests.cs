@@ -1,0 +1,180 @@
+// Microgames, part A: each runs from its start in the MicroTester scene and plays to its own
+// GameComplete(true) and GameComplete(false) from the touches (or keys) the test feeds in.
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>The games call MicroTester.GameComplete directly (no SendMessage): each call sets
+	/// MicroTester.pausable, so its rising edge is taken as one GameComplete(!failure).</summary>
+	public class CompleteWatch : MonoBehaviour
+	{
+		public System.Collections.Generic.List<bool> seen;
+		bool was;
+		int count;
+
+		public void LateUpdate()
+		{
+			if (MicroTester.pausable && !was && seen.Count == count) seen.Add(!MicroTester.failure);
+			was = MicroTester.pausable;
+			count = seen.Count;
+		}
+	}
+
+	public class MicrogamesATests : GameTest
+	{
+		/// <summary>Starts the named microgame in MicroTester, runs the plan on its script, then runs until it completes.</summary>
+		T Play<T>(Action<T> plan = null, float seconds = 15) where T : MonoBehaviour
+		{
+			Host.Scenes.MicroTester.GameName = typeof(T).Name;
+			Load("MicroTester");
+			new GameObject("Watch").AddComponent<CompleteWatch>().seen = Completes;
+			new GameObject("WorldUI").tag = "WorldUI"; // the world's UI that games recolour; MicroTester's scene lacks it yet
+			Run(0.1f);
+			T game = Find<T>();
+			Assert.NotNull(game);
+			if (plan != null) plan(game);
+			RunUntil(() => Completes.Count > 0, seconds);
+			Assert.Single(Completes);
+			NoExceptions();
+			return game;
+		}
+
+		/// <summary>Holds a finger down at the start and moves it, a step a frame, toward the target until done.</summary>
+		static void Drag(Vector3 start, Func<Vector3> target, Func<bool> done, float step = 1, float seconds = 10)
+		{
+			Vector3 at = start;
+			Down(0, at.x, at.y);
+			Wait(() => { at = Vector3.MoveTowards(at, target(), step); Move(0, at.x, at.y); return done(); }, seconds);
+			Up(0, at.x, at.y);
+		}
+
+		static void Wait(Func<bool> condition, float seconds = 10) { Assert.True(RunUntil(condition, seconds)); }
+
+		// BoxFill: a tap drops the lowest bundle; it lands in a box passing under the injector.
+		[Fact]
+		public void BoxFillWinsWhenEveryBundleIsBoxedAndLosesWhenTheLastBoxPasses()
+		{
+			Play<BoxFill>(g => { for (int i = 0; i < g.peanuts.Length; i++) { int k = i; Wait(() => Math.Abs(g.boxes[k].transform.position.x + 0.8f) < 0.2f); Tap(0, 0); } });
+			Assert.True(Completes[0]);
+			Completes.Clear();
+			Run(1);
+			Play<BoxFill>();
+			Assert.False(Completes[0]);
+			Wait(() => Completes.Count == 2, 15);
+			// the 2nd failure counts up to the hint, which MicroGameLauncher shows
+			Assert.Equal(new[] { false, false }, Completes);
+			Assert.Equal(2, PlayerPrefs.GetInt("TutorialFor:BoxFill(Clone)"));
+		}
+
+		// ItemCatch: the crate follows the finger under the lowest vase still falling.
+		[Fact]
+		public void ItemCatchWinsWhenTheTimerEndsAndLosesWhenAVaseFalls()
+		{
+			Play<ItemCatch>(g => Drag(new Vector3(0, -3), () => new Vector3(g.objectsOnScreen.Where((o, i) => o != null && !g.objectsOnScreenTarget[i])
+				.Select(o => o.transform.position.x).DefaultIfEmpty(0).First(), -3), () => g.finished));
+			Assert.True(Completes[0]);
+			Completes.Clear();
+			Play<ItemCatch>();
+			Assert.False(Completes[0]);
+		}
+
+		// CEOCapture: the cage drops on a tap; he is caught only while he stands at the peanut.
+		[Fact]
+		public void CEOCaptureWinsWhenTheCageFallsOnHimAtThePeanutAndLosesOnAMiss()
+		{
+			Play<CEOCapture>(g => { Wait(() => Vector3.Distance(g.CEO.transform.position, g.peanutLocation) < 0.1f); Tap(0, 0); });
+			Assert.True(Completes[0]);
+			Completes.Clear();
+			Play<CEOCapture>(g => Tap(0, 0));
+			Assert.False(Completes[0]);
+		}
+
+		// CastleBuild: a tap drops the shuttle's piece; over its outline it is placed, else it falls.
+		[Fact]
+		public void CastleBuildWinsWhenEachPieceLandsOnItsOutlineAndLosesOnAPieceOffTarget()
+		{
+			Play<CastleBuild>(g => { for (int i = 0; i < 4; i++) { int k = i; Wait(() => Math.Abs(g.shuttle.transform.position.x - g.castleLocations[k].transform.position.x) < 0.5f); Tap(0, 0); } });
+			Assert.True(Completes[0]);
+			Completes.Clear();
+			Play<CastleBuild>(g => Tap(0, 0));
+			Assert.False(Completes[0]);
+		}
+
+		// MessUp: one finger holds the smoke slider in its range, another taps each switch that goes wrong;
+		// the buttons switched off and the slider pushed out of range lose.
+		[Fact]
+		public void MessUpWinsWhenTheControlsAreKeptRightAndLosesWhenLeftAlone()
+		{
+			Play<MessUp>(g =>
+			{
+				bool down = false;
+				Down(0, 5.6f, -5);
+				Wait(() =>
+				{
+					SpriteRenderer wrong = g.magicButtons.Where((b, i) => !g.magicGood[i]).FirstOrDefault() ?? (g.projectorGood ? null : g.projectorSwitch);
+					if (down) Up(1, 0, 0);
+					else if (wrong != null) Down(1, wrong.transform.position.x, wrong.transform.position.y);
+					down = !down && wrong != null;
+					return g.finished;
+				}, 15);
+			});
+			Assert.True(Completes[0]);
+			Completes.Clear();
+			Play<MessUp>(g => { foreach (var b in g.magicButtons) Tap(b.transform.position.x, b.transform.position.y); Drag(new Vector3(5.6f, -5), () => new Vector3(2, -5), () => g.finished, 0.5f); });
+			Assert.False(Completes[0]);
+		}
+
+		// OuijaBoard: the planchette, held a unit above the finger, rests on each glowing letter in turn.
+		[Fact]
+		public void OuijaBoardWinsWhenTheWordIsSpelledAndLosesOnTheTimer()
+		{
+			OuijaBoard game = Play<OuijaBoard>(g => Drag(new Vector3(0, -7), () => g.currentWord.letters[Math.Min(g.currentLetter, g.currentWord.letters.Length - 1)].location - Vector3.up, () => g.finished, 0.3f));
+			Assert.True(Completes[0]);
+			Assert.Equal(game.currentWord.word, game.wordDisplay.text);
+			Completes.Clear();
+			Play<OuijaBoard>(seconds: 20);
+			Assert.False(Completes[0]);
+		}
+
+		// PlanetLine: the lower right corner turns the earth, the upper right the moon, until both stand upright.
+		[Fact]
+		public void PlanetLineWinsWhenEarthAndMoonAreUprightAndLosesOnTheTimer()
+		{
+			Func<GameObject, bool> upright = o => Math.Abs(Mathf.DeltaAngle(o.transform.localRotation.eulerAngles.z, 0)) < 1;
+			Play<PlanetLine>(g => { while (!upright(g.earth)) Tap(6, -6); while (!upright(g.moon)) Tap(6, 6); });
+			Assert.True(Completes[0]);
+			Completes.Clear();
+			Play<PlanetLine>();
+			Assert.False(Completes[0]);
+		}
+
+		// CatchTheDrop and SoftShower are unfinished templates: a touch changes nothing, the timer's end wins.
+		[Fact]
+		public void CatchTheDropAndSoftShowerReportSuccessWhenTheirTimerEnds()
+		{
+			Play<CatchTheDrop>(g => Tap(0, 0));
+			Assert.True(Completes[0]);
+			Completes.Clear();
+			Play<SoftShower>(g => Tap(0, 0));
+			Assert.True(Completes[0]);
+		}
+
+		// RocketLaunch: the slider over the rocket that launches is dragged to the middle of its rack.
+		[Fact]
+		public void RocketLaunchWinsWhenTheSliderIsDraggedClearAndLosesWhenItIsLeftInThePath()
+		{
+			Play<RocketLaunch>(g =>
+			{
+				GameObject slider = g.rocketOrder[0] == 0 ? g.slider1 : g.slider2;
+				Drag(slider.transform.position, () => new Vector3(0, 2), () => g.rockets[g.rocketOrder[0]].transform.position.y > 6, 0.5f);
+			});
+			Assert.True(Completes[0]);
+			Completes.Clear();
+			Play<RocketLaunch>();
+			Assert.False(Completes[0]);
+		}
+	}
+}

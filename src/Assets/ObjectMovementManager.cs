@@ -83,7 +83,7 @@ public class ObjectMovementManager : MonoBehaviour
 						case MovementType.Linear:
 							immediate = true;
 							
-							moveAmount = Vector3.Project(new Vector3((Finger.GetPosition(importantFinger) - lastLoc).x, (Finger.GetPosition(importantFinger) - lastLoc).y, 0), 
+							moveAmount = Vector3.Project(new Vector3(((Vector2)Finger.GetPosition(importantFinger) - lastLoc).x, ((Vector2)Finger.GetPosition(importantFinger) - lastLoc).y, 0), 
 							                                     linearVertex1 - linearVertex2);
 							
 							lastLoc = Finger.GetPosition(importantFinger);

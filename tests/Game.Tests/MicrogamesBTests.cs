@@ -17,17 +17,36 @@ namespace Game.Tests
 			return Find<T>();
 		}
 
-		/// <summary>Runs the game until its GameComplete, calling the plan before each frame; the result it sent.</summary>
+		/// <summary>Runs the game until its GameComplete, calling the plan before each frame; the result it sent
+		/// (by message, or by a direct call that MicroTester marks: pausable again, failure set).</summary>
 		bool Play(float seconds, Action plan = null)
 		{
-			for (float end = Time.time + seconds; Time.time < end && Completes.Count == 0;)
+			Completes.Clear();
+			for (float end = Time.time + seconds; Time.time < end && !MicroTester.pausable;)
 			{
 				if (plan != null) plan();
 				Engine.Step();
 			}
 			NoExceptions();
-			Assert.Single(Completes);
-			return Completes[0];
+			Assert.True(MicroTester.pausable, "no GameComplete");
+			if (Completes.Count > 0) Assert.Equal(new[] { !MicroTester.failure }, Completes);
+			return !MicroTester.failure;
+		}
+
+		/// <summary>Waits for MicroTester to start the game again; its new script.</summary>
+		static T Next<T>(T old) where T : Component
+		{
+			RunUntil(() => Find<T>() != null && Find<T>() != old, 3);
+			return Find<T>();
+		}
+
+		/// <summary>A finger dragged from one point to another over a few frames, then lifted.</summary>
+		static void Drag(float x0, float y0, float x1, float y1)
+		{
+			Down(0, x0, y0); Engine.Step();
+			Move(0, (x0 + x1) / 2, (y0 + y1) / 2); Engine.Step();
+			Move(0, x1, y1); Engine.Step();
+			Up(0, x1, y1); Engine.Step();
 		}
 
 		static float Third(int spot) { return (spot - 1) * 6; }
@@ -37,9 +56,22 @@ namespace Game.Tests
 		{
 			GuardDog dog = Start<GuardDog>();
 			Assert.True(Play(7, () => { if (dog.inPlace && !dog.spotted && Finger.GetExists(0) == false) Tap(Third(dog.characterGoal), 0); }));
-			Completes.Clear();
-			RunUntil(() => Find<GuardDog>() != dog, 2);
+			Next(dog);
 			Assert.False(Play(7));
+		}
+	
+		[Fact]
+		public void PaperFileWinsWhenEachPaperIsDraggedToItsPileAndCountsTheFailuresForItsTip()
+		{
+			PaperFile game = Start<PaperFile>();
+			Assert.True(Play(7, () => { if (game.successNumber < game.paperPile.Length) Drag(-2f, -4.3f, game.paperValue[game.successNumber] == 0 ? -7 : 2.3f, -4.3f); }));
+			string key = "TutorialFor:" + game.name;
+			game = Next(game);
+			Assert.False(Play(8));
+			Assert.Equal(1, PlayerPrefs.GetInt(key));
+			Next(game);
+			Assert.False(Play(8));
+			Assert.Equal(2, PlayerPrefs.GetInt(key));
 		}
 	}
 }

@@ -73,5 +73,21 @@ namespace Game.Tests
 			Assert.False(Play(8));
 			Assert.Equal(2, PlayerPrefs.GetInt(key));
 		}
+	
+		[Fact]
+		public void PeterTapperWinsByRefillingEachEmptyGlassAndLosesOnASpillOrAnEmptyGlass()
+		{
+			PeterTapper game = Start<PeterTapper>();
+			Assert.True(Play(9, () =>
+			{
+				int empty = System.Array.FindIndex(game.tables, t => !t.full);
+				if (empty >= 0) Tap(empty % 2 == 0 ? -4 : 4, empty < 2 ? 2 : -6);
+			}));
+			game = Next(game);
+			Tap(4, -6);
+			Assert.False(Play(2));
+			Next(game);
+			Assert.False(Play(9));
+		}
 	}
 }

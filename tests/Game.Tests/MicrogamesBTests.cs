@@ -37,6 +37,7 @@ namespace Game.Tests
 		static T Next<T>(T old) where T : Component
 		{
 			RunUntil(() => Find<T>() != null && Find<T>() != old, 3);
+			Engine.Step();
 			return Find<T>();
 		}
 
@@ -47,6 +48,16 @@ namespace Game.Tests
 			Move(0, (x0 + x1) / 2, (y0 + y1) / 2); Engine.Step();
 			Move(0, x1, y1); Engine.Step();
 			Up(0, x1, y1); Engine.Step();
+		}
+
+		Vector2? held;
+
+		/// <summary>One frame of a finger held down from a point and moved a step towards a target.</summary>
+		void Steer(Vector3 from, float x, float y, float step = 2)
+		{
+			if (held == null) { held = from; Down(0, from.x, from.y); return; }
+			held = Vector2.MoveTowards(held.Value, new Vector2(x, y), step);
+			Move(0, held.Value.x, held.Value.y);
 		}
 
 		static float Third(int spot) { return (spot - 1) * 6; }
@@ -88,6 +99,24 @@ namespace Game.Tests
 			Assert.False(Play(2));
 			Next(game);
 			Assert.False(Play(9));
+		}
+
+		/// <summary>DemonShowdown's player steered, while the arms get ready, onto the row of a resting arm (or of an attacking one).</summary>
+		void DemonShowdownPlan(DemonShowdown game, bool intoArms)
+		{
+			int row = System.Array.IndexOf(game.tentacleGoing, intoArms);
+			float y = game.stage == 1 && row >= 0 ? game.tentacles[row].transform.position.y : game.player.transform.position.y;
+			Steer(game.player.transform.position, 0, y);
+		}
+
+		[Fact]
+		public void DemonShowdownIsWonClearOfTheArmsAndLostInTheirWay()
+		{
+			DemonShowdown game = Start<DemonShowdown>();
+			Assert.True(Play(12, () => DemonShowdownPlan(game, false)));
+			Up(0, 0, 0); held = null;
+			game = Next(game);
+			Assert.False(Play(12, () => DemonShowdownPlan(game, true)));
 		}
 	}
 }

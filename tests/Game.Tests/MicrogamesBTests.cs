@@ -118,5 +118,29 @@ namespace Game.Tests
 			game = Next(game);
 			Assert.False(Play(12, () => DemonShowdownPlan(game, true)));
 		}
+	
+		/// <summary>DodgeFire's player steered to the nearest lane with no fireball coming (or to one with a fireball coming).</summary>
+		void DodgeFirePlan(DodgeFire game, bool intoFire)
+		{
+			Vector3 player = game.player.transform.position;
+			float best = player.y, distance = float.MaxValue;
+			for (int i = 0; i < game.fireballs.Length; i++)
+			{
+				float x = game.fireballs[i].transform.position.x, y = game.fireballs[i].transform.position.y - 0.5f;
+				bool coming = game.fireballsNumber[i] > 0 && !(x < player.x - 2.5f && x > -18.2f);
+				if (coming == intoFire && Mathf.Abs(y - player.y) < distance) { best = y; distance = Mathf.Abs(y - player.y); }
+			}
+			Steer(player, 0, best);
+		}
+
+		[Fact]
+		public void DodgeFireIsWonOutOfTheFireballsLanesAndLostInOne()
+		{
+			DodgeFire game = Start<DodgeFire>();
+			Assert.True(Play(13, () => DodgeFirePlan(game, false)));
+			Up(0, 0, 0); held = null;
+			game = Next(game);
+			Assert.False(Play(13, () => DodgeFirePlan(game, true)));
+		}
 	}
 }

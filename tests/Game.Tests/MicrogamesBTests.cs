@@ -142,5 +142,20 @@ namespace Game.Tests
 			game = Next(game);
 			Assert.False(Play(13, () => DodgeFirePlan(game, true)));
 		}
+	
+		[Fact]
+		public void MineCartReachesTheTrackEndWhenEachRockAndShutGateIsTappedAndLosesToTheFirst()
+		{
+			Host.Scenes.MicroTester.Difficulty = 2;
+			MineCart game = Start<MineCart>();
+			Assert.Contains(true, game.gate);
+			Assert.True(Play(14, () =>
+			{
+				int i = System.Array.FindIndex(game.obstacles, o => o.transform.position.x is > -8 and < 8 && game.exists[System.Array.IndexOf(game.obstacles, o)]);
+				if (i >= 0) Tap(game.obstacles[i].transform.position.x, 0);
+			}));
+			Next(game);
+			Assert.False(Play(14));
+		}
 	}
 }

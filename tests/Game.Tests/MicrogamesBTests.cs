@@ -157,5 +157,19 @@ namespace Game.Tests
 			Next(game);
 			Assert.False(Play(14));
 		}
+	
+		[Fact]
+		public void RideShootIsWonWhenEveryShelfIsShotClearAndLostOnTheTimer()
+		{
+			RideShoot game = Start<RideShoot>();
+			Assert.True(Play(9, () =>
+			{
+				int j = System.Array.IndexOf(game.groupsExist, true);
+				if (j >= 0) Tap(game.bunches[j].transform.position.x, game.bunches[j].transform.position.y);
+			}));
+			Assert.True(game.marker >= game.bunches.Length);
+			Next(game);
+			Assert.False(Play(9));
+		}
 	}
 }

@@ -1,0 +1,175 @@
+// Microgames, part B: each runs in the MicroTester scene from its start, is won by touches (or keys) and lost.
+using System;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class MicrogamesBTests : GameTest
+	{
+		/// <summary>The MicroTester scene running the game of the given script, with chance fixed by the seed.</summary>
+		T Start<T>(int seed = 1) where T : Component
+		{
+			UnityEngine.Random.seed = seed;
+			Host.Scenes.MicroTester.GameName = typeof(T).Name;
+			Load("MicroTester");
+			Run(0.1f);
+			return Find<T>();
+		}
+
+		/// <summary>Runs the game until its GameComplete, calling the plan before each frame; the result it sent
+		/// (by message, or by a direct call that MicroTester marks: pausable again, failure set).</summary>
+		bool Play(float seconds, Action plan = null)
+		{
+			Completes.Clear();
+			for (float end = Time.time + seconds; Time.time < end && !MicroTester.pausable;)
+			{
+				if (plan != null) plan();
+				Engine.Step();
+			}
+			NoExceptions();
+			Assert.True(MicroTester.pausable, "no GameComplete");
+			if (Completes.Count > 0) Assert.Equal(new[] { !MicroTester.failure }, Completes);
+			return !MicroTester.failure;
+		}
+
+		/// <summary>Waits for MicroTester to start the game again; its new script.</summary>
+		static T Next<T>(T old) where T : Component
+		{
+			RunUntil(() => Find<T>() != null && Find<T>() != old, 3);
+			Engine.Step();
+			return Find<T>();
+		}
+
+		/// <summary>A finger dragged from one point to another over a few frames, then lifted.</summary>
+		static void Drag(float x0, float y0, float x1, float y1)
+		{
+			Down(0, x0, y0); Engine.Step();
+			Move(0, (x0 + x1) / 2, (y0 + y1) / 2); Engine.Step();
+			Move(0, x1, y1); Engine.Step();
+			Up(0, x1, y1); Engine.Step();
+		}
+
+		Vector2? held;
+
+		/// <summary>One frame of a finger held down from a point and moved a step towards a target.</summary>
+		void Steer(Vector3 from, float x, float y, float step = 2)
+		{
+			if (held == null) { held = from; Down(0, from.x, from.y); return; }
+			held = Vector2.MoveTowards(held.Value, new Vector2(x, y), step);
+			Move(0, held.Value.x, held.Value.y);
+		}
+
+		static float Third(int spot) { return (spot - 1) * 6; }
+
+		[Fact]
+		public void GuardDogWinsByWalkingToTheHiddenDoorAndLosesOnTheTimer()
+		{
+			GuardDog dog = Start<GuardDog>();
+			Assert.True(Play(7, () => { if (dog.inPlace && !dog.spotted && Finger.GetExists(0) == false) Tap(Third(dog.characterGoal), 0); }));
+			Next(dog);
+			Assert.False(Play(7));
+		}
+	
+		[Fact]
+		public void PaperFileWinsWhenEachPaperIsDraggedToItsPileAndCountsTheFailuresForItsTip()
+		{
+			PaperFile game = Start<PaperFile>();
+			Assert.True(Play(7, () => { if (game.successNumber < game.paperPile.Length) Drag(-2f, -4.3f, game.paperValue[game.successNumber] == 0 ? -7 : 2.3f, -4.3f); }));
+			string key = "TutorialFor:" + game.name;
+			game = Next(game);
+			Assert.False(Play(8));
+			Assert.Equal(1, PlayerPrefs.GetInt(key));
+			Next(game);
+			Assert.False(Play(8));
+			Assert.Equal(2, PlayerPrefs.GetInt(key));
+		}
+	
+		[Fact]
+		public void PeterTapperWinsByRefillingEachEmptyGlassAndLosesOnASpillOrAnEmptyGlass()
+		{
+			PeterTapper game = Start<PeterTapper>();
+			Assert.True(Play(9, () =>
+			{
+				int empty = System.Array.FindIndex(game.tables, t => !t.full);
+				if (empty >= 0) Tap(empty % 2 == 0 ? -4 : 4, empty < 2 ? 2 : -6);
+			}));
+			game = Next(game);
+			Tap(4, -6);
+			Assert.False(Play(2));
+			Next(game);
+			Assert.False(Play(9));
+		}
+
+		/// <summary>DemonShowdown's player steered, while the arms get ready, onto the row of a resting arm (or of an attacking one).</summary>
+		void DemonShowdownPlan(DemonShowdown game, bool intoArms)
+		{
+			int row = System.Array.IndexOf(game.tentacleGoing, intoArms);
+			float y = game.stage == 1 && row >= 0 ? game.tentacles[row].transform.position.y : game.player.transform.position.y;
+			Steer(game.player.transform.position, 0, y);
+		}
+
+		[Fact]
+		public void DemonShowdownIsWonClearOfTheArmsAndLostInTheirWay()
+		{
+			DemonShowdown game = Start<DemonShowdown>();
+			Assert.True(Play(12, () => DemonShowdownPlan(game, false)));
+			Up(0, 0, 0); held = null;
+			game = Next(game);
+			Assert.False(Play(12, () => DemonShowdownPlan(game, true)));
+		}
+	
+		/// <summary>DodgeFire's player steered to the nearest lane with no fireball coming (or to one with a fireball coming).</summary>
+		void DodgeFirePlan(DodgeFire game, bool intoFire)
+		{
+			Vector3 player = game.player.transform.position;
+			float best = player.y, distance = float.MaxValue;
+			for (int i = 0; i < game.fireballs.Length; i++)
+			{
+				float x = game.fireballs[i].transform.position.x, y = game.fireballs[i].transform.position.y - 0.5f;
+				bool coming = game.fireballsNumber[i] > 0 && !(x < player.x - 2.5f && x > -18.2f);
+				if (coming == intoFire && Mathf.Abs(y - player.y) < distance) { best = y; distance = Mathf.Abs(y - player.y); }
+			}
+			Steer(player, 0, best);
+		}
+
+		[Fact]
+		public void DodgeFireIsWonOutOfTheFireballsLanesAndLostInOne()
+		{
+			DodgeFire game = Start<DodgeFire>();
+			Assert.True(Play(13, () => DodgeFirePlan(game, false)));
+			Up(0, 0, 0); held = null;
+			game = Next(game);
+			Assert.False(Play(13, () => DodgeFirePlan(game, true)));
+		}
+	
+		[Fact]
+		public void MineCartReachesTheTrackEndWhenEachRockAndShutGateIsTappedAndLosesToTheFirst()
+		{
+			Host.Scenes.MicroTester.Difficulty = 2;
+			MineCart game = Start<MineCart>();
+			Assert.Contains(true, game.gate);
+			Assert.True(Play(14, () =>
+			{
+				int i = System.Array.FindIndex(game.obstacles, o => o.transform.position.x is > -8 and < 8 && game.exists[System.Array.IndexOf(game.obstacles, o)]);
+				if (i >= 0) Tap(game.obstacles[i].transform.position.x, 0);
+			}));
+			Next(game);
+			Assert.False(Play(14));
+		}
+	
+		[Fact]
+		public void RideShootIsWonWhenEveryShelfIsShotClearAndLostOnTheTimer()
+		{
+			RideShoot game = Start<RideShoot>();
+			Assert.True(Play(9, () =>
+			{
+				int j = System.Array.IndexOf(game.groupsExist, true);
+				if (j >= 0) Tap(game.bunches[j].transform.position.x, game.bunches[j].transform.position.y);
+			}));
+			Assert.True(game.marker >= game.bunches.Length);
+			Next(game);
+			Assert.False(Play(9));
+		}
+	}
+}

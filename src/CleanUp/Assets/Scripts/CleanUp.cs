@@ -330,7 +330,7 @@ public void  Update (){
 		{
 			if(laundryGrabbed[i] != -1)
 			{
-				laundry[i].transform.position = Finger.GetPosition(laundryGrabbed[i]) + new Vector2(0,1);
+				laundry[i].transform.position = Finger.GetPosition(laundryGrabbed[i]) + new Vector3(0,1);
 				laundry[i].transform.localPosition = new Vector3(laundry[i].transform.localPosition.x, laundry[i].transform.localPosition.y, 0);
 			}
 			else
@@ -360,7 +360,7 @@ public void  Update (){
 		{
 			if(trashGrabbed[i] != -1)
 			{
-				trash[i].transform.position = Finger.GetPosition(trashGrabbed[i]) + new Vector2(0,1);
+				trash[i].transform.position = Finger.GetPosition(trashGrabbed[i]) + new Vector3(0,1);
 				trash[i].transform.localPosition = new Vector3(trash[i].transform.localPosition.x, trash[i].transform.localPosition.y, 0);
 			}
 			else
@@ -395,7 +395,7 @@ public void  Update (){
 		{
 			if(postersGrabbed[i] != -1)
 			{
-				posters[i].transform.position = Finger.GetPosition(postersGrabbed[i]) + new Vector2(0,1);
+				posters[i].transform.position = Finger.GetPosition(postersGrabbed[i]) + new Vector3(0,1);
 				posters[i].transform.localPosition = new Vector3(posters[i].transform.localPosition.x, posters[i].transform.localPosition.y, 0);
 			}
 			else

@@ -15,13 +15,19 @@ namespace Game.Tests
 			Host.Scenes.MicroTester.GameName = game;
 			UnityEngine.Random.seed = seed;
 			Load("MicroTester");
+			RunUntil(() => GameManager.currentGame != null, 1);
+			Engine.Step();
 			RunUntil(() => Completes.Count > 0 || Step(plan), seconds);
+			foreach (string e in Errors) Console.WriteLine("ERR " + e);
 			NoExceptions();
 			Assert.NotEmpty(Completes);
 			return Completes[0];
 		}
 
-		static bool Step(Action plan) { if (plan != null) plan(); return false; }
+		static bool Step(Action plan) { try { if (plan != null) plan(); } catch (Exception e) { Console.WriteLine("PLAN " + e); throw; } return false; }
+
+		/// <summary>The running microgame's script.</summary>
+		static T Game<T>() where T : Component { return GameManager.currentGame == null ? null : GameManager.currentGame.GetComponent<T>(); }
 
 		static void Press(string key) { Engine.Key(key, true); Engine.Key(key, false); }
 
@@ -30,10 +36,34 @@ namespace Game.Tests
 		{
 			Assert.Equal(win, Play("BirdFlap", () =>
 			{
-				BirdFlap g = Find<BirdFlap>();
+				BirdFlap g = Game<BirdFlap>();
 				if (!win || g == null || g.pipes == null) return;
 				GameObject next = g.pipes.Where(p => p.transform.position.x > g.bird.transform.position.x - 3).OrderBy(p => p.transform.position.x).FirstOrDefault();
 				if (g.bird.transform.position.y < (next == null ? 0 : next.transform.position.y) - 1 && g.momentum < 0) Press("space");
+			}));
+		}
+
+		[Theory, InlineData(true), InlineData(false)]
+		public void BloodStreamDragsAwayFromTheVirusesOrIsHit(bool win)
+		{
+			bool down = false;
+			Assert.Equal(win, Play("BloodStream", () =>
+			{
+				BloodStream g = Game<BloodStream>();
+				if (g == null || g.viruses == null) return;
+				float x = g.player.transform.position.x, best = x, far = -1;
+				for (float c = -6; c <= 6; c += 0.5f)
+				{
+					float near = 99;
+					for (int i = 0; i < g.viruses.Length && i <= g.currentVirus; i++)
+						if (g.viruses[i].transform.position.y > g.virusBottom - 0.5f)
+							near = Mathf.Min(near, Mathf.Abs(g.virusStartPositions[i] * g.bottomMultiplier - c));
+					if (near > far + 0.01f) { far = near; best = c; }
+				}
+				if (!win) best = g.virusStartPositions[Mathf.Min(g.currentVirus, g.viruses.Length - 1)] * g.bottomMultiplier;
+				float to = x + Mathf.Clamp(best - x, -2.5f, 2.5f);
+				if (!down) Down(0, x, -4); else Move(0, to, -4);
+				down = true;
 			}));
 		}
 	}

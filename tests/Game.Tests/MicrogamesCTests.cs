@@ -24,6 +24,24 @@ namespace Game.Tests
 			return Completes[0];
 		}
 
+		/// <summary>The same, with a plan that takes one step a frame.</summary>
+		bool Play(string game, System.Collections.Generic.IEnumerable<object> plan, float seconds = 12, int seed = 3)
+		{
+			var steps = plan.GetEnumerator();
+			return Play(game, () => steps.MoveNext(), seconds, seed);
+		}
+
+		/// <summary>A finger's drag from one world point to another, over a few frames.</summary>
+		static System.Collections.Generic.IEnumerable<object> Drag(Vector3 from, Vector3 to, int frames = 5)
+		{
+			Down(0, from.x, from.y);
+			yield return null;
+			for (int f = 1; f <= frames; f++) { Vector3 p = Vector3.Lerp(from, to, f / (float)frames); Move(0, p.x, p.y); yield return null; }
+			Up(0, to.x, to.y);
+			yield return null;
+			yield return null;
+		}
+
 		static bool Step(Action plan) { try { if (plan != null) plan(); } catch (Exception e) { Console.WriteLine("PLAN " + e); throw; } return false; }
 
 		/// <summary>The running microgame's script.</summary>
@@ -65,6 +83,22 @@ namespace Game.Tests
 				if (!down) Down(0, x, -4); else Move(0, to, -4);
 				down = true;
 			}));
+		}
+
+		[Theory, InlineData(true), InlineData(false)]
+		public void CleanUpDragsEachItemToItsHolderOrTimesOut(bool win)
+		{
+			Assert.Equal(win, Play("CleanUp", win ? CleanUpAll() : new object[0], 20));
+		}
+
+		System.Collections.Generic.IEnumerable<object> CleanUpAll()
+		{
+			CleanUp g = Game<CleanUp>();
+			for (int i = 0; i < 8; i++)
+			{
+				if (g.laundryExists[i]) foreach (object o in Drag(g.laundry[i].transform.position, g.laundryHolder.transform.position - Vector3.up)) yield return o;
+				if (g.trashExists[i]) foreach (object o in Drag(g.trash[i].transform.position, g.trashHolder.transform.position - Vector3.up)) yield return o;
+			}
 		}
 	}
 }

@@ -18,7 +18,7 @@ namespace Game.Tests
 			RunUntil(() => GameManager.currentGame != null, 1);
 			Engine.Step();
 			RunUntil(() => Completes.Count > 0 || Step(plan), seconds);
-			foreach (string e in Errors) Console.WriteLine("ERR " + e);
+			foreach (string e in Errors.Concat(Logs)) Console.WriteLine("ERR " + e);
 			NoExceptions();
 			Assert.NotEmpty(Completes);
 			return Completes[0];
@@ -98,6 +98,28 @@ namespace Game.Tests
 			{
 				if (g.laundryExists[i]) foreach (object o in Drag(g.laundry[i].transform.position, g.laundryHolder.transform.position - Vector3.up)) yield return o;
 				if (g.trashExists[i]) foreach (object o in Drag(g.trash[i].transform.position, g.trashHolder.transform.position - Vector3.up)) yield return o;
+			}
+		}
+
+		[Theory, InlineData(true), InlineData(false)]
+		public void DoomShootShootsTheDemonsOrLosesItsHealth(bool win)
+		{
+			Assert.Equal(win, Play("DoomShoot", ShootAt(() => { DoomShoot g = Game<DoomShoot>(); return win ? new[] { g.leftEnemy, g.centerEnemy, g.rightEnemy } : null; }), 16));
+		}
+
+		/// <summary>Taps each target as soon as it is there.</summary>
+		static System.Collections.Generic.IEnumerable<object> ShootAt(Func<GameObject[]> targets)
+		{
+			while (true)
+			{
+				GameObject target = (targets() ?? new GameObject[0]).FirstOrDefault(t => t != null);
+				if (target == null) { yield return null; continue; }
+				Vector3 p = target.transform.position;
+				Down(0, p.x, p.y);
+				yield return null;
+				Up(0, p.x, p.y);
+				yield return null;
+				yield return null;
 			}
 		}
 	}

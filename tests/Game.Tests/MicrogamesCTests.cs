@@ -122,5 +122,17 @@ namespace Game.Tests
 				yield return null;
 			}
 		}
+
+		[Theory, InlineData(true), InlineData(false)]
+		public void TentacleSwingJumpsAtTheTopOfTheSwingOrFalls(bool win)
+		{
+			Assert.Equal(win, Play("TentacleSwing", () =>
+			{
+				TentacleSwing g = Game<TentacleSwing>();
+				Func<int, float> swing = i => Mathf.Sin(g.chainsProgress[i]) * 3.6f + 3.6f;
+				bool ready = swing(g.attached) >= 5 && swing(g.attached + 1) <= 3 && g.chains[g.attached].transform.position.x < 4;
+				if (ready == win) Press("space");
+			}));
+		}
 	}
 }

@@ -134,5 +134,11 @@ namespace Game.Tests
 				if (ready == win) Press("space");
 			}));
 		}
+
+		[Theory, InlineData(true), InlineData(false)]
+		public void TentacleGrabShootsTheTentaclesThatComeCloseOrIsGrabbed(bool win)
+		{
+			Assert.Equal(win, Play("TentacleGrab", ShootAt(() => win ? Game<TentacleGrab>().tentacles.Where(t => t.shootable).Select(t => t.shotMark.gameObject).ToArray() : null)));
+		}
 	}
 }

@@ -1,0 +1,144 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	// Microgames, part C: each runs from its start in the MicroTester scene and its own GameComplete(true) and
+	// GameComplete(false) come from the touches or keys the test feeds in.
+	public class MicrogamesCTests : GameTest
+	{
+		/// <summary>Runs the microgame in MicroTester, calling the plan before each frame, until its first GameComplete.</summary>
+		bool Play(string game, Action plan = null, float seconds = 12, int seed = 3)
+		{
+			Host.Scenes.MicroTester.GameName = game;
+			UnityEngine.Random.seed = seed;
+			Load("MicroTester");
+			RunUntil(() => GameManager.currentGame != null, 1);
+			Engine.Step();
+			RunUntil(() => Completes.Count > 0 || Step(plan), seconds);
+			foreach (string e in Errors.Concat(Logs)) Console.WriteLine("ERR " + e);
+			NoExceptions();
+			Assert.NotEmpty(Completes);
+			return Completes[0];
+		}
+
+		/// <summary>The same, with a plan that takes one step a frame.</summary>
+		bool Play(string game, System.Collections.Generic.IEnumerable<object> plan, float seconds = 12, int seed = 3)
+		{
+			var steps = plan.GetEnumerator();
+			return Play(game, () => steps.MoveNext(), seconds, seed);
+		}
+
+		/// <summary>A finger's drag from one world point to another, over a few frames.</summary>
+		static System.Collections.Generic.IEnumerable<object> Drag(Vector3 from, Vector3 to, int frames = 5)
+		{
+			Down(0, from.x, from.y);
+			yield return null;
+			for (int f = 1; f <= frames; f++) { Vector3 p = Vector3.Lerp(from, to, f / (float)frames); Move(0, p.x, p.y); yield return null; }
+			Up(0, to.x, to.y);
+			yield return null;
+			yield return null;
+		}
+
+		static bool Step(Action plan) { try { if (plan != null) plan(); } catch (Exception e) { Console.WriteLine("PLAN " + e); throw; } return false; }
+
+		/// <summary>The running microgame's script.</summary>
+		static T Game<T>() where T : Component { return GameManager.currentGame == null ? null : GameManager.currentGame.GetComponent<T>(); }
+
+		static void Press(string key) { Engine.Key(key, true); Engine.Key(key, false); }
+
+		[Theory, InlineData(true), InlineData(false)]
+		public void BirdFlapFlapsThroughThePipesOrFalls(bool win)
+		{
+			Assert.Equal(win, Play("BirdFlap", () =>
+			{
+				BirdFlap g = Game<BirdFlap>();
+				if (!win || g == null || g.pipes == null) return;
+				GameObject next = g.pipes.Where(p => p.transform.position.x > g.bird.transform.position.x - 3).OrderBy(p => p.transform.position.x).FirstOrDefault();
+				if (g.bird.transform.position.y < (next == null ? 0 : next.transform.position.y) - 1 && g.momentum < 0) Press("space");
+			}));
+		}
+
+		[Theory, InlineData(true), InlineData(false)]
+		public void BloodStreamDragsAwayFromTheVirusesOrIsHit(bool win)
+		{
+			bool down = false;
+			Assert.Equal(win, Play("BloodStream", () =>
+			{
+				BloodStream g = Game<BloodStream>();
+				if (g == null || g.viruses == null) return;
+				float x = g.player.transform.position.x, best = x, far = -1;
+				for (float c = -6; c <= 6; c += 0.5f)
+				{
+					float near = 99;
+					for (int i = 0; i < g.viruses.Length && i <= g.currentVirus; i++)
+						if (g.viruses[i].transform.position.y > g.virusBottom - 0.5f)
+							near = Mathf.Min(near, Mathf.Abs(g.virusStartPositions[i] * g.bottomMultiplier - c));
+					if (near > far + 0.01f) { far = near; best = c; }
+				}
+				if (!win) best = g.virusStartPositions[Mathf.Min(g.currentVirus, g.viruses.Length - 1)] * g.bottomMultiplier;
+				float to = x + Mathf.Clamp(best - x, -2.5f, 2.5f);
+				if (!down) Down(0, x, -4); else Move(0, to, -4);
+				down = true;
+			}));
+		}
+
+		[Theory, InlineData(true), InlineData(false)]
+		public void CleanUpDragsEachItemToItsHolderOrTimesOut(bool win)
+		{
+			Assert.Equal(win, Play("CleanUp", win ? CleanUpAll() : new object[0], 20));
+		}
+
+		System.Collections.Generic.IEnumerable<object> CleanUpAll()
+		{
+			CleanUp g = Game<CleanUp>();
+			for (int i = 0; i < 8; i++)
+			{
+				if (g.laundryExists[i]) foreach (object o in Drag(g.laundry[i].transform.position, g.laundryHolder.transform.position - Vector3.up)) yield return o;
+				if (g.trashExists[i]) foreach (object o in Drag(g.trash[i].transform.position, g.trashHolder.transform.position - Vector3.up)) yield return o;
+			}
+		}
+
+		[Theory, InlineData(true), InlineData(false)]
+		public void DoomShootShootsTheDemonsOrLosesItsHealth(bool win)
+		{
+			Assert.Equal(win, Play("DoomShoot", ShootAt(() => { DoomShoot g = Game<DoomShoot>(); return win ? new[] { g.leftEnemy, g.centerEnemy, g.rightEnemy } : null; }), 16));
+		}
+
+		/// <summary>Taps each target as soon as it is there.</summary>
+		static System.Collections.Generic.IEnumerable<object> ShootAt(Func<GameObject[]> targets)
+		{
+			while (true)
+			{
+				GameObject target = (targets() ?? new GameObject[0]).FirstOrDefault(t => t != null);
+				if (target == null) { yield return null; continue; }
+				Vector3 p = target.transform.position;
+				Down(0, p.x, p.y);
+				yield return null;
+				Up(0, p.x, p.y);
+				yield return null;
+				yield return null;
+			}
+		}
+
+		[Theory, InlineData(true), InlineData(false)]
+		public void TentacleSwingJumpsAtTheTopOfTheSwingOrFalls(bool win)
+		{
+			Assert.Equal(win, Play("TentacleSwing", () =>
+			{
+				TentacleSwing g = Game<TentacleSwing>();
+				Func<int, float> swing = i => Mathf.Sin(g.chainsProgress[i]) * 3.6f + 3.6f;
+				bool ready = swing(g.attached) >= 5 && swing(g.attached + 1) <= 3 && g.chains[g.attached].transform.position.x < 4;
+				if (ready == win) Press("space");
+			}));
+		}
+
+		[Theory, InlineData(true), InlineData(false)]
+		public void TentacleGrabShootsTheTentaclesThatComeCloseOrIsGrabbed(bool win)
+		{
+			Assert.Equal(win, Play("TentacleGrab", ShootAt(() => win ? Game<TentacleGrab>().tentacles.Where(t => t.shootable).Select(t => t.shotMark.gameObject).ToArray() : null)));
+		}
+	}
+}

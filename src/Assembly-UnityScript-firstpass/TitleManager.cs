@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using Boo.Lang;
 using UnityEngine;
 using UnityScript.Lang;
+using Array = System.Array;
 
 [Serializable]
 public class TitleManager : MonoBehaviour

@@ -6,6 +6,8 @@ using UnityEngine;
 
 namespace Host.Microgames
 {
+	using Type = System.Type; // not the game\'s enum Type (SpriteChoice)
+
 	public static class Hidden
 	{
 		public static GameObject Prefab(string name, Action<GameObject> setup = null)

@@ -5,6 +5,8 @@ using UnityEngine;
 
 namespace Host.Scenes
 {
+	using Type = System.Type; // not the game\'s enum Type (SpriteChoice)
+
 	public static class TitleScreen
 	{
 		public const string Name = "TitleScreen";

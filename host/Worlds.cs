@@ -42,10 +42,14 @@ namespace Host
 			["Finale"] = new[] { "BoxFill", "OuijaBoard", "BirdFlap", "AmandaDance", "SharkAvoid", "CleanUp", "SniperShoot", "BloodStream", "DemonBury" },
 		};
 
+		/// <summary>Games (boss last) that a test gives every microgame world instead of the table's.</summary>
+		public static string[] GamesOverride;
+
 		static string[] Names(string world)
 		{
 			string[] names;
 			if (!GameNames.TryGetValue(world, out names)) return new string[0];
+			if (GamesOverride != null) return GamesOverride;
 			names = names.Where(n => typeof(Master).Assembly.GetTypes().Any(t => t.Name == n)).ToArray();
 			return names.Length >= 2 ? names : new[] { "TestGame", "TestGame" };
 		}

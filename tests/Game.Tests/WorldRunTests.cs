@@ -8,6 +8,8 @@ namespace Game.Tests
 {
 	public class WorldRunTests : GameTest
 	{
+		public WorldRunTests() { Host.Worlds.GamesOverride = new[] { "TestGame", "TestGame" }; }
+
 		/// <summary>GameStart (with quick progress: bosses at 2, 5, 7, 10) then a run of the world Master starts in (GameDev).</summary>
 		GameManager StartRun(bool quick = true)
 		{

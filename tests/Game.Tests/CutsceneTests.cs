@@ -164,6 +164,110 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheSecretNumberTextShowsThePlayersNumberAndStoresItsCode()
+		{
+			InScene();
+			GameObject prefab = Host.Cutscenes.Text("Secret", true, 0.2f, "a", "b", "c", "d", "Your number:", "?");
+			Engine.Build(() => prefab.AddComponent<SingNoteTrickery>());
+			PlayerPrefs.SetInt("ThisPlayersSecretNumber", 1234567);
+			TextManager text = ((GameObject)Object.Instantiate(prefab)).GetComponent<TextManager>();
+			Assert.True(RunUntil(() => text.lineMarker == 5, 2));
+			Run(0.2f);
+			Assert.Equal("1234567", Shown(text));
+			Assert.Equal("ABGDLZW", PlayerPrefs.GetString("ThisPlayersSecretCode"));
+
+			PlayerPrefs.DeleteAll();
+			Random.seed = 7;
+			Object.Instantiate(prefab);
+			Run(0.1f);
+			int number = PlayerPrefs.GetInt("ThisPlayersSecretNumber");
+			Assert.InRange(number, 1000000, 9000000);
+			Assert.Equal(Master().GetCode(number), PlayerPrefs.GetString("ThisPlayersSecretCode"));
+			NoExceptions();
+		}
+
+		[Fact]
+		public void ChoosingALoverStoresItAndEndsTheChoiceText()
+		{
+			InScene();
+			GameObject prefab = Host.Cutscenes.Text("Choice", false, 1, "Who will it be?");
+			Engine.Build(() =>
+			{
+				prefab.tag = "OneChoiceInGame";
+				foreach (bool gideon in new[] { true, false })
+				{
+					GameObject button = Host.Art.Object(gideon ? "Gideon" : "Daltevia", prefab.transform, gideon ? 0 : 16, -10, 0);
+					button.transform.localScale = new Vector3(4, 4, 1);
+					button.AddComponent<ButtonSquare>();
+					button.AddComponent<ChooseLover>().gideon = gideon;
+				}
+			});
+			TextManager text = ((GameObject)Object.Instantiate(prefab)).GetComponent<TextManager>();
+			Run(0.5f);
+			Tap(8.26f, 0);
+			Assert.Equal("Daltevia", PlayerPrefs.GetString("PlayerLover"));
+			Assert.True(text.finished);
+			Run(0.1f);
+			Assert.True(text == null);
+
+			text = ((GameObject)Object.Instantiate(prefab)).GetComponent<TextManager>();
+			Run(0.5f);
+			Tap(-7.74f, 0);
+			Assert.Equal("Gideon", PlayerPrefs.GetString("PlayerLover"));
+			NoExceptions();
+		}
+
+		[Fact]
+		public void TheBackgroundsPropsReactToTheirCuesOnTheSongsTime()
+		{
+			InScene();
+			GameObject stage = Host.Art.Prefab("Stage", go =>
+			{
+				SpriteChoice swap = Prop<SpriteChoice>(go, "Swap");
+				swap.fadeOptions = new FadeOptions();
+				SpriteChoice fade = Prop<SpriteChoice>(go, "Fade");
+				fade.type = Type.Fade;
+				fade.fadeOptions = new FadeOptions { minimum = 0.2f, maximum = 1, speed = 4 };
+				Prop<ScaryStory>(go, "Scary");
+				GameDevScreenPixel pixel = Prop<GameDevScreenPixel>(go, "Pixel");
+				pixel.row = 1;
+				pixel.color1 = Color.red;
+				pixel.color2 = Color.blue;
+				Prop<ParticleSystemBurst>(go, "Burst").amountToEmit = 5;
+				Prop<RandomColors>(go, "Boxes").colors = new[] { Color.green };
+			});
+			GameObject prefab = Host.Cutscenes.Text("Show", true, 2, "Watch this.");
+			prefab.GetComponent<TextManager>().lines[0].background = new Background { @object = stage, mouth = new[] { Mouth(0.2f, 1), Mouth(0.6f, 0), Mouth(1, 3) } };
+			TextManager text = ((GameObject)Object.Instantiate(prefab)).GetComponent<TextManager>();
+			Run(0.05f);
+			Transform props = text.currentBackground.transform;
+			SpriteChoice swapped = props.Find("Swap").GetComponent<SpriteChoice>();
+			SpriteRenderer faded = props.Find("Fade").GetComponent<SpriteRenderer>();
+			ParticleSystemBurst burst = props.Find("Burst").GetComponent<ParticleSystemBurst>();
+
+			RunToSong(0.4f);
+			Assert.Equal(swapped.sprites[1], swapped.GetComponent<SpriteRenderer>().sprite);
+			Assert.True(faded.color.a > 0.5f);
+			Assert.Equal(1, props.Find("Scary").GetComponent<ScaryStory>().step);
+			Assert.Equal(Color.red, props.Find("Pixel").GetComponent<SpriteRenderer>().color);
+			Assert.True(burst.on && burst.emitter.particleCount >= 5);
+			Assert.All(props.Find("Boxes").GetComponent<RandomColors>().boxes, b => Assert.True(b.color.r > 0.5f));
+
+			RunToSong(1.2f);
+			Assert.Equal(swapped.sprites[3], swapped.GetComponent<SpriteRenderer>().sprite);
+			Assert.True(faded.color.a < 0.5f);
+			Assert.False(burst.on);
+			Assert.Equal(Color.blue, props.Find("Pixel").GetComponent<SpriteRenderer>().color);
+			Assert.All(props.Find("Boxes").GetComponent<RandomColors>().boxes, b => Assert.True(b.color.r < 0.5f && b.color.g > 0.5f));
+			NoExceptions();
+		}
+
+		static T Prop<T>(GameObject stage, string name) where T : Component
+		{
+			return Host.Art.Fill(Host.Art.Object(name, stage.transform).AddComponent<T>());
+		}
+
+		[Fact]
 		public void TheCreditsRollAndTheSkipButtonTappedTwiceInTimeGoesBackToTheTitleScreen()
 		{
 			Start();

@@ -723,7 +723,7 @@ public partial class TextManager : MonoBehaviour {
 		int i = 1;
 		UnityScript.Lang.Array boxes = new UnityScript.Lang.Array();
 		
-		for(; curLine < lines && i > 0; curLine++, i = text.IndexOf("\n",i+1))
+		for(; curLine < lines && i > 0; curLine++, i = text.IndexOf("\n",Mathf.Min(i+1, text.Length)))
 			;
 		
 		if(i >= 0) {

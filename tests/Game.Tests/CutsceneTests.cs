@@ -268,6 +268,34 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AnEndingTextSlidesItsCreditsInOneNameAtATime()
+		{
+			Start();
+			Load("LyricsTest");
+			GameObject prefab = Host.Cutscenes.Text("Ending", true, 5, "The end.");
+			Engine.Build(() =>
+			{
+				GameObject credits = new GameObject("Credits");
+				credits.transform.parent = prefab.transform;
+				Host.Art.Object("CreditsText", credits.transform).AddComponent<TextMesh>();
+				prefab.GetComponent<TextManager>().credits = new CreditsInfo { credits = new[] { "Music", "A very long name for the art credit" }, waitTime = 0.5f };
+			});
+			TextManager text = ((GameObject)Object.Instantiate(prefab)).GetComponent<TextManager>();
+			RunToSong(0.3f);
+			Transform slide = text.transform.Find("Credits");
+			Assert.Equal(0, text.credits.distanceProgress);
+			RunToSong(1);
+			Assert.Equal("Music", text.credits.text.text);
+			Assert.Equal(text.credits.currentBottom, slide.localPosition);
+			RunToSong(2.3f);
+			Assert.Equal(0.044f, text.credits.text.characterSize);
+			RunToSong(4);
+			Assert.Equal(0, text.credits.distanceProgress);
+			Assert.Equal(text.credits.currentTop, slide.localPosition);
+			NoExceptions();
+		}
+
+		[Fact]
 		public void TheCreditsRollAndTheSkipButtonTappedTwiceInTimeGoesBackToTheTitleScreen()
 		{
 			Start();

@@ -28,20 +28,6 @@ namespace Host
 			});
 		}
 
-		/// <summary>A cutscene character: its poses (by sprite type), and a mouth that smiles or frowns, closed, open or wide.</summary>
-		public static GameObject Character(string name)
-		{
-			return Art.Prefab(name, go =>
-			{
-				go.AddComponent<SpriteRenderer>().sprite = Art.Sprite(name);
-				CharacterSpriteController character = go.AddComponent<CharacterSpriteController>();
-				character.mouth = Art.Object("Mouth", go.transform, 0, 1, -0.1f).GetComponent<SpriteRenderer>();
-				character.frownSprites = Art.Sprites(name + "Frown", 3);
-				character.smileSprites = Art.Sprites(name + "Smile", 3);
-				character.characterSprites = Art.Sprites(name + "Pose", 10);
-			});
-		}
-
 		/// <summary>A world's openings and endings.</summary>
 		public static WorldText WorldText(string world)
 		{

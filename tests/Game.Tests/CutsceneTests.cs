@@ -16,15 +16,29 @@ namespace Game.Tests
 
 		static MouthState Mouth(float time, int sprite) { return new MouthState { time = time, sprite = sprite }; }
 
+		/// <summary>A cutscene character: its poses (by sprite type), and a mouth that smiles or frowns, closed, open or wide.</summary>
+		static GameObject Character(string name)
+		{
+			return Host.Art.Prefab(name, go =>
+			{
+				go.AddComponent<SpriteRenderer>().sprite = Host.Art.Sprite(name);
+				CharacterSpriteController character = go.AddComponent<CharacterSpriteController>();
+				character.mouth = Host.Art.Object("Mouth", go.transform, 0, 1, -0.1f).GetComponent<SpriteRenderer>();
+				character.frownSprites = Host.Art.Sprites(name + "Frown", 3);
+				character.smileSprites = Host.Art.Sprites(name + "Smile", 3);
+				character.characterSprites = Host.Art.Sprites(name + "Pose", 10);
+			});
+		}
+
 		/// <summary>Two lines ending at 1 and 2 s of the song: Gideon left, flipped, frowning, speaking, pose 2, his mouth
 		/// open at 0.5 s and shut at 0.8 s; then Gideon gone and Daltevia right in pose 3.</summary>
 		static GameObject Talk()
 		{
 			GameObject prefab = Host.Cutscenes.Text("Talk", true, 1, "Hello there.", "Bye now.");
 			Line[] lines = prefab.GetComponent<TextManager>().lines;
-			lines[0].leftSide = new SideInfo { sprite = Host.Cutscenes.Character("Gideon"), flip = true, frown = true, isSpeaking = true, spriteType = 2, mouth = new[] { Mouth(0.5f, 1), Mouth(0.8f, 0) } };
+			lines[0].leftSide = new SideInfo { sprite = Character("Gideon"), flip = true, frown = true, isSpeaking = true, spriteType = 2, mouth = new[] { Mouth(0.5f, 1), Mouth(0.8f, 0) } };
 			lines[1].leftSide = new SideInfo { empty = true };
-			lines[1].rightSide = new SideInfo { sprite = Host.Cutscenes.Character("Daltevia"), spriteType = 3 };
+			lines[1].rightSide = new SideInfo { sprite = Character("Daltevia"), spriteType = 3 };
 			return prefab;
 		}
 

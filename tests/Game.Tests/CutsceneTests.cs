@@ -49,10 +49,10 @@ namespace Game.Tests
 		[Fact]
 		public void ANotificationShowsItsTextUntilItsBoxIsTappedAndASecondOneMeanwhileDoesNothing()
 		{
-			Start();
+			InScene();
 			Master().StartCoroutine(Master().LaunchNotification("You found a secret!", NotificationType.tutorial));
 			Run(1);
-			TextManager box = Find<TextManager>();
+			TextManager box = Find<NotificationManager>().GetComponent<TextManager>();
 			Assert.True(global::Master.notifying);
 			Assert.Equal("You found a\nsecret!", Shown(box));
 			Assert.True(box.GetComponent<NotificationManager>().looks[0].activeSelf);
@@ -65,7 +65,7 @@ namespace Game.Tests
 
 			Tap(box.transform.position.x, box.transform.position.y);
 			Run(0.2f);
-			Assert.Null(Find<TextManager>());
+			Assert.Null(Find<NotificationManager>());
 			Assert.False(global::Master.notifying);
 			Assert.False(global::Master.inCutscene);
 			NoExceptions();

@@ -249,6 +249,7 @@ namespace Game.Tests
 				pixel.color2 = Color.blue;
 				Prop<ParticleSystemBurst>(go, "Burst").amountToEmit = 5;
 				Prop<RandomColors>(go, "Boxes").colors = new[] { Color.green };
+				Prop<SignDown>(go, "Sign").startingPosition = 5;
 			});
 			GameObject prefab = Host.Cutscenes.Text("Show", true, 2, "Watch this.");
 			prefab.GetComponent<TextManager>().lines[0].background = new Background { @object = stage, mouth = new[] { Mouth(0.2f, 1), Mouth(0.6f, 0), Mouth(1, 3) } };
@@ -263,6 +264,7 @@ namespace Game.Tests
 			Assert.Equal(swapped.sprites[1], swapped.GetComponent<SpriteRenderer>().sprite);
 			Assert.True(faded.color.a > 0.5f);
 			Assert.Equal(1, props.Find("Scary").GetComponent<ScaryStory>().step);
+			Assert.InRange(props.Find("Sign").position.y, 0.01f, 4.99f);
 			Assert.Equal(Color.red, props.Find("Pixel").GetComponent<SpriteRenderer>().color);
 			Assert.True(burst.on && burst.emitter.particleCount >= 5);
 			Assert.All(props.Find("Boxes").GetComponent<RandomColors>().boxes, b => Assert.True(b.color.r > 0.5f));

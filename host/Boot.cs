@@ -22,10 +22,13 @@ namespace Host
 			}
 		}
 
-		/// <summary>Starts the game from a scene, as the player does: a fresh engine, then that scene.</summary>
+		/// <summary>Starts the game from a scene. A scene other than the first and the game's test scene comes after
+		/// GameStart, whose camera (Master, Finger, AudioManager) every later scene uses.</summary>
 		public static void Start(string scene)
 		{
 			RegisterAll();
+			if (scene != "GameStart" && scene != "MicroTester")
+				Engine.LoadLevel("GameStart");
 			Engine.LoadLevel(scene);
 		}
 	}

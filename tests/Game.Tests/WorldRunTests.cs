@@ -251,6 +251,8 @@ namespace Game.Tests
 			TestGame game = Find<TestGame>();
 			Assert.Equal("TestGame!", Find<Instruction>().text);
 			Assert.Equal(2, Engine.AllObjects().Count(g => g.GetComponent<Controls>() != null));
+			Run(1);
+			Assert.All(Find<global::MicroTester>().gameCovers, c => Assert.Equal(c.GetComponent<GameCover>().destination, c.transform.position));
 			Assert.True(RunUntil(() => Find<TestGame>() != game && Find<TestGame>() != null, 8));
 			Assert.Equal(3, global::MicroTester.lives);
 			for (int i = 0; i < 3; i++)

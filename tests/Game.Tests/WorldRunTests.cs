@@ -232,7 +232,9 @@ namespace Game.Tests
 			Assert.True(RunUntil(() => Master.notifying, 5));
 			Assert.Equal(0f, Time.timeScale);
 			Assert.Equal(played, GameManager.gameToLoad);
-			Object.Destroy(Find<NotificationManager>().gameObject); // its tap closes it
+			Run(0.5f);
+			Assert.Equal("Tap the thing!", Find<NotificationManager>().GetComponent<TextMesh>().text);
+			Tap(0, 0);
 			Assert.True(RunUntil(() => !Master.notifying, 1));
 			Run(0.05f);
 			Assert.Equal(1f, Time.timeScale);

@@ -39,8 +39,8 @@ namespace Game.Tests
 			Assert.Equal("GameDev", World);
 			Assert.True(RunUntil(() => Find<TextManager>() != null, 2));
 			Assert.Equal(1, PlayerPrefs.GetInt(World + "FirstOpeningPlayed"));
+			Assert.True(RunUntil(() => Find<Instruction>() != null && Find<Instruction>().text == "TestGame!", 5));
 			TestGame first = NextGame();
-			Assert.Equal("TestGame!", GameManager.instructionText);
 			Run(0.5f);
 			foreach (GameObject cover in manager.gameCovers) Assert.Equal(cover.GetComponent<GameCover>().destination, cover.transform.position);
 			first.timer = 0;

@@ -41,8 +41,8 @@ namespace Game.Tests
 			Assert.Equal("GameDev", World);
 			Assert.True(RunUntil(() => Find<TextManager>() != null, 2));
 			Assert.Equal(1, PlayerPrefs.GetInt(World + "FirstOpeningPlayed"));
+			Assert.True(RunUntil(() => Find<Instruction>() != null && Find<Instruction>().text == "TestGame!", 5));
 			TestGame first = NextGame();
-			Assert.Equal("TestGame!", GameManager.instructionText);
 			Run(0.5f);
 			foreach (GameObject cover in manager.gameCovers) Assert.Equal(cover.GetComponent<GameCover>().destination, cover.transform.position);
 			first.timer = 0;
@@ -234,7 +234,9 @@ namespace Game.Tests
 			Assert.True(RunUntil(() => Master.notifying, 5));
 			Assert.Equal(0f, Time.timeScale);
 			Assert.Equal(played, GameManager.gameToLoad);
-			Object.Destroy(Find<NotificationManager>().gameObject); // its tap closes it
+			Run(0.5f);
+			Assert.Equal("Tap the thing!", Find<NotificationManager>().GetComponent<TextMesh>().text);
+			Tap(0, 0);
 			Assert.True(RunUntil(() => !Master.notifying, 1));
 			Run(0.05f);
 			Assert.Equal(1f, Time.timeScale);
@@ -253,6 +255,8 @@ namespace Game.Tests
 			TestGame game = Find<TestGame>();
 			Assert.Equal("TestGame!", Find<Instruction>().text);
 			Assert.Equal(2, Engine.AllObjects().Count(g => g.GetComponent<Controls>() != null));
+			Run(1);
+			Assert.All(Find<global::MicroTester>().gameCovers, c => Assert.Equal(c.GetComponent<GameCover>().destination, c.transform.position));
 			Assert.True(RunUntil(() => Find<TestGame>() != game && Find<TestGame>() != null, 8));
 			Assert.Equal(3, global::MicroTester.lives);
 			for (int i = 0; i < 3; i++)

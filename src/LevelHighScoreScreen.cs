@@ -56,6 +56,7 @@ public class LevelHighScoreScreen : MonoBehaviour
 
 		if (loading != null)
 		Destroy(loading);
+		Destroy(this.gameObject, 3);
 	}
 
 	public virtual IEnumerator FinishStart()

@@ -1,5 +1,6 @@
 // The title screen: the stage (TitleManager) with the logo, curtains and lights, the first launch's intro text with
-// its tutorial objects, the Start and Credits buttons, the options (erase) and the customisation of the player.
+// its tutorial objects, the Start and Credits buttons, the options (the options menu and erase) and the
+// customisation of the player.
 using System;
 using UnityEngine;
 
@@ -13,7 +14,7 @@ namespace Host.Scenes
 		/// the customisation, so those are in view there).</summary>
 		public static readonly Vector2 StartButton = new Vector2(0, -9), CreditsButton = new Vector2(0, -13),
 			OptionsButton = new Vector2(-6, -6), CustomizeButton = new Vector2(6, -6),
-			EraseButton = new Vector2(30, 0), OptionsBack = new Vector2(30, -6),
+			EraseButton = new Vector2(30, -10),
 			ReturnButton = new Vector2(-4, 22), CancelButton = new Vector2(4, 22), Colors1 = new Vector2(0, -20);
 
 		/// <summary>The arrows of a part in the customisation ("hair", "eyes", "top", "bottom"), on the stage.</summary>
@@ -49,7 +50,9 @@ namespace Host.Scenes
 			Scenery(stage.transform);
 			Button("Options", stage.transform, OptionsButton, typeof(ChangeTitleState)).GetComponent<ChangeTitleState>().newState = TitleStatus.Options;
 			Button("Customize", stage.transform, CustomizeButton, typeof(ChangeTitleState)).GetComponent<ChangeTitleState>().newState = TitleStatus.CustomizeNoColor;
-			Button("Back", stage.transform, OptionsBack, typeof(ChangeTitleState)).GetComponent<ChangeTitleState>().newState = TitleStatus.Home;
+			GameObject menu = WorldSelect.Menu(false);
+			menu.transform.parent = stage.transform;
+			menu.transform.localPosition = new Vector3(30, 0, -1);
 			Button("Erase", stage.transform, EraseButton, typeof(EraseAll)).GetComponent<EraseAll>().icons = Art.Sprites("Erase", 5);
 			foreach (string part in PartNames)
 			{

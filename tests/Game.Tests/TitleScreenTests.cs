@@ -132,18 +132,25 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void FiveQuickTapsOnEraseWipeTheSaveAndRestart()
+		public void OptionsHoldTheMenuWhoseBackGoesHomeAndFiveQuickTapsOnEraseWipeTheSaveAndRestart()
 		{
 			Home();
 			PlayerPrefs.SetInt("CurrencyNumber", 40);
 			TapAt(TitleScreen.OptionsButton);
 			Assert.Equal(TitleStatus.Options, TitleManager.currentState);
 			Run(2);
-			for (int i = 0; i < 4; i++) TapAt(new Vector2(0, 0));
+			WorldMenuButton back = Engine.AllObjects().Select(g => g.GetComponent<WorldMenuButton>()).First(b => b != null && b.currentText == "Back");
+			TapAt(back.transform.position);
+			Assert.Equal(TitleStatus.Home, TitleManager.currentState);
+			Run(2);
+			TapAt(TitleScreen.OptionsButton);
+			Run(2);
+			Vector2 erase = TitleScreen.EraseButton + new Vector2(-30, 0);
+			for (int i = 0; i < 4; i++) TapAt(erase);
 			Run(3.5f);
-			TapAt(new Vector2(0, 0));
+			TapAt(erase);
 			Assert.Equal(40, PlayerPrefs.GetInt("CurrencyNumber"));
-			for (int i = 0; i < 4; i++) TapAt(new Vector2(0, 0));
+			for (int i = 0; i < 4; i++) TapAt(erase);
 			Assert.Equal(new[] { "GameStart", "TitleScreen", "GameStart" }, Loads.Take(3));
 			Assert.Equal(0, PlayerPrefs.GetInt("CurrencyNumber"));
 			Assert.Equal(0, PlayerPrefs.GetInt("TutorialFinished"));

@@ -2,9 +2,7 @@ using System;
 using System.Collections;
 using UnityEngine;
 
-// The world map's controller: opens the map at LastWorldVisited (on the first visit it glides there from the far
-// end first), scrolls it with a drag and snaps it to the nearest world, centres the world that was tapped, slides
-// the playbill in while a world is chosen and keeps that world as LastWorldVisited.
+// The world map's controller: the map's scrolling (drag, snap, the first visit's glide), the chosen world's playbill, LastWorldVisited.
 [Serializable]
 public class WorldMapManager : MonoBehaviour{
 
@@ -81,7 +79,7 @@ public class WorldMapManager : MonoBehaviour{
 	{
 		Drag();
 		if (dragFinger == -1)
-			SetMap(Mathf.MoveTowards(Mathf.Lerp(map.localPosition.x, -selectedLocation, Time.deltaTime * (introducing ? 1 : 5)), -selectedLocation, Time.deltaTime));
+			SetMap(Mathf.MoveTowards(Mathf.Lerp(map.localPosition.x, -selectedLocation, Time.deltaTime * (introducing ? 2 : 5)), -selectedLocation, Time.deltaTime));
 		allowClick = !mapMove && Mathf.Abs(map.localPosition.x + selectedLocation) < 1;
 
 		// a locked world's notice returns to the clear map (the hard mode's notice returns to the playbill itself)

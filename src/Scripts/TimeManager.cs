@@ -1,9 +1,7 @@
 using System;
 using UnityEngine;
 
-// The world map's time of day: night from 19:00 to 6:59 by the device's clock, unless the options turned the map
-// effects off (IgnoreTimeOfDay); the evil map once PlayerPrefs "WorldMapState" is 1. At night it tints the map's
-// sprites, all but those marked DoNotIncludeInTODEffect.
+// The world map's time of day (night 19:00-6:59 unless IgnoreTimeOfDay; evil when WorldMapState is 1), and its night tint.
 [Serializable]
 public class TimeManager : MonoBehaviour
 {

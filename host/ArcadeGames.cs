@@ -1,4 +1,6 @@
-// Master's arcade games, as the GameStart scene holds them: the eight cabinets with their prices.
+// Master's arcade games, as the GameStart scene holds them: the eight cabinets with their prices and each game's
+// prefab (its script with blank art; what Art.Fill can't guess is set after it), and the player prefab they run.
+using System;
 using UnityEngine;
 
 namespace Host
@@ -15,7 +17,8 @@ namespace Host
 				{
 					name = Names[i],
 					displayName = Names[i].ToUpperInvariant(),
-					androidKey = "Arcade" + Names[i],
+					androidKey = Names[i],
+					game = Game(Names[i]),
 					cabinet = Art.Sprite(Names[i] + "Cabinet"),
 					playCost = 5,
 					paidUnlockCost = i == 0 ? 0 : 100,
@@ -23,6 +26,76 @@ namespace Host
 					audioCues = Art.Clips(Names[i] + "Cue", 1),
 				};
 			return games;
+		}
+
+		/// <summary>An arcade game's prefab: its script on a blank sprite, each empty field given a placeholder.</summary>
+		public static GameObject Game(string name)
+		{
+			return Art.Prefab(name, go =>
+			{
+				go.AddComponent<SpriteRenderer>();
+				Component game = Art.Fill(go.AddComponent(MicrogamePrefabs.Script(name)));
+				switch (game)
+				{
+					case ne n:
+						n.normalTextures = new Texture[] { new Texture2D(1, 1), new Texture2D(1, 1) };
+						n.bwTextures = new Texture[] { new Texture2D(1, 1), new Texture2D(1, 1) };
+						n.trains = new Train[0];
+						n.trainHolder = Art.Object("TrainHolder", go.transform);
+						n.trainHolder.transform.localScale = new Vector3(15, 15, 1);
+						break;
+					case mm m: m.playerPrefab = Player(); break;
+					case mp p:
+						p.playerPrefab = Player();
+						p.virusPrefab = Particles("Virus", go.transform);
+						p.virusSprites = Art.Sprites("Virus", 7);
+						break;
+					case mu u:
+						u.playerPrefab = Player();
+						go.transform.position = new Vector3(0, 0, 3.9f);
+						break;
+					case lw l:
+						l.fireballs = new GameObject[4];
+						l.highlights = new SpriteRenderer[4];
+						for (int i = 0; i < 4; i++)
+						{
+							l.fireballs[i] = Art.Object("Fireball" + i, go.transform, 18.3f, -6 + 4 * i);
+							l.highlights[i] = Art.Object("Highlight" + i, go.transform, 0, -6 + 4 * i).GetComponent<SpriteRenderer>();
+						}
+						l.player = Art.Object("Player", go.transform, 0, -2.5f);
+						break;
+					case nw w:
+						w.fallingObject = Particles("Falling", go.transform);
+						w.objectsOnScreen = new GameObject[0];
+						w.objectsOnScreenTarget = new bool[0];
+						break;
+				}
+			});
+		}
+
+		static GameObject Particles(string name, Transform parent)
+		{
+			GameObject o = Art.Object(name, parent, 0, 100);
+			o.AddComponent<ParticleSystem>();
+			return o;
+		}
+
+		/// <summary>The player as the games show it: PlayerManager with the wardrobe, white colours and a mouth.</summary>
+		public static GameObject Player()
+		{
+			return Art.Prefab("Player", go =>
+			{
+				go.AddComponent<SpriteRenderer>();
+				go.AddComponent<AnimationManager>();
+				PlayerManager player = go.AddComponent<PlayerManager>();
+				player.hair = Wardrobe.Items("Hair");
+				player.eyes = Wardrobe.Items("Eyes");
+				player.tops = Wardrobe.Items("Tops");
+				player.bottoms = Wardrobe.Items("Bottoms");
+				Color[] white = { Color.white, Color.white, Color.white, Color.white };
+				player.hairColor = white; player.eyesColor = white; player.topsColor = white; player.bottomsColor = white; player.bodyColor = white;
+				player.currentMouth = Art.Object("Mouth", go.transform);
+			});
 		}
 	}
 }

@@ -45,6 +45,7 @@ namespace UnityEngine
 		public void SetColor(string n, Color c) { if (n == "_Color") color = c; else props[n] = c; }
 		public Color GetColor(string n) { object v; return n == "_Color" ? color : props.TryGetValue(n, out v) && v is Color c ? c : Color.clear; }
 		public bool HasProperty(string n) { return true; }
+		public void SetTextureOffset(string n, Vector2 offset) { if (n == "_MainTex") mainTextureOffset = offset; else props[n] = offset; }
 	}
 
 	public class Sprite : Object

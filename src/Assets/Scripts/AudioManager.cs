@@ -53,6 +53,11 @@ public class AudioManager : MonoBehaviour
 
 	static public void PlaySound(AudioClip clip, float volume)
 	{
+		PlaySound(clip, volume, 1);
+	}
+
+	static public void PlaySound(AudioClip clip, float volume, float pitch)
+	{
 		if (instance == null || clip == null)
 			return;
 		AudioSource source = instance.sounds.Find(s => !s.isPlaying);
@@ -63,6 +68,7 @@ public class AudioManager : MonoBehaviour
 		}
 		source.clip = clip;
 		source.volume = volume;
+		source.pitch = pitch;
 		source.mute = PlayerPrefs.GetInt("Sound") == 0;
 		source.Play();
 	}

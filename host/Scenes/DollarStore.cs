@@ -101,6 +101,7 @@ namespace Host.Scenes
 			foreach (string s in new[] { "Goodbye", "Thanks", "Welcome", "BuyThat", "Talk" })
 				typeof(DollarStoreManager).GetField("jalmera" + s + "Sounds").SetValue(manager, Art.Clips("Jalmera" + s, 2, 1.5f));
 			Art.Fill(manager, 2);
+			manager.loadedObject = null;
 		}
 
 		/// <summary>A tappable button (ButtonSquare) of the given size.</summary>

@@ -148,7 +148,7 @@ namespace Game.Tests
 			TapAt(Arcade.Play);
 			Assert.Equal(4, PlayerPrefs.GetInt("CurrencyNumber"));
 			Assert.Equal(ArcadeState.Notification, ArcadeManager.currentState);
-			Assert.True(Master.notifying);
+			Assert.Equal(NotificationType.notEnoughCoins, Find<NotificationManager>().type);
 			Assert.Null(Find<lw>());
 			Key("right");
 			Assert.Equal(1, manager.currentSelection);

@@ -42,8 +42,13 @@ namespace Game.Tests
 			Load("DollarStore");
 			Run(0.1f);
 			Assert.StartsWith("JalmeraWelcome", Talking());
+			SpriteRenderer mouth = Find<WelveraTalk>().mouth;
+			var shapes = new System.Collections.Generic.HashSet<string>();
+			for (int i = 0; i < 20; i++) { Engine.Step(); shapes.Add(mouth.sprite.name); }
+			Assert.Equal(new[] { "MouthClosed", "MouthOpen" }, shapes.OrderBy(n => n));
 			Run(2);
 			Assert.Equal("", Talking());
+			Assert.Equal("MouthClosed", mouth.sprite.name);
 			TapAt(DollarStore.TalkButton);
 			Assert.StartsWith("JalmeraTalk", Talking());
 			NoExceptions();

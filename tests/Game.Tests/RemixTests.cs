@@ -35,7 +35,7 @@ namespace Game.Tests
 			Run(1);
 			Assert.Equal("Earn coins by combining levels!", Notice());
 			Assert.Equal(1, PlayerPrefs.GetInt("RemixHasBeenPlayed"));
-			Assert.Same(master.worlds.First(w => w.basic.worldNameVar == "VRTraining").text.regularOpening.name, "RemixOpening");
+			Assert.Equal("RemixOpening", master.worlds.First(w => w.basic.worldNameVar == "VRTraining").text.regularOpening.name);
 			Restart();
 			Enter();
 			Run(2);

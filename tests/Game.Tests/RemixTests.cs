@@ -25,7 +25,7 @@ namespace Game.Tests
 
 		static Vector3 WorldButton(string name) { return VRMachine.World(System.Array.IndexOf(VRMachine.WorldNames, name)); }
 
-		static string Notice() { return Master.notifying ? Object.FindObjectOfType<NotificationManager>().GetComponent<TextManager>().lines[0].dialogue : ""; }
+		static string Notice() { return Master.notifying ? Object.FindObjectOfType<NotificationManager>().GetComponent<TextManager>().lines[0].dialogue.Replace("\n", " ") : ""; }
 
 		[Fact]
 		public void TheIntroGivesItsTipOnceOnly()

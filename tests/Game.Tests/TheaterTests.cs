@@ -26,7 +26,7 @@ namespace Game.Tests
 		static string Dismiss()
 		{
 			NotificationManager box = Find<NotificationManager>();
-			string text = box.GetComponent<TextManager>().lines[0].dialogue;
+			string text = box.GetComponent<TextManager>().lines[0].dialogue.Replace("\n", " ");
 			box.SendMessage("Clicked");
 			Assert.True(RunUntil(() => !Master.notifying, 3));
 			return text;

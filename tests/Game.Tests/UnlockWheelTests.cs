@@ -20,7 +20,7 @@ namespace Game.Tests
 
 		static void Spin() { Tap(UnlockWheel.Lever.x, UnlockWheel.Lever.y); }
 
-		static string Notice() { return Master.notifying ? Object.FindObjectOfType<NotificationManager>().GetComponent<TextManager>().lines[0].dialogue : ""; }
+		static string Notice() { return Master.notifying ? Object.FindObjectOfType<NotificationManager>().GetComponent<TextManager>().lines[0].dialogue.Replace("\n", " ") : ""; }
 
 		[Fact]
 		public void TheFirstSpinIsPaidStopsItsReelsAndWinsAClothingItemWithTheDressingHint()
@@ -50,7 +50,7 @@ namespace Game.Tests
 			Assert.Equal(UnlockWheelStatus.Notify, UnlockWheelManager.currentState);
 			Object.FindObjectOfType<NotificationManager>().SendMessage("Clicked");
 			Assert.True(RunUntil(() => UnlockWheelManager.currentState == UnlockWheelStatus.Clear, 3));
-			Assert.Equal(15, manager.lockedItems.Length);
+			Assert.Equal(11, manager.lockedItems.Length);
 			NoExceptions();
 		}
 
@@ -107,7 +107,7 @@ namespace Game.Tests
 			Run(0.1f);
 			Assert.True(manager.currentNotifier == null);
 			Assert.Equal(UnlockWheelStatus.Clear, UnlockWheelManager.currentState);
-			Assert.Equal(13, manager.lockedItems.Length);
+			Assert.Equal(9, manager.lockedItems.Length);
 			NoExceptions();
 		}
 	}

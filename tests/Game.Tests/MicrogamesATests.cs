@@ -176,5 +176,16 @@ namespace Game.Tests
 			Play<RocketLaunch>();
 			Assert.False(Completes[0]);
 		}
+
+		// ChickenPluck: a tap while the saws pass the chicken's middle plucks it a step further.
+		[Fact]
+		public void ChickenPluckWinsWhenFullyPluckedAndLosesOnTheTimer()
+		{
+			Play<ChickenPluck>(g => { while (!g.finished) { Wait(() => !g.sent && Math.Abs(g.razors[0].transform.position.y) < 1); Tap(0, 0); } });
+			Assert.True(Completes[0]);
+			Completes.Clear();
+			Play<ChickenPluck>();
+			Assert.False(Completes[0]);
+		}
 	}
 }

@@ -187,5 +187,16 @@ namespace Game.Tests
 			Play<ChickenPluck>();
 			Assert.False(Completes[0]);
 		}
+
+		// DemonBury (boss): a finger held on the highlight lights its candle, then the next, board after board.
+		[Fact]
+		public void DemonBuryWinsWhenTheThreeBoardsAreLitAndLosesOnTheTimer()
+		{
+			Play<DemonBury>(g => Drag(g.highlight.transform.position, () => g.highlight.transform.position, () => g.candles3Counter > 3, 20));
+			Assert.True(Completes[0]);
+			Completes.Clear();
+			Play<DemonBury>(seconds: 25);
+			Assert.False(Completes[0]);
+		}
 	}
 }

@@ -198,5 +198,16 @@ namespace Game.Tests
 			Play<DemonBury>(seconds: 25);
 			Assert.False(Completes[0]);
 		}
+
+		// EducationalFilm: each tap stands one student up to walk out of the room.
+		[Fact]
+		public void EducationalFilmWinsWhenTheRoomIsEmptyAndLosesOnTheCountdown()
+		{
+			Play<EducationalFilm>(g => { for (int i = 0; i < 8; i++) Tap(0, 0); });
+			Assert.True(Completes[0]);
+			Completes.Clear();
+			Play<EducationalFilm>(g => { for (int i = 0; i < 7; i++) Tap(0, 0); });
+			Assert.False(Completes[0]);
+		}
 	}
 }

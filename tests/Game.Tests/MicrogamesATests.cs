@@ -209,5 +209,20 @@ namespace Game.Tests
 			Play<EducationalFilm>(g => { for (int i = 0; i < 7; i++) Tap(0, 0); });
 			Assert.False(Completes[0]);
 		}
+
+		// AmandaDance: a tap on the arrow's half as it reaches the line; a tap with no arrow there is wrong.
+		[Fact]
+		public void AmandaDanceWinsWhenEachArrowIsHitAndLosesOnAWrongTap()
+		{
+			Play<AmandaDance>(g =>
+			{
+				Func<GameObject> due = () => g.arrows.Where((a, i) => !g.arrowDone[i] && Math.Abs(a.transform.position.y - g.arrowGoalLocation) < 0.5f).FirstOrDefault();
+				while (g.arrowDone.Contains(false)) { Wait(() => due() != null, 3); Tap(due().transform.position.x, 0); }
+			}, 20);
+			Assert.True(Completes[0]);
+			Completes.Clear();
+			Play<AmandaDance>(g => Tap(3, 0));
+			Assert.False(Completes[0]);
+		}
 	}
 }

@@ -224,5 +224,16 @@ namespace Game.Tests
 			Play<AmandaDance>(g => Tap(3, 0));
 			Assert.False(Completes[0]);
 		}
+
+		// CEOTend: a tap as each glass reaches the tap fills it; a tap with no glass there spills.
+		[Fact]
+		public void CEOTendWinsWhenEveryGlassIsFilledAndLosesOnASpill()
+		{
+			Play<CEOTend>(g => { for (int i = 0; i < g.glasses.Length; i++) { int k = i; Wait(() => g.glasses[k].transform.position.x < g.pourLocation + 0.4f); Tap(0, 0); } });
+			Assert.True(Completes[0]);
+			Completes.Clear();
+			Play<CEOTend>(g => Tap(0, 0));
+			Assert.False(Completes[0]);
+		}
 	}
 }

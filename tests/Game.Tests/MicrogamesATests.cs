@@ -235,5 +235,17 @@ namespace Game.Tests
 			Play<CEOTend>(g => Tap(0, 0));
 			Assert.False(Completes[0]);
 		}
+
+		// VHSStack: the cart follows the finger under each falling tape; it is missed from the other side.
+		[Fact]
+		public void VHSStackWinsWhenTheCartCatchesEveryTapeAndLosesOnAMiss()
+		{
+			Func<VHSStack, float> next = g => g.vhsStack.Where((t, i) => !g.vhsDone[i]).Select(t => t.transform.position.x).DefaultIfEmpty(0).First();
+			Play<VHSStack>(g => Drag(new Vector3(0, -5), () => new Vector3(next(g), -5), () => g.finished));
+			Assert.True(Completes[0]);
+			Completes.Clear();
+			Play<VHSStack>(g => Drag(new Vector3(0, -5), () => new Vector3(next(g) > 0 ? -7 : 7, -5), () => g.finished));
+			Assert.False(Completes[0]);
+		}
 	}
 }

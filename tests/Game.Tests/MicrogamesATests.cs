@@ -247,5 +247,16 @@ namespace Game.Tests
 			Play<VHSStack>(g => Drag(new Vector3(0, -5), () => new Vector3(next(g) > 0 ? -7 : 7, -5), () => g.finished));
 			Assert.False(Completes[0]);
 		}
+
+		// PeanutMine: each tap digs one layer deeper.
+		[Fact]
+		public void PeanutMineWinsWhenEveryLayerIsDugAndLosesOnTheTimer()
+		{
+			Play<PeanutMine>(g => { while (g.currentDepth < g.numberOfLayers) Tap(0, 0); });
+			Assert.True(Completes[0]);
+			Completes.Clear();
+			Play<PeanutMine>(g => { for (int i = 0; i < 10; i++) Tap(0, 0); });
+			Assert.False(Completes[0]);
+		}
 	}
 }

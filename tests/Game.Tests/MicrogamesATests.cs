@@ -258,5 +258,17 @@ namespace Game.Tests
 			Play<PeanutMine>(g => { for (int i = 0; i < 10; i++) Tap(0, 0); });
 			Assert.False(Completes[0]);
 		}
+
+		// AsteroidStop: a tap fires the salvo that meets each asteroid where the paths cross; left alone, it lands.
+		[Fact]
+		public void AsteroidStopWinsWhenTheMissilesStopTheAsteroidsAndLosesWhenOneLands()
+		{
+			AsteroidStop game = Play<AsteroidStop>(g => { while (g.asteroidsLeft > 0) { Wait(() => g.asteroid != null && Vector3.Distance(g.asteroid.transform.position, g.asteroidStartLocation) > 6.6f); Tap(0, 0); Wait(() => g.asteroid == null || g.finished); } });
+			Assert.True(Completes[0]);
+			Assert.Equal(0, game.asteroidsLeft);
+			Completes.Clear();
+			Play<AsteroidStop>();
+			Assert.False(Completes[0]);
+		}
 	}
 }

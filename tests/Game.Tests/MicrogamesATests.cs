@@ -270,5 +270,32 @@ namespace Game.Tests
 			Play<AsteroidStop>();
 			Assert.False(Completes[0]);
 		}
+
+		// CannonTwo: when a lane's cannon is about to fire on its character, a tap moves him to the next spot.
+		[Fact]
+		public void CannonTwoWinsWhenEveryShotIsDodgedAndLosesOnAHit()
+		{
+			Play<CannonTwo>(g =>
+			{
+				bool down = false;
+				Wait(() =>
+				{
+					if (down) Up(0, 0, 0);
+					down = false;
+					for (int w = 0; w < 3 && !down; w++)
+					{
+						GameObject[] cannons = { g.cannon1[w], g.cannon2[w], g.cannon3[w] };
+						int k = Array.FindIndex(cannons, c => c.GetComponent<SpriteRenderer>().sprite == g.cannonStep2 || c.GetComponent<SpriteRenderer>().sprite == g.cannonStep3);
+						float[] spots = { g.leftLimit[w], g.center[w], g.rightLimit[w] };
+						if (k >= 0 && g.playerLocation[w] == k) { Down(0, spots[(k + 1) % 3], 0); down = true; }
+					}
+					return g.finished;
+				}, 15);
+			});
+			Assert.True(Completes[0]);
+			Completes.Clear();
+			Play<CannonTwo>();
+			Assert.False(Completes[0]);
+		}
 	}
 }

@@ -297,5 +297,39 @@ namespace Game.Tests
 			Play<CannonTwo>();
 			Assert.False(Completes[0]);
 		}
+
+		/// <summary>GideonDate: watches Gid's buttons light up and, once input is allowed, taps the answers back
+		/// (the upper right for the first button, the lower right for the second), each flipped if wrong.</summary>
+		static void AnswerGideon(GideonDate g, bool wrong)
+		{
+			var shown = new System.Collections.Generic.List<int>();
+			bool[] lit = new bool[2];
+			int frame = 0;
+			int[] sequence = null;
+			Wait(() =>
+			{
+				if (g.answer != sequence) { sequence = g.answer; shown.Clear(); }
+				for (int b = 0; b < 2; b++)
+				{
+					bool on = g.buttons[b].sprite == (b == 0 ? g.button1Sprites : g.button2Sprites)[1];
+					if (on && !lit[b]) shown.Add(b);
+					lit[b] = on;
+				}
+				if (++frame % 2 == 0) Up(0, 4, 0);
+				else if (g.allowed && g.placeHolder < shown.Count) Down(0, 4, (shown[g.placeHolder] ^ (wrong ? 1 : 0)) == 0 ? -2 : -7);
+				return g.finished;
+			}, 20);
+		}
+
+		// GideonDate: the three growing sequences repeated back win; a wrong entry loses.
+		[Fact]
+		public void GideonDateWinsWhenTheSequencesAreRepeatedAndLosesOnAWrongEntry()
+		{
+			Play<GideonDate>(g => AnswerGideon(g, false));
+			Assert.True(Completes[0]);
+			Completes.Clear();
+			Play<GideonDate>(g => AnswerGideon(g, true));
+			Assert.False(Completes[0]);
+		}
 	}
 }

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>The games call MicroTester.GameComplete directly (no SendMessage): each call sets
+	/// <summary>Some games call MicroTester.GameComplete directly (no SendMessage, so no Engine.MessageSent): each call sets
 	/// MicroTester.pausable, so its rising edge is taken as one GameComplete(!failure).</summary>
 	public class CompleteWatch : MonoBehaviour
 	{

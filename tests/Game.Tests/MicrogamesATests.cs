@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>The games call MicroTester.GameComplete directly (no SendMessage): each call sets
+	/// <summary>Some games call MicroTester.GameComplete directly (no SendMessage, so no Engine.MessageSent): each call sets
 	/// MicroTester.pausable, so its rising edge is taken as one GameComplete(!failure).</summary>
 	public class CompleteWatch : MonoBehaviour
 	{
@@ -174,6 +174,161 @@ namespace Game.Tests
 			Assert.True(Completes[0]);
 			Completes.Clear();
 			Play<RocketLaunch>();
+			Assert.False(Completes[0]);
+		}
+
+		// ChickenPluck: a tap while the saws pass the chicken's middle plucks it a step further.
+		[Fact]
+		public void ChickenPluckWinsWhenFullyPluckedAndLosesOnTheTimer()
+		{
+			Play<ChickenPluck>(g => { while (!g.finished) { Wait(() => !g.sent && Math.Abs(g.razors[0].transform.position.y) < 1); Tap(0, 0); } });
+			Assert.True(Completes[0]);
+			Completes.Clear();
+			Play<ChickenPluck>();
+			Assert.False(Completes[0]);
+		}
+
+		// DemonBury (boss): a finger held on the highlight lights its candle, then the next, board after board.
+		[Fact]
+		public void DemonBuryWinsWhenTheThreeBoardsAreLitAndLosesOnTheTimer()
+		{
+			Play<DemonBury>(g => Drag(g.highlight.transform.position, () => g.highlight.transform.position, () => g.candles3Counter > 3, 20));
+			Assert.True(Completes[0]);
+			Completes.Clear();
+			Play<DemonBury>(seconds: 25);
+			Assert.False(Completes[0]);
+		}
+
+		// EducationalFilm: each tap stands one student up to walk out of the room.
+		[Fact]
+		public void EducationalFilmWinsWhenTheRoomIsEmptyAndLosesOnTheCountdown()
+		{
+			Play<EducationalFilm>(g => { for (int i = 0; i < 8; i++) Tap(0, 0); });
+			Assert.True(Completes[0]);
+			Completes.Clear();
+			Play<EducationalFilm>(g => { for (int i = 0; i < 7; i++) Tap(0, 0); });
+			Assert.False(Completes[0]);
+		}
+
+		// AmandaDance: a tap on the arrow's half as it reaches the line; a tap with no arrow there is wrong.
+		[Fact]
+		public void AmandaDanceWinsWhenEachArrowIsHitAndLosesOnAWrongTap()
+		{
+			Play<AmandaDance>(g =>
+			{
+				Func<GameObject> due = () => g.arrows.Where((a, i) => !g.arrowDone[i] && Math.Abs(a.transform.position.y - g.arrowGoalLocation) < 0.5f).FirstOrDefault();
+				while (g.arrowDone.Contains(false)) { Wait(() => due() != null, 3); Tap(due().transform.position.x, 0); }
+			}, 20);
+			Assert.True(Completes[0]);
+			Completes.Clear();
+			Play<AmandaDance>(g => Tap(3, 0));
+			Assert.False(Completes[0]);
+		}
+
+		// CEOTend: a tap as each glass reaches the tap fills it; a tap with no glass there spills.
+		[Fact]
+		public void CEOTendWinsWhenEveryGlassIsFilledAndLosesOnASpill()
+		{
+			Play<CEOTend>(g => { for (int i = 0; i < g.glasses.Length; i++) { int k = i; Wait(() => g.glasses[k].transform.position.x < g.pourLocation + 0.4f); Tap(0, 0); } });
+			Assert.True(Completes[0]);
+			Completes.Clear();
+			Play<CEOTend>(g => Tap(0, 0));
+			Assert.False(Completes[0]);
+		}
+
+		// VHSStack: the cart follows the finger under each falling tape; it is missed from the other side.
+		[Fact]
+		public void VHSStackWinsWhenTheCartCatchesEveryTapeAndLosesOnAMiss()
+		{
+			Func<VHSStack, float> next = g => g.vhsStack.Where((t, i) => !g.vhsDone[i]).Select(t => t.transform.position.x).DefaultIfEmpty(0).First();
+			Play<VHSStack>(g => Drag(new Vector3(0, -5), () => new Vector3(next(g), -5), () => g.finished));
+			Assert.True(Completes[0]);
+			Completes.Clear();
+			Play<VHSStack>(g => Drag(new Vector3(0, -5), () => new Vector3(next(g) > 0 ? -7 : 7, -5), () => g.finished));
+			Assert.False(Completes[0]);
+		}
+
+		// PeanutMine: each tap digs one layer deeper.
+		[Fact]
+		public void PeanutMineWinsWhenEveryLayerIsDugAndLosesOnTheTimer()
+		{
+			Play<PeanutMine>(g => { while (g.currentDepth < g.numberOfLayers) Tap(0, 0); });
+			Assert.True(Completes[0]);
+			Completes.Clear();
+			Play<PeanutMine>(g => { for (int i = 0; i < 10; i++) Tap(0, 0); });
+			Assert.False(Completes[0]);
+		}
+
+		// AsteroidStop: a tap fires the salvo that meets each asteroid where the paths cross; left alone, it lands.
+		[Fact]
+		public void AsteroidStopWinsWhenTheMissilesStopTheAsteroidsAndLosesWhenOneLands()
+		{
+			AsteroidStop game = Play<AsteroidStop>(g => { while (g.asteroidsLeft > 0) { Wait(() => g.asteroid != null && Vector3.Distance(g.asteroid.transform.position, g.asteroidStartLocation) > 6.6f); Tap(0, 0); Wait(() => g.asteroid == null || g.finished); } });
+			Assert.True(Completes[0]);
+			Assert.Equal(0, game.asteroidsLeft);
+			Completes.Clear();
+			Play<AsteroidStop>();
+			Assert.False(Completes[0]);
+		}
+
+		// CannonTwo: when a lane's cannon is about to fire on its character, a tap moves him to the next spot.
+		[Fact]
+		public void CannonTwoWinsWhenEveryShotIsDodgedAndLosesOnAHit()
+		{
+			Play<CannonTwo>(g =>
+			{
+				bool down = false;
+				Wait(() =>
+				{
+					if (down) Up(0, 0, 0);
+					down = false;
+					for (int w = 0; w < 3 && !down; w++)
+					{
+						GameObject[] cannons = { g.cannon1[w], g.cannon2[w], g.cannon3[w] };
+						int k = Array.FindIndex(cannons, c => c.GetComponent<SpriteRenderer>().sprite == g.cannonStep2 || c.GetComponent<SpriteRenderer>().sprite == g.cannonStep3);
+						float[] spots = { g.leftLimit[w], g.center[w], g.rightLimit[w] };
+						if (k >= 0 && g.playerLocation[w] == k) { Down(0, spots[(k + 1) % 3], 0); down = true; }
+					}
+					return g.finished;
+				}, 15);
+			});
+			Assert.True(Completes[0]);
+			Completes.Clear();
+			Play<CannonTwo>();
+			Assert.False(Completes[0]);
+		}
+
+		/// <summary>GideonDate: watches Gid's buttons light up and, once input is allowed, taps the answers back
+		/// (the upper right for the first button, the lower right for the second), each flipped if wrong.</summary>
+		static void AnswerGideon(GideonDate g, bool wrong)
+		{
+			var shown = new System.Collections.Generic.List<int>();
+			bool[] lit = new bool[2];
+			int frame = 0;
+			int[] sequence = null;
+			Wait(() =>
+			{
+				if (g.answer != sequence) { sequence = g.answer; shown.Clear(); }
+				for (int b = 0; b < 2; b++)
+				{
+					bool on = g.buttons[b].sprite == (b == 0 ? g.button1Sprites : g.button2Sprites)[1];
+					if (on && !lit[b]) shown.Add(b);
+					lit[b] = on;
+				}
+				if (++frame % 2 == 0) Up(0, 4, 0);
+				else if (g.allowed && g.placeHolder < shown.Count) Down(0, 4, (shown[g.placeHolder] ^ (wrong ? 1 : 0)) == 0 ? -2 : -7);
+				return g.finished;
+			}, 20);
+		}
+
+		// GideonDate: the three growing sequences repeated back win; a wrong entry loses.
+		[Fact]
+		public void GideonDateWinsWhenTheSequencesAreRepeatedAndLosesOnAWrongEntry()
+		{
+			Play<GideonDate>(g => AnswerGideon(g, false));
+			Assert.True(Completes[0]);
+			Completes.Clear();
+			Play<GideonDate>(g => AnswerGideon(g, true));
 			Assert.False(Completes[0]);
 		}
 	}

@@ -31,7 +31,6 @@ namespace Game.Tests
 			Host.Scenes.MicroTester.GameName = typeof(T).Name;
 			Load("MicroTester");
 			new GameObject("Watch").AddComponent<CompleteWatch>().seen = Completes;
-			new GameObject("WorldUI").tag = "WorldUI"; // the world's UI that games recolour; MicroTester's scene lacks it yet
 			Run(0.1f);
 			T game = Find<T>();
 			Assert.NotNull(game);

@@ -35,7 +35,7 @@ namespace Host
 			Debug.Logged += (type, message) => Console.WriteLine(Stamp() + (type == LogType.Log ? "[log] " : "[" + type.ToString().ToLowerInvariant() + "] ")
 				+ (type == LogType.Exception ? string.Join(" | ", message.Split('\n'), 0, Math.Min(2, message.Split('\n').Length)).Replace("\r", "") : message));
 			Engine.SceneLoaded += name => Console.WriteLine(Stamp() + "[scene] " + name);
-			Engine.MessageSent += (target, name, value) => { if (name == "GameComplete") Console.WriteLine(Stamp() + "[GameComplete] " + value); };
+			CompleteLog.Completed += success => Console.WriteLine(Stamp() + "[GameComplete] " + success);
 			if (prefs) PlayerPrefs.Changed += (key, value) => Console.WriteLine(Stamp() + "[prefs] " + key + " = " + (value ?? "(deleted)"));
 			Boot.Start(scene);
 			var player = new InputScript(steps);

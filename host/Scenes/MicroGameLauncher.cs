@@ -14,6 +14,7 @@ namespace Host.Scenes
 			controller.tag = "GameController";
 			controller.AddComponent<ChangeObjectColor>().doToChildren = true;
 			GameManager manager = controller.AddComponent<GameManager>();
+			controller.AddComponent<CompleteLog>();
 			manager.transition = RunPrefabs.Transition();
 			manager.notification = RunPrefabs.Notification();
 			manager.results = RunPrefabs.Results();

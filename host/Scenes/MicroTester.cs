@@ -25,6 +25,7 @@ namespace Host.Scenes
 			GameObject controller = new GameObject("GameController");
 			controller.tag = "GameController";
 			global::MicroTester tester = controller.AddComponent<global::MicroTester>();
+			controller.AddComponent<CompleteLog>();
 			tester.speed = Speed;
 			tester.difficultyAmount = Difficulty;
 			tester.game = MicrogamePrefabs.Prefab(GameName);

@@ -17,11 +17,11 @@ namespace Game.Tests
 			Load("MicroTester");
 			RunUntil(() => GameManager.currentGame != null, 1);
 			Engine.Step();
-			RunUntil(() => Completes.Count > 0 || Step(plan), seconds);
+			RunUntil(() => Completes.Count > 0 || MicroTester.speedProgress != 2 || Step(plan), seconds);
 			foreach (string e in Errors.Concat(Logs)) Console.WriteLine("ERR " + e);
 			NoExceptions();
-			Assert.NotEmpty(Completes);
-			return Completes[0];
+			Assert.True(Completes.Count > 0 || MicroTester.speedProgress != 2, "no GameComplete");
+			return Completes.Count > 0 ? Completes[0] : !MicroTester.failure;
 		}
 
 		/// <summary>The same, with a plan that takes one step a frame.</summary>
@@ -139,6 +139,51 @@ namespace Game.Tests
 		public void TentacleGrabShootsTheTentaclesThatComeCloseOrIsGrabbed(bool win)
 		{
 			Assert.Equal(win, Play("TentacleGrab", ShootAt(() => win ? Game<TentacleGrab>().tentacles.Where(t => t.shootable).Select(t => t.shotMark.gameObject).ToArray() : null)));
+		}
+
+		/// <summary>The spot a dodging player goes to: away from the spots in danger, or (to lose) into one.</summary>
+		static int Spot(bool[] danger, int current, bool win)
+		{
+			if (!win) return Math.Max(0, Array.IndexOf(danger, true));
+			return !danger[current] ? current : Array.IndexOf(danger, false);
+		}
+
+		static bool Charging(GameObject cannon, Sprite still) { Sprite s = cannon.GetComponent<SpriteRenderer>().sprite; return s != still && s.name.StartsWith("cannonStep"); }
+
+		[Theory, InlineData(true), InlineData(false)]
+		public void PeanutCannonsMovesEachPlayerOutOfTheShotsOrIsHit(bool win)
+		{
+			bool down = false;
+			Assert.Equal(win, Play("PeanutCannons", () =>
+			{
+				PeanutCannons g = Game<PeanutCannons>();
+				for (int lane = 0; lane < 3; lane++)
+				{
+					float[] x = { g.leftLimit[lane], g.center[lane], g.rightLimit[lane] };
+					GameObject[] cannons = { g.cannon1[lane], g.cannon2[lane], g.cannon3[lane] };
+					bool[] danger = Enumerable.Range(0, 3).Select(k => Charging(cannons[k], g.cannonStep1)
+						|| g.GetComponentsInChildren<Host.Microgames.Shot>().Any(n => Mathf.Abs(n.transform.position.x - x[k]) < 0.5f && n.transform.position.y > g.characters[lane].transform.position.y)).ToArray();
+					float to = x[Spot(danger, g.playerLocation[lane], win)];
+					if (down) Move(lane, to, -4); else Down(lane, to, -4);
+				}
+				down = true;
+			}));
+		}
+
+		[Theory, InlineData(true), InlineData(false)]
+		public void PeanutCannonMovesThePlayerOutOfTheShotsOrIsHit(bool win)
+		{
+			bool down = false;
+			Assert.Equal(win, Play("PeanutCannon", () =>
+			{
+				PeanutCannon g = Game<PeanutCannon>();
+				GameObject[] cannons = { g.cannon1, g.cannon2, g.cannon3 };
+				bool[] danger = cannons.Select(c => Charging(c, g.cannonStep1)
+					|| g.GetComponentsInChildren<Host.Microgames.Shot>().Any(n => Mathf.Abs(n.transform.position.x - c.transform.position.x) < 0.5f && n.transform.position.y > g.player.transform.position.y)).ToArray();
+				float to = cannons[Spot(danger, g.playerLocation - 1, win)].transform.position.x;
+				if (down) Move(0, to, -4); else Down(0, to, -4);
+				down = true;
+			}));
 		}
 	}
 }

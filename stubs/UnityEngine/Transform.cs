@@ -30,6 +30,7 @@ namespace UnityEngine
 
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
+			for (Transform t = p; t != null; t = t.parentT) if (t == this) return; // never itself or under its own child
 			Vector3 pos = position; Quaternion rot = rotation; Vector3 scale = lossyScale;
 			bool was = go.activeInHierarchy;
 			if (parentT != null) parentT.children.Remove(this);

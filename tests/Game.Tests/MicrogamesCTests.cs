@@ -10,9 +10,10 @@ namespace Game.Tests
 	public class MicrogamesCTests : GameTest
 	{
 		/// <summary>Runs the microgame in MicroTester, calling the plan before each frame, until its first GameComplete.</summary>
-		bool Play(string game, Action plan = null, float seconds = 12, int seed = 3)
+		bool Play(string game, Action plan = null, float seconds = 12, int seed = 3, int difficulty = 1)
 		{
 			Host.Scenes.MicroTester.GameName = game;
+			Host.Scenes.MicroTester.Difficulty = difficulty;
 			UnityEngine.Random.seed = seed;
 			Load("MicroTester");
 			RunUntil(() => GameManager.currentGame != null, 1);
@@ -184,6 +185,18 @@ namespace Game.Tests
 				if (down) Move(0, to, -4); else Down(0, to, -4);
 				down = true;
 			}));
+		}
+
+		[Theory, InlineData(true), InlineData(false)]
+		public void PeanutStampStampsTheFoamAndLetsTheVasesPassOrStampsAVase(bool win)
+		{
+			Assert.Equal(win, Play("PeanutStamp", () =>
+			{
+				PeanutStamp g = Game<PeanutStamp>();
+				int i = g.currentPlatform;
+				if (i < g.platforms.Length && g.platforms[i].transform.position.x > -0.5f && !g.moving && g.stamper.transform.position.y >= g.stamperUp - 0.01f
+					&& (g.objectValues[i] != 1 || !win)) Press("space");
+			}, difficulty: 2));
 		}
 	}
 }

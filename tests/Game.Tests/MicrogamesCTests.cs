@@ -198,5 +198,16 @@ namespace Game.Tests
 					&& (g.objectValues[i] != 1 || !win)) Press("space");
 			}, difficulty: 2));
 		}
+
+		[Theory, InlineData(true), InlineData(false)]
+		public void SniperShootZoomsThenHitsTheManOrMisses(bool win)
+		{
+			Assert.Equal(win, Play("SniperShoot", () =>
+			{
+				SniperShoot g = Game<SniperShoot>();
+				if (!g.zoomed) Tap(0, 0);
+				else if (!g.shot && (!win || Mathf.Abs(g.dude.transform.position.x - g.reticle.transform.position.x) < 1)) Tap(0, 0);
+			}));
+		}
 	}
 }

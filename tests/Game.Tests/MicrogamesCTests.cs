@@ -209,5 +209,17 @@ namespace Game.Tests
 				else if (!g.shot && (!win || Mathf.Abs(g.dude.transform.position.x - g.reticle.transform.position.x) < 1)) Tap(0, 0);
 			}));
 		}
+
+		[Theory, InlineData(true), InlineData(false)]
+		public void TenderKissMashesUntilTheFacesMeetOrTimesOut(bool win)
+		{
+			Assert.Equal(win, Play("TenderKiss", () => { if (win) Tap(0, 0); }));
+		}
+
+		[Theory, InlineData(true), InlineData(false)]
+		public void TitleCardsFlicksTheCreditsUpOrTimesOut(bool win)
+		{
+			Assert.Equal(win, Play("TitleCards", win ? Drag(new Vector3(0, -8), new Vector3(0, 8), 3) : new object[0]));
+		}
 	}
 }

@@ -221,5 +221,15 @@ namespace Game.Tests
 		{
 			Assert.Equal(win, Play("TitleCards", win ? Drag(new Vector3(0, -8), new Vector3(0, 8), 3) : new object[0]));
 		}
+
+		[Theory, InlineData(true), InlineData(false)]
+		public void OneLinersPicksTheRightEndingOrAWrongOne(bool win)
+		{
+			Assert.Equal(win, Play("OneLiners", () =>
+			{
+				OneLiners g = Game<OneLiners>();
+				if (g.allowAnswer && !g.finished) Tap(5, new[] { 0f, -3f, -6f }[win ? g.correctSpot : (g.correctSpot + 1) % 3]);
+			}));
+		}
 	}
 }

@@ -231,5 +231,21 @@ namespace Game.Tests
 				if (g.allowAnswer && !g.finished) Tap(5, new[] { 0f, -3f, -6f }[win ? g.correctSpot : (g.correctSpot + 1) % 3]);
 			}));
 		}
+
+		[Theory, InlineData("CarChase", true), InlineData("CarChase", false), InlineData("mx", true), InlineData("mx", false)]
+		public void CarChaseChangesLanesAroundTheCarsOrCrashes(string game, bool win)
+		{
+			Assert.Equal(win, Play(game, () =>
+			{
+				dynamic g = GameManager.currentGame.GetComponent(game);
+				float y = g.player.transform.position.y;
+				GameObject[] ahead = ((GameObject[])g.enemyCars).Concat((GameObject[])g.enemyTrucks)
+					.Where(v => v != null && v.transform.position.y > y - 6 && v.transform.position.y < y + 16).ToArray();
+				int[] lanes = { 0, 1, 2 };
+				Func<int, bool> free = l => ahead.All(v => Mathf.Abs(v.transform.position.x - (l - 1) * 4.5f) > 3);
+				int lane = win ? lanes.OrderBy(l => Mathf.Abs(l - (int)g.currentPlayerLane)).First(free) : lanes.FirstOrDefault(l => !free(l));
+				if (lane != g.currentPlayerLane) Press((lane + 1).ToString());
+			}, 25));
+		}
 	}
 }

@@ -247,5 +247,15 @@ namespace Game.Tests
 				if (lane != g.currentPlayerLane) Press((lane + 1).ToString());
 			}, 25));
 		}
+
+		[Theory, InlineData(true), InlineData(false)]
+		public void IntenseLooksTapsWhileTheMarkerIsInTheCentreOrTimesOut(bool win)
+		{
+			Assert.Equal(win, Play("IntenseLooks", () =>
+			{
+				IntenseLooks g = Game<IntenseLooks>();
+				if (win && Mathf.Abs(g.marker.transform.position.x) < 0.5f) Tap(0, 0);
+			}, 16));
+		}
 	}
 }

@@ -257,5 +257,30 @@ namespace Game.Tests
 				if (win && Mathf.Abs(g.marker.transform.position.x) < 0.5f) Tap(0, 0);
 			}, 16));
 		}
+
+		/// <summary>Holds a finger down and drags it toward the x the aim gives, a few units a frame.</summary>
+		static Action Follow(Func<float> aim, float y, float step = 3)
+		{
+			float x = float.NaN;
+			return () =>
+			{
+				float to = aim();
+				if (float.IsNaN(x)) { x = to; Down(0, x, y); return; }
+				x += Mathf.Clamp(to - x, -step, step);
+				Move(0, x, y);
+			};
+		}
+
+		[Theory, InlineData(true), InlineData(false)]
+		public void BreakOutKeepsABallInPlayWithThePaddleOrLosesThemAll(bool win)
+		{
+			Assert.Equal(win, Play("BreakOut", Follow(() =>
+			{
+				BreakOut g = Game<BreakOut>();
+				GameObject ball = g.balls.Where(b => b.transform.position.y > -9).OrderBy(b => b.transform.position.y).FirstOrDefault();
+				if (ball == null) return 0;
+				return win ? ball.transform.position.x : (ball.transform.position.x > 0 ? -8 : 8);
+			}, -7)));
+		}
 	}
 }

@@ -282,5 +282,19 @@ namespace Game.Tests
 				return win ? ball.transform.position.x : (ball.transform.position.x > 0 ? -8 : 8);
 			}, -7)));
 		}
+
+		[Fact]
+		public void FishSlapSetsUpItsFishAndCountersAndWaits()
+		{
+			Host.Scenes.MicroTester.GameName = "FishSlap";
+			Load("MicroTester");
+			Run(2);
+			FishSlap g = Game<FishSlap>();
+			Assert.Equal(8, g.fish.Count(f => f != null && f.transform.parent == g.transform));
+			Assert.Equal(8, g.leftCounterNumber + g.rightCounterNumber);
+			Assert.Equal(g.leftFish.Count(l => l), g.leftCounterNumber);
+			Assert.Empty(Completes);
+			NoExceptions();
+		}
 	}
 }

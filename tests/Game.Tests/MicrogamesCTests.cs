@@ -296,5 +296,26 @@ namespace Game.Tests
 			Assert.Empty(Completes);
 			NoExceptions();
 		}
+
+		[Theory, InlineData(true), InlineData(false)]
+		public void CrystalGazeDragsEachCrystalIntoItsOutlineOrTimesOut(bool win)
+		{
+			Assert.Equal(win, Play("CrystalGaze", win ? PlaceCrystals() : new object[0], 20));
+		}
+
+		System.Collections.Generic.IEnumerable<object> PlaceCrystals()
+		{
+			CrystalGaze g = Game<CrystalGaze>();
+			while (!g.finished)
+			{
+				int k = Array.IndexOf(g.success, false);
+				Vector3 from = g.crystals[k].transform.position;
+				Down(0, from.x, from.y);
+				yield return null;
+				int grabbed = g.attachedCrystals.Max();
+				if (grabbed < 0) { Up(0, from.x, from.y); yield return null; continue; }
+				foreach (object o in Drag(from, g.highlights[grabbed].transform.position).Skip(1)) yield return o;
+			}
+		}
 	}
 }

@@ -317,5 +317,11 @@ namespace Game.Tests
 				foreach (object o in Drag(from, g.highlights[grabbed].transform.position).Skip(1)) yield return o;
 			}
 		}
+
+		[Theory, InlineData(true), InlineData(false)]
+		public void MonsterFeedTapsToStayInTheGreenOrFallsOutOfIt(bool win)
+		{
+			Assert.Equal(win, Play("MonsterFeed", () => { if (win && Game<MonsterFeed>().currentLevel < 68.5f) Tap(0, 0); }));
+		}
 	}
 }

@@ -323,5 +323,18 @@ namespace Game.Tests
 		{
 			Assert.Equal(win, Play("MonsterFeed", () => { if (win && Game<MonsterFeed>().currentLevel < 68.5f) Tap(0, 0); }));
 		}
+
+		[Theory, InlineData(true), InlineData(false)]
+		public void MouldPourTapsOnGreenOrTooEarlyAndCountsTheHint(bool win)
+		{
+			string name = null;
+			Assert.Equal(win, Play("MouldPour", () =>
+			{
+				MouldPour g = Game<MouldPour>();
+				name = g.name;
+				if (g.allowance == (win ? 2 : 1)) Press("space");
+			}));
+			Assert.Equal(win ? 0 : 1, PlayerPrefs.GetInt("TutorialFor:" + name));
+		}
 	}
 }

@@ -336,5 +336,26 @@ namespace Game.Tests
 			}));
 			Assert.Equal(win ? 0 : 1, PlayerPrefs.GetInt("TutorialFor:" + name));
 		}
+
+		[Theory, InlineData(true), InlineData(false)]
+		public void TrainRunJumpsTheGapsOrFallsIntoOne(bool win)
+		{
+			Assert.Equal(win, Play("TrainRun", win ? JumpGaps() : new object[0], 16));
+		}
+
+		System.Collections.Generic.IEnumerable<object> JumpGaps()
+		{
+			TrainRun g = Game<TrainRun>();
+			while (true)
+			{
+				if (!g.jumping && g.trains.Any(t => !t.exists && t.piece.transform.position.x < -3 && t.piece.transform.position.x > -4))
+				{
+					Down(0, 0, 0);
+					for (int f = 0; f < 12; f++) yield return null;
+					Up(0, 0, 0);
+				}
+				yield return null;
+			}
+		}
 	}
 }

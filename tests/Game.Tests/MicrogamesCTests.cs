@@ -10,12 +10,13 @@ namespace Game.Tests
 	public class MicrogamesCTests : GameTest
 	{
 		/// <summary>Runs the microgame in MicroTester, calling the plan before each frame, until its first GameComplete.</summary>
-		bool Play(string game, Action plan = null, float seconds = 12, int seed = 3, int difficulty = 1)
+		bool Play(string game, Action plan = null, float seconds = 12, int seed = 3, int difficulty = 1, bool worldUI = false)
 		{
 			Host.Scenes.MicroTester.GameName = game;
 			Host.Scenes.MicroTester.Difficulty = difficulty;
 			UnityEngine.Random.seed = seed;
 			Load("MicroTester");
+			if (worldUI) new GameObject("WorldUI").tag = "WorldUI";
 			RunUntil(() => GameManager.currentGame != null, 1);
 			Engine.Step();
 			RunUntil(() => Completes.Count > 0 || MicroTester.speedProgress != 2 || Step(plan), seconds);
@@ -26,10 +27,10 @@ namespace Game.Tests
 		}
 
 		/// <summary>The same, with a plan that takes one step a frame.</summary>
-		bool Play(string game, System.Collections.Generic.IEnumerable<object> plan, float seconds = 12, int seed = 3)
+		bool Play(string game, System.Collections.Generic.IEnumerable<object> plan, float seconds = 12, int seed = 3, int difficulty = 1, bool worldUI = false)
 		{
 			var steps = plan.GetEnumerator();
-			return Play(game, () => steps.MoveNext(), seconds, seed);
+			return Play(game, () => steps.MoveNext(), seconds, seed, difficulty, worldUI);
 		}
 
 		/// <summary>A finger's drag from one world point to another, over a few frames.</summary>
@@ -41,6 +42,12 @@ namespace Game.Tests
 			Up(0, to.x, to.y);
 			yield return null;
 			yield return null;
+		}
+
+		/// <summary>A private field of a game script.</summary>
+		static T Field<T>(object game, string name)
+		{
+			return (T)game.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(game);
 		}
 
 		static bool Step(Action plan) { try { if (plan != null) plan(); } catch (Exception e) { Console.WriteLine("PLAN " + e); throw; } return false; }
@@ -355,6 +362,25 @@ namespace Game.Tests
 					Up(0, 0, 0);
 				}
 				yield return null;
+			}
+		}
+
+		[Theory, InlineData(true), InlineData(false)]
+		public void TreeCountPutsEachTreeIntoTheMulcherOfItsRingsOrAWrongOne(bool win)
+		{
+			Assert.Equal(win, Play("TreeCount", MulchTrees(win), 16, worldUI: true));
+		}
+
+		System.Collections.Generic.IEnumerable<object> MulchTrees(bool win)
+		{
+			TreeCount g = Game<TreeCount>();
+			GameObject[] trees = Field<GameObject[]>(g, "trees");
+			int[] rings = Field<int[]>(g, "treeRingValues");
+			for (int i = 0; i < trees.Length; i++)
+			{
+				int mulcher = win ? rings[i] : rings[i] % 3 + 2;
+				foreach (object o in Drag(trees[i].transform.position, new Vector3(-4.92f + 4.92f * (mulcher - 2), 0), 8)) yield return o;
+				for (int f = 0; f < 10; f++) yield return null;
 			}
 		}
 	}

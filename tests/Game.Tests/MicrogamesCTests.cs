@@ -383,5 +383,23 @@ namespace Game.Tests
 				for (int f = 0; f < 10; f++) yield return null;
 			}
 		}
+
+		[Theory, InlineData(true), InlineData(false)]
+		public void StewCookPutsEveryFoodInThePotOrGarbage(bool win)
+		{
+			Assert.Equal(win, Play("StewCook", Cook(win)));
+		}
+
+		System.Collections.Generic.IEnumerable<object> Cook(bool win)
+		{
+			StewCook g = Game<StewCook>();
+			while (true)
+			{
+				int food = Enumerable.Range(0, g.spinningFoods.Length).FirstOrDefault(i => !g.spinningFoodsDone[i] && g.spinningFoods[i].transform.position.y < 6
+					&& (win ? Enumerable.Range(0, g.requiredFoodNumbers.Length).Any(j => !g.requiredFoodDone[j] && g.requiredFoodNumbers[j] == g.spinningFoodsValues[i]) : !g.spinningFoodsGood[i]), -1);
+				if (food < 0) { yield return null; continue; }
+				foreach (object o in Drag(g.spinningFoods[food].transform.position, new Vector3(0, -7))) yield return o;
+			}
+		}
 	}
 }

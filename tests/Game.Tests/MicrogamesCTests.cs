@@ -401,5 +401,17 @@ namespace Game.Tests
 				foreach (object o in Drag(g.spinningFoods[food].transform.position, new Vector3(0, -7))) yield return o;
 			}
 		}
+
+		[Theory, InlineData(true), InlineData(false)]
+		public void SpaceBreatheLaunchesTheSpacemenPastTheAsteroidOrIntoIt(bool win)
+		{
+			Assert.Equal(win, Play("SpaceBreathe", () =>
+			{
+				SpaceBreathe g = Game<SpaceBreathe>();
+				float rock = g.asteroids[0].transform.position.y;
+				bool ready = g.currentSpaceman < 3 && (g.currentSpaceman == 0 || g.spaceman[g.currentSpaceman - 1].transform.position.x >= 7);
+				if (ready && (win ? rock > 4 && rock < 8 : rock > -8 && rock < -6)) Press("space");
+			}));
+		}
 	}
 }

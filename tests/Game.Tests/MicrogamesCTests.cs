@@ -413,5 +413,16 @@ namespace Game.Tests
 				if (ready && (win ? rock > 4 && rock < 8 : rock > -8 && rock < -6)) Press("space");
 			}));
 		}
+
+		[Theory, InlineData(true), InlineData(false)]
+		public void hxKeepsThePlatesFilledOrOverfillsOne(bool win)
+		{
+			Assert.Equal(win, Play("hx", () =>
+			{
+				hx g = Game<hx>();
+				int plate = Array.FindIndex(g.plateFullness, f => win ? f <= 1 : f >= 2);
+				if (plate >= 0) Tap(g.plates[plate].transform.position.x, 0);
+			}, worldUI: true));
+		}
 	}
 }

@@ -424,5 +424,22 @@ namespace Game.Tests
 				if (plate >= 0) Tap(g.plates[plate].transform.position.x, 0);
 			}, worldUI: true));
 		}
+
+		[Theory, InlineData(true), InlineData(false)]
+		public void LightCombinePlugsTheRightLensesOrTimesOut(bool win)
+		{
+			Assert.Equal(win, Play("LightCombine", win ? CombineLenses() : new object[0], 16));
+		}
+
+		System.Collections.Generic.IEnumerable<object> CombineLenses()
+		{
+			LightCombine g = Game<LightCombine>();
+			while (true)
+			{
+				int lens = g.reloading ? -1 : g.lensChoices.FirstOrDefault(c => !g.lensesPlugged[c], -1);
+				if (lens < 0) { yield return null; continue; }
+				foreach (object o in Drag(g.allowableLenses[lens].transform.position, g.plugLocation + new Vector3(1, -1))) yield return o;
+			}
+		}
 	}
 }

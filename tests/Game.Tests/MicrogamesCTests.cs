@@ -217,10 +217,10 @@ namespace Game.Tests
 			}));
 		}
 
-		[Theory, InlineData(true), InlineData(false)]
-		public void TenderKissMashesUntilTheFacesMeetOrTimesOut(bool win)
+		[Theory, InlineData("TenderKiss", true), InlineData("TenderKiss", false), InlineData("MicroPay", true), InlineData("MicroPay", false)]
+		public void TenderKissAndMicroPayMashToWinOrTimeOut(string game, bool win)
 		{
-			Assert.Equal(win, Play("TenderKiss", () => { if (win) Tap(0, 0); }));
+			Assert.Equal(win, Play(game, () => { if (win) Tap(0, 0); }));
 		}
 
 		[Theory, InlineData(true), InlineData(false)]

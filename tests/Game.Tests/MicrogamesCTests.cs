@@ -441,5 +441,18 @@ namespace Game.Tests
 				foreach (object o in Drag(g.allowableLenses[lens].transform.position, g.plugLocation + new Vector3(1, -1))) yield return o;
 			}
 		}
+
+		[Theory, InlineData(true), InlineData(false)]
+		public void SharkAvoidSwimsUpPastTheSharksOrIsCaught(bool win)
+		{
+			Assert.Equal(win, Play("SharkAvoid", () =>
+			{
+				SharkAvoid g = Game<SharkAvoid>();
+				Vector3 p = g.player.transform.position;
+				bool wait = g.sharks.Any(s => s.transform.position.y - 0.4f > p.y - 1 && s.transform.position.y - 0.4f < p.y + 2.5f && Mathf.Abs(s.transform.position.x - p.x) < 5);
+				if (win ? !wait && g.playerDest < p.y + 0.5f : p.y < g.sharks[0].transform.position.y - 0.4f) Tap(0, 0);
+			}, difficulty: 2));
+			Assert.True(win || Game<SharkAvoid>().player.transform.parent.name.StartsWith("sharkPrefab"));
+		}
 	}
 }

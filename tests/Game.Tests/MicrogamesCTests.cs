@@ -9,7 +9,8 @@ namespace Game.Tests
 	// GameComplete(false) come from the touches or keys the test feeds in.
 	public class MicrogamesCTests : GameTest
 	{
-		/// <summary>Runs the microgame in MicroTester, calling the plan before each frame, until its first GameComplete.</summary>
+		/// <summary>Runs the microgame in MicroTester, calling the plan before each frame, until its first GameComplete.
+		/// A game that calls MicroTester.GameComplete itself (not by message) is read from MicroTester's own record.</summary>
 		bool Play(string game, Action plan = null, float seconds = 12, int seed = 3, int difficulty = 1, bool worldUI = false)
 		{
 			Host.Scenes.MicroTester.GameName = game;
@@ -20,7 +21,6 @@ namespace Game.Tests
 			RunUntil(() => GameManager.currentGame != null, 1);
 			Engine.Step();
 			RunUntil(() => Completes.Count > 0 || MicroTester.speedProgress != 2 || Step(plan), seconds);
-			foreach (string e in Errors.Concat(Logs)) Console.WriteLine("ERR " + e);
 			NoExceptions();
 			Assert.True(Completes.Count > 0 || MicroTester.speedProgress != 2, "no GameComplete");
 			return Completes.Count > 0 ? Completes[0] : !MicroTester.failure;
@@ -50,7 +50,7 @@ namespace Game.Tests
 			return (T)game.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(game);
 		}
 
-		static bool Step(Action plan) { try { if (plan != null) plan(); } catch (Exception e) { Console.WriteLine("PLAN " + e); throw; } return false; }
+		static bool Step(Action plan) { if (plan != null) plan(); return false; }
 
 		/// <summary>The running microgame's script.</summary>
 		static T Game<T>() where T : Component { return GameManager.currentGame == null ? null : GameManager.currentGame.GetComponent<T>(); }
@@ -453,6 +453,21 @@ namespace Game.Tests
 				if (win ? !wait && g.playerDest < p.y + 0.5f : p.y < g.sharks[0].transform.position.y - 0.4f) Tap(0, 0);
 			}, difficulty: 2));
 			Assert.True(win || Game<SharkAvoid>().player.transform.parent.name.StartsWith("sharkPrefab"));
+		}
+
+		[Theory, InlineData(true), InlineData(false)]
+		public void SortItemsDropsEachItemIntoItsPipeOrLetsOneBeCarriedOff(bool win)
+		{
+			if (typeof(Master).Assembly.GetType("SortItems") == null) return; // out of the build until Droppable (PeanutMine2P.cs) is in
+			float[] from = { -7, -1.5f, 4 };
+			Assert.Equal(win, Play("SortItems", () =>
+			{
+				foreach (dynamic d in ((dynamic)GameManager.currentGame.GetComponent("SortItems")).items)
+				{
+					float x = d.item.transform.position.x;
+					if (win && d.clamped && x > from[d.itemValue] && x < from[d.itemValue] + 3) { Tap(x, 0); break; }
+				}
+			}, 25));
 		}
 	}
 }

@@ -9,26 +9,28 @@ namespace Game.Tests
 	// GameComplete(false) come from the touches or keys the test feeds in.
 	public class MicrogamesCTests : GameTest
 	{
-		/// <summary>Runs the microgame in MicroTester, calling the plan before each frame, until its first GameComplete.</summary>
-		bool Play(string game, Action plan = null, float seconds = 12, int seed = 3)
+		/// <summary>Runs the microgame in MicroTester, calling the plan before each frame, until its first GameComplete.
+		/// A game that calls MicroTester.GameComplete itself (not by message) is read from MicroTester's own record.</summary>
+		bool Play(string game, Action plan = null, float seconds = 12, int seed = 3, int difficulty = 1, bool worldUI = false)
 		{
 			Host.Scenes.MicroTester.GameName = game;
+			Host.Scenes.MicroTester.Difficulty = difficulty;
 			UnityEngine.Random.seed = seed;
 			Load("MicroTester");
+			if (worldUI) new GameObject("WorldUI").tag = "WorldUI";
 			RunUntil(() => GameManager.currentGame != null, 1);
 			Engine.Step();
-			RunUntil(() => Completes.Count > 0 || Step(plan), seconds);
-			foreach (string e in Errors.Concat(Logs)) Console.WriteLine("ERR " + e);
+			RunUntil(() => Completes.Count > 0 || MicroTester.speedProgress != 2 || Step(plan), seconds);
 			NoExceptions();
-			Assert.NotEmpty(Completes);
-			return Completes[0];
+			Assert.True(Completes.Count > 0 || MicroTester.speedProgress != 2, "no GameComplete");
+			return Completes.Count > 0 ? Completes[0] : !MicroTester.failure;
 		}
 
 		/// <summary>The same, with a plan that takes one step a frame.</summary>
-		bool Play(string game, System.Collections.Generic.IEnumerable<object> plan, float seconds = 12, int seed = 3)
+		bool Play(string game, System.Collections.Generic.IEnumerable<object> plan, float seconds = 12, int seed = 3, int difficulty = 1, bool worldUI = false)
 		{
 			var steps = plan.GetEnumerator();
-			return Play(game, () => steps.MoveNext(), seconds, seed);
+			return Play(game, () => steps.MoveNext(), seconds, seed, difficulty, worldUI);
 		}
 
 		/// <summary>A finger's drag from one world point to another, over a few frames.</summary>
@@ -42,7 +44,13 @@ namespace Game.Tests
 			yield return null;
 		}
 
-		static bool Step(Action plan) { try { if (plan != null) plan(); } catch (Exception e) { Console.WriteLine("PLAN " + e); throw; } return false; }
+		/// <summary>A private field of a game script.</summary>
+		static T Field<T>(object game, string name)
+		{
+			return (T)game.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(game);
+		}
+
+		static bool Step(Action plan) { if (plan != null) plan(); return false; }
 
 		/// <summary>The running microgame's script.</summary>
 		static T Game<T>() where T : Component { return GameManager.currentGame == null ? null : GameManager.currentGame.GetComponent<T>(); }
@@ -139,6 +147,326 @@ namespace Game.Tests
 		public void TentacleGrabShootsTheTentaclesThatComeCloseOrIsGrabbed(bool win)
 		{
 			Assert.Equal(win, Play("TentacleGrab", ShootAt(() => win ? Game<TentacleGrab>().tentacles.Where(t => t.shootable).Select(t => t.shotMark.gameObject).ToArray() : null)));
+		}
+
+		/// <summary>The spot a dodging player goes to: away from the spots in danger, or (to lose) into one.</summary>
+		static int Spot(bool[] danger, int current, bool win)
+		{
+			if (!win) return Math.Max(0, Array.IndexOf(danger, true));
+			return !danger[current] ? current : Array.IndexOf(danger, false);
+		}
+
+		static bool Charging(GameObject cannon, Sprite still) { Sprite s = cannon.GetComponent<SpriteRenderer>().sprite; return s != still && s.name.StartsWith("cannonStep"); }
+
+		[Theory, InlineData(true), InlineData(false)]
+		public void PeanutCannonsMovesEachPlayerOutOfTheShotsOrIsHit(bool win)
+		{
+			bool down = false;
+			Assert.Equal(win, Play("PeanutCannons", () =>
+			{
+				PeanutCannons g = Game<PeanutCannons>();
+				for (int lane = 0; lane < 3; lane++)
+				{
+					float[] x = { g.leftLimit[lane], g.center[lane], g.rightLimit[lane] };
+					GameObject[] cannons = { g.cannon1[lane], g.cannon2[lane], g.cannon3[lane] };
+					bool[] danger = Enumerable.Range(0, 3).Select(k => Charging(cannons[k], g.cannonStep1)
+						|| g.GetComponentsInChildren<Host.Microgames.Shot>().Any(n => Mathf.Abs(n.transform.position.x - x[k]) < 0.5f && n.transform.position.y > g.characters[lane].transform.position.y)).ToArray();
+					float to = x[Spot(danger, g.playerLocation[lane], win)];
+					if (down) Move(lane, to, -4); else Down(lane, to, -4);
+				}
+				down = true;
+			}));
+		}
+
+		[Theory, InlineData(true), InlineData(false)]
+		public void PeanutCannonMovesThePlayerOutOfTheShotsOrIsHit(bool win)
+		{
+			bool down = false;
+			Assert.Equal(win, Play("PeanutCannon", () =>
+			{
+				PeanutCannon g = Game<PeanutCannon>();
+				GameObject[] cannons = { g.cannon1, g.cannon2, g.cannon3 };
+				bool[] danger = cannons.Select(c => Charging(c, g.cannonStep1)
+					|| g.GetComponentsInChildren<Host.Microgames.Shot>().Any(n => Mathf.Abs(n.transform.position.x - c.transform.position.x) < 0.5f && n.transform.position.y > g.player.transform.position.y)).ToArray();
+				float to = cannons[Spot(danger, g.playerLocation - 1, win)].transform.position.x;
+				if (down) Move(0, to, -4); else Down(0, to, -4);
+				down = true;
+			}));
+		}
+
+		[Theory, InlineData(true), InlineData(false)]
+		public void PeanutStampStampsTheFoamAndLetsTheVasesPassOrStampsAVase(bool win)
+		{
+			Assert.Equal(win, Play("PeanutStamp", () =>
+			{
+				PeanutStamp g = Game<PeanutStamp>();
+				int i = g.currentPlatform;
+				if (i < g.platforms.Length && g.platforms[i].transform.position.x > -0.5f && !g.moving && g.stamper.transform.position.y >= g.stamperUp - 0.01f
+					&& (g.objectValues[i] != 1 || !win)) Press("space");
+			}, difficulty: 2));
+		}
+
+		[Theory, InlineData(true), InlineData(false)]
+		public void SniperShootZoomsThenHitsTheManOrMisses(bool win)
+		{
+			Assert.Equal(win, Play("SniperShoot", () =>
+			{
+				SniperShoot g = Game<SniperShoot>();
+				if (!g.zoomed) Tap(0, 0);
+				else if (!g.shot && (!win || Mathf.Abs(g.dude.transform.position.x - g.reticle.transform.position.x) < 1)) Tap(0, 0);
+			}));
+		}
+
+		[Theory, InlineData("TenderKiss", true), InlineData("TenderKiss", false), InlineData("MicroPay", true), InlineData("MicroPay", false)]
+		public void TenderKissAndMicroPayMashToWinOrTimeOut(string game, bool win)
+		{
+			Assert.Equal(win, Play(game, () => { if (win) Tap(0, 0); }));
+		}
+
+		[Theory, InlineData(true), InlineData(false)]
+		public void TitleCardsFlicksTheCreditsUpOrTimesOut(bool win)
+		{
+			Assert.Equal(win, Play("TitleCards", win ? Drag(new Vector3(0, -8), new Vector3(0, 8), 3) : new object[0]));
+		}
+
+		[Theory, InlineData(true), InlineData(false)]
+		public void OneLinersPicksTheRightEndingOrAWrongOne(bool win)
+		{
+			Assert.Equal(win, Play("OneLiners", () =>
+			{
+				OneLiners g = Game<OneLiners>();
+				if (g.allowAnswer && !g.finished) Tap(5, new[] { 0f, -3f, -6f }[win ? g.correctSpot : (g.correctSpot + 1) % 3]);
+			}));
+		}
+
+		[Theory, InlineData("CarChase", true), InlineData("CarChase", false), InlineData("mx", true), InlineData("mx", false)]
+		public void CarChaseChangesLanesAroundTheCarsOrCrashes(string game, bool win)
+		{
+			Assert.Equal(win, Play(game, () =>
+			{
+				dynamic g = GameManager.currentGame.GetComponent(game);
+				float y = g.player.transform.position.y;
+				GameObject[] ahead = ((GameObject[])g.enemyCars).Concat((GameObject[])g.enemyTrucks)
+					.Where(v => v != null && v.transform.position.y > y - 6 && v.transform.position.y < y + 16).ToArray();
+				int[] lanes = { 0, 1, 2 };
+				Func<int, bool> free = l => ahead.All(v => Mathf.Abs(v.transform.position.x - (l - 1) * 4.5f) > 3);
+				int lane = win ? lanes.OrderBy(l => Mathf.Abs(l - (int)g.currentPlayerLane)).First(free) : lanes.FirstOrDefault(l => !free(l));
+				if (lane != g.currentPlayerLane) Press((lane + 1).ToString());
+			}, 25));
+		}
+
+		[Theory, InlineData(true), InlineData(false)]
+		public void IntenseLooksTapsWhileTheMarkerIsInTheCentreOrTimesOut(bool win)
+		{
+			Assert.Equal(win, Play("IntenseLooks", () =>
+			{
+				IntenseLooks g = Game<IntenseLooks>();
+				if (win && Mathf.Abs(g.marker.transform.position.x) < 0.5f) Tap(0, 0);
+			}, 16));
+		}
+
+		/// <summary>Holds a finger down and drags it toward the x the aim gives, a few units a frame.</summary>
+		static Action Follow(Func<float> aim, float y, float step = 3)
+		{
+			float x = float.NaN;
+			return () =>
+			{
+				float to = aim();
+				if (float.IsNaN(x)) { x = to; Down(0, x, y); return; }
+				x += Mathf.Clamp(to - x, -step, step);
+				Move(0, x, y);
+			};
+		}
+
+		[Theory, InlineData(true), InlineData(false)]
+		public void BreakOutKeepsABallInPlayWithThePaddleOrLosesThemAll(bool win)
+		{
+			Assert.Equal(win, Play("BreakOut", Follow(() =>
+			{
+				BreakOut g = Game<BreakOut>();
+				GameObject ball = g.balls.Where(b => b.transform.position.y > -9).OrderBy(b => b.transform.position.y).FirstOrDefault();
+				if (ball == null) return 0;
+				return win ? ball.transform.position.x : (ball.transform.position.x > 0 ? -8 : 8);
+			}, -7)));
+		}
+
+		[Fact]
+		public void FishSlapSetsUpItsFishAndCountersAndWaits()
+		{
+			Host.Scenes.MicroTester.GameName = "FishSlap";
+			Load("MicroTester");
+			Run(2);
+			FishSlap g = Game<FishSlap>();
+			Assert.Equal(8, g.fish.Count(f => f != null && f.transform.parent == g.transform));
+			Assert.Equal(8, g.leftCounterNumber + g.rightCounterNumber);
+			Assert.Equal(g.leftFish.Count(l => l), g.leftCounterNumber);
+			Assert.Empty(Completes);
+			NoExceptions();
+		}
+
+		[Theory, InlineData(true), InlineData(false)]
+		public void CrystalGazeDragsEachCrystalIntoItsOutlineOrTimesOut(bool win)
+		{
+			Assert.Equal(win, Play("CrystalGaze", win ? PlaceCrystals() : new object[0], 20));
+		}
+
+		System.Collections.Generic.IEnumerable<object> PlaceCrystals()
+		{
+			CrystalGaze g = Game<CrystalGaze>();
+			while (!g.finished)
+			{
+				int k = Array.IndexOf(g.success, false);
+				Vector3 from = g.crystals[k].transform.position;
+				Down(0, from.x, from.y);
+				yield return null;
+				int grabbed = g.attachedCrystals.Max();
+				if (grabbed < 0) { Up(0, from.x, from.y); yield return null; continue; }
+				foreach (object o in Drag(from, g.highlights[grabbed].transform.position).Skip(1)) yield return o;
+			}
+		}
+
+		[Theory, InlineData(true), InlineData(false)]
+		public void MonsterFeedTapsToStayInTheGreenOrFallsOutOfIt(bool win)
+		{
+			Assert.Equal(win, Play("MonsterFeed", () => { if (win && Game<MonsterFeed>().currentLevel < 68.5f) Tap(0, 0); }));
+		}
+
+		[Theory, InlineData(true), InlineData(false)]
+		public void MouldPourTapsOnGreenOrTooEarlyAndCountsTheHint(bool win)
+		{
+			string name = null;
+			Assert.Equal(win, Play("MouldPour", () =>
+			{
+				MouldPour g = Game<MouldPour>();
+				name = g.name;
+				if (g.allowance == (win ? 2 : 1)) Press("space");
+			}));
+			Assert.Equal(win ? 0 : 1, PlayerPrefs.GetInt("TutorialFor:" + name));
+		}
+
+		[Theory, InlineData(true), InlineData(false)]
+		public void TrainRunJumpsTheGapsOrFallsIntoOne(bool win)
+		{
+			Assert.Equal(win, Play("TrainRun", win ? JumpGaps() : new object[0], 16));
+		}
+
+		System.Collections.Generic.IEnumerable<object> JumpGaps()
+		{
+			TrainRun g = Game<TrainRun>();
+			while (true)
+			{
+				if (!g.jumping && g.trains.Any(t => !t.exists && t.piece.transform.position.x < -3 && t.piece.transform.position.x > -4))
+				{
+					Down(0, 0, 0);
+					for (int f = 0; f < 12; f++) yield return null;
+					Up(0, 0, 0);
+				}
+				yield return null;
+			}
+		}
+
+		[Theory, InlineData(true), InlineData(false)]
+		public void TreeCountPutsEachTreeIntoTheMulcherOfItsRingsOrAWrongOne(bool win)
+		{
+			Assert.Equal(win, Play("TreeCount", MulchTrees(win), 16, worldUI: true));
+		}
+
+		System.Collections.Generic.IEnumerable<object> MulchTrees(bool win)
+		{
+			TreeCount g = Game<TreeCount>();
+			GameObject[] trees = Field<GameObject[]>(g, "trees");
+			int[] rings = Field<int[]>(g, "treeRingValues");
+			for (int i = 0; i < trees.Length; i++)
+			{
+				int mulcher = win ? rings[i] : rings[i] % 3 + 2;
+				foreach (object o in Drag(trees[i].transform.position, new Vector3(-4.92f + 4.92f * (mulcher - 2), 0), 8)) yield return o;
+				for (int f = 0; f < 10; f++) yield return null;
+			}
+		}
+
+		[Theory, InlineData(true), InlineData(false)]
+		public void StewCookPutsEveryFoodInThePotOrGarbage(bool win)
+		{
+			Assert.Equal(win, Play("StewCook", Cook(win)));
+		}
+
+		System.Collections.Generic.IEnumerable<object> Cook(bool win)
+		{
+			StewCook g = Game<StewCook>();
+			while (true)
+			{
+				int food = Enumerable.Range(0, g.spinningFoods.Length).FirstOrDefault(i => !g.spinningFoodsDone[i] && g.spinningFoods[i].transform.position.y < 6
+					&& (win ? Enumerable.Range(0, g.requiredFoodNumbers.Length).Any(j => !g.requiredFoodDone[j] && g.requiredFoodNumbers[j] == g.spinningFoodsValues[i]) : !g.spinningFoodsGood[i]), -1);
+				if (food < 0) { yield return null; continue; }
+				foreach (object o in Drag(g.spinningFoods[food].transform.position, new Vector3(0, -7))) yield return o;
+			}
+		}
+
+		[Theory, InlineData(true), InlineData(false)]
+		public void SpaceBreatheLaunchesTheSpacemenPastTheAsteroidOrIntoIt(bool win)
+		{
+			Assert.Equal(win, Play("SpaceBreathe", () =>
+			{
+				SpaceBreathe g = Game<SpaceBreathe>();
+				float rock = g.asteroids[0].transform.position.y;
+				bool ready = g.currentSpaceman < 3 && (g.currentSpaceman == 0 || g.spaceman[g.currentSpaceman - 1].transform.position.x >= 7);
+				if (ready && (win ? rock > 4 && rock < 8 : rock > -8 && rock < -6)) Press("space");
+			}));
+		}
+
+		[Theory, InlineData(true), InlineData(false)]
+		public void hxKeepsThePlatesFilledOrOverfillsOne(bool win)
+		{
+			Assert.Equal(win, Play("hx", () =>
+			{
+				hx g = Game<hx>();
+				int plate = Array.FindIndex(g.plateFullness, f => win ? f <= 1 : f >= 2);
+				if (plate >= 0) Tap(g.plates[plate].transform.position.x, 0);
+			}, worldUI: true));
+		}
+
+		[Theory, InlineData(true), InlineData(false)]
+		public void LightCombinePlugsTheRightLensesOrTimesOut(bool win)
+		{
+			Assert.Equal(win, Play("LightCombine", win ? CombineLenses() : new object[0], 16));
+		}
+
+		System.Collections.Generic.IEnumerable<object> CombineLenses()
+		{
+			LightCombine g = Game<LightCombine>();
+			while (true)
+			{
+				int lens = g.reloading ? -1 : g.lensChoices.FirstOrDefault(c => !g.lensesPlugged[c], -1);
+				if (lens < 0) { yield return null; continue; }
+				foreach (object o in Drag(g.allowableLenses[lens].transform.position, g.plugLocation + new Vector3(1, -1))) yield return o;
+			}
+		}
+
+		[Theory, InlineData(true), InlineData(false)]
+		public void SharkAvoidSwimsUpPastTheSharksOrIsCaught(bool win)
+		{
+			Assert.Equal(win, Play("SharkAvoid", () =>
+			{
+				SharkAvoid g = Game<SharkAvoid>();
+				Vector3 p = g.player.transform.position;
+				bool wait = g.sharks.Any(s => s.transform.position.y - 0.4f > p.y - 1 && s.transform.position.y - 0.4f < p.y + 2.5f && Mathf.Abs(s.transform.position.x - p.x) < 5);
+				if (win ? !wait && g.playerDest < p.y + 0.5f : p.y < g.sharks[0].transform.position.y - 0.4f) Tap(0, 0);
+			}, difficulty: 2));
+			Assert.True(win || Game<SharkAvoid>().player.transform.parent.name.StartsWith("sharkPrefab"));
+		}
+
+		[Theory, InlineData(true), InlineData(false)]
+		public void SortItemsDropsEachItemIntoItsPipeOrLetsOneBeCarriedOff(bool win)
+		{
+			float[] from = { -7, -1.5f, 4 };
+			Assert.Equal(win, Play("SortItems", () =>
+			{
+				foreach (dynamic d in ((dynamic)GameManager.currentGame.GetComponent("SortItems")).items)
+				{
+					float x = d.item.transform.position.x;
+					if (win && d.clamped && x > from[d.itemValue] && x < from[d.itemValue] + 3) { Tap(x, 0); break; }
+				}
+			}, 25));
 		}
 	}
 }

@@ -170,7 +170,7 @@ namespace Game.Tests
 					float[] x = { g.leftLimit[lane], g.center[lane], g.rightLimit[lane] };
 					GameObject[] cannons = { g.cannon1[lane], g.cannon2[lane], g.cannon3[lane] };
 					bool[] danger = Enumerable.Range(0, 3).Select(k => Charging(cannons[k], g.cannonStep1)
-						|| g.GetComponentsInChildren<Host.Microgames.Shot>().Any(n => Mathf.Abs(n.transform.position.x - x[k]) < 0.5f && n.transform.position.y > g.characters[lane].transform.position.y)).ToArray();
+						|| g.GetComponentsInChildren<ConstantObjectMovement>().Any(n => Mathf.Abs(n.transform.position.x - x[k]) < 0.5f && n.transform.position.y > g.characters[lane].transform.position.y)).ToArray();
 					float to = x[Spot(danger, g.playerLocation[lane], win)];
 					if (down) Move(lane, to, -4); else Down(lane, to, -4);
 				}
@@ -187,7 +187,7 @@ namespace Game.Tests
 				PeanutCannon g = Game<PeanutCannon>();
 				GameObject[] cannons = { g.cannon1, g.cannon2, g.cannon3 };
 				bool[] danger = cannons.Select(c => Charging(c, g.cannonStep1)
-					|| g.GetComponentsInChildren<Host.Microgames.Shot>().Any(n => Mathf.Abs(n.transform.position.x - c.transform.position.x) < 0.5f && n.transform.position.y > g.player.transform.position.y)).ToArray();
+					|| g.GetComponentsInChildren<ConstantObjectMovement>().Any(n => Mathf.Abs(n.transform.position.x - c.transform.position.x) < 0.5f && n.transform.position.y > g.player.transform.position.y)).ToArray();
 				float to = cannons[Spot(danger, g.playerLocation - 1, win)].transform.position.x;
 				if (down) Move(0, to, -4); else Down(0, to, -4);
 				down = true;

@@ -39,13 +39,13 @@ namespace Host.Scenes
 
 			TheaterManager manager = theater.AddComponent<TheaterManager>();
 			manager.theaterHolder = holder;
-			manager.stageWall = Pieces("StageWall");
-			manager.stageFloor = Pieces("StageFloor");
-			manager.ceiling = Pieces("Ceiling");
-			manager.theaterWall = Pieces("TheaterWall");
-			manager.theaterFloor = Pieces("TheaterFloor");
-			manager.curtain = Pieces("Curtain");
-			manager.chairs = Pieces("Chairs");
+			manager.stageWall = Pieces("StageWall", true);
+			manager.stageFloor = Pieces("StageFloor", true);
+			manager.ceiling = Pieces("Ceiling", true);
+			manager.theaterWall = Pieces("TheaterWall", true);
+			manager.theaterFloor = Pieces("TheaterFloor", true);
+			manager.curtain = Pieces("Curtain", true);
+			manager.chairs = Pieces("Chairs", true);
 			manager.display1 = Art.Object("Display1", theater.transform, 14, 11).AddComponent<TextMesh>();
 			manager.display2 = Art.Object("Display2", theater.transform, 9, 19).AddComponent<TextMesh>();
 
@@ -79,8 +79,8 @@ namespace Host.Scenes
 			Button("SoundtrackButton", null, SoundtrackX, ShowY, 2.5f, 2).AddComponent<SoundtrackButton>();
 		}
 
-		/// <summary>The three variants of a part: prefabs with their VariablePrefix, the tappable ones with a button.</summary>
-		static GameObject[] Pieces(string part)
+		/// <summary>The three variants of a part: prefabs with their VariablePrefix, the tappable ones (in the Theater) with a button.</summary>
+		public static GameObject[] Pieces(string part, bool buttons)
 		{
 			var pieces = new GameObject[3];
 			for (int i = 0; i < pieces.Length; i++)
@@ -91,7 +91,7 @@ namespace Host.Scenes
 					v.variablePrefix = part + ":";
 					v.objectTypeImage = Art.Sprite(part);
 					v.unlockText = part + " " + i;
-					if (System.Array.IndexOf(tappable, part) < 0) return;
+					if (!buttons || System.Array.IndexOf(tappable, part) < 0) return;
 					go.AddComponent<ButtonSquare>();
 					go.AddComponent<TheaterPieceChange>();
 				});

@@ -1,7 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using Scene = Host.Scenes.Theater;
+using Hub = Host.Scenes.Theater;
 
 namespace Game.Tests
 {
@@ -18,7 +18,7 @@ namespace Game.Tests
 
 		static void Press(string hubButton)
 		{
-			Tap(Scene.Hub.First(b => b.name == hubButton).x, Scene.HubY);
+			Tap(Hub.Hub.First(b => b.name == hubButton).x, Hub.HubY);
 			Run(0.3f);
 		}
 
@@ -116,7 +116,7 @@ namespace Game.Tests
 
 		static void TapSong(string type)
 		{
-			var b = Scene.Songs.First(s => s.type == type);
+			var b = Hub.Songs.First(s => s.type == type);
 			Tap(b.x, b.y);
 			Run(0.2f);
 		}
@@ -137,7 +137,7 @@ namespace Game.Tests
 			Assert.Equal(0, Ledger().pieces.worlds.transform.localPosition.x);
 			Assert.Equal("PackingPeanutFactory", Ledger().world.basic.worldNameVar);
 			string[] open = { "Opening", "Entracte" };
-			foreach (var s in Scene.Songs)
+			foreach (var s in Hub.Songs)
 				Assert.Equal(open.Contains(s.type), GameObject.Find(s.type + "Button").GetComponent<TheaterSongLoader>().allowed);
 
 			TapSong("Reprise");
@@ -186,7 +186,7 @@ namespace Game.Tests
 		public void TheSoundtrackButtonOpensTheAlbumsAddress()
 		{
 			Open(1);
-			Tap(Scene.SoundtrackX, Scene.ShowY);
+			Tap(Hub.SoundtrackX, Hub.ShowY);
 			Assert.Contains(Logs, l => l.StartsWith("Application.OpenURL https://play.spotify.com/album/"));
 		}
 
@@ -195,7 +195,7 @@ namespace Game.Tests
 		{
 			Open();
 			Assert.Equal(Color.gray, GameObject.Find("TheShowButton").GetComponent<SpriteRenderer>().color);
-			Tap(Scene.ShowX, Scene.ShowY);
+			Tap(Hub.ShowX, Hub.ShowY);
 			Run(1);
 			Assert.Equal("You need more people before you put on a show!", Dismiss().Replace("\n", " "));
 			Assert.DoesNotContain("TheShow", Loads);
@@ -204,7 +204,7 @@ namespace Game.Tests
 			Load("Theater");
 			Run(3);
 			Assert.NotEqual(Color.gray, GameObject.Find("TheShowButton").GetComponent<SpriteRenderer>().color);
-			Tap(Scene.ShowX, Scene.ShowY);
+			Tap(Hub.ShowX, Hub.ShowY);
 			Assert.Equal(TheaterStatus.Show, TheaterController.currentState);
 			Assert.True(RunUntil(() => Loads.Contains("TheShow"), 1));
 		}

@@ -71,6 +71,7 @@ namespace Host.Scenes
 				ChangeTheaterState change = button.AddComponent<ChangeTheaterState>();
 				change.newState = b.state;
 				change.allowedStates = b.from;
+				button.AddComponent<HideForShow>();
 			}
 			FirstTimeTheaterNotifier hint = GameObject.Find("CustomizeButton").AddComponent<FirstTimeTheaterNotifier>();
 			hint.toCheck = "TheaterCustomizeHint";

@@ -98,6 +98,8 @@ namespace Game.Tests
 				Run(0.1f);
 				Assert.Equal(t.expected, PlayerPrefs.GetInt(t.part + "Selection"));
 				Assert.Equal(t.part + t.expected, Piece(t.part).GetComponent<SpriteRenderer>().sprite.name);
+				Assert.True(TheaterController.customizing && Find<HighlightGlow>().GetComponent<SpriteRenderer>().color.a > 0.5f);
+				Run(1);
 			}
 			Assert.Equal(0, PlayerPrefs.GetInt("StageWallSelection"));
 			Tap(taps[2].at.x, taps[2].at.y);
@@ -206,6 +208,7 @@ namespace Game.Tests
 			Assert.NotEqual(Color.gray, GameObject.Find("TheShowButton").GetComponent<SpriteRenderer>().color);
 			Tap(Hub.ShowX, Hub.ShowY);
 			Assert.Equal(TheaterStatus.Show, TheaterController.currentState);
+			Assert.Equal(0, GameObject.Find("HomeButton").GetComponent<SpriteRenderer>().color.a);
 			Assert.True(RunUntil(() => Loads.Contains("TheShow"), 1));
 		}
 	}

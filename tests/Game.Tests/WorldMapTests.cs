@@ -1,7 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using Scene = Host.Scenes.WorldSelect;
+using MapScene = Host.Scenes.WorldSelect;
 
 namespace Game.Tests
 {
@@ -145,7 +145,7 @@ namespace Game.Tests
 			Assert.Equal("Museum", map.worldName.text);
 			Assert.Equal("Museum", PlayerPrefs.GetString("LastWorldVisited"));
 
-			TapPlaybill(Scene.Close);
+			TapPlaybill(MapScene.Close);
 			Assert.Equal(MapStatus.Clear, WorldMapManager.currentState);
 			Run(1.5f);
 			Assert.Equal(-40, map.playbill.position.y, 2);
@@ -164,7 +164,7 @@ namespace Game.Tests
 		{
 			Map("Museum");
 			TapWorld("Museum");
-			TapPlaybill(Scene.HardMode);
+			TapPlaybill(MapScene.HardMode);
 			Assert.False(Master.hardMode);
 			Assert.Equal(MapStatus.Notification, WorldMapManager.currentState);
 			Assert.Equal("Get to 25 games on this level first!", Find<NotificationManager>().GetComponent<TextManager>().lines[0].dialogue.Replace("\n", " "));
@@ -172,9 +172,9 @@ namespace Game.Tests
 			Assert.Equal(MapStatus.Confirmation, WorldMapManager.currentState);
 
 			PlayerPrefs.SetInt("MuseumEnd3Played", 1);
-			Tap(Scene.HardMode.x, Scene.HardMode.y);
+			Tap(MapScene.HardMode.x, MapScene.HardMode.y);
 			Assert.True(Master.hardMode);
-			Tap(Scene.HardMode.x, Scene.HardMode.y);
+			Tap(MapScene.HardMode.x, MapScene.HardMode.y);
 			Assert.False(Master.hardMode);
 			NoExceptions();
 		}
@@ -189,7 +189,7 @@ namespace Game.Tests
 				PlayerPrefs.SetString("LastWorldVisited", world);
 				Map(world);
 				TapWorld(world);
-				TapPlaybill(Scene.Go);
+				TapPlaybill(MapScene.Go);
 				RevealU transition = Find<RevealU>();
 				Assert.Equal(Master.currentWorld.basic.worldNameFull.Replace(" ", "\n"), transition.title[0].GetComponent<TextMesh>().text);
 				Assert.Same(Master.currentWorld.audio.transitionIn, AudioManager.instance.transition.clip);
@@ -218,7 +218,7 @@ namespace Game.Tests
 				TapWorld("Theater");
 				Run(0.1f);
 				Assert.True(Master.hardMode);
-				TapPlaybill(Scene.Go);
+				TapPlaybill(MapScene.Go);
 				Assert.True(RunUntil(() => Application.loadedLevelName == "TheShow", 2));
 			}
 			finally { Host.Scenes.GameStart.SettingsOverride = null; }
@@ -231,19 +231,19 @@ namespace Game.Tests
 			TapWorld("PackingPeanutFactory");
 			Run(1.5f);
 			Assert.False(GameObject.Find("PeanutFinale").GetComponent<ButtonSquare>().enabled);
-			Tap(Scene.PeanutFinale.x, Scene.PeanutFinale.y);
+			Tap(MapScene.PeanutFinale.x, MapScene.PeanutFinale.y);
 			Assert.Equal("PackingPeanutFactory", Master.currentWorld.basic.worldNameVar);
 
 			Restart();
 			map = Map("Finale");
 			TapWorld("PackingPeanutFactory");
 			Assert.Equal("Finale", Master.currentWorld.basic.worldNameVar);
-			TapPlaybill(Scene.PeanutFinale);
+			TapPlaybill(MapScene.PeanutFinale);
 			Assert.Equal("PackingPeanutFactory", Master.currentWorld.basic.worldNameVar);
 			Assert.Equal(MapStatus.Confirmation, WorldMapManager.currentState);
 			Run(0.1f);
 			Assert.Equal("Packing Peanut Factory", map.worldName.text);
-			Tap(Scene.PeanutFinale.x, Scene.PeanutFinale.y);
+			Tap(MapScene.PeanutFinale.x, MapScene.PeanutFinale.y);
 			Assert.Equal("Finale", Master.currentWorld.basic.worldNameVar);
 			NoExceptions();
 		}
@@ -253,7 +253,7 @@ namespace Game.Tests
 		{
 			Map("Museum");
 			TapWorld("Museum");
-			TapPlaybill(Scene.HighScores);
+			TapPlaybill(MapScene.HighScores);
 			Assert.Equal(MapStatus.HighScore, WorldMapManager.currentState);
 			LevelHighScoreScreen screen = Find<LevelHighScoreScreen>();
 			Assert.Equal("Museum", screen.gameNameText.text);
@@ -269,7 +269,7 @@ namespace Game.Tests
 		public void TheOptionsMenuTogglesSoundAndMusicClosesAndReturnsToTheTitle()
 		{
 			Map();
-			TapAt(Scene.MenuButton);
+			TapAt(MapScene.MenuButton);
 			Assert.Equal(MapStatus.Menu, WorldMapManager.currentState);
 			TapMenu("Options");
 			TapMenu("Music");
@@ -284,7 +284,7 @@ namespace Game.Tests
 			Assert.Equal(MapStatus.Clear, WorldMapManager.currentState);
 			Assert.True(RunUntil(() => Find<WorldMenuManager>() == null, 2));
 
-			TapAt(Scene.MenuButton);
+			TapAt(MapScene.MenuButton);
 			TapMenu("Title Screen");
 			Assert.Equal(MapStatus.Returning, WorldMapManager.currentState);
 			Assert.True(RunUntil(() => Application.loadedLevelName == "TitleScreen", 2));
@@ -295,7 +295,7 @@ namespace Game.Tests
 		public void UnlockSavingOpensThePurchaseNoteWhichAnswersUnpaidAndCloses()
 		{
 			Map();
-			TapAt(Scene.MenuButton);
+			TapAt(MapScene.MenuButton);
 			Run(1);
 			TapAt(GameObject.Find("UnlockSaving").transform.position);
 			Assert.True(Master.notifying);

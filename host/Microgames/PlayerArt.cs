@@ -5,9 +5,20 @@ namespace Host.Microgames
 {
 	public static class PlayerArt
 	{
+		/// <summary>The player in a microgame's prefab.</summary>
 		public static GameObject Make(Transform parent, float x = 0, float y = 0)
 		{
-			GameObject go = Art.Object("Player", parent, x, y);
+			return Dress(Art.Object("Player", parent, x, y));
+		}
+
+		/// <summary>The player as a prefab of its own, for the games that instantiate it.</summary>
+		public static GameObject Prefab()
+		{
+			return Art.Prefab("Player", go => Dress(go).AddComponent<SpriteRenderer>());
+		}
+
+		static GameObject Dress(GameObject go)
+		{
 			PlayerManager player = go.AddComponent<PlayerManager>();
 			player.hair = Wardrobe.Items("Hair");
 			player.eyes = Wardrobe.Items("Eyes");

@@ -171,5 +171,21 @@ namespace Game.Tests
 			Next(game);
 			Assert.False(Play(9));
 		}
+	
+		[Fact]
+		public void PlatformJumpIsWonByJumpingEachBadGuyAndLostToTheFirst()
+		{
+			PlatformJump game = Start<PlatformJump>();
+			int frames = 0;
+			Assert.True(Play(9, () =>
+			{
+				float px = game.player.transform.position.x;
+				bool ahead = System.Array.Exists(game.enemies, e => e != null && e.transform.position.x - px is > 1.5f and < 3.5f);
+				if (frames > 0 && ++frames > 10) { Up(0, 0, 0); frames = 0; }
+				else if (frames == 0 && ahead && game.canJump) { Down(0, 0, 0); frames = 1; }
+			}));
+			Next(game);
+			Assert.False(Play(9));
+		}
 	}
 }

@@ -187,5 +187,20 @@ namespace Game.Tests
 			Next(game);
 			Assert.False(Play(9));
 		}
+	
+		[Fact]
+		public void SpectroMeterIsWonByHoldingTheMeterUnderEachHiddenGhostAndLostOnTheTimer()
+		{
+			SpectroMeter game = Start<SpectroMeter>();
+			Assert.True(Play(21, () =>
+			{
+				Vector3 ghost = game.locations[game.currentLocation];
+				Steer(game.meter.transform.position - Vector3.up, ghost.x, ghost.y - 3);
+			}));
+			Assert.Equal(game.goal, game.progress);
+			Up(0, 0, 0); held = null;
+			Next(game);
+			Assert.False(Play(21));
+		}
 	}
 }

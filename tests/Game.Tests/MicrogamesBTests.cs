@@ -202,5 +202,22 @@ namespace Game.Tests
 			Next(game);
 			Assert.False(Play(21));
 		}
+	
+		[Fact]
+		public void VacuumSuckIsWonByCapturingEveryGhostAndLostWhenOneEscapes()
+		{
+			VacuumSuck game = Start<VacuumSuck>();
+			Assert.True(Play(11, () =>
+			{
+				Vector3 target = game.vacuum.transform.position + new Vector3(0, game.vacuumDifference, 0);
+				foreach (GameObject ghost in game.ghosts)
+					if (ghost.transform.parent != game.vacuum.transform && (target == game.vacuum.transform.position || ghost.transform.position.y > target.y)) target = ghost.transform.position;
+				// at a hand's speed: the game catches by where the vacuum was before it moved this frame
+				Steer(game.vacuum.transform.position, Mathf.Clamp(target.x, -8.8f, 8.8f), Mathf.Max(target.y - game.vacuumDifference, -8.8f), 0.5f);
+			}));
+			Up(0, 0, 0); held = null;
+			Next(game);
+			Assert.False(Play(11));
+		}
 	}
 }

@@ -60,6 +60,13 @@ namespace Game.Tests
 			Move(0, held.Value.x, held.Value.y);
 		}
 
+		/// <summary>A finger held down (put down on the first frame) and moved to the point.</summary>
+		void Hold(float x, float y)
+		{
+			if (held == null) Down(0, x, y); else Move(0, x, y);
+			held = new Vector2(x, y);
+		}
+
 		static float Third(int spot) { return (spot - 1) * 6; }
 
 		[Fact]
@@ -218,6 +225,18 @@ namespace Game.Tests
 			Up(0, 0, 0); held = null;
 			Next(game);
 			Assert.False(Play(11));
+		}
+	
+		[Fact]
+		public void DalteviaSingIsWonHoldingTheFingerAtTheMarkersHeightAndLostFarFromIt()
+		{
+			DalteviaSing game = Start<DalteviaSing>();
+			float top = game.playerPointerLimitTop, bottom = game.playerPointerLimitBottom;
+			Assert.True(Play(11, () => Hold(0, bottom + (top - bottom) * (game.goalPointer.transform.position.y - 2.1f) / 3.4f)));
+			Up(0, 0, 0); held = null;
+			game = Next(game);
+			Assert.False(Play(11, () => Hold(0, game.goalPointer.transform.position.y > 3.8f ? bottom : top)));
+			Assert.Equal(0, game.health);
 		}
 	}
 }

@@ -238,5 +238,15 @@ namespace Game.Tests
 			Assert.False(Play(11, () => Hold(0, game.goalPointer.transform.position.y > 3.8f ? bottom : top)));
 			Assert.Equal(0, game.health);
 		}
+	
+		[Fact]
+		public void DemonActIsWonByFastTapsAndLostBySlowOnes()
+		{
+			DemonAct game = Start<DemonAct>();
+			Assert.True(Play(9, () => Tap(0, 0)));
+			Assert.Equal(1, game.progress);
+			Next(game);
+			Assert.False(Play(9, () => { if (Time.frameCount % 25 == 0) Tap(0, 0); }));
+		}
 	}
 }

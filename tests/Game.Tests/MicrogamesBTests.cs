@@ -248,5 +248,19 @@ namespace Game.Tests
 			Next(game);
 			Assert.False(Play(9, () => { if (Time.frameCount % 25 == 0) Tap(0, 0); }));
 		}
+	
+		[Fact]
+		public void DorbenixArrangeIsWonWithEachDiscOnItsSeatAndLostOnTheTimer()
+		{
+			DorbenixArrange game = Start<DorbenixArrange>();
+			Assert.Contains(false, game.done);
+			Assert.True(Play(12, () =>
+			{
+				int i = System.Array.IndexOf(game.done, false);
+				if (i >= 0) Drag(game.loose[i].transform.position.x, game.loose[i].transform.position.y, game.locations[i].x, game.locations[i].y);
+			}));
+			Next(game);
+			Assert.False(Play(12));
+		}
 	}
 }

@@ -262,5 +262,21 @@ namespace Game.Tests
 			Next(game);
 			Assert.False(Play(12));
 		}
+	
+		[Fact]
+		public void PianoPlayIsWonByTheRedKeysInARowAndAWrongKeyStartsItAgain()
+		{
+			PianoPlay game = Start<PianoPlay>();
+			System.Func<int, Vector3> key = k => game.keys[k].transform.position;
+			Assert.True(Play(9, () => { Tap(key(game.desiredKey[0]).x, key(0).y); Run(0.1f); }));
+			game = Next(game);
+			Tap(key(game.desiredKey[0]).x, key(0).y);
+			Tap(key(game.desiredKey[0]).x, key(0).y);
+			Assert.Equal(2, game.gameProgress);
+			Run(0.6f);
+			Tap(key((game.desiredKey[0] + 1) % 6).x, key(0).y);
+			Assert.Equal(0, game.gameProgress);
+			Assert.False(Play(9));
+		}
 	}
 }

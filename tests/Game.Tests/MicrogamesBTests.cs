@@ -278,5 +278,18 @@ namespace Game.Tests
 			Assert.Equal(0, game.gameProgress);
 			Assert.False(Play(9));
 		}
+	
+		[Fact]
+		public void HellEscapeIsWonByBlastingEachArmInItsColumnAndLostWhenOneReachesTheEnd()
+		{
+			HellEscape game = Start<HellEscape>();
+			Assert.True(Play(9, () =>
+			{
+				int arm = System.Array.FindIndex(game.demonArmProgress, p => p > 3.2f);
+				if (arm >= 0) Tap(game.demonArms[arm].transform.position.x, 0);
+			}));
+			Next(game);
+			Assert.False(Play(9));
+		}
 	}
 }

@@ -14,6 +14,8 @@ namespace Game.Tests
 			Host.Scenes.MicroTester.GameName = typeof(T).Name;
 			Load("MicroTester");
 			Run(0.1f);
+			// the world UI that games recolour (the world run has one)
+			if (GameObject.FindGameObjectWithTag("WorldUI") == null) new GameObject("WorldUI").tag = "WorldUI";
 			return Find<T>();
 		}
 
@@ -290,6 +292,19 @@ namespace Game.Tests
 			}));
 			Next(game);
 			Assert.False(Play(9));
+		}
+	
+		[Fact]
+		public void MineralStealIsWonByHoldingPastTheLasersToTheDiamondAndLostWaitingUnderOne()
+		{
+			MineralSteal game = Start<MineralSteal>();
+			Assert.True(Play(8, () => Hold(0, 0)));
+			Assert.Equal(game.robot.transform, game.diamond.transform.parent);
+			Up(0, 0, 0); held = null;
+			game = Next(game);
+			Tap(0, 0);
+			Assert.False(Play(8));
+			Assert.True(game.failBackMove);
 		}
 	}
 }

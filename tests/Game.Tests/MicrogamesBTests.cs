@@ -306,5 +306,25 @@ namespace Game.Tests
 			Assert.False(Play(8));
 			Assert.True(game.failBackMove);
 		}
+	
+		[Fact]
+		public void RolePlayIsWonByHittingAndBlockingTheAttacksAndLostWhenThePlayerFalls()
+		{
+			RolePlay game = Start<RolePlay>();
+			float attack = -1;
+			Assert.True(Play(21, () =>
+			{
+				if (!game.enemyAttacking) attack = -1;
+				else if (attack < 0) attack = Time.time;
+				if (game.playerCooldown >= 0) return;
+				if (!game.enemyAttacking) Tap(4, 0);
+				else if (Time.time - attack > 0.2f && !game.playerDefending) Tap(-4, 0);
+			}));
+			Assert.Equal(0, game.enemyHealth);
+			Assert.Equal(100, game.playerHealth);
+			game = Next(game);
+			Assert.False(Play(21));
+			Assert.True(game.playerHealth <= 0);
+		}
 	}
 }

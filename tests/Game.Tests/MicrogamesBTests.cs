@@ -326,5 +326,25 @@ namespace Game.Tests
 			Assert.False(Play(21));
 			Assert.True(game.playerHealth <= 0);
 		}
+	
+		[Fact]
+		public void BalloonPopIsWonByPoppingTheCEOsBalloonsAndShootingThemAndLostWhenTheShotsAreWasted()
+		{
+			Host.Scenes.MicroTester.Difficulty = 2;
+			BalloonPop game = Start<BalloonPop>();
+			Assert.True(game.balloons[game.CEOLocations[0]]);
+			Assert.True(Play(9, () =>
+			{
+				int ceo = System.Array.Find(game.CEOLocations, c => !game.shot[c]);
+				Tap(game.faceSpots[ceo].x, game.faceSpots[ceo].y);
+			}));
+			Assert.True(System.Array.TrueForAll(game.CEOLocations, c => game.shot[c]));
+			game = Next(game);
+			int other = System.Linq.Enumerable.First(System.Linq.Enumerable.Range(0, 8), i => System.Array.IndexOf(game.CEOLocations, i) < 0);
+			for (int i = 0; i < 9; i++) Tap(game.faceSpots[other].x, game.faceSpots[other].y);
+			foreach (int ceo in game.CEOLocations) { Tap(game.faceSpots[ceo].x, game.faceSpots[ceo].y); Tap(game.faceSpots[ceo].x, game.faceSpots[ceo].y); }
+			Assert.Equal(0, game.shotsLeft);
+			Assert.False(Play(9));
+		}
 	}
 }

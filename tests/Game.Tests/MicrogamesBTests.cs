@@ -346,5 +346,19 @@ namespace Game.Tests
 			Assert.Equal(0, game.shotsLeft);
 			Assert.False(Play(9));
 		}
+	
+		[Fact]
+		public void VolcanoEscapeIsWonByJumpingEachBoulderAndLostToTheFirst()
+		{
+			VolcanoEscape game = Start<VolcanoEscape>();
+			Assert.True(Play(9, () =>
+			{
+				float px = game.player.transform.position.x;
+				if (System.Array.Exists(game.boulders, b => b != null && b.transform.position.x - px is > 3.5f and < 5.5f) && game.jumpCounter == Mathf.PI) Tap(0, 0);
+			}));
+			Assert.Equal(game.numberOfBoulders, game.bouldersSent);
+			Next(game);
+			Assert.False(Play(9));
+		}
 	}
 }

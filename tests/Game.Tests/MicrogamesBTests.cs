@@ -360,5 +360,25 @@ namespace Game.Tests
 			Next(game);
 			Assert.False(Play(9));
 		}
+	
+		/// <summary>PhoneCall's number dialled on its keypad.</summary>
+		static void Dial(PhoneCall game, string number)
+		{
+			foreach (char digit in number) Tap(game.numbers[digit - '1'].transform.position.x, game.numbers[digit - '1'].transform.position.y);
+		}
+
+		[Fact]
+		public void PhoneCallIsWonByDiallingTheNumberFoundInTheBookAndLostOnAWrongOne()
+		{
+			PhoneCall game = Start<PhoneCall>();
+			Assert.NotEqual(0, game.currentPage);
+			while (game.currentPage != 0) Tap(game.upButton.transform.position.x, game.upButton.transform.position.y);
+			Assert.Contains(game.pages[0].numberText, game.displayText.text);
+			Dial(game, game.pages[0].phoneNumber);
+			Assert.True(Play(1));
+			game = Next(game);
+			Dial(game, "5551111");
+			Assert.False(Play(17));
+		}
 	}
 }

@@ -380,5 +380,26 @@ namespace Game.Tests
 			Dial(game, "5551111");
 			Assert.False(Play(17));
 		}
+	
+		/// <summary>TarotCards' top and bottom cards that match the shown ones (or that don't), tapped once the deal is done.</summary>
+		static void TarotPlan(TarotCards game, bool match)
+		{
+			if (game.checking || game.topSelection != -1 || game.cardsTop[0].transform.localScale.x != 1) return;
+			int top = System.Array.FindIndex(game.topValues, v => (v == game.correctTopNumber) == match);
+			int bottom = System.Array.FindIndex(game.bottomValues, v => (v == game.correctBottomNumber) == match);
+			Tap(game.cardsTop[top].transform.position.x, game.cardsTop[top].transform.position.y);
+			Tap(game.cardsBottom[bottom].transform.position.x, game.cardsBottom[bottom].transform.position.y);
+		}
+
+		[Fact]
+		public void TarotCardsIsWonByEnoughMatchingPairsAndLostByWrongOnes()
+		{
+			TarotCards game = Start<TarotCards>();
+			Assert.True(Play(21, () => TarotPlan(game, true)));
+			Assert.Equal(game.goal, game.progress);
+			game = Next(game);
+			Assert.False(Play(21, () => TarotPlan(game, false)));
+			Assert.Equal(0, game.progress);
+		}
 	}
 }

@@ -1,5 +1,6 @@
 // Microgames, part B: each runs in the MicroTester scene from its start, is won by touches (or keys) and lost.
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -62,6 +63,9 @@ namespace Game.Tests
 			Move(0, held.Value.x, held.Value.y);
 		}
 
+		/// <summary>The held finger lifted.</summary>
+		void Lift() { Up(0, 0, 0); held = null; }
+
 		/// <summary>A finger held down (put down on the first frame) and moved to the point.</summary>
 		void Hold(float x, float y)
 		{
@@ -69,17 +73,19 @@ namespace Game.Tests
 			held = new Vector2(x, y);
 		}
 
+		static void Tap(Vector3 point) { Tap(point.x, point.y); }
+
 		static float Third(int spot) { return (spot - 1) * 6; }
 
 		[Fact]
 		public void GuardDogWinsByWalkingToTheHiddenDoorAndLosesOnTheTimer()
 		{
 			GuardDog dog = Start<GuardDog>();
-			Assert.True(Play(7, () => { if (dog.inPlace && !dog.spotted && Finger.GetExists(0) == false) Tap(Third(dog.characterGoal), 0); }));
+			Assert.True(Play(7, () => { if (dog.inPlace && !dog.spotted && !Finger.GetExists(0)) Tap(Third(dog.characterGoal), 0); }));
 			Next(dog);
 			Assert.False(Play(7));
 		}
-	
+
 		[Fact]
 		public void PaperFileWinsWhenEachPaperIsDraggedToItsPileAndCountsTheFailuresForItsTip()
 		{
@@ -93,14 +99,14 @@ namespace Game.Tests
 			Assert.False(Play(8));
 			Assert.Equal(2, PlayerPrefs.GetInt(key));
 		}
-	
+
 		[Fact]
 		public void PeterTapperWinsByRefillingEachEmptyGlassAndLosesOnASpillOrAnEmptyGlass()
 		{
 			PeterTapper game = Start<PeterTapper>();
 			Assert.True(Play(9, () =>
 			{
-				int empty = System.Array.FindIndex(game.tables, t => !t.full);
+				int empty = Array.FindIndex(game.tables, t => !t.full);
 				if (empty >= 0) Tap(empty % 2 == 0 ? -4 : 4, empty < 2 ? 2 : -6);
 			}));
 			game = Next(game);
@@ -113,7 +119,7 @@ namespace Game.Tests
 		/// <summary>DemonShowdown's player steered, while the arms get ready, onto the row of a resting arm (or of an attacking one).</summary>
 		void DemonShowdownPlan(DemonShowdown game, bool intoArms)
 		{
-			int row = System.Array.IndexOf(game.tentacleGoing, intoArms);
+			int row = Array.IndexOf(game.tentacleGoing, intoArms);
 			float y = game.stage == 1 && row >= 0 ? game.tentacles[row].transform.position.y : game.player.transform.position.y;
 			Steer(game.player.transform.position, 0, y);
 		}
@@ -123,11 +129,11 @@ namespace Game.Tests
 		{
 			DemonShowdown game = Start<DemonShowdown>();
 			Assert.True(Play(12, () => DemonShowdownPlan(game, false)));
-			Up(0, 0, 0); held = null;
+			Lift();
 			game = Next(game);
 			Assert.False(Play(12, () => DemonShowdownPlan(game, true)));
 		}
-	
+
 		/// <summary>DodgeFire's player steered to the nearest lane with no fireball coming (or to one with a fireball coming).</summary>
 		void DodgeFirePlan(DodgeFire game, bool intoFire)
 		{
@@ -147,11 +153,11 @@ namespace Game.Tests
 		{
 			DodgeFire game = Start<DodgeFire>();
 			Assert.True(Play(13, () => DodgeFirePlan(game, false)));
-			Up(0, 0, 0); held = null;
+			Lift();
 			game = Next(game);
 			Assert.False(Play(13, () => DodgeFirePlan(game, true)));
 		}
-	
+
 		[Fact]
 		public void MineCartReachesTheTrackEndWhenEachRockAndShutGateIsTappedAndLosesToTheFirst()
 		{
@@ -160,27 +166,27 @@ namespace Game.Tests
 			Assert.Contains(true, game.gate);
 			Assert.True(Play(14, () =>
 			{
-				int i = System.Array.FindIndex(game.obstacles, o => o.transform.position.x is > -8 and < 8 && game.exists[System.Array.IndexOf(game.obstacles, o)]);
+				int i = Enumerable.Range(0, game.obstacles.Length).FirstOrDefault(o => game.exists[o] && game.obstacles[o].transform.position.x is > -8 and < 8, -1);
 				if (i >= 0) Tap(game.obstacles[i].transform.position.x, 0);
 			}));
 			Next(game);
 			Assert.False(Play(14));
 		}
-	
+
 		[Fact]
 		public void RideShootIsWonWhenEveryShelfIsShotClearAndLostOnTheTimer()
 		{
 			RideShoot game = Start<RideShoot>();
 			Assert.True(Play(9, () =>
 			{
-				int j = System.Array.IndexOf(game.groupsExist, true);
-				if (j >= 0) Tap(game.bunches[j].transform.position.x, game.bunches[j].transform.position.y);
+				int j = Array.IndexOf(game.groupsExist, true);
+				if (j >= 0) Tap(game.bunches[j].transform.position);
 			}));
 			Assert.True(game.marker >= game.bunches.Length);
 			Next(game);
 			Assert.False(Play(9));
 		}
-	
+
 		[Fact]
 		public void PlatformJumpIsWonByJumpingEachBadGuyAndLostToTheFirst()
 		{
@@ -189,14 +195,14 @@ namespace Game.Tests
 			Assert.True(Play(9, () =>
 			{
 				float px = game.player.transform.position.x;
-				bool ahead = System.Array.Exists(game.enemies, e => e != null && e.transform.position.x - px is > 1.5f and < 3.5f);
+				bool ahead = Array.Exists(game.enemies, e => e != null && e.transform.position.x - px is > 1.5f and < 3.5f);
 				if (frames > 0 && ++frames > 10) { Up(0, 0, 0); frames = 0; }
 				else if (frames == 0 && ahead && game.canJump) { Down(0, 0, 0); frames = 1; }
 			}));
 			Next(game);
 			Assert.False(Play(9));
 		}
-	
+
 		[Fact]
 		public void SpectroMeterIsWonByHoldingTheMeterUnderEachHiddenGhostAndLostOnTheTimer()
 		{
@@ -207,11 +213,11 @@ namespace Game.Tests
 				Steer(game.meter.transform.position - Vector3.up, ghost.x, ghost.y - 3);
 			}));
 			Assert.Equal(game.goal, game.progress);
-			Up(0, 0, 0); held = null;
+			Lift();
 			Next(game);
 			Assert.False(Play(21));
 		}
-	
+
 		[Fact]
 		public void VacuumSuckIsWonByCapturingEveryGhostAndLostWhenOneEscapes()
 		{
@@ -224,23 +230,23 @@ namespace Game.Tests
 				// at a hand's speed: the game catches by where the vacuum was before it moved this frame
 				Steer(game.vacuum.transform.position, Mathf.Clamp(target.x, -8.8f, 8.8f), Mathf.Max(target.y - game.vacuumDifference, -8.8f), 0.5f);
 			}));
-			Up(0, 0, 0); held = null;
+			Lift();
 			Next(game);
 			Assert.False(Play(11));
 		}
-	
+
 		[Fact]
 		public void DalteviaSingIsWonHoldingTheFingerAtTheMarkersHeightAndLostFarFromIt()
 		{
 			DalteviaSing game = Start<DalteviaSing>();
 			float top = game.playerPointerLimitTop, bottom = game.playerPointerLimitBottom;
 			Assert.True(Play(11, () => Hold(0, bottom + (top - bottom) * (game.goalPointer.transform.position.y - 2.1f) / 3.4f)));
-			Up(0, 0, 0); held = null;
+			Lift();
 			game = Next(game);
 			Assert.False(Play(11, () => Hold(0, game.goalPointer.transform.position.y > 3.8f ? bottom : top)));
 			Assert.Equal(0, game.health);
 		}
-	
+
 		[Fact]
 		public void DemonActIsWonByFastTapsAndLostBySlowOnes()
 		{
@@ -250,7 +256,7 @@ namespace Game.Tests
 			Next(game);
 			Assert.False(Play(9, () => { if (Time.frameCount % 25 == 0) Tap(0, 0); }));
 		}
-	
+
 		[Fact]
 		public void DorbenixArrangeIsWonWithEachDiscOnItsSeatAndLostOnTheTimer()
 		{
@@ -258,18 +264,18 @@ namespace Game.Tests
 			Assert.Contains(false, game.done);
 			Assert.True(Play(12, () =>
 			{
-				int i = System.Array.IndexOf(game.done, false);
+				int i = Array.IndexOf(game.done, false);
 				if (i >= 0) Drag(game.loose[i].transform.position.x, game.loose[i].transform.position.y, game.locations[i].x, game.locations[i].y);
 			}));
 			Next(game);
 			Assert.False(Play(12));
 		}
-	
+
 		[Fact]
 		public void PianoPlayIsWonByTheRedKeysInARowAndAWrongKeyStartsItAgain()
 		{
 			PianoPlay game = Start<PianoPlay>();
-			System.Func<int, Vector3> key = k => game.keys[k].transform.position;
+			Func<int, Vector3> key = k => game.keys[k].transform.position;
 			Assert.True(Play(9, () => { Tap(key(game.desiredKey[0]).x, key(0).y); Run(0.1f); }));
 			game = Next(game);
 			Tap(key(game.desiredKey[0]).x, key(0).y);
@@ -280,33 +286,33 @@ namespace Game.Tests
 			Assert.Equal(0, game.gameProgress);
 			Assert.False(Play(9));
 		}
-	
+
 		[Fact]
 		public void HellEscapeIsWonByBlastingEachArmInItsColumnAndLostWhenOneReachesTheEnd()
 		{
 			HellEscape game = Start<HellEscape>();
 			Assert.True(Play(9, () =>
 			{
-				int arm = System.Array.FindIndex(game.demonArmProgress, p => p > 3.2f);
+				int arm = Array.FindIndex(game.demonArmProgress, p => p > 3.2f);
 				if (arm >= 0) Tap(game.demonArms[arm].transform.position.x, 0);
 			}));
 			Next(game);
 			Assert.False(Play(9));
 		}
-	
+
 		[Fact]
 		public void MineralStealIsWonByHoldingPastTheLasersToTheDiamondAndLostWaitingUnderOne()
 		{
 			MineralSteal game = Start<MineralSteal>();
 			Assert.True(Play(8, () => Hold(0, 0)));
 			Assert.Equal(game.robot.transform, game.diamond.transform.parent);
-			Up(0, 0, 0); held = null;
+			Lift();
 			game = Next(game);
 			Tap(0, 0);
 			Assert.False(Play(8));
 			Assert.True(game.failBackMove);
 		}
-	
+
 		[Fact]
 		public void RolePlayIsWonByHittingAndBlockingTheAttacksAndLostWhenThePlayerFalls()
 		{
@@ -326,7 +332,7 @@ namespace Game.Tests
 			Assert.False(Play(21));
 			Assert.True(game.playerHealth <= 0);
 		}
-	
+
 		[Fact]
 		public void BalloonPopIsWonByPoppingTheCEOsBalloonsAndShootingThemAndLostWhenTheShotsAreWasted()
 		{
@@ -335,18 +341,18 @@ namespace Game.Tests
 			Assert.True(game.balloons[game.CEOLocations[0]]);
 			Assert.True(Play(9, () =>
 			{
-				int ceo = System.Array.Find(game.CEOLocations, c => !game.shot[c]);
-				Tap(game.faceSpots[ceo].x, game.faceSpots[ceo].y);
+				int ceo = Array.Find(game.CEOLocations, c => !game.shot[c]);
+				Tap(game.faceSpots[ceo]);
 			}));
-			Assert.True(System.Array.TrueForAll(game.CEOLocations, c => game.shot[c]));
+			Assert.True(Array.TrueForAll(game.CEOLocations, c => game.shot[c]));
 			game = Next(game);
-			int other = System.Linq.Enumerable.First(System.Linq.Enumerable.Range(0, 8), i => System.Array.IndexOf(game.CEOLocations, i) < 0);
-			for (int i = 0; i < 9; i++) Tap(game.faceSpots[other].x, game.faceSpots[other].y);
-			foreach (int ceo in game.CEOLocations) { Tap(game.faceSpots[ceo].x, game.faceSpots[ceo].y); Tap(game.faceSpots[ceo].x, game.faceSpots[ceo].y); }
+			int other = Enumerable.Range(0, 8).First(i => !game.CEOLocations.Contains(i));
+			for (int i = 0; i < 9; i++) Tap(game.faceSpots[other]);
+			foreach (int ceo in game.CEOLocations) { Tap(game.faceSpots[ceo]); Tap(game.faceSpots[ceo]); }
 			Assert.Equal(0, game.shotsLeft);
 			Assert.False(Play(9));
 		}
-	
+
 		[Fact]
 		public void VolcanoEscapeIsWonByJumpingEachBoulderAndLostToTheFirst()
 		{
@@ -354,17 +360,17 @@ namespace Game.Tests
 			Assert.True(Play(9, () =>
 			{
 				float px = game.player.transform.position.x;
-				if (System.Array.Exists(game.boulders, b => b != null && b.transform.position.x - px is > 3.5f and < 5.5f) && game.jumpCounter == Mathf.PI) Tap(0, 0);
+				if (Array.Exists(game.boulders, b => b != null && b.transform.position.x - px is > 3.5f and < 5.5f) && game.jumpCounter == Mathf.PI) Tap(0, 0);
 			}));
 			Assert.Equal(game.numberOfBoulders, game.bouldersSent);
 			Next(game);
 			Assert.False(Play(9));
 		}
-	
+
 		/// <summary>PhoneCall's number dialled on its keypad.</summary>
 		static void Dial(PhoneCall game, string number)
 		{
-			foreach (char digit in number) Tap(game.numbers[digit - '1'].transform.position.x, game.numbers[digit - '1'].transform.position.y);
+			foreach (char digit in number) Tap(game.numbers[digit - '1'].transform.position);
 		}
 
 		[Fact]
@@ -372,7 +378,7 @@ namespace Game.Tests
 		{
 			PhoneCall game = Start<PhoneCall>();
 			Assert.NotEqual(0, game.currentPage);
-			while (game.currentPage != 0) Tap(game.upButton.transform.position.x, game.upButton.transform.position.y);
+			while (game.currentPage != 0) Tap(game.upButton.transform.position);
 			Assert.Contains(game.pages[0].numberText, game.displayText.text);
 			Dial(game, game.pages[0].phoneNumber);
 			Assert.True(Play(1));
@@ -380,15 +386,15 @@ namespace Game.Tests
 			Dial(game, "5551111");
 			Assert.False(Play(17));
 		}
-	
+
 		/// <summary>TarotCards' top and bottom cards that match the shown ones (or that don't), tapped once the deal is done.</summary>
 		static void TarotPlan(TarotCards game, bool match)
 		{
 			if (game.checking || game.topSelection != -1 || game.cardsTop[0].transform.localScale.x != 1) return;
-			int top = System.Array.FindIndex(game.topValues, v => (v == game.correctTopNumber) == match);
-			int bottom = System.Array.FindIndex(game.bottomValues, v => (v == game.correctBottomNumber) == match);
-			Tap(game.cardsTop[top].transform.position.x, game.cardsTop[top].transform.position.y);
-			Tap(game.cardsBottom[bottom].transform.position.x, game.cardsBottom[bottom].transform.position.y);
+			int top = Array.FindIndex(game.topValues, v => (v == game.correctTopNumber) == match);
+			int bottom = Array.FindIndex(game.bottomValues, v => (v == game.correctBottomNumber) == match);
+			Tap(game.cardsTop[top].transform.position);
+			Tap(game.cardsBottom[bottom].transform.position);
 		}
 
 		[Fact]

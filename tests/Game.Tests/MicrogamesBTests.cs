@@ -80,6 +80,7 @@ namespace Game.Tests
 		[Fact]
 		public void GuardDogWinsByWalkingToTheHiddenDoorAndLosesOnTheTimer()
 		{
+			PlayerPrefs.SetInt("TopColor", 1); // the look Master gives a new player
 			GuardDog dog = Start<GuardDog>();
 			Assert.True(Play(7, () => { if (dog.inPlace && !dog.spotted && !Finger.GetExists(0)) Tap(Third(dog.characterGoal), 0); }));
 			Next(dog);

@@ -13,7 +13,9 @@ namespace Host.Microgames
 			player.eyes = Wardrobe.Items("Eyes");
 			player.tops = Wardrobe.Items("Tops");
 			player.bottoms = Wardrobe.Items("Bottoms");
-			player.hairColor = player.eyesColor = player.topsColor = player.bottomsColor = player.bodyColor = new[] { Color.white };
+			Color[] white = new Color[Wardrobe.PerPart];
+			for (int i = 0; i < white.Length; i++) white[i] = Color.white;
+			player.hairColor = player.eyesColor = player.topsColor = player.bottomsColor = player.bodyColor = white;
 			player.currentMouth = Art.Object("Mouth", go.transform);
 			go.AddComponent<AnimationManager>().rotatingSprites = Art.Sprites("Walk", 4);
 			return go;

@@ -44,14 +44,14 @@ namespace Host
 						n.trainHolder = Art.Object("TrainHolder", go.transform);
 						n.trainHolder.transform.localScale = new Vector3(15, 15, 1);
 						break;
-					case mm m: m.playerPrefab = Player(); break;
+					case mm m: m.playerPrefab = Prefabs.Player(); break;
 					case mp p:
-						p.playerPrefab = Player();
+						p.playerPrefab = Prefabs.Player();
 						p.virusPrefab = Particles("Virus", go.transform);
 						p.virusSprites = Art.Sprites("Virus", 7);
 						break;
 					case mu u:
-						u.playerPrefab = Player();
+						u.playerPrefab = Prefabs.Player();
 						go.transform.position = new Vector3(0, 0, 3.9f);
 						break;
 					case lw l:
@@ -80,22 +80,5 @@ namespace Host
 			return o;
 		}
 
-		/// <summary>The player as the games show it: PlayerManager with the wardrobe, white colours and a mouth.</summary>
-		public static GameObject Player()
-		{
-			return Art.Prefab("Player", go =>
-			{
-				go.AddComponent<SpriteRenderer>();
-				go.AddComponent<AnimationManager>();
-				PlayerManager player = go.AddComponent<PlayerManager>();
-				player.hair = Wardrobe.Items("Hair");
-				player.eyes = Wardrobe.Items("Eyes");
-				player.tops = Wardrobe.Items("Tops");
-				player.bottoms = Wardrobe.Items("Bottoms");
-				Color[] white = { Color.white, Color.white, Color.white, Color.white };
-				player.hairColor = white; player.eyesColor = white; player.topsColor = white; player.bottomsColor = white; player.bodyColor = white;
-				player.currentMouth = Art.Object("Mouth", go.transform);
-			});
-		}
 	}
 }

@@ -39,10 +39,10 @@ namespace Host
 				Frames(mouth.AddComponent<AnimationManager>(), "Mouth", 1);
 				Art.Fill(mouth.AddComponent<MouthMovement>());
 				player.currentMouth = mouth;
-				player.hair = Parts("Hair");
-				player.eyes = Parts("Eyes");
-				player.tops = Parts("Tops");
-				player.bottoms = Parts("Bottoms");
+				player.hair = Wardrobe.Items("Hair");
+				player.eyes = Wardrobe.Items("Eyes");
+				player.tops = Wardrobe.Items("Tops");
+				player.bottoms = Wardrobe.Items("Bottoms");
 				Color[] colors = { Color.white, Color.red, Color.blue, Color.green };
 				player.hairColor = colors;
 				player.eyesColor = colors;
@@ -52,24 +52,12 @@ namespace Host
 			});
 		}
 
-		static AnimationManager Frames(AnimationManager part, string name, int count)
+		public static AnimationManager Frames(AnimationManager part, string name, int count)
 		{
 			part.rotatingSprites = Art.Sprites(name, count);
 			part.backSprites = Art.Sprites(name + "Back", count);
 			part.cutsceneSprites = count > 1 ? Art.Sprites(name + "Pose", 10) : new Sprite[0];
 			return part;
-		}
-
-		static GameObject[] Parts(string part)
-		{
-			var items = new GameObject[Wardrobe.PerPart];
-			for (int i = 0; i < items.Length; i++)
-				items[i] = Art.Prefab(part + i, go =>
-				{
-					go.AddComponent<SpriteRenderer>();
-					Frames(go.AddComponent<AnimationManager>(), part + i, 4);
-				});
-			return items;
 		}
 
 		/// <summary>The note that offers to buy the save system.</summary>

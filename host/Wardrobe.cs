@@ -25,6 +25,7 @@ namespace Host
 				items[i] = Art.Prefab(part + i, go =>
 				{
 					go.AddComponent<SpriteRenderer>().sprite = Art.Sprite(part + i);
+					Prefabs.Frames(go.AddComponent<AnimationManager>(), part + i, 4);
 					VariablePrefix v = go.AddComponent<VariablePrefix>();
 					v.variablePrefix = prefix;
 					v.objectTypeImage = Art.Sprite(part);

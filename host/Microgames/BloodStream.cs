@@ -8,7 +8,7 @@ namespace Host.Microgames
 		public static void Setup(GameObject prefab)
 		{
 			global::BloodStream game = prefab.GetComponent<global::BloodStream>();
-			game.playerPrefab = PlayerCharacter.Prefab();
+			game.playerPrefab = Prefabs.Player();
 			game.virusPrefab = Art.Prefab("Virus", go => Art.Object("Trail", go.transform).AddComponent<ParticleSystem>());
 			game.virusSprites = Art.Sprites("Virus", 7);
 		}

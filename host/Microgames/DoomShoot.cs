@@ -12,7 +12,7 @@ namespace Host.Microgames
 			global::DoomShoot game = prefab.GetComponent<global::DoomShoot>();
 			game.normalEnemySprites = Art.Sprites("Demon", 5);
 			game.hardEnemySprites = Art.Sprites("HardDemon", 5);
-			game.playerPrefab = PlayerCharacter.Prefab();
+			game.playerPrefab = Prefabs.Player();
 		}
 	}
 }

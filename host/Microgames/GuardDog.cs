@@ -8,7 +8,9 @@ namespace Host.Microgames
 		public static void Setup(GameObject prefab)
 		{
 			global::GuardDog game = prefab.GetComponent<global::GuardDog>();
-			game.player = PlayerArt.Make(prefab.transform, 0, -6);
+			game.player = (GameObject)Object.Instantiate(Prefabs.Player());
+			game.player.transform.parent = prefab.transform;
+			game.player.transform.localPosition = new Vector3(0, -6, 0);
 			game.dog = Art.Object("Dog", prefab.transform, 0, -4);
 			game.character = Art.Object("Character", prefab.transform, 0, -6);
 			game.buttonSprites = Art.Sprites("Button", 2);

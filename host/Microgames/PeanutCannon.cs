@@ -12,7 +12,7 @@ namespace Host.Microgames
 			game.cannon2 = Art.Object("Cannon2", prefab.transform, 0, 6);
 			game.cannon3 = Art.Object("Cannon3", prefab.transform, 5, 6);
 			game.peanut = Shot.Prefab("Peanut", new Vector3(0, -30, 0));
-			game.playerPrefab = PlayerCharacter.Prefab();
+			game.playerPrefab = Prefabs.Player();
 		}
 	}
 }

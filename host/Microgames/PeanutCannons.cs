@@ -16,7 +16,7 @@ namespace Host.Microgames
 			game.cannon2 = Cannons("CannonCenter", prefab, game.center);
 			game.cannon3 = Cannons("CannonRight", prefab, game.rightLimit);
 			game.peanut = Shot.Prefab("Peanut", new Vector3(0, -30, 0));
-			game.playerPrefab = PlayerCharacter.Prefab();
+			game.playerPrefab = Prefabs.Player();
 		}
 
 		static GameObject[] Cannons(string name, GameObject prefab, float[] x)

@@ -13,7 +13,7 @@ namespace Host.Microgames
 			game.brickPrefab = Art.Prefab("Brick", go => go.AddComponent<SpriteRenderer>());
 			game.cloudPrefab = Art.Prefab("Cloud", go => go.AddComponent<SpriteRenderer>());
 			game.badGuyPrefab = Art.Prefab("BadGuy", go => go.AddComponent<SpriteRenderer>());
-			game.playerPrefab = PlayerCharacter.Prefab();
+			game.playerPrefab = Prefabs.Player();
 		}
 	}
 }

@@ -8,7 +8,7 @@ namespace Host.Microgames
 		public static void Setup(GameObject prefab)
 		{
 			global::RolePlay game = prefab.GetComponent<global::RolePlay>();
-			game.playerPrefab = PlayerCharacter.Prefab();
+			game.playerPrefab = Prefabs.Player();
 			game.monster = Art.Object("Monster", prefab.transform, -3.37f, -1.5f).GetComponent<SpriteRenderer>();
 			game.dyingMonsterSprites = Art.Sprites("Dying", 5);
 		}

@@ -7,7 +7,7 @@ namespace Host.Microgames
 	{
 		public static GameObject Build()
 		{
-			GameObject prefab = MicrogamePrefabs.Generic("SharkAvoid", go => go.GetComponent<global::SharkAvoid>().playerPrefab = PlayerCharacter.Prefab());
+			GameObject prefab = MicrogamePrefabs.Generic("SharkAvoid", go => go.GetComponent<global::SharkAvoid>().playerPrefab = Prefabs.Player());
 			prefab.GetComponent<global::SharkAvoid>().sharks = new GameObject[0];
 			return prefab;
 		}

@@ -9,7 +9,7 @@ namespace Host.Microgames
 		{
 			global::TentacleSwing game = prefab.GetComponent<global::TentacleSwing>();
 			game.chainSprites = Art.Sprites("Tentacle", 8);
-			game.playerPrefab = PlayerCharacter.Prefab();
+			game.playerPrefab = Prefabs.Player();
 		}
 	}
 }

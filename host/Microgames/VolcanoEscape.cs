@@ -8,7 +8,7 @@ namespace Host.Microgames
 		public static void Setup(GameObject prefab)
 		{
 			global::VolcanoEscape game = prefab.GetComponent<global::VolcanoEscape>();
-			game.playerPrefab = PlayerCharacter.Prefab();
+			game.playerPrefab = Prefabs.Player();
 			game.boulderPrefab = Art.Prefab("Boulder", go => go.AddComponent<SpriteRenderer>());
 		}
 	}

@@ -62,7 +62,7 @@ namespace Host.Scenes
 			controller.statsScreen = stats;
 			controller.colors1 = Art.Object("Colors1", null, 0, -20);
 			controller.colors2 = Art.Object("Colors2", null, 22, 0.2f);
-			controller.playerPrefab = Player();
+			controller.playerPrefab = Prefabs.Player();
 			controller.player3Parent = controller.colors1.transform;
 
 			foreach (var b in Hub)
@@ -182,23 +182,5 @@ namespace Host.Scenes
 			return button;
 		}
 
-		/// <summary>The avatar: the player's look (Wardrobe's parts) on a walking body.</summary>
-		public static GameObject Player()
-		{
-			return Art.Prefab("Player", go =>
-			{
-				go.tag = "Player";
-				go.AddComponent<SpriteRenderer>();
-				go.AddComponent<AnimationManager>();
-				PlayerManager player = go.AddComponent<PlayerManager>();
-				player.hair = Wardrobe.Items("Hair");
-				player.eyes = Wardrobe.Items("Eyes");
-				player.tops = Wardrobe.Items("Tops");
-				player.bottoms = Wardrobe.Items("Bottoms");
-				Color[] colors = { Color.white, Color.red, Color.blue, Color.green };
-				player.hairColor = player.eyesColor = player.topsColor = player.bottomsColor = player.bodyColor = colors;
-				player.currentMouth = Art.Object("Mouth", go.transform);
-			});
-		}
 	}
 }

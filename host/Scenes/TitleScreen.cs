@@ -34,7 +34,8 @@ namespace Host.Scenes
 			title.intros = Art.Clips("Intro", 2, 4);
 			title.titleMusic = Art.Clip("TitleMusic", 60);
 			title.openingText = OpeningText();
-			title.playerPrefab = Player();
+			title.playerPrefab = Prefabs.Player();
+			title.playerPrefab.GetComponent<PlayerManager>().standStill = true;
 			title.playerParent = stage.transform;
 			title.flats = new[] { Art.Prefab("Flat0", go => go.AddComponent<SpriteRenderer>()), Art.Prefab("Flat1", go => go.AddComponent<SpriteRenderer>()) };
 			title.flyIn = Art.Object("FlyIn", stage.transform, 0, 22, 3);
@@ -183,24 +184,5 @@ namespace Host.Scenes
 			return note;
 		}
 
-		/// <summary>The player: a body (tagged "Player") whose PlayerManager dresses it from the wardrobe in the saved colours.</summary>
-		public static GameObject Player()
-		{
-			return Art.Prefab("Player", go =>
-			{
-				go.tag = "Player";
-				go.AddComponent<SpriteRenderer>();
-				PlayerManager manager = go.AddComponent<PlayerManager>();
-				manager.standStill = true;
-				manager.hair = Wardrobe.Items("Hair");
-				manager.eyes = Wardrobe.Items("Eyes");
-				manager.tops = Wardrobe.Items("Tops");
-				manager.bottoms = Wardrobe.Items("Bottoms");
-				Color[] colors = { Color.white, Color.red, Color.green, Color.blue };
-				manager.hairColor = manager.eyesColor = manager.topsColor = manager.bottomsColor = colors;
-				manager.bodyColor = new[] { Color.white, new Color(0.8f, 0.6f, 0.4f) };
-				manager.currentMouth = Art.Object("Mouth", go.transform);
-			});
-		}
 	}
 }

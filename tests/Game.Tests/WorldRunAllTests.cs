@@ -36,5 +36,27 @@ namespace Game.Tests
 			if (game != "FishSlap") Assert.True(RunUntil(() => GameManager.gameNumber != before || GameManager.lives != lives, 40));
 			Assert.True(Errors.Count == 0, string.Join("\n", Errors));
 		}
+
+		[Fact]
+		public void ASecondFailureOfAMicrogameShowsItsHintOnceInAWorldRun()
+		{
+			Host.Worlds.GamesOverride = new[] { "BoxFill", "BoxFill" };
+			Load("GameStart");
+			Run(0.1f);
+			Load("MicroGameLauncher");
+			for (int failures = 0; failures < 2; failures++)
+			{
+				Assert.True(RunUntil(() => GameManager.pausable && GameManager.currentGame != null && GameManager.currentGame.GetComponent<BoxFill>() != null, 15));
+				int lives = GameManager.lives;
+				Assert.True(RunUntil(() => GameManager.lives == lives - 1, 40));
+			}
+			Assert.True(RunUntil(() => Find<NotificationManager>() != null, 10));
+			Assert.Equal("Tap the Peanut Injector as the boxes pass!", Find<NotificationManager>().GetComponent<TextManager>().lines[0].dialogue.Replace("\n", " "));
+			Assert.Equal(0f, Time.timeScale);
+			Tap(0, 0);
+			Assert.True(RunUntil(() => Find<NotificationManager>() == null && Time.timeScale == 1, 3));
+			Assert.Equal(-1, PlayerPrefs.GetInt("TutorialFor:BoxFill(Clone)"));
+			NoExceptions();
+		}
 	}
 }

@@ -146,29 +146,27 @@ namespace Host
 		}
 
 		/// <summary>The pause menu (WorldMenuManager) with its buttons (WorldMenuButton on ButtonRectangle, which
-		/// works while the game is frozen); the menu's scripts come with the world map, a blank menu until then.</summary>
+		/// works while the game is frozen).</summary>
 		public static GameObject Menu()
 		{
-			System.Type manager = typeof(Master).Assembly.GetType("WorldMenuManager"), buttonType = typeof(Master).Assembly.GetType("WorldMenuButton");
-			if (manager == null || buttonType == null) return Art.Prefab("Menu", go => go.AddComponent<SpriteRenderer>());
 			GameObject button = Art.Prefab("MenuButton", go =>
 			{
 				go.AddComponent<SpriteRenderer>();
 				Art.Fill(go.AddComponent<ButtonRectangle>());
-				Component b = go.AddComponent(buttonType);
-				buttonType.GetField("sprite").SetValue(b, new[] { Art.Object("Icon", go.transform, 0, 0, -0.1f) });
+				WorldMenuButton b = go.AddComponent<WorldMenuButton>();
+				b.sprite = new[] { Art.Object("Icon", go.transform, 0, 0, -0.1f) };
 				Art.Fill(b);
 			});
 			GameObject transition = Transition();
 			return Art.Prefab("Menu", go =>
 			{
-				Component menu = go.AddComponent(manager);
-				manager.GetField("buttonPrefab").SetValue(menu, button);
-				manager.GetField("transition").SetValue(menu, transition);
-				manager.GetField("exitColor").SetValue(menu, new Color(1, 0.4f, 0.4f));
-				manager.GetField("normalColor").SetValue(menu, Color.white);
-				manager.GetField("countdown").SetValue(menu, Text("Countdown", go.transform, 0, 0).GetComponent<TextMesh>());
-				manager.GetField("notify").SetValue(menu, Text("Notify", go.transform, 0, 8).GetComponent<TextMesh>());
+				WorldMenuManager menu = go.AddComponent<WorldMenuManager>();
+				menu.buttonPrefab = button;
+				menu.transition = transition;
+				menu.exitColor = new Color(1, 0.4f, 0.4f);
+				menu.normalColor = Color.white;
+				menu.countdown = Text("Countdown", go.transform, 0, 0).GetComponent<TextMesh>();
+				menu.notify = Text("Notify", go.transform, 0, 8).GetComponent<TextMesh>();
 				Art.Fill(menu);
 			});
 		}

@@ -171,7 +171,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ThePauseButtonFreezesTheGameAndQuittingAHardRunGoesToTheResultsAndTheMap()
+		public void ThePauseMenuFreezesTheGameContinueCountsDownAndTitleScreenQuitsAHardRunIntoTheResultsAndTheMap()
 		{
 			Load("GameStart");
 			Run(0.1f);
@@ -180,18 +180,26 @@ namespace Game.Tests
 			GameManager manager = Find<GameManager>();
 			TestGame game = NextGame();
 			Assert.Equal("on", manager.UI.GetComponentInChildren<UIPauseNotifier>().GetComponent<SpriteRenderer>().sprite.name);
-			Key("escape");
+			Down(0, 6, -14); // the pause button: the bottom of the (portrait) screen
+			Run(0.1f);
+			Up(0, 6, -14);
 			Assert.True(manager.paused && Master.paused);
 			Assert.Equal(0f, Time.timeScale);
-			Assert.NotNull(manager.currentMenu);
 			float timer = game.timer;
 			Run(1);
 			Assert.Equal(timer, game.timer);
-			// the menu's "Title Screen": the run quits, and the menu lets time run again
-			manager.Quit();
-			Time.timeScale = 1;
-			manager.paused = false;
+			TapMenu("Continue");
+			Assert.Equal("3", Find<WorldMenuManager>().countdown.text);
+			Assert.True(RunUntil(() => Find<WorldMenuManager>().countdown.text == "1", 1));
+			Assert.True(manager.paused);
+			Assert.True(RunUntil(() => !manager.paused && Time.timeScale == 1, 1));
+			Assert.True(RunUntil(() => Find<WorldMenuManager>() == null, 2));
+			Assert.True(game.timer < timer);
+			Key("escape");
+			Assert.True(manager.paused && Time.timeScale == 0);
+			TapMenu("Title Screen");
 			Assert.True(RunUntil(() => manager.currentResults != null, 3));
+			Assert.False(manager.paused);
 			Run(0.1f);
 			Assert.Null(Find<TextManager>());
 			Assert.True(PlayerPrefs.HasKey("GameDevHighScoreHard"));
@@ -202,6 +210,13 @@ namespace Game.Tests
 			Assert.True(RunUntil(() => Application.loadedLevelName == "WorldSelect", 3));
 			Assert.False(Master.hardMode);
 			NoExceptions();
+		}
+
+		/// <summary>Taps a button of the pause menu where it stands.</summary>
+		static void TapMenu(string text)
+		{
+			Vector3 at = Engine.AllObjects().Select(g => g.GetComponent<WorldMenuButton>()).First(b => b != null && b.currentText == text).transform.position;
+			Tap(at.x, at.y);
 		}
 
 		[Fact]

@@ -2,6 +2,7 @@
 // its tutorial objects, the Start and Credits buttons, the options (the options menu and erase) and the
 // customisation of the player.
 using System;
+using System.Linq;
 using UnityEngine;
 
 namespace Host.Scenes
@@ -18,6 +19,9 @@ namespace Host.Scenes
 			OptionsButton = new Vector2(-6, -6), CustomizeButton = new Vector2(6, -6),
 			EraseButton = new Vector2(30, -10),
 			ReturnButton = new Vector2(-4, 22), CancelButton = new Vector2(4, 22), Colors1 = new Vector2(0, -20);
+
+		/// <summary>Where colors1 stands while the swatches are shown (CustomizeColor).</summary>
+		public static readonly Vector2 Colors1Shown = new Vector2(0, -14.15f);
 
 		/// <summary>The arrows of a part in the customisation ("hair", "eyes", "top", "bottom"), on the stage.</summary>
 		public static Vector2 Arrow(string part, int change) { return new Vector2(6 * change, -29 + 8 - 4 * Array.IndexOf(PartNames, part)); }
@@ -66,12 +70,14 @@ namespace Host.Scenes
 					arrow.bodyPart = part;
 					arrow.change = change;
 				}
-				// the part's colour button, once ShowColorSelection is in the build
-				Type show = typeof(TitleManager).Assembly.GetType("ShowColorSelection");
-				if (show != null) Button(part + "Colors", stage.transform, Arrow(part, 0), show);
+				// the part's colour button: it brings in both swatch panels, set to recolour this part
+				ShowColorSelection show = Button(part + "Colors", stage.transform, Arrow(part, 0), typeof(ShowColorSelection)).GetComponent<ShowColorSelection>();
+				show.bodyPart = part;
+				show.colorButtons1 = show.colors1 = title.colors1.GetComponentsInChildren<ChangeColor>().Select(c => c.gameObject).ToArray();
+				show.colorButtons2 = show.colors2 = title.colors2.GetComponentsInChildren<ChangeColor>().Select(c => c.gameObject).ToArray();
 			}
-			Type undo = typeof(TitleManager).Assembly.GetType("UndoCustomizationChanges");
-			if (undo != null) Button("Cancel", null, CancelButton, undo, false);
+			// Cancel rides with the return button, so it comes into view with it
+			Button("Cancel", null, CancelButton, typeof(UndoCustomizationChanges), false).transform.parent = title.returnButton.transform;
 
 			StartGame start = Button("Start", null, StartButton, typeof(StartGame)).GetComponent<StartGame>();
 			start.transitionToWorld = Art.Clip("TransitionToWorld");

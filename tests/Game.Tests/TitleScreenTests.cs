@@ -165,12 +165,13 @@ namespace Game.Tests
 			PlayerPrefs.SetInt("Hair:Hair2", 1);
 			PlayerPrefs.SetInt("TopColor", 3);
 			Home();
+			PlayerManager other = ((GameObject)Object.Instantiate(Find<TitleManager>().playerPrefab)).GetComponent<PlayerManager>();
 			TapAt(TitleScreen.CustomizeButton);
 			Assert.Equal(TitleStatus.CustomizeNoColor, TitleManager.currentState);
 			Assert.Equal(3, PlayerManager.save[6]);
 			Run(2);
 			Vector2 stage = new Vector2(0, 29);
-			PlayerManager player = GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerManager>();
+			PlayerManager player = Find<TitleManager>().player.GetComponent<PlayerManager>();
 
 			TapAt(TitleScreen.Arrow("hair", 1) + stage);
 			Assert.Equal(2, PlayerPrefs.GetInt("HairSelection"));
@@ -188,9 +189,20 @@ namespace Game.Tests
 
 			notice.SendMessage("Clicked");
 			Run(0.5f);
-			TapAt(TitleScreen.Colors1 + TitleScreen.Swatch(1));
-			Assert.Equal(1, PlayerPrefs.GetInt("HairColor"));
-			Assert.Equal(Color.red, player.currentHair.GetComponent<SpriteRenderer>().color);
+			TapAt(TitleScreen.Arrow("top", 0) + stage);
+			Assert.Equal(TitleStatus.CustomizeColor, TitleManager.currentState);
+			Run(2);
+			TapAt(TitleScreen.Colors1Shown + TitleScreen.Swatch(1));
+			Assert.Equal(1, PlayerPrefs.GetInt("TopColor"));
+			Assert.Equal(0, PlayerPrefs.GetInt("HairColor"));
+			Assert.All(new[] { player, other }, p => Assert.Equal(Color.red, p.currentTop.GetComponent<SpriteRenderer>().color));
+
+			TapAt(TitleScreen.CancelButton - new Vector2(0, 22 - 14.08f));
+			Assert.Equal(TitleStatus.CustomizeNoColor, TitleManager.currentState);
+			Assert.Equal(new[] { 0, 3 }, new[] { PlayerPrefs.GetInt("HairSelection"), PlayerPrefs.GetInt("TopColor") });
+			Run(0.1f);
+			Assert.Equal("Hair0(Clone)", player.currentHair.name);
+			Assert.Equal(Color.green, player.currentTop.GetComponent<SpriteRenderer>().color);
 
 			TapAt(TitleScreen.ReturnButton - new Vector2(0, 22 - 14.08f));
 			Assert.Equal(TitleStatus.Home, TitleManager.currentState);

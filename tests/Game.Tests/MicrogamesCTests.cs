@@ -461,7 +461,7 @@ namespace Game.Tests
 			float[] from = { -7, -1.5f, 4 };
 			Assert.Equal(win, Play("SortItems", () =>
 			{
-				foreach (dynamic d in ((dynamic)GameManager.currentGame.GetComponent("SortItems")).items)
+				foreach (Droppable d in GameManager.currentGame.GetComponent<SortItems>().items)
 				{
 					float x = d.item.transform.position.x;
 					if (win && d.clamped && x > from[d.itemValue] && x < from[d.itemValue] + 3) { Tap(x, 0); break; }

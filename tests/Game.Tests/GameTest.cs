@@ -99,6 +99,6 @@ namespace Game.Tests
 			return Engine.AllObjects().Select(g => g.GetComponent<T>()).FirstOrDefault(c => c != null);
 		}
 
-		protected void NoExceptions() { Assert.Empty(Errors.Where(e => e.Contains("Exception"))); }
+		protected void NoExceptions() { Assert.DoesNotContain(Errors, e => e.Contains("Exception")); }
 	}
 }

@@ -171,7 +171,7 @@ namespace UnityEngine
 			foreach (MonoBehaviour mb in Behaviours()) ResumeCoroutines(mb, true);
 			foreach (var d in toDestroy.Where(p => p.Value <= Time.time).ToList())
 			{
-				toDestroy.Remove(d);
+				toDestroy.RemoveAll(p => ReferenceEquals(p.Key, d.Key) && p.Value == d.Value);
 				DestroyNow(d.Key);
 			}
 			if (pendingLevel != null) LoadLevel(pendingLevel);
@@ -308,15 +308,15 @@ namespace UnityEngine
 				foreach (Transform child in g.transform.children.ToList()) DestroyNow(child.gameObject);
 				foreach (Component c in g.components.ToList()) EndComponent(c);
 				g.destroyed = true;
-				if (g.transform.parentT != null) g.transform.parentT.children.Remove(g.transform);
-				objects.Remove(g);
+				if (g.transform.parentT != null) g.transform.parentT.children.RemoveAll(t => ReferenceEquals(t, g.transform));
+				objects.RemoveAll(o => ReferenceEquals(o, g));
 				Changed();
 			}
 			else if (obj is Transform tr) DestroyNow(tr.gameObject);
 			else if (obj is Component c)
 			{
 				EndComponent(c);
-				c.gameObject.components.Remove(c);
+				c.gameObject.components.RemoveAll(o => ReferenceEquals(o, c));
 			}
 			else obj.destroyed = true;
 		}

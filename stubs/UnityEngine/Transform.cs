@@ -33,7 +33,7 @@ namespace UnityEngine
 			for (Transform t = p; t != null; t = t.parentT) if (t == this) return; // never itself or under its own child
 			Vector3 pos = position; Quaternion rot = rotation; Vector3 scale = lossyScale;
 			bool was = go.activeInHierarchy;
-			if (parentT != null) parentT.children.Remove(this);
+			if (parentT != null) parentT.children.RemoveAll(t => ReferenceEquals(t, this));
 			parentT = p;
 			if (p != null) p.children.Add(this);
 			Engine.Changed();

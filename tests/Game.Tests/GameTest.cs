@@ -31,7 +31,7 @@ namespace Game.Tests
 			ResetStatics();
 			Debug.Logged += (type, message) => (type == LogType.Log ? Logs : Errors).Add(message);
 			Engine.SceneLoaded += name => Loads.Add(name);
-			Engine.MessageSent += (target, name, value) => { if (name == "GameComplete" && value is bool b) Completes.Add(b); };
+			Host.CompleteLog.Completed += success => Completes.Add(success);
 			Host.Boot.RegisterAll();
 		}
 

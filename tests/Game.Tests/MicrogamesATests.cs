@@ -7,22 +7,6 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Some games call MicroTester.GameComplete directly (no SendMessage, so no Engine.MessageSent): each call sets
-	/// MicroTester.pausable, so its rising edge is taken as one GameComplete(!failure).</summary>
-	public class CompleteWatch : MonoBehaviour
-	{
-		public System.Collections.Generic.List<bool> seen;
-		bool was;
-		int count;
-
-		public void LateUpdate()
-		{
-			if (MicroTester.pausable && !was && seen.Count == count) seen.Add(!MicroTester.failure);
-			was = MicroTester.pausable;
-			count = seen.Count;
-		}
-	}
-
 	public class MicrogamesATests : GameTest
 	{
 		/// <summary>Starts the named microgame in MicroTester, runs the plan on its script, then runs until it completes.</summary>
@@ -30,7 +14,6 @@ namespace Game.Tests
 		{
 			Host.Scenes.MicroTester.GameName = typeof(T).Name;
 			Load("MicroTester");
-			new GameObject("Watch").AddComponent<CompleteWatch>().seen = Completes;
 			Run(0.1f);
 			T game = Find<T>();
 			Assert.NotNull(game);

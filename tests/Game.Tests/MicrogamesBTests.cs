@@ -15,13 +15,10 @@ namespace Game.Tests
 			Host.Scenes.MicroTester.GameName = typeof(T).Name;
 			Load("MicroTester");
 			Run(0.1f);
-			// the world UI that games recolour (the world run has one)
-			if (GameObject.FindGameObjectWithTag("WorldUI") == null) new GameObject("WorldUI").tag = "WorldUI";
 			return Find<T>();
 		}
 
-		/// <summary>Runs the game until its GameComplete, calling the plan before each frame; the result it sent
-		/// (by message, or by a direct call that MicroTester marks: pausable again, failure set).</summary>
+		/// <summary>Runs the game until its GameComplete, calling the plan before each frame; the result it gave.</summary>
 		bool Play(float seconds, Action plan = null)
 		{
 			Completes.Clear();
@@ -31,9 +28,8 @@ namespace Game.Tests
 				Engine.Step();
 			}
 			NoExceptions();
-			Assert.True(MicroTester.pausable, "no GameComplete");
-			if (Completes.Count > 0) Assert.Equal(new[] { !MicroTester.failure }, Completes);
-			return !MicroTester.failure;
+			Assert.Single(Completes);
+			return Completes[0];
 		}
 
 		/// <summary>Waits for MicroTester to start the game again; its new script.</summary>

@@ -9,28 +9,26 @@ namespace Game.Tests
 	// GameComplete(false) come from the touches or keys the test feeds in.
 	public class MicrogamesCTests : GameTest
 	{
-		/// <summary>Runs the microgame in MicroTester, calling the plan before each frame, until its first GameComplete.
-		/// A game that calls MicroTester.GameComplete itself (not by message) is read from MicroTester's own record.</summary>
-		bool Play(string game, Action plan = null, float seconds = 12, int seed = 3, int difficulty = 1, bool worldUI = false)
+		/// <summary>Runs the microgame in MicroTester, calling the plan before each frame, until its first GameComplete.</summary>
+		bool Play(string game, Action plan = null, float seconds = 12, int seed = 3, int difficulty = 1)
 		{
 			Host.Scenes.MicroTester.GameName = game;
 			Host.Scenes.MicroTester.Difficulty = difficulty;
 			UnityEngine.Random.seed = seed;
 			Load("MicroTester");
-			if (worldUI) new GameObject("WorldUI").tag = "WorldUI";
 			RunUntil(() => GameManager.currentGame != null, 1);
 			Engine.Step();
-			RunUntil(() => Completes.Count > 0 || MicroTester.speedProgress != 2 || Step(plan), seconds);
+			RunUntil(() => Completes.Count > 0 || Step(plan), seconds);
 			NoExceptions();
-			Assert.True(Completes.Count > 0 || MicroTester.speedProgress != 2, "no GameComplete");
-			return Completes.Count > 0 ? Completes[0] : !MicroTester.failure;
+			Assert.True(Completes.Count > 0, "no GameComplete");
+			return Completes[0];
 		}
 
 		/// <summary>The same, with a plan that takes one step a frame.</summary>
-		bool Play(string game, System.Collections.Generic.IEnumerable<object> plan, float seconds = 12, int seed = 3, int difficulty = 1, bool worldUI = false)
+		bool Play(string game, System.Collections.Generic.IEnumerable<object> plan, float seconds = 12, int seed = 3, int difficulty = 1)
 		{
 			var steps = plan.GetEnumerator();
-			return Play(game, () => steps.MoveNext(), seconds, seed, difficulty, worldUI);
+			return Play(game, () => steps.MoveNext(), seconds, seed, difficulty);
 		}
 
 		/// <summary>A finger's drag from one world point to another, over a few frames.</summary>
@@ -368,7 +366,7 @@ namespace Game.Tests
 		[Theory, InlineData(true), InlineData(false)]
 		public void TreeCountPutsEachTreeIntoTheMulcherOfItsRingsOrAWrongOne(bool win)
 		{
-			Assert.Equal(win, Play("TreeCount", MulchTrees(win), 16, worldUI: true));
+			Assert.Equal(win, Play("TreeCount", MulchTrees(win), 16));
 		}
 
 		System.Collections.Generic.IEnumerable<object> MulchTrees(bool win)
@@ -422,7 +420,7 @@ namespace Game.Tests
 				hx g = Game<hx>();
 				int plate = Array.FindIndex(g.plateFullness, f => win ? f <= 1 : f >= 2);
 				if (plate >= 0) Tap(g.plates[plate].transform.position.x, 0);
-			}, worldUI: true));
+			}));
 		}
 
 		[Theory, InlineData(true), InlineData(false)]

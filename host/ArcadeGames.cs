@@ -38,8 +38,8 @@ namespace Host
 				switch (game)
 				{
 					case ne n:
-						n.normalTextures = new Texture[] { new Texture2D(1, 1), new Texture2D(1, 1) };
-						n.bwTextures = new Texture[] { new Texture2D(1, 1), new Texture2D(1, 1) };
+						n.normalTextures = new Texture[] { new Texture(), new Texture() };
+						n.bwTextures = new Texture[] { new Texture(), new Texture() };
 						n.trains = new Train[0];
 						n.trainHolder = Art.Object("TrainHolder", go.transform);
 						n.trainHolder.transform.localScale = new Vector3(15, 15, 1);

@@ -26,7 +26,6 @@ namespace UnityEngine
 		static float fixedTime;
 		internal static string pendingLevel;
 		internal static bool quitRequested;
-		internal static float levelLoadTime;
 
 		/// <summary>Called with the scene's name each time a level is loaded.</summary>
 		public static event Action<string> SceneLoaded;
@@ -46,8 +45,8 @@ namespace UnityEngine
 		{
 			foreach (GameObject g in objects) { g.destroyed = true; foreach (Component c in g.components) c.destroyed = true; }
 			objects.Clear(); Changed(); toDestroy.Clear(); toAwake.Clear(); touchQueue.Clear(); keyQueue.Clear();
-			building = 0; fixedTime = 0; pendingLevel = null; quitRequested = false; levelLoadTime = 0;
-			Time.time = Time.deltaTime = Time.unscaledTime = Time.unscaledDeltaTime = Time.realtimeSinceStartup = 0f;
+			building = 0; fixedTime = 0; pendingLevel = null; quitRequested = false;
+			Time.time = Time.deltaTime = Time.unscaledTime = Time.realtimeSinceStartup = 0f;
 			Time.timeScale = 1f; Time.frameCount = 0;
 			Input.touchList.Clear(); Input.held.Clear(); Input.down.Clear(); Input.up.Clear();
 			Input.deviceOrientation = DeviceOrientation.Portrait;
@@ -89,7 +88,6 @@ namespace UnityEngine
 				if (!g.destroyed && g.transform.parent == null && !g.keep) DestroyNow(g);
 			toDestroy.RemoveAll(p => p.Key.destroyed);
 			Application.loadedLevelName = name;
-			levelLoadTime = Time.time;
 			Action build;
 			if (scenes.TryGetValue(name, out build)) Build(build);
 			else Debug.Log("Scene '" + name + "' couldn't be loaded: no builder is registered for it (empty scene)");
@@ -101,13 +99,11 @@ namespace UnityEngine
 		/// <summary>Queues a touch change (screen pixels) for the next frames; one change a finger a frame.</summary>
 		public static void Touch(int fingerId, Vector2 screenPosition, TouchPhase phase)
 		{
-			touchQueue.Add(new KeyValuePair<int, Touch>(fingerId, new Touch { fingerId = fingerId, position = screenPosition, phase = phase, tapCount = 1 }));
+			touchQueue.Add(new KeyValuePair<int, Touch>(fingerId, new Touch { fingerId = fingerId, position = screenPosition, phase = phase }));
 		}
 
 		/// <summary>Queues a key press (down true) or release for the next frame, by Input.GetKey's name ("space", "a", "escape").</summary>
 		public static void Key(string name, bool down) { keyQueue.Add(new KeyValuePair<string, bool>(name, down)); }
-
-		public static void Key(KeyCode key, bool down) { Key(Input.KeyName(key), down); }
 
 		/// <summary>Sends OnApplicationFocus (and OnApplicationPause) to every active behaviour.</summary>
 		public static void Focus(bool focus)
@@ -136,7 +132,6 @@ namespace UnityEngine
 		public static void Step()
 		{
 			Time.frameCount++;
-			Time.unscaledDeltaTime = FrameTime;
 			Time.unscaledTime += FrameTime;
 			Time.realtimeSinceStartup += FrameTime;
 			Time.deltaTime = FrameTime * Time.timeScale;
@@ -165,7 +160,7 @@ namespace UnityEngine
 			foreach (MonoBehaviour mb in Behaviours()) if (Live(mb)) Call(mb, "LateUpdate");
 			foreach (GameObject g in AllObjects())
 			{
-				foreach (AudioSource a in g.GetComponents<AudioSource>()) a.Tick(AudioListener.pause ? 0f : FrameTime);
+				foreach (AudioSource a in g.GetComponents<AudioSource>()) a.Tick(FrameTime);
 				foreach (ParticleSystem p in g.GetComponents<ParticleSystem>()) p.Tick(Time.deltaTime);
 			}
 			foreach (MonoBehaviour mb in Behaviours()) ResumeCoroutines(mb, true);
@@ -210,7 +205,7 @@ namespace UnityEngine
 			for (int i = 0; i < Input.touchList.Count; i++)
 			{
 				Touch t = Input.touchList[i];
-				t.phase = TouchPhase.Stationary; t.deltaPosition = Vector2.zero;
+				t.phase = TouchPhase.Stationary;
 				Input.touchList[i] = t;
 			}
 			var seen = new HashSet<int>();
@@ -222,7 +217,6 @@ namespace UnityEngine
 				int at = Input.touchList.FindIndex(t => t.fingerId == op.Key);
 				if (n.phase == TouchPhase.Began) { if (at >= 0) Input.touchList.RemoveAt(at); Input.touchList.Add(n); continue; }
 				if (at < 0) continue;
-				n.deltaPosition = n.position - Input.touchList[at].position;
 				Input.touchList[at] = n;
 			}
 			var keys = new HashSet<string>();
@@ -480,7 +474,7 @@ namespace UnityEngine
 			GameObject g = new GameObject(src.name);
 			map[src] = g;
 			map[src.transform] = g.transform;
-			g.tag = src.tag; g.layer = src.layer; g.activeSelfFlag = src.activeSelfFlag;
+			g.tag = src.tag; g.activeSelfFlag = src.activeSelfFlag;
 			if (parent != null) { g.transform.parentT = parent; parent.children.Add(g.transform); }
 			g.transform.localPosition = src.transform.localPosition;
 			g.transform.localRotation = src.transform.localRotation;
@@ -520,7 +514,7 @@ namespace UnityEngine
 		static bool Serialized(FieldInfo f)
 		{
 			if (f.IsInitOnly || f.IsLiteral || f.IsNotSerialized) return false;
-			return f.IsPublic || f.GetCustomAttribute<SerializeField>() != null;
+			return f.IsPublic;
 		}
 
 		static object CopyValue(object v, Type declared, Dictionary<Object, Object> map, int depth)

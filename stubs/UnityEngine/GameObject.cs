@@ -15,10 +15,6 @@ namespace UnityEngine
 
 		public string tag = "Untagged";
 
-		public int layer;
-
-		public HideFlags hideFlags;
-
 		public GameObject() : this("New Game Object") { }
 
 		public GameObject(string name) : this(name, new Type[0]) { }
@@ -41,8 +37,6 @@ namespace UnityEngine
 
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 
-		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
-
 		public Camera camera { get { return GetComponent<Camera>(); } }
 
 		public bool activeSelf { get { return activeSelfFlag; } }
@@ -61,14 +55,6 @@ namespace UnityEngine
 			activeSelfFlag = value;
 			if (was != activeInHierarchy) Engine.ActiveChanged(this, !was);
 		}
-
-		public void SetActiveRecursively(bool state)
-		{
-			SetActive(state);
-			foreach (Transform child in transform) child.gameObject.SetActiveRecursively(state);
-		}
-
-		public bool CompareTag(string t) { return tag == t; }
 
 		public Component AddComponent(Type type)
 		{
@@ -178,8 +164,6 @@ namespace UnityEngine
 			}
 			return Engine.AllObjects().FirstOrDefault(g => g.activeInHierarchy && g.name == name);
 		}
-
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 
 		public static GameObject FindGameObjectWithTag(string tag)
 		{

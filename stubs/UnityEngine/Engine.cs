@@ -37,10 +37,8 @@ namespace UnityEngine
 
 		public static bool QuitRequested { get { return quitRequested; } }
 
-		/// <summary>Ends every object and clears time, input, PlayerPrefs, listeners and the random seed.</summary>
-		public static void Reset() { Reset(true); }
-
-		/// <summary>As Reset(), keeping PlayerPrefs when clearPrefs is false (the app started again).</summary>
+		/// <summary>Ends every object and clears time, input, listeners, the random seed and, with clearPrefs, PlayerPrefs
+		/// (kept when the app starts again).</summary>
 		public static void Reset(bool clearPrefs)
 		{
 			foreach (GameObject g in objects) { g.destroyed = true; foreach (Component c in g.components) c.destroyed = true; }
@@ -342,7 +340,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>Calls a method by name on a behaviour, as Unity's messages do; an IEnumerator result runs as a coroutine.</summary>
-		public static bool Call(MonoBehaviour mb, string name, object arg = null)
+		internal static bool Call(MonoBehaviour mb, string name, object arg = null)
 		{
 			MethodInfo m = FindMethod(mb.GetType(), name);
 			if (m == null) return false;

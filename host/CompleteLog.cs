@@ -22,7 +22,7 @@ namespace Host
 			if (GetComponent<GameManager>() != null)
 			{
 				if (games >= 0 && GameManager.gameNumber == games + 1) Tell(true);
-				if (lives >= 0 && GameManager.lives == lives - 1) Tell(false);
+				if (lives >= 0 && GameManager.lives == lives - 1 && !GetComponent<GameManager>().quitting) Tell(false);
 				games = GameManager.gameNumber;
 				lives = GameManager.lives;
 			}

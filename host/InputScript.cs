@@ -10,6 +10,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using UnityEngine;
 
 namespace Host
@@ -49,8 +50,7 @@ namespace Host
 				}
 				else list.Add(step);
 			}
-			list.Sort((a, b) => a.time.CompareTo(b.time));
-			return list;
+			return list.OrderBy(a => a.time).ToList(); // stable: steps of the same time keep the file's order
 		}
 
 		/// <summary>Queues every step whose time has come.</summary>

@@ -1,6 +1,6 @@
 // The start: builds the first scene ("GameStart" unless told otherwise) and runs the frame loop, printing
 // each scene load, each Debug.Log/print, each GameComplete and the PlayerPrefs that changed.
-//   dotnet run --project host -- [--scene NAME] [--game MICROGAME] [--seconds N] [--input FILE] [--seed N] [--quiet-prefs]
+//   dotnet run --project host -- [--scene NAME] [--game MICROGAME] [--speed N] [--difficulty N] [--quick-progress] [--always-perform] [--seconds N] [--input FILE] [--seed N] [--quiet-prefs]
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -16,18 +16,23 @@ namespace Host
 			string scene = "GameStart", input = null;
 			float seconds = 10f;
 			bool prefs = true;
+			Options settings = Scenes.GameStart.SettingsOverride = Scenes.GameStart.Settings();
 			for (int i = 0; i < args.Length; i++)
 			{
 				switch (args[i])
 				{
 					case "--scene": scene = args[++i]; break;
 					case "--game": Scenes.MicroTester.GameName = args[++i]; break;
+					case "--speed": Scenes.MicroTester.Speed = float.Parse(args[++i], CultureInfo.InvariantCulture); break;
+					case "--difficulty": Scenes.MicroTester.Difficulty = int.Parse(args[++i], CultureInfo.InvariantCulture); break;
+					case "--quick-progress": settings.quickProgress = true; break;
+					case "--always-perform": settings.alwaysPerform = true; break;
 					case "--seconds": seconds = float.Parse(args[++i], CultureInfo.InvariantCulture); break;
 					case "--input": input = args[++i]; break;
 					case "--seed": UnityEngine.Random.seed = int.Parse(args[++i], CultureInfo.InvariantCulture); break;
 					case "--quiet-prefs": prefs = false; break;
 					default:
-						Console.Error.WriteLine("usage: Host [--scene NAME] [--game MICROGAME] [--seconds N] [--input FILE] [--seed N] [--quiet-prefs]");
+						Console.Error.WriteLine("usage: Host [--scene NAME] [--game MICROGAME] [--speed N] [--difficulty N] [--quick-progress] [--always-perform] [--seconds N] [--input FILE] [--seed N] [--quiet-prefs]");
 						return 2;
 				}
 			}

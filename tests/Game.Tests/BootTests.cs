@@ -81,6 +81,21 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheStartsOptionsReachMicroTesterAndMastersSettings()
+		{
+			Host.Program.Main(new[] { "--scene", "MicroTester", "--game", "SharkAvoid", "--speed", "2", "--difficulty", "3", "--seconds", "0.1" });
+			Assert.Equal(3, MicroTester.difficulty);
+			Assert.Equal(2, MicroTester.timeMultiplier);
+			Assert.NotEmpty(GameManager.currentGame.GetComponent<SharkAvoid>().sharks);
+
+			Restart();
+			Host.Program.Main(new[] { "--quick-progress", "--always-perform", "--seconds", "0.1" });
+			Assert.Equal(2, Master.unlockLevels[1]);
+			Assert.True(Master.allowShow);
+			Assert.False(Camera.main.GetComponent<Master>().settings.unlockEverything);
+		}
+
+		[Fact]
 		public void ANotificationWaitsForTheOneBefore()
 		{
 			Master master = Boot();

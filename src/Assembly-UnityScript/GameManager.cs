@@ -483,6 +483,7 @@ public class GameManager : MonoBehaviour
 			PlayerPrefs.SetInt(Master.currentWorld.basic.worldNameVar + "Beaten", 1);
 			PlayerPrefs.SetInt(Master.currentWorld.basic.worldNameVar + "BeatEndPlayed", 1);
 			result = Master.currentWorld.text.beatEnd;
+			this.OpenNextWorlds();
 		}
 		else if (GameManager.gameNumber > Master.unlockLevels[3])
 		{
@@ -508,6 +509,30 @@ public class GameManager : MonoBehaviour
 			result = Master.currentWorld.text.end1;
 		}
 		return result;
+	}
+
+	// a world beaten for the first time opens the worlds after it, up to the next world of microgames, for the map to announce; the Finale's leads to the credits
+	public virtual void OpenNextWorlds()
+	{
+		World[] worlds = Camera.main.GetComponent<Master>().worlds;
+		for (int i = System.Array.IndexOf(worlds, Master.currentWorld) + 1; i < worlds.Length; i++)
+		{
+			if (PlayerPrefs.GetInt(worlds[i].basic.worldNameVar) == 0)
+			{
+				PlayerPrefs.SetInt(worlds[i].basic.worldNameVar, 1);
+				System.Array.Resize(ref Master.mapNotifyWorlds, Master.mapNotifyWorlds.Length + 1);
+				Master.mapNotifyWorlds[Master.mapNotifyWorlds.Length - 1] = worlds[i].basic.worldNameVar;
+			}
+			if (worlds[i].basic.world == WorldSelect.MicroGames)
+			{
+				break;
+			}
+		}
+		if (Master.currentWorld.basic.worldNameVar == "Finale")
+		{
+			GameManager.showCredits = true;
+			PlayerPrefs.SetInt("GameFinished", 1);
+		}
 	}
 
 	public virtual IEnumerator MoveAway()

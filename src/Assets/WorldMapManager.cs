@@ -62,6 +62,22 @@ public class WorldMapManager : MonoBehaviour{
 		AudioManager.PlaySong(music);
 		if (PlayerPrefs.GetInt("PackingPeanutFactoryFirstOpeningPlayed") == 0)
 			StartCoroutine(Introduce());
+		StartCoroutine(NotifyWorlds());
+	}
+
+	// the worlds that the last run opened, one notice after another, by their full names
+	public virtual IEnumerator NotifyWorlds()
+	{
+		Master master = (Master)Camera.main.GetComponent(typeof(Master));
+		foreach (string name in Master.mapNotifyWorlds)
+			foreach (World world in master.worlds)
+				if (world.basic.worldNameVar == name)
+				{
+					while (Master.notifying)
+						yield return null;
+					yield return StartCoroutine(master.LaunchNotification(world.basic.worldNameFull + "\n Unlocked!", NotificationType.lockedWorld));
+				}
+		Master.mapNotifyWorlds = new string[0];
 	}
 
 	// the first visit: the map shows itself from its far end and lands on the first world

@@ -10,13 +10,14 @@ namespace Game.Tests
 	{
 		public WorldRunTests() { Host.Worlds.GamesOverride = new[] { "TestGame", "TestGame" }; }
 
-		/// <summary>GameStart (with quick progress: bosses at 2, 5, 7, 10) then a run of the world Master starts in (GameDev).</summary>
-		GameManager StartRun(bool quick = true)
+		/// <summary>GameStart (with quick progress: bosses at 2, 5, 7, 10) then a run of a world (the one Master starts in: GameDev).</summary>
+		GameManager StartRun(bool quick = true, string world = "GameDev")
 		{
 			Host.Scenes.GameStart.SettingsOverride = Host.Scenes.GameStart.Settings();
 			Host.Scenes.GameStart.SettingsOverride.quickProgress = quick;
 			Load("GameStart");
 			Run(0.1f);
+			Master.currentWorld = Find<Master>().worlds.First(w => w.basic.worldNameVar == world);
 			Load("MicroGameLauncher");
 			return Find<GameManager>();
 		}
@@ -109,6 +110,62 @@ namespace Game.Tests
 			NextGame();
 			Assert.Equal("MicroGameLauncher", Application.loadedLevelName);
 			NoExceptions();
+		}
+
+		/// <summary>Runs to the results and taps their Map button.</summary>
+		void LeaveResults()
+		{
+			Assert.True(RunUntil(() => Find<GameManager>().currentResults != null, 5));
+			Run(2);
+			Tap(4, -6);
+		}
+
+		[Theory, InlineData("PackingPeanutFactory", "Museum"), InlineData("GameDev", "Theater HighSchool")]
+		public void BeatingAWorldOpensTheWorldsUpToTheNextOneOfMicrogamesAndTheMapNamesThem(string world, string opened)
+		{
+			StartRun(world: world);
+			for (int i = 0; i < 3; i++) Win();
+			LeaveResults();
+			Assert.True(RunUntil(() => Application.loadedLevelName == "WorldSelect", 3));
+			foreach (string name in opened.Split(' '))
+			{
+				Assert.Equal(1, PlayerPrefs.GetInt(name));
+				Assert.True(RunUntil(() => Find<NotificationManager>() != null, 1));
+				Assert.StartsWith(Find<Master>().worlds.First(w => w.basic.worldNameVar == name).basic.worldNameFull, Find<TextManager>().lines[0].dialogue);
+				Find<NotificationManager>().SendMessage("Clicked");
+				Assert.True(RunUntil(() => !Master.notifying, 2));
+			}
+			Assert.Equal(0, PlayerPrefs.GetInt(world == "GameDev" ? "Arcade" : "GameDev"));
+			Run(1);
+			Assert.Empty(Master.mapNotifyWorlds);
+			Assert.Null(Find<NotificationManager>());
+			NoExceptions();
+		}
+
+		[Fact]
+		public void ARunLostBeforeTheBeatOpensNothing()
+		{
+			StartRun(world: "PackingPeanutFactory");
+			Win();
+			for (int i = 0; i < 3; i++) Lose();
+			LeaveResults();
+			Assert.Equal(0, PlayerPrefs.GetInt("Museum"));
+			Assert.Empty(Master.mapNotifyWorlds);
+			Assert.True(RunUntil(() => Application.loadedLevelName == "WorldSelect", 3));
+		}
+
+		[Fact]
+		public void BeatingTheFinaleEndsInTheCreditsAndTheTitleThenShowsTheirButton()
+		{
+			StartRun(world: "Finale");
+			for (int i = 0; i < 3; i++) Win();
+			LeaveResults();
+			Assert.True(RunUntil(() => Application.loadedLevelName == "Credits", 3));
+			Restart();
+			PlayerPrefs.SetInt("TutorialFinished", 1);
+			Load("GameStart");
+			Run(0.1f);
+			Assert.NotNull(Find<StartCredits>());
 		}
 
 		[Fact]

@@ -16,33 +16,21 @@ namespace Game.Tests
 
 		static MouthState Mouth(float time, int sprite) { return new MouthState { time = time, sprite = sprite }; }
 
-		/// <summary>A cutscene character: its poses (by sprite type), and a mouth that smiles or frowns, closed, open or wide.</summary>
-		static GameObject Character(string name)
-		{
-			return Host.Art.Prefab(name, go =>
-			{
-				go.AddComponent<SpriteRenderer>().sprite = Host.Art.Sprite(name);
-				CharacterSpriteController character = go.AddComponent<CharacterSpriteController>();
-				character.mouth = Host.Art.Object("Mouth", go.transform, 0, 1, -0.1f).GetComponent<SpriteRenderer>();
-				character.frownSprites = Host.Art.Sprites(name + "Frown", 3);
-				character.smileSprites = Host.Art.Sprites(name + "Smile", 3);
-				character.characterSprites = Host.Art.Sprites(name + "Pose", 10);
-			});
-		}
-
 		/// <summary>Two lines ending at 1 and 2 s of the song: Gideon left, flipped, frowning, speaking, pose 2, his mouth
 		/// open at 0.5 s and shut at 0.8 s; then Gideon gone and Daltevia right in pose 3.</summary>
 		static GameObject Talk()
 		{
 			GameObject prefab = Host.Cutscenes.Text("Talk", true, 1, "Hello there.", "Bye now.");
 			Line[] lines = prefab.GetComponent<TextManager>().lines;
-			lines[0].leftSide = new SideInfo { sprite = Character("Gideon"), flip = true, frown = true, isSpeaking = true, spriteType = 2, mouth = new[] { Mouth(0.5f, 1), Mouth(0.8f, 0) } };
+			lines[0].leftSide = new SideInfo { sprite = Host.Cutscenes.Character("Gideon"), flip = true, frown = true, isSpeaking = true, spriteType = 2, mouth = new[] { Mouth(0.5f, 1), Mouth(0.8f, 0) } };
 			lines[1].leftSide = new SideInfo { empty = true };
-			lines[1].rightSide = new SideInfo { sprite = Character("Daltevia"), spriteType = 3 };
+			lines[1].rightSide = new SideInfo { sprite = Host.Cutscenes.Character("Daltevia"), spriteType = 3 };
 			return prefab;
 		}
 
 		static Master Master() { return Camera.main.GetComponent<global::Master>(); }
+
+		static GameObject FirstOpening(string world) { return Master().worlds.First(w => w.basic.worldNameVar == world).text.firstOpening; }
 
 		static string Shown(TextManager text) { return text.GetComponent<TextMesh>().text; }
 
@@ -178,109 +166,73 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheSecretNumberTextShowsThePlayersNumberAndStoresItsCode()
+		public void ThePackingPeanutFactorysFirstOpeningSingsThePlayersNumberAndStoresItsCode()
 		{
 			InScene();
-			GameObject prefab = Host.Cutscenes.Text("Secret", true, 0.2f, "a", "b", "c", "d", "Your number:", "?");
-			Engine.Build(() => prefab.AddComponent<SingNoteTrickery>());
 			PlayerPrefs.SetInt("ThisPlayersSecretNumber", 1234567);
-			TextManager text = ((GameObject)Object.Instantiate(prefab)).GetComponent<TextManager>();
-			Assert.True(RunUntil(() => text.lineMarker == 5, 2));
+			TextManager text = ((GameObject)Object.Instantiate(FirstOpening("PackingPeanutFactory"))).GetComponent<TextManager>();
+			Assert.True(RunUntil(() => text.lineMarker == 5, 6));
 			Run(0.2f);
 			Assert.Equal("1234567", Shown(text));
 			Assert.Equal("ABGDLZW", PlayerPrefs.GetString("ThisPlayersSecretCode"));
-
-			PlayerPrefs.DeleteAll();
-			Random.seed = 7;
-			Object.Instantiate(prefab);
-			Run(0.1f);
-			int number = PlayerPrefs.GetInt("ThisPlayersSecretNumber");
-			Assert.InRange(number, 1000000, 9000000);
-			Assert.Equal(Master().GetCode(number), PlayerPrefs.GetString("ThisPlayersSecretCode"));
 			NoExceptions();
 		}
 
 		[Fact]
-		public void ChoosingALoverStoresItAndEndsTheChoiceText()
+		public void TheLoversChoiceInTheHighSchoolsFirstOpeningStoresTheLoverAndTheRunGoesOn()
 		{
-			InScene();
-			GameObject prefab = Host.Cutscenes.Text("Choice", false, 1, "Who will it be?");
-			Engine.Build(() =>
-			{
-				prefab.tag = "OneChoiceInGame";
-				foreach (bool gideon in new[] { true, false })
-				{
-					GameObject button = Host.Art.Object(gideon ? "Gideon" : "Daltevia", prefab.transform, gideon ? 0 : 16, -10, 0);
-					button.transform.localScale = new Vector3(4, 4, 1);
-					button.AddComponent<ButtonSquare>();
-					button.AddComponent<ChooseLover>().gideon = gideon;
-				}
-			});
-			TextManager text = ((GameObject)Object.Instantiate(prefab)).GetComponent<TextManager>();
-			Run(0.5f);
-			Tap(8.26f, 0);
+			Start();
+			global::Master.currentWorld = Master().worlds.First(w => w.basic.worldNameVar == "HighSchool");
+			Load("MicroGameLauncher");
+			Assert.True(RunUntil(() => Find<TextManager>() != null, 2));
+			TextManager text = Find<TextManager>();
+			Run(1);
+			Assert.False(text.finished);
+			Tap(6, 0);
 			Assert.Equal("Daltevia", PlayerPrefs.GetString("PlayerLover"));
 			Assert.True(text.finished);
-			Run(0.1f);
-			Assert.True(text == null);
+			Assert.True(RunUntil(() => GameManager.pausable, 5));
 
-			text = ((GameObject)Object.Instantiate(prefab)).GetComponent<TextManager>();
+			text = ((GameObject)Object.Instantiate(FirstOpening("HighSchool"))).GetComponent<TextManager>();
 			Run(0.5f);
-			Tap(-7.74f, 0);
+			Tap(-6, 0);
 			Assert.Equal("Gideon", PlayerPrefs.GetString("PlayerLover"));
+			Assert.True(text.finished);
 			NoExceptions();
 		}
 
 		[Fact]
-		public void TheBackgroundsPropsReactToTheirCuesOnTheSongsTime()
+		public void EachWorldsFirstOpeningShowsThePlayerAndItsPropsReactToTheirCues()
 		{
 			InScene();
-			GameObject stage = Host.Art.Prefab("Stage", go =>
+			foreach (string world in new[] { "PackingPeanutFactory", "Museum", "GameDev", "Movies", "Finale", "HighSchool" })
 			{
-				SpriteChoice swap = Prop<SpriteChoice>(go, "Swap");
-				swap.fadeOptions = new FadeOptions();
-				SpriteChoice fade = Prop<SpriteChoice>(go, "Fade");
-				fade.type = Type.Fade;
-				fade.fadeOptions = new FadeOptions { minimum = 0.2f, maximum = 1, speed = 4 };
-				Prop<ScaryStory>(go, "Scary");
-				GameDevScreenPixel pixel = Prop<GameDevScreenPixel>(go, "Pixel");
-				pixel.row = 1;
-				pixel.color1 = Color.red;
-				pixel.color2 = Color.blue;
-				Prop<ParticleSystemBurst>(go, "Burst").amountToEmit = 5;
-				Prop<RandomColors>(go, "Boxes").colors = new[] { Color.green };
-				Prop<SignDown>(go, "Sign").startingPosition = 5;
-			});
-			GameObject prefab = Host.Cutscenes.Text("Show", true, 2, "Watch this.");
-			prefab.GetComponent<TextManager>().lines[0].background = new Background { @object = stage, mouth = new[] { Mouth(0.2f, 1), Mouth(0.6f, 0), Mouth(1, 3) } };
-			TextManager text = ((GameObject)Object.Instantiate(prefab)).GetComponent<TextManager>();
-			Run(0.05f);
-			Transform props = text.currentBackground.transform;
-			SpriteChoice swapped = props.Find("Swap").GetComponent<SpriteChoice>();
-			SpriteRenderer faded = props.Find("Fade").GetComponent<SpriteRenderer>();
-			ParticleSystemBurst burst = props.Find("Burst").GetComponent<ParticleSystemBurst>();
-
-			RunToSong(0.4f);
-			Assert.Equal(swapped.sprites[1], swapped.GetComponent<SpriteRenderer>().sprite);
-			Assert.True(faded.color.a > 0.5f);
-			Assert.Equal(1, props.Find("Scary").GetComponent<ScaryStory>().step);
-			Assert.InRange(props.Find("Sign").position.y, 0.01f, 4.99f);
-			Assert.Equal(Color.red, props.Find("Pixel").GetComponent<SpriteRenderer>().color);
-			Assert.True(burst.on && burst.emitter.particleCount >= 5);
-			Assert.All(props.Find("Boxes").GetComponent<RandomColors>().boxes, b => Assert.True(b.color.r > 0.5f));
-
-			RunToSong(1.2f);
-			Assert.Equal(swapped.sprites[3], swapped.GetComponent<SpriteRenderer>().sprite);
-			Assert.True(faded.color.a < 0.5f);
-			Assert.False(burst.on);
-			Assert.Equal(Color.blue, props.Find("Pixel").GetComponent<SpriteRenderer>().color);
-			Assert.All(props.Find("Boxes").GetComponent<RandomColors>().boxes, b => Assert.True(b.color.r < 0.5f && b.color.g > 0.5f));
+				TextManager text = ((GameObject)Object.Instantiate(FirstOpening(world))).GetComponent<TextManager>();
+				RunToSong(0.7f);
+				Assert.NotNull(text.spriteObjects[2].GetComponent<PlayerManager>());
+				GameObject props = text.currentBackground;
+				switch (world)
+				{
+					case "PackingPeanutFactory":
+						Assert.All(props.GetComponent<RandomColors>().boxes, b => Assert.True(Mathf.Min(b.color.r, Mathf.Min(b.color.g, b.color.b)) > 0.5f));
+						break;
+					case "Museum": Assert.Equal(props.GetComponent<SpriteChoice>().sprites[1], props.GetComponent<SpriteRenderer>().sprite); break;
+					case "GameDev":
+						GameDevScreenPixel[] pixels = props.GetComponentsInChildren<GameDevScreenPixel>();
+						Assert.All(pixels, p => Assert.Equal(p.row + p.column < 2 ? Color.white : Color.black, p.GetComponent<SpriteRenderer>().color));
+						break;
+					case "Movies": Assert.Equal(1, props.GetComponent<ScaryStory>().step); break;
+					case "Finale": Assert.InRange(props.transform.position.y, 0.01f, 4.99f); break;
+					case "HighSchool":
+						Assert.True(props.GetComponent<ParticleSystemBurst>().on && props.GetComponent<ParticleSystemBurst>().emitter.particleCount >= 5);
+						CharacterSpriteController gideon = text.spriteObjects[0].GetComponent<CharacterSpriteController>();
+						Assert.Equal(gideon.smileSprites[1], gideon.mouth.sprite);
+						break;
+				}
+				Tap(-7.74f, 10);
+				Assert.True(RunUntil(() => text == null, 1));
+			}
 			NoExceptions();
-		}
-
-		static T Prop<T>(GameObject stage, string name) where T : Component
-		{
-			return Host.Art.Fill(Host.Art.Object(name, stage.transform).AddComponent<T>());
 		}
 
 		[Fact]

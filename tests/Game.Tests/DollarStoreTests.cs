@@ -133,16 +133,24 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ThePlayersOwnSecretCodeUnlocksTheFanSongAndCabaret()
+		public void TheSecretCodeSungInTheFirstOpeningUnlocksTheFanSongAndCabaretAndAnEmptyCodeDoesNot()
 		{
-			Enter();
-			Master master = Camera.main.GetComponent<Master>();
-			PlayerPrefs.SetInt("ThisPlayersSecretNumber", 2718281);
-			PlayerPrefs.SetString("ThisPlayersSecretCode", master.GetCode(2718281));
-			Key("space");
-			RunUntil(() => DollarStoreManager.currentState == DollarStoreStatus.CheatMenu, 3);
-			Run(0.5f);
-			Type(master.GetCode(2718281));
+			Load("GameStart");
+			Run(0.1f);
+			Master.currentWorld = Camera.main.GetComponent<Master>().worlds[0];
+			Load("MicroGameLauncher");
+			Assert.True(RunUntil(() => GameManager.pausable, 15));
+			Assert.InRange(PlayerPrefs.GetInt("ThisPlayersSecretNumber"), 1000000, 9000000);
+			string code = PlayerPrefs.GetString("ThisPlayersSecretCode");
+			Assert.Equal(Camera.main.GetComponent<Master>().GetCode(PlayerPrefs.GetInt("ThisPlayersSecretNumber")), code);
+			Load("DollarStore");
+			Run(1.5f);
+			manager = Find<DollarStoreManager>();
+			OpenCheats();
+			TapAt(DollarStore.SubmitButton);
+			Assert.Equal(0, PlayerPrefs.GetInt("PaidSongFanUnlocked"));
+			Assert.Contains(AudioManager.instance.sounds, s => s.isPlaying && s.clip.name.StartsWith("cheatFailSounds"));
+			Type(code);
 			TapAt(DollarStore.SubmitButton);
 			Assert.Equal(1, PlayerPrefs.GetInt("PaidSongFanUnlocked"));
 			Assert.Equal(1, PlayerPrefs.GetInt("CHEAT:CABARET"));

@@ -22,13 +22,24 @@ namespace Host
 			}
 		}
 
+		/// <summary>The map's world that each world scene belongs to (as GoToWorld loads them).</summary>
+		static readonly (string scene, WorldSelect world)[] worldScenes =
+		{
+			("Theater", WorldSelect.Theater), ("TheShow", WorldSelect.Theater), ("DollarStore", WorldSelect.DollarStore),
+			("Arcade", WorldSelect.Arcade), ("UnlockWheel", WorldSelect.UnlockWheel), ("VRMachine", WorldSelect.Remix),
+		};
+
 		/// <summary>Starts the game from a scene. A scene other than the first and the game's test scene comes after
-		/// GameStart, whose camera (Master, Finger, AudioManager) every later scene uses.</summary>
+		/// GameStart, whose camera (Master, Finger, AudioManager) every later scene uses; a world's scene makes that
+		/// world Master's current one, as the map's Go does.</summary>
 		public static void Start(string scene)
 		{
 			RegisterAll();
 			if (scene != "GameStart" && scene != "MicroTester")
 				Engine.LoadLevel("GameStart");
+			foreach (var w in worldScenes)
+				if (w.scene == scene)
+					Master.currentWorld = Array.Find(Camera.main.GetComponent<Master>().worlds, world => world.basic.world == w.world);
 			Engine.LoadLevel(scene);
 		}
 	}

@@ -1,5 +1,5 @@
 // The Theater: the theater (its controller, builder and customizer) with the avatars, the hub's buttons,
-// the ledger (stats book) with its menu, world and dev-request pages, the soundtrack and show buttons.
+// the ledger (stats book) with its menu, world and dev-request pages, the soundtrack, show and leave buttons.
 using UnityEngine;
 
 namespace Host.Scenes
@@ -22,7 +22,7 @@ namespace Host.Scenes
 			("ColorButton", 6, TheaterStatus.CustomizeColor, new[] { TheaterStatus.CustomizeNoColor }),
 		};
 
-		public const float HubY = 13, ShowX = 6, ShowY = 10, SoundtrackX = -6;
+		public const float HubY = 13, ShowX = 6, ShowY = 10, SoundtrackX = -6, LeaveX = 0;
 
 		/// <summary>The ledger's world page buttons (TheaterSongLoader types) and their places.</summary>
 		public static readonly (string type, float x, float y)[] Songs =
@@ -78,6 +78,13 @@ namespace Host.Scenes
 			hint.notification = "Change your look here! Win more clothes at the Unlock Wheel.";
 			Button("TheShowButton", null, ShowX, ShowY, 2.5f, 2).AddComponent<TheShowButton>();
 			Button("SoundtrackButton", null, SoundtrackX, ShowY, 2.5f, 2).AddComponent<SoundtrackButton>();
+			// the leave button: home (as the Home button does), then the transition and the map
+			ChangeTheaterState leave = Button("LeaveButton", null, LeaveX, ShowY, 2.5f, 2).AddComponent<ChangeTheaterState>();
+			leave.newState = TheaterStatus.Home;
+			leave.allowedStates = new[] { TheaterStatus.Home, TheaterStatus.Front, TheaterStatus.Stats, TheaterStatus.CustomizeNoColor, TheaterStatus.CustomizeColor };
+			leave.leave = true;
+			leave.transition = Art.Prefab("Transition", go => go.AddComponent<SpriteRenderer>());
+			leave.gameObject.AddComponent<HideForShow>();
 		}
 
 		/// <summary>The three variants of a part: prefabs with their VariablePrefix, the tappable ones (in the Theater) with a button.</summary>

@@ -1,5 +1,5 @@
-// The unlock wheel: Dylan by his slot machine (three reels, the price shown twice, a lever), the dark backdrop and
-// the card that shows what was won.
+// The unlock wheel: Dylan by his slot machine (three reels, the price shown twice, a lever), the dark backdrop,
+// the card that shows what was won and the leave button (RemixLeave: back to the map).
 using UnityEngine;
 
 namespace Host.Scenes
@@ -8,7 +8,7 @@ namespace Host.Scenes
 	{
 		public const string Name = "UnlockWheel";
 
-		public static readonly Vector3 Lever = new Vector3(6, -10, 0), Card = new Vector3(0, 0, -6);
+		public static readonly Vector3 Lever = new Vector3(6, -10, 0), Card = new Vector3(0, 0, -6), Leave = new Vector3(-6, -13, 0);
 
 		public static void Build()
 		{
@@ -41,6 +41,7 @@ namespace Host.Scenes
 			foreach (string s in new[] { "welcome", "win", "lose" })
 				typeof(UnlockWheelManager).GetField(s + "Sounds").SetValue(manager, Art.Clips("Dylan" + char.ToUpper(s[0]) + s.Substring(1), 2, 1.5f));
 			DollarStore.Button("Lever", null, Lever, 3).AddComponent<UnlockSpinButton>().manager = manager;
+			DollarStore.Button("Leave", null, Leave, 3).AddComponent<RemixLeave>().transition = Art.Prefab("Transition", go => go.AddComponent<SpriteRenderer>());
 			Art.Fill(manager, 2);
 			manager.currentNotifier = null;
 		}

@@ -193,6 +193,16 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheLeaveButtonGoesHomeThenBackToTheMap()
+		{
+			Open();
+			Tap(Hub.LeaveX, Hub.ShowY);
+			Assert.Equal(TheaterStatus.Home, TheaterController.currentState);
+			Assert.True(RunUntil(() => Loads.Contains("WorldSelect"), 3));
+			NoExceptions();
+		}
+
+		[Fact]
 		public void TheShowButtonStaysGreyUntilHighSchoolIsBeatenThenLoadsTheShow()
 		{
 			Open();

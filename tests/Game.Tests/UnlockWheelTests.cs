@@ -55,6 +55,17 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void StartedAsItsOwnWorldTheLeaveButtonGoesBackToTheMap()
+		{
+			Host.Boot.Start(UnlockWheel.Name);
+			Assert.Equal("UnlockWheel", Master.currentWorld.basic.worldNameVar);
+			Run(0.5f);
+			Tap(UnlockWheel.Leave.x, UnlockWheel.Leave.y);
+			Assert.True(RunUntil(() => Loads.Contains("WorldSelect"), 3));
+			NoExceptions();
+		}
+
+		[Fact]
 		public void WithoutEnoughCoinsNothingIsPaid()
 		{
 			PlayerPrefs.SetInt("FirstThingUnlocked", 1);

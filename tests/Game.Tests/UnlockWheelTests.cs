@@ -55,6 +55,17 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void DylansGreetingPlaysItsWholeLineOverTheMusic()
+		{
+			Enter();
+			AudioSource line = AudioManager.instance.cutscene;
+			Assert.StartsWith("DylanWelcome", line.clip.name);
+			Assert.True(AudioManager.instance.song.isPlaying);
+			Run(line.clip.length - 0.2f);
+			Assert.True(line.isPlaying);
+		}
+
+		[Fact]
 		public void StartedAsItsOwnWorldTheLeaveButtonGoesBackToTheMap()
 		{
 			Host.Boot.Start(UnlockWheel.Name);

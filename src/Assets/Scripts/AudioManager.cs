@@ -99,7 +99,6 @@ public class AudioManager : MonoBehaviour
 	{
 		if (instance == null || clip == null)
 			return;
-		instance.cutscene.Stop();
 		instance.songVolume = volume;
 		instance.songTargetVolume = volume;
 		instance.song.clip = clip;

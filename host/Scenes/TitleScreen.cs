@@ -181,7 +181,7 @@ namespace Host.Scenes
 		/// <summary>The note that the game is free and that saving is unlocked on the map; a tap closes it.</summary>
 		static GameObject PaymentNotice()
 		{
-			GameObject note = Cutscenes.Text("PaymentNotice", false, 0, "This game is free! Your progress is kept only when saving is unlocked on the map.");
+			GameObject note = Cutscenes.Text("PaymentNotice", false, 1000, "This game is free! Unlock saving on the map."); // its letters show at once
 			TextManager text = note.GetComponent<TextManager>();
 			text.notification = true;
 			text.song = null;

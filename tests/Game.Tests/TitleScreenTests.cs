@@ -99,7 +99,7 @@ namespace Game.Tests
 			TextManager note = Engine.AllObjects().Select(g => g.GetComponent<TextManager>()).First(t => t != null && t.notification);
 			Run(2);
 			Assert.Equal("TitleScreen", Application.loadedLevelName);
-			Assert.NotNull(note);
+			Assert.Equal("This game is free!\nUnlock saving on\nthe map.", note.GetComponent<TextMesh>().text);
 			Tap(0, 0);
 			Assert.True(RunUntil(() => Application.loadedLevelName == "WorldSelect", 3));
 			Assert.Equal(0, PlayerPrefs.GetInt("SaveSystemAvailable"));

@@ -38,7 +38,7 @@ namespace Host
 			["Neverland"] = new[] { "SharkAvoid", "TentacleSwing", "TentacleGrab", "DemonShowdown", "DodgeFire", "DemonAct", "DalteviaSing", "DorbenixArrange", "DemonBury" },
 			["Apartment"] = new[] { "CleanUp", "StewCook", "hx", "MicroPay", "PeterTapper", "CatchTheDrop", "SoftShower", "VHSStack", "PaperFile", "RolePlay" },
 			["Movies"] = new[] { "SniperShoot", "RideShoot", "GuardDog", "MineralSteal", "RocketLaunch", "AsteroidStop", "CannonTwo", "ChickenPluck", "HellEscape" },
-			["MothersHouse"] = new[] { "BloodStream", "PeanutMine", "FishSlap", "BalloonPop", "MessUp", "GideonDate", "MonsterFeed" },
+			["MothersHouse"] = new[] { "BloodStream", "PeanutMine", "BalloonPop", "MessUp", "GideonDate", "MonsterFeed" },
 			["Finale"] = new[] { "BoxFill", "OuijaBoard", "BirdFlap", "AmandaDance", "SharkAvoid", "CleanUp", "SniperShoot", "BloodStream", "DemonBury" },
 		};
 

@@ -32,8 +32,7 @@ namespace Game.Tests
 				return GameManager.currentGame != null && GameManager.currentGame.GetComponent(game) != null;
 			}, 30));
 			int before = GameManager.gameNumber, lives = GameManager.lives;
-			// FishSlap only sets itself up: it has no Update in the game's files
-			if (game != "FishSlap") Assert.True(RunUntil(() => GameManager.gameNumber != before || GameManager.lives != lives, 40));
+			Assert.True(RunUntil(() => GameManager.gameNumber != before || GameManager.lives != lives, 40));
 			Assert.True(Errors.Count == 0, string.Join("\n", Errors));
 		}
 

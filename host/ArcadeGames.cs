@@ -21,7 +21,7 @@ namespace Host
 					game = Game(Names[i]),
 					cabinet = Art.Sprite(Names[i] + "Cabinet"),
 					playCost = 5,
-					paidUnlockCost = i == 0 ? 0 : 100,
+					paidUnlockCost = 100,
 					unlockText = "Unlock " + Names[i],
 					audioCues = Art.Clips(Names[i] + "Cue", 1),
 				};

@@ -43,7 +43,7 @@ namespace Game.Tests
 			Assert.False(Button("Play").shown);
 			Assert.False(Button("Leave").shown);
 			Assert.True(Button("Unlock").shown);
-			Assert.Equal("Unlock ne", Button("Unlock").text.text);
+			Assert.Equal("100", Button("Unlock").text.text);
 			ArcadeObject cabinet = manager.displays[0].GetComponent<ArcadeObject>();
 			Run(0.1f);
 			Assert.True(cabinet.centered);

@@ -7,8 +7,9 @@ namespace Host
 {
 	public static class Segments
 	{
-		/// <summary>PPF's 5x5 grid of pixels (row 0 on top, 2 units apart) and its five letters.</summary>
-		public static Vector3 Pixel(int i) { return new Vector3(-4 + 2 * (i % 5), 4 - 2 * (i / 5), 4); }
+		/// <summary>PPF's 5x5 grid of pixels (row 0 on top, 2 units apart, in the game area and clear of GD's
+		/// sliders and MUS's buttons) and its five letters.</summary>
+		public static Vector3 Pixel(int i) { return new Vector3(-1 + 2 * (i % 5), 8 - 2 * (i / 5), 4); }
 
 		static readonly string[] letters =
 		{

@@ -129,6 +129,7 @@ namespace Game.Tests
 				Reach(Show.Timeline[0].start);
 				for (int i = 0; i < 4; i++) TraceLetter(Find<PPF>(), true);
 				Assert.Equal(100, Score(0));
+				Assert.Equal(Find<GD>().centers, Find<GD>().sliders.Select(s => s.transform.position.y)); // GD's sliders untouched
 				FastToEnd(() => Find<TheShowResultsScreen>().scores != null);
 				TheShowResultsScreen results = Find<TheShowResultsScreen>();
 				Run(0.5f);

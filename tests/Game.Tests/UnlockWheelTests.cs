@@ -55,6 +55,28 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void DylansGreetingPlaysItsWholeLineOverTheMusic()
+		{
+			Enter();
+			AudioSource line = AudioManager.instance.cutscene;
+			Assert.StartsWith("DylanWelcome", line.clip.name);
+			Assert.True(AudioManager.instance.song.isPlaying);
+			Run(line.clip.length - 0.2f);
+			Assert.True(line.isPlaying);
+		}
+
+		[Fact]
+		public void StartedAsItsOwnWorldTheLeaveButtonGoesBackToTheMap()
+		{
+			Host.Boot.Start(UnlockWheel.Name);
+			Assert.Equal("UnlockWheel", Master.currentWorld.basic.worldNameVar);
+			Run(0.5f);
+			Tap(UnlockWheel.Leave.x, UnlockWheel.Leave.y);
+			Assert.True(RunUntil(() => Loads.Contains("WorldSelect"), 3));
+			NoExceptions();
+		}
+
+		[Fact]
 		public void WithoutEnoughCoinsNothingIsPaid()
 		{
 			PlayerPrefs.SetInt("FirstThingUnlocked", 1);

@@ -288,6 +288,23 @@ namespace Game.Tests
 			}, -7)));
 		}
 
+		[Theory, InlineData(1), InlineData(3)]
+		public void BreakOutsBallsKeepTheMomentumThatStartDraws(int speed)
+		{
+			Host.Scenes.MicroTester.GameName = "BreakOut";
+			Host.Scenes.MicroTester.Speed = speed;
+			Load("MicroTester");
+			RunUntil(() => GameManager.currentGame != null, 1);
+			Engine.Step();
+			BreakOut g = Game<BreakOut>();
+			for (int i = 0; i < g.balls.Length; i++)
+			{
+				Assert.InRange(Mathf.Abs(g.momentum[i].x), 0, 16 + speed * 2);
+				Assert.InRange(Mathf.Abs(g.momentum[i].y), 20 + speed * 4.5f, 24 + speed * 4.5f);
+			}
+			NoExceptions();
+		}
+
 		[Fact]
 		public void FishSlapSetsUpItsFishAndCountersAndWaits()
 		{

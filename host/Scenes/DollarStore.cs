@@ -116,7 +116,8 @@ namespace Host.Scenes
 		static TextMesh Text(GameObject go, string text, Transform parent = null)
 		{
 			if (parent != null) { go.transform.parent = parent; go.transform.localPosition = Vector3.zero; }
-			TextMesh mesh = go.GetComponent<TextMesh>() ?? go.AddComponent<TextMesh>();
+			TextMesh mesh = go.GetComponent<TextMesh>();
+			if (mesh == null) mesh = go.AddComponent<TextMesh>();
 			mesh.text = text;
 			return mesh;
 		}

@@ -168,7 +168,7 @@ public class MessUp : MonoBehaviour
                 {
                     var newLocation = Mathf.Clamp(Finger.GetPosition(a).x, sliderLimitLeft, sliderLimitRight);
                     smokeSlider.transform.position = new Vector3(newLocation, smokeSlider.transform.position.y, smokeSlider.transform.position.z);
-                    smokeGoal = smokeSlider.transform.position.x;
+                    smokeGoal = Mathf.InverseLerp(sliderLimitLeft, sliderLimitRight, smokeSlider.transform.position.x);
                     clicked[a] = false;
                 }
             }

@@ -143,7 +143,7 @@ public class PlanetLine : MonoBehaviour
         {
             earthColor.a = Mathf.MoveTowards(earthSuccess.color.a, 1, Time.deltaTime);
             earthSuccess.color = earthColor;
-            if (Mathf.Abs(moon.transform.localRotation.eulerAngles.z) < 10)
+            if (Mathf.Abs(Mathf.DeltaAngle(0, moon.transform.localRotation.eulerAngles.z)) < 10)
             {
                 moonColor.a = Mathf.MoveTowards(moonSuccess.color.a, 1, Time.deltaTime);
                 moonSuccess.color = moonColor;

@@ -206,6 +206,7 @@ public class UnlockWheelManager : MonoBehaviour
             {
                 float prob = UnityEngine.Random.value;
                 if (PlayerPrefs.GetInt("FirstThingUnlocked") != 1) prob = 0.2f;
+                if (i == 1) prob = Extensions.get_length(lockedClothingItems) > 0 ? 0.2f : 0.5f;
                 if (prob < 0.3f && Extensions.get_length(lockedClothingItems) > 0)
                 {
                     winType = "player";

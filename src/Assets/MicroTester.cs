@@ -81,7 +81,7 @@ public class MicroTester : MonoBehaviour{
 			if (timeMultiplier > 7) timeMultiplier-= speedChange;
 			yield return new WaitForSeconds(timeIfSpeedChange);
 		}else if(speedProgress > 4){
-			if (timeMultiplier > 7) timeMultiplier+= speedChange;
+			timeMultiplier+= speedChange;
 			speedProgress = 0;
 			yield return new WaitForSeconds(timeIfSpeedChange);
 		}

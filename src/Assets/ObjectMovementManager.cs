@@ -98,19 +98,22 @@ public class ObjectMovementManager : MonoBehaviour
 						break;
 					}
 				}
+				else
+					moveAmount = Vector3.zero;
 				
 				if(immediate)
 				    transform.position = transform.position + new Vector3(moveAmount.x, moveAmount.y, 0);
 				    
 				else if(constant)
-				    transform.position = Vector3.MoveTowards(transform.position, new Vector3(moveAmount.x, moveAmount.y, 0), Time.deltaTime * followSpeed);
+				    transform.position = Vector3.MoveTowards(transform.position, transform.position + new Vector3(moveAmount.x, moveAmount.y, 0), Time.deltaTime * followSpeed);
 				    
 				else
-				    transform.position = Vector3.Lerp(transform.position, new Vector3(moveAmount.x, moveAmount.y, 0), Time.deltaTime * followSpeed);
+				    transform.position = Vector3.Lerp(transform.position, transform.position + new Vector3(moveAmount.x, moveAmount.y, 0), Time.deltaTime * followSpeed);
 				
-				if(!Finger.GetExists(importantFinger))
-					importantFinger = -1;
 			}
+			
+			if(!Finger.GetExists(importantFinger))
+				importantFinger = -1;
 		}
 	}
 }

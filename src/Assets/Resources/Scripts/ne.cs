@@ -85,11 +85,11 @@ using System.Collections;
 	
 	public virtual void Update(){
 		if(!finished){
-			speed = (int)(speed + Time.deltaTime * 0.1f);
+			speed = (int)(1 + (score + Time.deltaTime) * 0.1f);
 			gameSpeed = 5 + (0.2F * speed);
 			score += Time.deltaTime;
 			ArcadeTimer.currentTime = score;
-			difficulty = (int)(difficulty + Time.deltaTime * 0.01f);
+			difficulty = (int)(1 + score * 0.01f);
 		}
 		Vector2 tracksOffset = tracks.mainTextureOffset;
 		tracksOffset.x += Time.deltaTime * gameSpeed * 0.5f ;

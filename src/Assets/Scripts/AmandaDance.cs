@@ -220,7 +220,7 @@ public class AmandaDance : MonoBehaviour
                 arrows[i].transform.position = new Vector3(arrows[i].transform.position.x, arrows[i].transform.position.y - Time.deltaTime * gameSpeed, arrows[i].transform.position.z);
 
             //If if the arrow is moved past the goal location where it can be clicked and it has not been clicked yet, then the puzzle is a fail
-            if(!arrowDone[i] && !(arrows[i].transform.position.y >= arrowGoalLocation - 1))
+            if(!finished && !arrowDone[i] && !(arrows[i].transform.position.y >= arrowGoalLocation - 1))
             {
                 character.sprite = charBadSprites;
                 StartCoroutine(Finish(false, 0.3f));

@@ -115,7 +115,7 @@ public class AsteroidStop : MonoBehaviour
 		UITimer.currentTarget = length;
 		UITimer.counter = 0;
 
-		missileAllowance = 4 - difficulty;
+		missileAllowance = Mathf.Max(1, 4 - difficulty);
 		gameMissiles = new GameObject[missileAllowance];
 
 		missileSpeed = 10 + speed * 4;

@@ -281,8 +281,9 @@ namespace Game.Tests
 		}
 
 		/// <summary>GideonDate: watches Gid's buttons light up and, once input is allowed, taps the answers back
-		/// (the upper right for the first button, the lower right for the second), each flipped if wrong.</summary>
-		static void AnswerGideon(GideonDate g, bool wrong)
+		/// (the upper right for the first button, the lower right for the second), each flipped if wrong; early, it
+		/// also taps the wrong button while Gid still shows the sequence.</summary>
+		static void AnswerGideon(GideonDate g, bool wrong, bool early = false)
 		{
 			var shown = new System.Collections.Generic.List<int>();
 			bool[] lit = new bool[2];
@@ -298,16 +299,19 @@ namespace Game.Tests
 					lit[b] = on;
 				}
 				if (++frame % 2 == 0) Up(0, 4, 0);
-				else if (g.allowed && g.placeHolder < shown.Count) Down(0, 4, (shown[g.placeHolder] ^ (wrong ? 1 : 0)) == 0 ? -2 : -7);
+				else if ((g.allowed || early) && g.placeHolder < shown.Count) Down(0, 4, (shown[g.placeHolder] ^ (wrong || !g.allowed ? 1 : 0)) == 0 ? -2 : -7);
 				return g.finished;
 			}, 20);
 		}
 
-		// GideonDate: the three growing sequences repeated back win; a wrong entry loses.
+		// GideonDate: the three growing sequences repeated back win, taps while Gid shows them don't count; a wrong entry loses.
 		[Fact]
 		public void GideonDateWinsWhenTheSequencesAreRepeatedAndLosesOnAWrongEntry()
 		{
 			Play<GideonDate>(g => AnswerGideon(g, false));
+			Assert.True(Completes[0]);
+			Completes.Clear();
+			Play<GideonDate>(g => AnswerGideon(g, false, true));
 			Assert.True(Completes[0]);
 			Completes.Clear();
 			Play<GideonDate>(g => AnswerGideon(g, true));

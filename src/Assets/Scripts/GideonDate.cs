@@ -219,7 +219,7 @@ public class GideonDate : MonoBehaviour
 
 	public virtual void GidHit(int which)
 	{//This is the input coming in. It gets saved into the answer-array and checked later
-		if (answer != null && placeHolder < answer.Length)
+		if (allowed && answer != null && placeHolder < answer.Length)
 		{
 			answer [placeHolder] = which;
 			placeHolder++;

@@ -82,7 +82,7 @@ public class PostShowPixels : MonoBehaviour {
         while(true)
         {
             //Keep choosing a random value until a new one is found
-            while (currentColor == presentColor)
+            while (currentColor == presentColor && (presentColor == -1 || colors.Length > 1))
                 currentColor = Random.Range(0, colors.Length);
 
             //Set the presentColor to the currentColor

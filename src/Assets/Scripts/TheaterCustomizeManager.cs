@@ -38,8 +38,9 @@ public class TheaterCustomizeManager : MonoBehaviour {
 	{
 		CheckValue();
 		
+		Sprite[] activeHighlights = selectableHighlights;
 		if (!TheaterController.customizing)
-			selectableHighlights = null;
+			activeHighlights = null;
 			
 		if (currentSelected >= selectablePieces.Length)
 			currentSelected = 0;
@@ -49,8 +50,8 @@ public class TheaterCustomizeManager : MonoBehaviour {
 		
 		if (highlight != null)
 		{
-			if (selectableHighlights != null)
-				highlight.sprite = selectableHighlights[currentSelected];
+			if (activeHighlights != null)
+				highlight.sprite = activeHighlights[currentSelected];
 			else
 				highlight.sprite = null;
 			highlight.transform.localPosition = selectableLocations[currentSelected];

@@ -235,7 +235,7 @@ break;
 default:
 break;
 }
-Refresh(part,change);
+Refresh(part);
  }
 
  public virtual void  ChangePart (string part, int change)
@@ -271,7 +271,7 @@ Refresh(part,change);
 
  public virtual void  Refresh (string part)
  {
-Refresh(part,0);
+Refresh(part,1);
  }
 
  public virtual void  Refresh (string part, int change)

@@ -58,8 +58,8 @@ public class lw : MonoBehaviour {
 			ArcadeTimer.currentTime = score;
 			fireballSpeed = 23 + 7 * speed;
 			waitTime = 0.65f - difficulty * 0.1f;
-			speed = (int) (speed + Time.deltaTime * 0.1f);
-			difficulty = (int) (difficulty + Time.deltaTime * 0.01f);
+			speed = (int) (1 + score * 0.1f);
+			difficulty = (int) (1 + score * 0.01f);
 		}
 		
 		int i;

@@ -232,7 +232,7 @@ public class MUS : MonoBehaviour {
 			}
 		}
 		score = score / hitButtons.Length * 100;
-		score = Mathf.Max(0, score - badCounter * badScore);
+		score = Mathf.Max(0, score + badCounter * badScore);
 		GameObject.FindGameObjectWithTag("ShowManager").GetComponent<ShowManager>().scores[1] = score;
 		if (Master.allowShow) {
 			smokeMachine.emissionRate = 10;

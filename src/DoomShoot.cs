@@ -215,7 +215,10 @@ public class DoomShoot : MonoBehaviour
         for (int i = 0; i < Finger.identity.Length; i++)
         {
             if (Finger.GetExists(i) && Finger.GetInGame(i) && !clicked[i] && ammoLeft <= 0 && !Master.paused)
+            {
+                clicked[i] = true;
                 AudioManager.PlaySound(outOfAmmo);
+            }
             if (Finger.GetExists(i) && Finger.GetInGame(i) && !clicked[i] && ammoLeft > 0 && !Master.paused)
             {
                 clicked[i] = true;

@@ -80,7 +80,7 @@ public class IntenseLooks : MonoBehaviour{
     }
 
     public virtual void Update(){
-        if(Input.GetKeyDown("space")) {
+        if(Input.GetKeyDown("space") && canHit) {
             canHit = false;
             if(Mathf.Abs(marker.transform.position.x)>=goals[difficulty-1]) {
                 BadHit();
@@ -114,11 +114,13 @@ public class IntenseLooks : MonoBehaviour{
         if(Finger.GetExists(importantFinger) && !Master.paused) {
             if(!clicked) {
 
-                canHit = false;
-                if(Mathf.Abs(marker.transform.position.x)>=1) {
-                    BadHit();
-                } else {
-                    StartCoroutine(GoodHit());
+                if(canHit) {
+                    canHit = false;
+                    if(Mathf.Abs(marker.transform.position.x)>=goals[difficulty-1]) {
+                        BadHit();
+                    } else {
+                        StartCoroutine(GoodHit());
+                    }
                 }
 
                 clicked = true;

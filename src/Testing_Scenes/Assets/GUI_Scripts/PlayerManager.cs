@@ -61,6 +61,9 @@ public class PlayerManager : MonoBehaviour {
 	// If character is going to stand still and not dance (Intro Scene)
 	public bool standStill = false;
 	
+	// Whether the moving animation sequence has already been started
+	private bool moving = false;
+	
 	// Called on Awake()  
 #pragma warning disable 109
 	public new virtual void Awake(){
@@ -109,8 +112,10 @@ public class PlayerManager : MonoBehaviour {
 		}
 		
 		// Starts the moving animation sequence
-		if(!standStill)
+		if(!standStill){
+			moving = true;
 			StartCoroutine(Move());
+		}
 		
 		// Saves current look. This can be reverted to if the player cancels any changes
 		Save ();
@@ -129,7 +134,10 @@ public class PlayerManager : MonoBehaviour {
 		}
 		
 		// Starts the moving animation sequence
-		StartCoroutine(Move());
+		if(!standStill && !moving){
+			moving = true;
+			StartCoroutine(Move());
+		}
 	}
 	
 	// Update is called once per frame

@@ -150,7 +150,7 @@ public class TreeCount : MonoBehaviour {
 		timer -= Time.deltaTime;
 		if (timer < 0 && finished == false)
 			Finish(false);
-		else if (currentTree >= numberOfTrees && finished == false)
+		else if (currentTree >= numberOfTrees && finished == false && !failBackMove && System.Array.IndexOf(treeDone, false) < 0)
 			Finish(true);
 
 		for (int i = 0; i < numberOfTrees; i++){

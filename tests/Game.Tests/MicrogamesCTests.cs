@@ -380,20 +380,20 @@ namespace Game.Tests
 			}
 		}
 
-		[Theory, InlineData(true), InlineData(false)]
-		public void TreeCountPutsEachTreeIntoTheMulcherOfItsRingsOrAWrongOne(bool win)
+		[Theory, InlineData(true, false), InlineData(false, false), InlineData(false, true)]
+		public void TreeCountPutsEachTreeIntoTheMulcherOfItsRingsOrAWrongOne(bool win, bool lastOnly)
 		{
-			Assert.Equal(win, Play("TreeCount", MulchTrees(win), 16));
+			Assert.Equal(win, Play("TreeCount", MulchTrees(win, lastOnly), 16));
 		}
 
-		System.Collections.Generic.IEnumerable<object> MulchTrees(bool win)
+		System.Collections.Generic.IEnumerable<object> MulchTrees(bool win, bool lastOnly)
 		{
 			TreeCount g = Game<TreeCount>();
 			GameObject[] trees = Field<GameObject[]>(g, "trees");
 			int[] rings = Field<int[]>(g, "treeRingValues");
 			for (int i = 0; i < trees.Length; i++)
 			{
-				int mulcher = win ? rings[i] : rings[i] % 3 + 2;
+				int mulcher = win || lastOnly && i < trees.Length - 1 ? rings[i] : rings[i] % 3 + 2;
 				foreach (object o in Drag(trees[i].transform.position, new Vector3(-4.92f + 4.92f * (mulcher - 2), 0), 8)) yield return o;
 				for (int f = 0; f < 10; f++) yield return null;
 			}

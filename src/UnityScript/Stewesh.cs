@@ -168,6 +168,7 @@ public class StewCook : MonoBehaviour
 					if (distance < allowableDistance)
 					{
 						spinningFoodsHeld[food] = i;
+						clicked[i] = true;
 					}
 				}
 				else if (!Finger.GetExists(i) || !Finger.GetInGame(i))

@@ -80,8 +80,10 @@ public class TheShowResultsScreen : MonoBehaviour
 		Social.ReportScore((long)totalScore, Master.currentWorld.basic.androidEasyKey, DidItWork);
 		Social.ReportScore((long)totalScore, Master.currentWorld.basic.androidHardKey, DidItWork);
 		
+		if ((int)Mathf.Floor(totalScore) > PlayerPrefs.GetInt(Master.currentWorld.basic.worldNameVar + "HighScore"))
 			PlayerPrefs.SetInt(Master.currentWorld.basic.worldNameVar + "HighScore", (int)Mathf.Floor(totalScore));
 			
+		if ((int)Mathf.Floor(totalScore) > PlayerPrefs.GetInt(Master.currentWorld.basic.worldNameVar + "HighScoreHard"))
 			PlayerPrefs.SetInt(Master.currentWorld.basic.worldNameVar + "HighScoreHard", (int)Mathf.Floor(totalScore));
 
 		if (Master.allowShow)

@@ -125,6 +125,7 @@ namespace Game.Tests
 			{
 				if (perform) Restart();
 				StartShow(perform, "PackingPeanutFactory");
+				if (perform) { PlayerPrefs.SetInt("TheaterHighScore", 150); PlayerPrefs.SetInt("TheaterHighScoreHard", 150); }
 				int coins = PlayerPrefs.GetInt("CurrencyNumber");
 				Reach(Show.Timeline[0].start);
 				for (int i = 0; i < 4; i++) TraceLetter(Find<PPF>(), true);
@@ -138,7 +139,8 @@ namespace Game.Tests
 				Assert.True(RunUntil(() => TheShowResultsScreen.finished, 5));
 				Assert.Equal(new[] { "100", "0", "0" }, results.sceneScores.Take(3).Select(t => t.text));
 				Assert.Equal("100", results.finalScore.text);
-				Assert.Equal(100, PlayerPrefs.GetInt("TheaterHighScore"));
+				Assert.Equal(perform ? 150 : 100, PlayerPrefs.GetInt("TheaterHighScore"));
+				Assert.Equal(perform ? 150 : 100, PlayerPrefs.GetInt("TheaterHighScoreHard"));
 				Assert.Equal(coins + (perform ? 20 : 0), PlayerPrefs.GetInt("CurrencyNumber"));
 				Assert.Equal(perform ? 1 : 0, PlayerPrefs.GetInt("ShowDate:" + Master.date));
 				Assert.Contains("Score submission failed.", Logs);

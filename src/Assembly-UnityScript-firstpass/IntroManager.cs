@@ -36,9 +36,9 @@ public class IntroManager : MonoBehaviour
 		done = false;
 		step = 0;
 		speed = 0;
-		createdObjects = new GameObject[((Array)introObjects).Length];
-		shakes = new bool[((Array)introObjects).Length];
-		for (int i = 0; i < ((Array)shakes).Length; i++)
+		createdObjects = new GameObject[introObjects.Length];
+		shakes = new bool[introObjects.Length];
+		for (int i = 0; i < shakes.Length; i++)
 		{
 			shakes[i] = false;
 		}
@@ -78,7 +78,7 @@ public class IntroManager : MonoBehaviour
 	public virtual void End()
 	{
 		done = true;
-		for (int i = 0; i < ((Array)createdObjects).Length; i++)
+		for (int i = 0; i < createdObjects.Length; i++)
 		{
 			if (createdObjects[i] != null)
 			{
@@ -114,7 +114,7 @@ public class IntroManager : MonoBehaviour
 			difference.x *= -0.8f;
 			difference.y *= -0.8f;
 			counter++;
-			yield return (object)new WaitForSeconds(0.03f);
+			yield return new WaitForSeconds(0.03f);
 		}
 		@object.transform.position = origin;
 	}

@@ -105,7 +105,7 @@ public class TitleManager : MonoBehaviour
 		{
 			if (!Master.initialLoad)
 			{
-				yield return (object)new WaitForSeconds(1f);
+				yield return new WaitForSeconds(1f);
 			}
 			Master.initialLoad = false;
 			StartCoroutine(((Master)Camera.main.GetComponent(typeof(Master))).LaunchNotification("The show is on! You should head to the theater!", NotificationType.notEnoughCoins));
@@ -235,7 +235,7 @@ public class TitleManager : MonoBehaviour
 	public virtual IEnumerator FlatMovement()
 	{
 		float go = 0f;
-		while (((Array)flats).Length != 0)
+		while (flats.Length != 0)
 		{
 			while (currentFlat == null && currentState != TitleStatus.CustomizeColor)
 			{
@@ -244,8 +244,8 @@ public class TitleManager : MonoBehaviour
 				{
 					go = -1f;
 				}
-				yield return (object)new WaitForSeconds(UnityEngine.Random.Range(4f, 8f));
-				currentFlat = (GameObject)Instantiate(flats[UnityEngine.Random.Range(0, ((Array)flats).Length)], new Vector3(base.transform.localPosition.x + -16.7f * go, base.transform.localPosition.y - 4.15f + 0.08f * (float)UnityEngine.Random.Range(-3, 6), 5.2f), Quaternion.identity);
+				yield return new WaitForSeconds(UnityEngine.Random.Range(4f, 8f));
+				currentFlat = (GameObject)Instantiate(flats[UnityEngine.Random.Range(0, flats.Length)], new Vector3(base.transform.localPosition.x + -16.7f * go, base.transform.localPosition.y - 4.15f + 0.08f * (float)UnityEngine.Random.Range(-3, 6), 5.2f), Quaternion.identity);
 				currentFlat.transform.parent = base.transform;
 				yield return null;
 			}
@@ -274,7 +274,7 @@ public class TitleManager : MonoBehaviour
 		}
 		while (true)
 		{
-			int num = UnityEngine.Random.Range(0, ((Array)flyIns1Sprites).Length);
+			int num = UnityEngine.Random.Range(0, flyIns1Sprites.Length);
 			((SpriteRenderer)flyIn1.GetComponent(typeof(SpriteRenderer))).sprite = flyIns1Sprites[num];
 			((SpriteRenderer)flyIn2.GetComponent(typeof(SpriteRenderer))).sprite = flyIns2Sprites[num];
 			while (flyIn.transform.localPosition.y != flyInBottom)
@@ -286,7 +286,7 @@ public class TitleManager : MonoBehaviour
 				yield return null;
 			}
 			StartCoroutine(Shake(flyIn, 10, new Vector3(0.1f, 0.1f, 0f)));
-			yield return (object)new WaitForSeconds((float)UnityEngine.Random.Range(8, 13));
+			yield return new WaitForSeconds((float)UnityEngine.Random.Range(8, 13));
 			float stepSize = 1f;
 			while (flyIn.transform.localPosition.y != flyInTop)
 			{
@@ -314,7 +314,7 @@ public class TitleManager : MonoBehaviour
 				}
 				yield return null;
 			}
-			yield return (object)new WaitForSeconds(1f);
+			yield return new WaitForSeconds(1f);
 		}
 	}
 
@@ -327,7 +327,7 @@ public class TitleManager : MonoBehaviour
 		{
 			distance *= -0.85f;
 			@object.transform.localPosition = origin + distance;
-			yield return (object)new WaitForSeconds(0.004f);
+			yield return new WaitForSeconds(0.004f);
 			count++;
 			yield return null;
 		}
@@ -339,7 +339,7 @@ public class TitleManager : MonoBehaviour
 	{
 		if (PlayerPrefs.GetInt("Museum") == 1)
 		{
-			AudioManager.PlayCutscene(intros[UnityEngine.Random.Range(0, ((Array)intros).Length)]);
+			AudioManager.PlayCutscene(intros[UnityEngine.Random.Range(0, intros.Length)]);
 		}
 		else
 		{

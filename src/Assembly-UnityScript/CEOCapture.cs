@@ -120,7 +120,7 @@ public class CEOCapture : MonoBehaviour
             StartCoroutine_Auto(Finish(false, 0.7f));
         if (importantFinger == -1)
         {
-            for (int i = 0; i < UnityScript.Lang.Extensions.get_length((Array)Finger.identity); i++)
+            for (int i = 0; i < UnityScript.Lang.Extensions.get_length(Finger.identity); i++)
             {
                 if (Finger.GetExists(i) && Finger.GetInGame(i))
                 {
@@ -213,7 +213,7 @@ public class CEOCapture : MonoBehaviour
         {
             if (walking)
             {
-                if (spriteNum >= UnityScript.Lang.Extensions.get_length((Array)sneakingSprites))
+                if (spriteNum >= UnityScript.Lang.Extensions.get_length(sneakingSprites))
                     spriteNum = 0;
                 CEO.sprite = sneakingSprites[spriteNum];
                 spriteNum++;
@@ -221,7 +221,7 @@ public class CEOCapture : MonoBehaviour
             }
             else if (escaping)
             {
-                if (spriteNum >= UnityScript.Lang.Extensions.get_length((Array)runningSprites))
+                if (spriteNum >= UnityScript.Lang.Extensions.get_length(runningSprites))
                     spriteNum = 0;
                 CEO.sprite = runningSprites[spriteNum];
                 spriteNum++;

@@ -79,9 +79,9 @@ public class CastleBuild : MonoBehaviour
         distanceAllowed = 1;
         drop = false;
         clicked = false;
-        finishedPieces = new GameObject[UnityScript.Lang.Extensions.get_length((Array) castlePieces)];
-        success = new int[UnityScript.Lang.Extensions.get_length((Array) castlePieces)];
-        for (var i = 0; i < UnityScript.Lang.Extensions.get_length((Array) success); i++)
+        finishedPieces = new GameObject[UnityScript.Lang.Extensions.get_length(castlePieces)];
+        success = new int[UnityScript.Lang.Extensions.get_length(castlePieces)];
+        for (var i = 0; i < UnityScript.Lang.Extensions.get_length(success); i++)
             success[i] = 0;
         if (Application.loadedLevelName == "MicroTester")
         {
@@ -108,9 +108,9 @@ public class CastleBuild : MonoBehaviour
 
     public virtual void Update()
     {
-        if ((UnityEngine.Object) firstTime != (UnityEngine.Object) null)
+        if (firstTime != null)
         {
-            if (currentPiece < UnityScript.Lang.Extensions.get_length((Array) this.castleLocations) &&  ((MicroGameManager)gameObject.GetComponent(typeof(MicroGameManager))).firstTime)
+            if (currentPiece < UnityScript.Lang.Extensions.get_length(this.castleLocations) &&  ((MicroGameManager)gameObject.GetComponent(typeof(MicroGameManager))).firstTime)
             {
                 float targetX = castleLocations[currentPiece].transform.position.x;
                 Vector3 position = firstTime.transform.position;
@@ -128,12 +128,12 @@ public class CastleBuild : MonoBehaviour
         if (Input.GetKeyDown("space"))
         {
             drop = true;
-            if (currentPiece < UnityScript.Lang.Extensions.get_length((Array) castleLocations) &&
-                (UnityEngine.Object) finishedPieces[currentPiece] != (UnityEngine.Object) null)
+            if (currentPiece < UnityScript.Lang.Extensions.get_length(castleLocations) &&
+                finishedPieces[currentPiece] != null)
                 finishedPieces[currentPiece].transform.parent = this.transform;
         }
 
-        for (var i = 0; i < UnityScript.Lang.Extensions.get_length((Array) castleLocations); i++)
+        for (var i = 0; i < UnityScript.Lang.Extensions.get_length(castleLocations); i++)
         {
             if (i == currentPiece)
             {
@@ -149,7 +149,7 @@ public class CastleBuild : MonoBehaviour
                 castleLocations[i].color = color;
             }
 
-            if ((UnityEngine.Object) finishedPieces[i] != (UnityEngine.Object) null)
+            if (finishedPieces[i] != null)
             {
                 if (success[i] == 1)
                     finishedPieces[i].transform.position = UnityEngine.Vector3.MoveTowards(
@@ -180,15 +180,14 @@ public class CastleBuild : MonoBehaviour
             StartCoroutine_Auto(Finish(false, 0));
         if (importantFinger == -1)
         {
-            for (var i = 0; i < UnityScript.Lang.Extensions.get_length((Array) Finger.identity); i++)
+            for (var i = 0; i < UnityScript.Lang.Extensions.get_length(Finger.identity); i++)
             {
                 if (Finger.GetExists(i) && Finger.GetInGame(i) && !Master.paused &&
                     currentPiece <
-                    UnityScript.Lang.Extensions.get_length((Array) castleLocations))
+                    UnityScript.Lang.Extensions.get_length(castleLocations))
                 {
                     drop = true;
-                    if ((UnityEngine.Object) finishedPieces[currentPiece] !=
-                        (UnityEngine.Object) null)
+                    if (finishedPieces[currentPiece] != null)
                         finishedPieces[currentPiece].transform.parent = this.transform;
                     importantFinger = i;
 
@@ -211,7 +210,7 @@ public class CastleBuild : MonoBehaviour
 
     public virtual IEnumerator Play()
     {
-        while (currentPiece < UnityScript.Lang.Extensions.get_length((Array) castlePieces))
+        while (currentPiece < UnityScript.Lang.Extensions.get_length(castlePieces))
         {
             drop = false;
             finishedPieces[currentPiece] =
@@ -235,7 +234,7 @@ public class CastleBuild : MonoBehaviour
 
             this.currentPiece = (this.currentPiece + 1);
             if (this.currentPiece == UnityScript.Lang.Extensions.get_length(
-                    (Array) this.finishedPieces))
+                    this.finishedPieces))
             {
                 if (this.success[this.currentPiece - 1] == 1)
                     this.StartCoroutine_Auto(this.Finish(true, 0));

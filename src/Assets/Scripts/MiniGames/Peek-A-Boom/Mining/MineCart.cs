@@ -71,7 +71,7 @@ public class MineCart : MonoBehaviour
         clicked = new bool[5];
         trackLimit = -35.8f;
         trackResetAmount = 89.3f;
-        obstacleGap = ((float) 15);
+        obstacleGap = 15f;
         rockHeight = -0.57f;
         gateHeight = 0.57f;
 
@@ -93,9 +93,9 @@ public class MineCart : MonoBehaviour
         obstacles = new GameObject[6 + difficulty * 3];
         exists = new bool[Extensions.get_length(obstacles)];
         gate = new bool[Extensions.get_length(obstacles)];
-        waitTime = new float[Extensions.get_length((Array) obstacles)];
+        waitTime = new float[Extensions.get_length(obstacles)];
 
-        for (int i = 0; i < Extensions.get_length((Array) obstacles); i++)
+        for (int i = 0; i < Extensions.get_length(obstacles); i++)
         {
             //Determine if the obstacle is a door or not
             float random = Random.value;
@@ -129,7 +129,7 @@ public class MineCart : MonoBehaviour
         }
 
         //Start timer for track and speed derivation
-        length = (obstacles[Extensions.get_length((Array) obstacles) - 1].transform.position.x + 20) / trackSpeed;
+        length = (obstacles[Extensions.get_length(obstacles) - 1].transform.position.x + 20) / trackSpeed;
         timer = length;
         UITimer.currentTarget = length;
         UITimer.counter = 0;
@@ -149,14 +149,14 @@ public class MineCart : MonoBehaviour
         if (timer < 0 && !finished)
             StartCoroutine(Finish(true, 0));
 
-        for (int i = 0; i < Extensions.get_length((Array) Finger.identity); i++)
+        for (int i = 0; i < Extensions.get_length(Finger.identity); i++)
         {
             //Make obstacles fall over when finger touches them
             if (!Master.paused && Finger.GetExists(i) && Finger.GetInGame(i) && !clicked[i] && !finished)
             {
-                for (int o = 0; o < Extensions.get_length((Array) obstacles); o++)
+                for (int o = 0; o < Extensions.get_length(obstacles); o++)
                 {
-                    if (Vector2.Distance(Finger.GetPosition(i), (Vector2) obstacles[o].transform.position) < 5f)
+                    if (Vector2.Distance(Finger.GetPosition(i), obstacles[o].transform.position) < 5f)
                         if (exists[o] || gate[o])
                         {
                             AudioManager.PlaySound(crumbleSound, 1f);
@@ -171,14 +171,14 @@ public class MineCart : MonoBehaviour
         }
 
         //Move mine cart track
-        for (int i = 0; i < Extensions.get_length((Array) tracks); i++)
+        for (int i = 0; i < Extensions.get_length(tracks); i++)
         {
             tracks[i].transform.position = new Vector3(tracks[i].transform.position.x - Time.deltaTime * trackSpeed, tracks[i].transform.position.y, tracks[i].transform.position.z);
             if (tracks[i].transform.position.x < trackLimit)
                 tracks[i].transform.position = new Vector3(tracks[i].transform.position.x + trackResetAmount, tracks[i].transform.position.y, tracks[i].transform.position.z);
         }
 
-        for (int i = 0; i < Extensions.get_length((Array) obstacles); i++)
+        for (int i = 0; i < Extensions.get_length(obstacles); i++)
         {
             //Move obstacles on top of mine cart track
             waitTime[i] = waitTime[i] - Time.deltaTime;

@@ -30,8 +30,8 @@ public class Controls: MonoBehaviour {
 																		(GetComponent(typeof(SpriteRenderer)) as SpriteRenderer).sprite = drag;
 			break;
 		}
-		if ((((Camera.main.GetComponent(typeof(Master)) as Master) as Master) != null))		{
-			(GetComponent(typeof(SpriteRenderer)) as SpriteRenderer).color = Master.currentWorld.basic.colors[Random.Range(0, (Master.currentWorld.basic.colors as System.Array).Length)];
+		if ((Camera.main.GetComponent(typeof(Master)) as Master) != null)		{
+			(GetComponent(typeof(SpriteRenderer)) as SpriteRenderer).color = Master.currentWorld.basic.colors[Random.Range(0, Master.currentWorld.basic.colors.Length)];
 		}
 																												StartCoroutine(MoveTo());
 	}

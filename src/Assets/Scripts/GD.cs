@@ -54,7 +54,7 @@ public class GD : MonoBehaviour {
 		for(var x=0; x<sliders.Length; x++){
 			for(var y=0; y<Finger.identity.Length; y++){
 				if(Finger.GetExists(y)){
-					if(Vector2.Distance(Finger.GetPosition(y), (Vector2)sliders[x].transform.position) < allowableDistance){
+					if(Vector2.Distance(Finger.GetPosition(y), sliders[x].transform.position) < allowableDistance){
 						var sliderPos = sliders[x].transform.position;
 						sliderPos.y = Mathf.Clamp(Finger.GetPosition(y).y, bottomLimit, topLimit);
 						sliders[x].transform.position = sliderPos;

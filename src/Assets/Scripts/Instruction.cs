@@ -21,8 +21,8 @@ public class Instruction: MonoBehaviour {
 																												(children[i].GetComponent(typeof(TextMesh)) as TextMesh).text = text;
 		}
 		if (Application.loadedLevelName != "MicroTester") {
-			((children[5].transform.GetComponent(typeof(Renderer)) as Renderer) as Renderer).material.SetColor("_Color", new Color(Master.currentWorld.basic.colors[0].r, Master.currentWorld.basic.colors[0].g, Master.currentWorld.basic.colors[0].b, 1f));
-			((children[6].transform.GetComponent(typeof(Renderer)) as Renderer) as Renderer).material.SetColor("_Color", new Color(Master.currentWorld.basic.colors[1].r, Master.currentWorld.basic.colors[1].g, Master.currentWorld.basic.colors[1].b, 1f));
+			(children[5].transform.GetComponent(typeof(Renderer)) as Renderer).material.SetColor("_Color", new Color(Master.currentWorld.basic.colors[0].r, Master.currentWorld.basic.colors[0].g, Master.currentWorld.basic.colors[0].b, 1f));
+			(children[6].transform.GetComponent(typeof(Renderer)) as Renderer).material.SetColor("_Color", new Color(Master.currentWorld.basic.colors[1].r, Master.currentWorld.basic.colors[1].g, Master.currentWorld.basic.colors[1].b, 1f));
 		}
 																												StartCoroutine(MoveTo());
 	}

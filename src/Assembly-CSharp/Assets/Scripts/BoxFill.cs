@@ -162,7 +162,7 @@ public class BoxFill : MonoBehaviour
 			}
 			else if (peanutsFree[j] == 2)
 			{
-				peanuts[j].transform.position = Vector3.MoveTowards(peanuts[j].transform.position, new Vector3(((Component)peanuts[j].transform.parent).transform.position.x, ((Component)peanuts[j].transform.parent).transform.position.y, peanuts[j].transform.position.z), Time.deltaTime * 15f);
+				peanuts[j].transform.position = Vector3.MoveTowards(peanuts[j].transform.position, new Vector3(peanuts[j].transform.parent.position.x, peanuts[j].transform.parent.position.y, peanuts[j].transform.position.z), Time.deltaTime * 15f);
 			}
 		}
 		for (int k = 0; k < boxes.Length; k = 1 + k)

@@ -232,9 +232,9 @@ public class EducationalFilm : MonoBehaviour {
 		UITimer.soundsOn = !completionStatus;
 		yield return new WaitForSeconds (Convert.ToSingle(waitTime));
 		if(Application.loadedLevelName == "MicroTester") 
-			((MicroTester)((GameObject)GameObject.FindGameObjectWithTag("GameController")).GetComponent(typeof(MicroTester))).GameComplete(completionStatus);
+			((MicroTester)GameObject.FindGameObjectWithTag("GameController").GetComponent(typeof(MicroTester))).GameComplete(completionStatus);
 		else
-			((GameManager)((GameObject)GameObject.FindGameObjectWithTag("GameController")).GetComponent(typeof(GameManager))).GameComplete(completionStatus);
+			((GameManager)GameObject.FindGameObjectWithTag("GameController").GetComponent(typeof(GameManager))).GameComplete(completionStatus);
 
 		GameObject.FindGameObjectWithTag("WorldUI").BroadcastMessage("ChangeBackgroundColor", new Color(1, 1, 1, 1), SendMessageOptions.DontRequireReceiver);
 		finished = true;

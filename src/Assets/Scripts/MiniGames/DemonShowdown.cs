@@ -72,7 +72,7 @@ public class DemonShowdown : MonoBehaviour {
 			}
 		}
 		if(Finger.GetExists(importantFinger)&&!Master.paused){
-			if(Vector2.Distance(Finger.GetPosition(importantFinger),(Vector2)player.transform.position)<allowableDistance&&!dead){
+			if(Vector2.Distance(Finger.GetPosition(importantFinger),player.transform.position)<allowableDistance&&!dead){
 				Vector3 playerPosition = player.transform.position;
 				playerPosition.x = Mathf.Clamp(Finger.GetPosition(importantFinger).x,-8.8f,8.8f);
 				player.transform.position = playerPosition;

@@ -70,7 +70,7 @@ public class DodgeFire : MonoBehaviour {
 			}
 		}
 		if(Finger.GetExists(importantFinger)&&!Master.paused){
-			if(Vector2.Distance(Finger.GetPosition(importantFinger),(Vector2)player.transform.position)<allowableDistance&&!dead){
+			if(Vector2.Distance(Finger.GetPosition(importantFinger),player.transform.position)<allowableDistance&&!dead){
 				Vector3 playerPosition = player.transform.position;
 				playerPosition.x = Mathf.Clamp(Finger.GetPosition(importantFinger).x,-9,9);
 				player.transform.position = playerPosition;

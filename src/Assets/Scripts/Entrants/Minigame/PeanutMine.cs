@@ -29,7 +29,7 @@ public class PeanutMine:MonoBehaviour{
 		this.blocksLayer4 = new GameObject[this.numberOfLayers];
 		for(var i = 0;i < this.numberOfLayers;i = i + 1){
 			this.blocksLayer0[i] = GameObject.Instantiate(this.blockPrefab);
-			this.blocksLayer0[i].transform.parent = (this.transform as Transform );
+			this.blocksLayer0[i].transform.parent = this.transform;
 			this.blocksLayer0[i].transform.localScale = new Vector3(1,1,1);
 			var otherPos = this.blocksLayer0[i].transform.position ;
 			otherPos.y = this.blockDistance * 2;
@@ -39,7 +39,7 @@ public class PeanutMine:MonoBehaviour{
 			otherPos.x = pos;
 			this.blocksLayer0[i].transform.position = otherPos;
 			this.blocksLayer1[i] = GameObject.Instantiate(this.blockPrefab);
-			this.blocksLayer1[i].transform.parent = (this.transform as Transform );
+			this.blocksLayer1[i].transform.parent = this.transform;
 			this.blocksLayer1[i].transform.localScale = new Vector3(1,1,1);
 			otherPos = this.blocksLayer1[i].transform.position ;
 			otherPos.y = this.blockDistance * 1;
@@ -49,7 +49,7 @@ public class PeanutMine:MonoBehaviour{
 			otherPos.x = pos;
 			this.blocksLayer1[i].transform.position = otherPos;
 			this.blocksLayer2[i] = GameObject.Instantiate(this.blockPrefab);
-			this.blocksLayer2[i].transform.parent = (this.transform as Transform );
+			this.blocksLayer2[i].transform.parent = this.transform;
 			this.blocksLayer2[i].transform.localScale = new Vector3(1,1,1);
 			otherPos = this.blocksLayer2[i].transform.position ;
 			otherPos.y = this.blockDistance * 0;
@@ -59,7 +59,7 @@ public class PeanutMine:MonoBehaviour{
 			otherPos.x = pos;
 			this.blocksLayer2[i].transform.position = otherPos;
 			this.blocksLayer3[i] = GameObject.Instantiate(this.blockPrefab);
-			this.blocksLayer3[i].transform.parent = (this.transform as Transform );
+			this.blocksLayer3[i].transform.parent = this.transform;
 			this.blocksLayer3[i].transform.localScale = new Vector3(1,1,1);
 			otherPos = this.blocksLayer3[i].transform.position ;
 			otherPos.y = this.blockDistance * (-1);
@@ -69,7 +69,7 @@ public class PeanutMine:MonoBehaviour{
 			otherPos.x = pos;
 			this.blocksLayer3[i].transform.position = otherPos;
 			this.blocksLayer4[i] = GameObject.Instantiate(this.blockPrefab);
-			this.blocksLayer4[i].transform.parent = (this.transform as Transform );
+			this.blocksLayer4[i].transform.parent = this.transform;
 			this.blocksLayer4[i].transform.localScale = new Vector3(1,1,1);
 			otherPos = this.blocksLayer4[i].transform.position ;
 			otherPos.y = this.blockDistance * (-2);
@@ -232,11 +232,11 @@ public class PeanutMine:MonoBehaviour{
 			while(this.animationNumber == 0){
 				yield return null;
 			}
-			this.axe.sprite = (this.sprites[1] as Sprite );
+			this.axe.sprite = this.sprites[1];
 			yield return new WaitForSeconds(0.05f);
-			this.axe.sprite = (this.sprites[2] as Sprite );
+			this.axe.sprite = this.sprites[2];
 			yield return new WaitForSeconds(0.05f);
-			this.axe.sprite = (this.sprites[0] as Sprite );
+			this.axe.sprite = this.sprites[0];
 			this.animationNumber = this.animationNumber - 1;
 			yield return null;
 		}

@@ -82,21 +82,15 @@ public class UnlockWheelManager : MonoBehaviour
         costReader2.text = price.ToString();
         if (currentState == UnlockWheelStatus.Spinning)
         {
-            float a = backgroundBlack.color.a + Time.deltaTime * 0.1f;
-            Color _Color = backgroundBlack.color;
-            float _a2;
-            _Color.a = _a2 = a;
-            Color _Color2;
-            backgroundBlack.color = _Color2 = _Color;
+            Color color = backgroundBlack.color;
+            color.a += Time.deltaTime * 0.1f;
+            backgroundBlack.color = color;
         }
         else
         {
-            float a = backgroundBlack.color.a - Time.deltaTime * 0.1f;
-            Color _Color = backgroundBlack.color;
-            float _a2;
-            _Color.a = _a2 = a;
-            Color _Color2;
-            backgroundBlack.color = _Color2 = _Color;
+            Color color = backgroundBlack.color;
+            color.a -= Time.deltaTime * 0.1f;
+            backgroundBlack.color = color;
         }
     }
     

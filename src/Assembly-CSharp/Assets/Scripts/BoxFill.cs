@@ -81,16 +81,11 @@ public class BoxFill : MonoBehaviour
 		for (int i = 0; i < peanuts.Length; i = 1 + i)
 		{
 			peanuts[i] = (GameObject)UnityEngine.Object.Instantiate(peanutBundlePrefab, injector.transform.position + new Vector3(UnityEngine.Random.Range(-0.2f, 0.3f), -3f + (float)i * 1.3f, 0.1f), Quaternion.identity);
-			int num = 90 * UnityEngine.Random.Range(0, 4);
-			Quaternion rotation;
-			Quaternion quaternion = (rotation = peanuts[i].transform.rotation);
-			Vector3 eulerAngles;
-			Vector3 vector = (eulerAngles = quaternion.eulerAngles);
-			float num2;
-			vector.z = (num2 = num);
-			Vector3 eulerAngles2;
-			quaternion.eulerAngles = (eulerAngles2 = vector);
-			peanuts[i].transform.rotation = (rotation = quaternion);
+			Quaternion rotation = peanuts[i].transform.rotation;
+			Vector3 eulerAngles = rotation.eulerAngles;
+			eulerAngles.z = 90 * UnityEngine.Random.Range(0, 4);
+			rotation.eulerAngles = eulerAngles;
+			peanuts[i].transform.rotation = rotation;
 			peanutsTarget[i] = peanuts[i].transform.position.y;
 			peanutsFree[i] = 0;
 			peanuts[i].transform.parent = transform;
@@ -142,23 +137,15 @@ public class BoxFill : MonoBehaviour
 		{
 			if (peanutsFree[j] == 0)
 			{
-				float num = Mathf.MoveTowards(peanuts[j].transform.position.y, peanutsTarget[j], Time.deltaTime * 15f);
-				Vector3 position;
-				Vector3 vector = (position = peanuts[j].transform.position);
-				float num2;
-				vector.y = (num2 = num);
-				Vector3 position2;
-				peanuts[j].transform.position = (position2 = vector);
+				Vector3 position = peanuts[j].transform.position;
+				position.y = Mathf.MoveTowards(position.y, peanutsTarget[j], Time.deltaTime * 15f);
+				peanuts[j].transform.position = position;
 			}
 			else if (peanutsFree[j] == 1)
 			{
-				float num3 = peanuts[j].transform.position.y - Time.deltaTime * 25f;
-				Vector3 position3;
-				Vector3 vector2 = (position3 = peanuts[j].transform.position);
-				float num4;
-				vector2.y = (num4 = num3);
-				Vector3 position4;
-				peanuts[j].transform.position = (position4 = vector2);
+				Vector3 position = peanuts[j].transform.position;
+				position.y -= Time.deltaTime * 25f;
+				peanuts[j].transform.position = position;
 			}
 			else if (peanutsFree[j] == 2)
 			{
@@ -167,13 +154,9 @@ public class BoxFill : MonoBehaviour
 		}
 		for (int k = 0; k < boxes.Length; k = 1 + k)
 		{
-			float num5 = boxes[k].transform.position.x + boxSpeed;
-			Vector3 position5;
-			Vector3 vector3 = (position5 = boxes[k].transform.position);
-			float num6;
-			vector3.x = (num6 = num5);
-			Vector3 position6;
-			boxes[k].transform.position = (position6 = vector3);
+			Vector3 position = boxes[k].transform.position;
+			position.x += boxSpeed;
+			boxes[k].transform.position = position;
 			for (int l = 0; l < peanuts.Length; l = 1 + l)
 			{
 				if (!(peanuts[l].transform.position.y >= -2.5f) && !(peanuts[l].transform.position.y <= -3.4f) && !(Mathf.Abs(boxes[k].transform.position.x) >= 2f))

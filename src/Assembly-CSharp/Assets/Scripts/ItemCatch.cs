@@ -122,22 +122,18 @@ public class ItemCatch : MonoBehaviour
 			}
 			if (!objectsOnScreenTarget[j])
 			{
-				float num = objectsOnScreen[j].transform.position.y - Time.deltaTime * (5f + (float)speed * 5f);
-				Vector3 position;
-				Vector3 vector = (position = objectsOnScreen[j].transform.position);
-				vector.y = num;
-				objectsOnScreen[j].transform.position = vector;
+				Vector3 position = objectsOnScreen[j].transform.position;
+				position.y -= Time.deltaTime * (5f + (float)speed * 5f);
+				objectsOnScreen[j].transform.position = position;
 			}
 			else
 			{
 				objectsOnScreen[j].transform.position = Vector3.MoveTowards(objectsOnScreen[j].transform.position, new Vector3(crate.transform.position.x, crate.transform.position.y, objectsOnScreen[j].transform.position.z), Time.deltaTime * 10f);
 				if (((SpriteRenderer)objectsOnScreen[j].GetComponent(typeof(SpriteRenderer))).color.a != 0)
 				{
-					int num2 = 0;
-					Color color;
-					Color color2 = (color = ((SpriteRenderer)objectsOnScreen[j].GetComponent(typeof(SpriteRenderer))).color);
-					color2.a = num2;
-					((SpriteRenderer)objectsOnScreen[j].GetComponent(typeof(SpriteRenderer))).color = color2;
+					Color color = ((SpriteRenderer)objectsOnScreen[j].GetComponent(typeof(SpriteRenderer))).color;
+					color.a = 0;
+					((SpriteRenderer)objectsOnScreen[j].GetComponent(typeof(SpriteRenderer))).color = color;
 					AudioManager.PlaySound(catchSound, 0.17f, UnityEngine.Random.Range(0.5f, 0.7f));
 				}
 			}
@@ -170,13 +166,9 @@ public class ItemCatch : MonoBehaviour
 				crate.transform.rotation = Quaternion.Lerp(crate.transform.rotation, Quaternion.Euler(0f, 0f, 0f), Time.deltaTime * 30f);
 			}
 		}
-		float num3 = newPosition / 1f;
-		Vector3 position2;
-		Vector3 vector2 = (position2 = crate.transform.position);
-		float num4;
-		vector2.x = (num4 = num3);
-		Vector3 position3;
-		crate.transform.position = (position3 = vector2);
+		Vector3 cratePosition = crate.transform.position;
+		cratePosition.x = newPosition;
+		crate.transform.position = cratePosition;
 	}
 
 	public virtual IEnumerator Deployment()

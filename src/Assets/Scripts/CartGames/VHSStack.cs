@@ -68,10 +68,8 @@ public class VHSStack : MonoBehaviour
             vhsStack[i].transform.localScale = new Vector3(1f, 1f, 1f);
             float randomX = Random.Range(-6.5f, 6.5f);
             vhsStack[i].transform.position = new Vector3(randomX, vhsStack[i].transform.position.y, vhsStack[i].transform.position.z);
-            float randomY = 22 + 10 * i;
-            vhsStack[i].transform.position = new Vector3(vhsStack[i].transform.position.x, randomY, vhsStack[i].transform.position.z);
-            int zPos = 5;
-            vhsStack[i].transform.position = new Vector3(vhsStack[i].transform.position.x, vhsStack[i].transform.position.y, zPos);
+            vhsStack[i].transform.position = new Vector3(vhsStack[i].transform.position.x, 22 + 10 * i, vhsStack[i].transform.position.z);
+            vhsStack[i].transform.position = new Vector3(vhsStack[i].transform.position.x, vhsStack[i].transform.position.y, 5);
             vhsDone[i] = false;
         }
 
@@ -122,7 +120,7 @@ public class VHSStack : MonoBehaviour
             {
                 float colorIn = ((10 - vhsStack[i].transform.position.y));
                 Color tempColor = vhsStack[i].GetComponent<SpriteRenderer>().color;
-                vhsStack[i].GetComponent<SpriteRenderer>().color = tempColor = new Color(tempColor.r, tempColor.g, tempColor.b, colorIn);
+                vhsStack[i].GetComponent<SpriteRenderer>().color = new Color(tempColor.r, tempColor.g, tempColor.b, colorIn);
             }
 
             if (!lostGame && vhsDone[i])
@@ -138,7 +136,7 @@ public class VHSStack : MonoBehaviour
                 if (lostGame)
                 {
                     if (vhsStack[i].transform.position.y > 5)
-                        vhsStack[i].GetComponent<SpriteRenderer>().color = vhsStack[i].GetComponent<SpriteRenderer>().color = new Color(vhsStack[i].GetComponent<SpriteRenderer>().color.r, vhsStack[i].GetComponent<SpriteRenderer>().color.g, vhsStack[i].GetComponent<SpriteRenderer>().color.b, 0);
+                        vhsStack[i].GetComponent<SpriteRenderer>().color = new Color(vhsStack[i].GetComponent<SpriteRenderer>().color.r, vhsStack[i].GetComponent<SpriteRenderer>().color.g, vhsStack[i].GetComponent<SpriteRenderer>().color.b, 0);
                     float tempY = vhsStack[i].transform.position.y - Time.deltaTime * gameSpeed * (0.4f - 0.05f * i);
                     vhsStack[i].transform.position = new Vector3(vhsStack[i].transform.position.x, tempY, vhsStack[i].transform.position.z);
                     var tempX = Mathf.MoveTowards(vhsStack[i].transform.position.x, awayFrom, Time.deltaTime * -10);

@@ -88,30 +88,26 @@ public class PaperFile : MonoBehaviour {
 	public virtual void Update(){
 		if (successNumber < paperPile.Length){
 			if (paperPile[successNumber].transform.position.x > 8.5f){
-				var x = 8.5f;
 				var pos = paperPile[successNumber].transform.position;
-				x = pos.x = x;
+				pos.x = 8.5f;
 				paperPile[successNumber].transform.position = pos;
 			}
 			
 			if (paperPile[successNumber].transform.position.x < -8.5f){
-				var x = -8.5f;
 				var pos = paperPile[successNumber].transform.position;
-				x = pos.x = x;
+				pos.x = -8.5f;
 				paperPile[successNumber].transform.position = pos;
 			}
 			
 			if (paperPile[successNumber].transform.position.y > 8.5f){
-				var y = 8.5f;
 				var pos = paperPile[successNumber].transform.position;
-				y = pos.y = y;
+				pos.y = 8.5f;
 				paperPile[successNumber].transform.position = pos;
 			}
 			
 			if (paperPile[successNumber].transform.position.y < -8.5f){
-				var y = -8.5f;
 				var pos = paperPile[successNumber].transform.position;
-				y = pos.y = y;
+				pos.y = -8.5f;
 				paperPile[successNumber].transform.position = pos;
 			}
 			

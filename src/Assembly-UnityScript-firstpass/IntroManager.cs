@@ -63,9 +63,8 @@ public class IntroManager : MonoBehaviour
 		}
 		if (step > 6 || TitleManager.currentState != TitleStatus.Intro)
 		{
-			float num = Mathf.MoveTowards(((SpriteRenderer)spotlight.GetComponent(typeof(SpriteRenderer))).color.a, 0f, Time.deltaTime * 0.1f);
 			Color color = ((SpriteRenderer)spotlight.GetComponent(typeof(SpriteRenderer))).color;
-			color.a = num;
+			color.a = Mathf.MoveTowards(((SpriteRenderer)spotlight.GetComponent(typeof(SpriteRenderer))).color.a, 0f, Time.deltaTime * 0.1f);
 			((SpriteRenderer)spotlight.GetComponent(typeof(SpriteRenderer))).color = color;
 		}
 	}
@@ -104,12 +103,10 @@ public class IntroManager : MonoBehaviour
 		while (counter < times)
 		{
 			Vector3 position = @object.transform.position;
-			float num = origin.x + difference.x;
-			position.x = num;
+			position.x = origin.x + difference.x;
 			@object.transform.position = position;
 			Vector3 position2 = @object.transform.position;
-			float num2 = origin.y + difference.y;
-			position2.y = num2;
+			position2.y = origin.y + difference.y;
 			@object.transform.position = position2;
 			difference.x *= -0.8f;
 			difference.y *= -0.8f;

@@ -85,8 +85,7 @@ public class TitleManager : MonoBehaviour
 	{
 		started = false;
 		Vector3 localPosition = flyIn.transform.localPosition;
-		float num = flyInTop;
-		localPosition.y = num;
+		localPosition.y = flyInTop;
 		flyIn.transform.localPosition = localPosition;
 		StartCoroutine(StartScreen());
 	}
@@ -118,8 +117,7 @@ public class TitleManager : MonoBehaviour
 		{
 			started = true;
 			Color color = startSign.color;
-			int num = 0;
-			color.a = num;
+			color.a = 0;
 			startSign.color = color;
 			Regular();
 			yield break;
@@ -149,10 +147,9 @@ public class TitleManager : MonoBehaviour
 		started = true;
 		AudioManager.Loop(false);
 		loadedText = (GameObject)Instantiate(openingText);
-		Vector3 localPosition = loadedText.transform.position;
-		float num = loadedText.transform.position.z + 10f;
-		localPosition.z = num;
-		loadedText.transform.position = localPosition;
+		Vector3 position = loadedText.transform.position;
+		position.z = loadedText.transform.position.z + 10f;
+		loadedText.transform.position = position;
 		while (!((TextManager)loadedText.GetComponent(typeof(TextManager))).finished)
 		{
 			yield return null;
@@ -185,10 +182,9 @@ public class TitleManager : MonoBehaviour
 			{
 				AudioManager.humCharacter = Person.None;
 				base.transform.position = Vector2.Lerp(base.transform.position, new Vector2(0f, 0f), speed);
-				Vector3 localPosition3 = returnButton.transform.position;
-				float y3 = Mathf.Lerp(returnButton.transform.position.y, 22f, speed);
-				localPosition3.y = y3;
-				returnButton.transform.position = localPosition3;
+				Vector3 position = returnButton.transform.position;
+				position.y = Mathf.Lerp(returnButton.transform.position.y, 22f, speed);
+				returnButton.transform.position = position;
 				colors1.transform.position = Vector2.Lerp(colors1.transform.position, new Vector2(0f, -20f), speed);
 				colors2.transform.position = Vector2.Lerp(colors2.transform.position, new Vector2(22f, -1f), speed);
 				break;
@@ -197,10 +193,9 @@ public class TitleManager : MonoBehaviour
 			{
 				AudioManager.humCharacter = Person.Peter;
 				base.transform.position = Vector2.Lerp(base.transform.position, new Vector2(0f, 29f), speed);
-				Vector3 localPosition2 = returnButton.transform.position;
-				float y2 = Mathf.Lerp(returnButton.transform.position.y, 14.08f, speed);
-				localPosition2.y = y2;
-				returnButton.transform.position = localPosition2;
+				Vector3 position = returnButton.transform.position;
+				position.y = Mathf.Lerp(returnButton.transform.position.y, 14.08f, speed);
+				returnButton.transform.position = position;
 				colors1.transform.position = Vector2.Lerp(colors1.transform.position, new Vector2(0f, -20f), speed);
 				colors2.transform.position = Vector2.Lerp(colors2.transform.position, new Vector2(22f, -1f), speed);
 				break;
@@ -209,10 +204,9 @@ public class TitleManager : MonoBehaviour
 			{
 				AudioManager.humCharacter = Person.None;
 				base.transform.position = Vector2.Lerp(base.transform.position, new Vector2(-30f, 0f), speed);
-				Vector3 localPosition = returnButton.transform.position;
-				float y = Mathf.Lerp(returnButton.transform.position.y, 22f, speed);
-				localPosition.y = y;
-				returnButton.transform.position = localPosition;
+				Vector3 position = returnButton.transform.position;
+				position.y = Mathf.Lerp(returnButton.transform.position.y, 22f, speed);
+				returnButton.transform.position = position;
 				colors1.transform.position = Vector2.Lerp(colors1.transform.position, new Vector2(0f, -20f), speed);
 				colors2.transform.position = Vector2.Lerp(colors2.transform.position, new Vector2(22f, -1f), speed);
 				break;
@@ -220,10 +214,9 @@ public class TitleManager : MonoBehaviour
 			case TitleStatus.CustomizeColor:
 				AudioManager.humCharacter = Person.Peter;
 				base.transform.position = Vector2.Lerp(base.transform.position, new Vector2(0f, 29f), speed);
-				Vector3 localPosition4 = returnButton.transform.position;
-				float y4 = Mathf.Lerp(returnButton.transform.position.y, 14.08f, speed);
-				localPosition4.y = y4;
-				returnButton.transform.position = localPosition4;
+				Vector3 buttonPosition = returnButton.transform.position;
+				buttonPosition.y = Mathf.Lerp(returnButton.transform.position.y, 14.08f, speed);
+				returnButton.transform.position = buttonPosition;
 				colors1.transform.position = Vector2.Lerp(colors1.transform.position, new Vector2(0f, -14.15f), speed);
 				colors2.transform.position = Vector2.Lerp(colors2.transform.position, new Vector2(12.4f, -1f), speed);
 				break;
@@ -252,8 +245,7 @@ public class TitleManager : MonoBehaviour
 			while (currentFlat != null)
 			{
 				Vector3 position = currentFlat.transform.position;
-				float num = currentFlat.transform.position.x + Time.deltaTime * 4f * go;
-				position.x = num;
+				position.x = currentFlat.transform.position.x + Time.deltaTime * 4f * go;
 				currentFlat.transform.position = position;
 				if (currentFlat.transform.localPosition.x > base.transform.localPosition.x + 16.7f || !(currentFlat.transform.localPosition.x >= base.transform.localPosition.x - 16.7f))
 				{
@@ -280,8 +272,7 @@ public class TitleManager : MonoBehaviour
 			while (flyIn.transform.localPosition.y != flyInBottom)
 			{
 				Vector3 localPosition = flyIn.transform.localPosition;
-				float y = Mathf.MoveTowards(flyIn.transform.localPosition.y, flyInBottom, Time.deltaTime * 20f);
-				localPosition.y = y;
+				localPosition.y = Mathf.MoveTowards(flyIn.transform.localPosition.y, flyInBottom, Time.deltaTime * 20f);
 				flyIn.transform.localPosition = localPosition;
 				yield return null;
 			}
@@ -296,8 +287,7 @@ public class TitleManager : MonoBehaviour
 					while (flyIn.transform.localPosition.y != target)
 					{
 						Vector3 localPosition3 = flyIn.transform.localPosition;
-						float y2 = Mathf.MoveTowards(flyIn.transform.localPosition.y, target, Time.deltaTime * 1f);
-						localPosition3.y = y2;
+						localPosition3.y = Mathf.MoveTowards(flyIn.transform.localPosition.y, target, Time.deltaTime * 1f);
 						flyIn.transform.localPosition = localPosition3;
 						Vector3 localPosition4 = flyIn.transform.localPosition;
 						localPosition4.y = Mathf.Lerp(flyIn.transform.localPosition.y, target, Time.deltaTime * 2f);
@@ -308,8 +298,7 @@ public class TitleManager : MonoBehaviour
 				else
 				{
 					Vector3 localPosition2 = flyIn.transform.localPosition;
-					float y3 = Mathf.MoveTowards(flyIn.transform.localPosition.y, flyInTop, Time.deltaTime * 5f);
-					localPosition2.y = y3;
+					localPosition2.y = Mathf.MoveTowards(flyIn.transform.localPosition.y, flyInTop, Time.deltaTime * 5f);
 					flyIn.transform.localPosition = localPosition2;
 				}
 				yield return null;

@@ -686,9 +686,8 @@ public class GameManager : MonoBehaviour
 		if (GameManager.pausable && this.currentMenu == null && GameManager.lives > 0)
 		{
 			this.paused = true;
-			float alpha = 0.5f;
 			Color color = this.fade.material.color;
-			color.a = alpha;
+			color.a = 0.5f;
 			this.fade.material.color = color;
 			Time.timeScale = 0f;
 			this.currentMenu = Object.Instantiate(this.menu, new Vector3(0f, -24f, -3f), Quaternion.identity);
@@ -723,9 +722,8 @@ public class GameManager : MonoBehaviour
 	{
 		this.notificationText = text;
 		this.curNotify = Object.Instantiate(this.notification);
-		float depth = -3.5f;
 		Vector3 position = this.curNotify.transform.position;
-		position.z = depth;
+		position.z = -3.5f;
 		this.curNotify.transform.position = position;
 	}
 
@@ -784,9 +782,8 @@ public class GameManager : MonoBehaviour
 	public virtual IEnumerator TutorialNotification(string notificationText)
 	{
 		this.paused = true;
-		float alpha = 0.5f;
 		Color color = this.fade.material.color;
-		color.a = alpha;
+		color.a = 0.5f;
 		this.fade.material.color = color;
 		Time.timeScale = 0f;
 		this.StartCoroutine_Auto(Camera.main.GetComponent<Master>().LaunchNotification(notificationText, NotificationType.tutorial));
@@ -855,15 +852,13 @@ public class GameManager : MonoBehaviour
 	public virtual void ChangeUIColor(Color tint, float thisHue, float thisSaturation)
 	{
 		this.GetComponent<ChangeObjectColor>().ChangeHue(this.UI.transform, tint);
-		GameObject[] array = this.gameCovers;
-		foreach (GameObject any in array)
+		foreach (GameObject cover in this.gameCovers)
 		{
-			this.GetComponent<ChangeObjectColor>().ChangeHue(any.transform, tint);
+			this.GetComponent<ChangeObjectColor>().ChangeHue(cover.transform, tint);
 		}
-		GameObject[] array2 = this.gameCovers;
-		foreach (GameObject any2 in array2)
+		foreach (GameObject cover in this.gameCovers)
 		{
-			this.GetComponent<ChangeObjectColor>().ChangeHue(any2.transform, tint);
+			this.GetComponent<ChangeObjectColor>().ChangeHue(cover.transform, tint);
 		}
 	}
 	public virtual void Main()

@@ -165,9 +165,8 @@ public class MicroTester : MonoBehaviour{
 	public void Clicked(){
 		if(pausable && currentMenu == null){
 			paused = true;
-			float alph = 0.5f;
 			Color temp = fade.material.color;
-			temp.a = alph;
+			temp.a = 0.5f;
 			fade.material.color = temp;
 			currentMenu = (GameObject) Instantiate(menu, new Vector3(0, -24, -3), Quaternion.identity);
 		}

@@ -20,8 +20,7 @@ public class SingNoteTrickery : MonoBehaviour
 		{
 			PlayerPrefs.SetString("ThisPlayersSecretCode", GetCode(PlayerPrefs.GetInt("ThisPlayersSecretNumber")));
 		}
-		int @int = PlayerPrefs.GetInt("ThisPlayersSecretNumber");
-		((TextManager)GetComponent(typeof(TextManager))).lines[5].dialogue = @int.ToString();
+		((TextManager)GetComponent(typeof(TextManager))).lines[5].dialogue = PlayerPrefs.GetInt("ThisPlayersSecretNumber").ToString();
 	}
 
 	public virtual void Update()
@@ -45,8 +44,7 @@ public class SingNoteTrickery : MonoBehaviour
 
 	public virtual int GetNumber(string text)
 	{
-		string text2 = text;
-		return text2 switch
+		return text switch
 		{
 			"0" => 0, 
 			"1" => 1, 
@@ -68,8 +66,7 @@ public class SingNoteTrickery : MonoBehaviour
 		{
 			number -= 24;
 		}
-		int num = number;
-		return num switch
+		return number switch
 		{
 			0 => "A", 
 			1 => "B", 

@@ -56,8 +56,7 @@ public class DemonBury : MonoBehaviour {
 		upPosition = 0;
 		downPosition = -9.5f;
 
-		float vertPos = downPosition;
-		boardBase.transform.position = new Vector3(boardBase.transform.position.x, vertPos, boardBase.transform.position.z);
+		boardBase.transform.position = new Vector3(boardBase.transform.position.x, downPosition, boardBase.transform.position.z);
 
 		if(Application.loadedLevelName == "MicroTester"){
 			speed = (int)MicroTester.timeMultiplier;
@@ -79,40 +78,35 @@ public class DemonBury : MonoBehaviour {
 		for(int i = 0; i < candles1.Length; i++){
 			candles1Pressed[i] = false;
 
-			int dark = 0;
-			Color darkness = candles1[i].GetComponent<SpriteRenderer>().color;
-			darkness.a = dark;
-			candles1[i].GetComponent<SpriteRenderer>().color = darkness;
+			Color color = candles1[i].GetComponent<SpriteRenderer>().color;
+			color.a = 0;
+			candles1[i].GetComponent<SpriteRenderer>().color = color;
 		}
 
 		for(int i = 0; i < candles2.Length; i++){
 			candles2Pressed[i] = false;
 
-			int dark = 0;
-			Color darkness = candles2[i].GetComponent<SpriteRenderer>().color;
-			darkness.a = dark;
-			candles2[i].GetComponent<SpriteRenderer>().color = darkness;
+			Color color = candles2[i].GetComponent<SpriteRenderer>().color;
+			color.a = 0;
+			candles2[i].GetComponent<SpriteRenderer>().color = color;
 		}
 
 		for(int i = 0; i < candles3.Length; i++){
 			candles3Pressed[i] = false;
 
-			int dark = 0;
-			Color darkness = candles3[i].GetComponent<SpriteRenderer>().color;
-			darkness.a = dark;
-			candles3[i].GetComponent<SpriteRenderer>().color = darkness;
+			Color color = candles3[i].GetComponent<SpriteRenderer>().color;
+			color.a = 0;
+			candles3[i].GetComponent<SpriteRenderer>().color = color;
 		}
 		
 		for(int i = 0; i < boards.Length; i++){
-			int dark = 0;
-			Color darkness = boards[i].color;
-			darkness.a = dark;
-			boards[i].color = darkness;
+			Color color = boards[i].color;
+			color.a = 0;
+			boards[i].color = color;
 
-			dark = 0;
-			darkness = fire[i].color;
-			darkness.a = dark;
-			fire[i].color = darkness;
+			color = fire[i].color;
+			color.a = 0;
+			fire[i].color = color;
 		}
 
 		int result = 6 - speed;
@@ -208,10 +202,9 @@ public class DemonBury : MonoBehaviour {
 	public virtual IEnumerator Play(){
 		yield return new WaitForSeconds(0.5f);
 
-		int dark = 1;
-		Color darkness = boards[0].color;
-		darkness.a = dark;
-		boards[0].color = darkness;
+		Color color = boards[0].color;
+		color.a = 1;
+		boards[0].color = color;
 
 		yield return new WaitForSeconds(0.5f);
 
@@ -223,10 +216,9 @@ public class DemonBury : MonoBehaviour {
 		
 		while(candles1Counter <= candles1.Length) yield return null;
 
-		dark = 0;
-		darkness = highlight.GetComponent<SpriteRenderer>().color;
-		darkness.a = dark;
-		highlight.GetComponent<SpriteRenderer>().color = darkness;
+		color = highlight.GetComponent<SpriteRenderer>().color;
+		color.a = 0;
+		highlight.GetComponent<SpriteRenderer>().color = color;
 
 		AudioManager.PlaySound(flameSound, 0.6f);
 		while(fire[0].color.a != 1){
@@ -251,10 +243,9 @@ public class DemonBury : MonoBehaviour {
 
 		yield return new WaitForSeconds(0.2f);
 
-		dark = 1;
-		darkness = boards[1].color;
-		darkness.a = dark;
-		boards[1].color = darkness;
+		color = boards[1].color;
+		color.a = 1;
+		boards[1].color = color;
 
 		while (Mathf.Abs(boardBase.transform.position.y - upPosition) > 0.1f){
 			float newPos = Mathf.MoveTowards(boardBase.transform.position.y, upPosition, Time.deltaTime * movementSpeed);
@@ -264,10 +255,9 @@ public class DemonBury : MonoBehaviour {
 
 		while(candles2Counter <= candles2.Length) yield return null;
 
-		dark = 0;
-		darkness = highlight.GetComponent<SpriteRenderer>().color;
-		darkness.a = dark;
-		highlight.GetComponent<SpriteRenderer>().color = darkness;
+		color = highlight.GetComponent<SpriteRenderer>().color;
+		color.a = 0;
+		highlight.GetComponent<SpriteRenderer>().color = color;
 
 		AudioManager.PlaySound(flameSound, 0.6f);
 		while(fire[1].color.a != 1){
@@ -292,10 +282,9 @@ public class DemonBury : MonoBehaviour {
 
 		yield return new WaitForSeconds(0.2f);
 
-		dark = 1;
-		darkness = boards[2].color;
-		darkness.a = dark;
-		boards[2].color = darkness;
+		color = boards[2].color;
+		color.a = 1;
+		boards[2].color = color;
 
 		while (Mathf.Abs(boardBase.transform.position.y - upPosition) > 0.1f){
 			float newPos = Mathf.MoveTowards(boardBase.transform.position.y, upPosition, Time.deltaTime * movementSpeed);
@@ -305,10 +294,9 @@ public class DemonBury : MonoBehaviour {
 
 		while(candles3Counter <= candles3.Length) yield return null;
 
-		dark = 0;
-		darkness = highlight.GetComponent<SpriteRenderer>().color;
-		darkness.a = dark;
-		highlight.GetComponent<SpriteRenderer>().color = darkness;
+		color = highlight.GetComponent<SpriteRenderer>().color;
+		color.a = 0;
+		highlight.GetComponent<SpriteRenderer>().color = color;
 
 		AudioManager.PlaySound(flameSound, 0.6f);
 		while(fire[2].color.a != 1){
@@ -355,30 +343,27 @@ public class DemonBury : MonoBehaviour {
 	public virtual void AddOne(){
 		if(candles1Counter <= candles1.Length){
 			if(candles1Counter < candles1.Length){
-				int dark = 1;
-				Color darkness = candles1[candles1Counter].GetComponent<SpriteRenderer>().color;
-				darkness.a = dark;
-				candles1[candles1Counter].GetComponent<SpriteRenderer>().color = darkness;
+				Color color = candles1[candles1Counter].GetComponent<SpriteRenderer>().color;
+				color.a = 1;
+				candles1[candles1Counter].GetComponent<SpriteRenderer>().color = color;
 			}
 			boards[0].sprite = board1Sprites[candles1Counter];
 			candles1Counter++;
 		}
 		else if(candles2Counter <= candles2.Length){
 			if(candles2Counter < candles2.Length){
-				int dark = 1;
-				Color darkness = candles2[candles2Counter].GetComponent<SpriteRenderer>().color;
-				darkness.a = dark;
-				candles2[candles2Counter].GetComponent<SpriteRenderer>().color = darkness;
+				Color color = candles2[candles2Counter].GetComponent<SpriteRenderer>().color;
+				color.a = 1;
+				candles2[candles2Counter].GetComponent<SpriteRenderer>().color = color;
 			}
 			boards[1].sprite = board2Sprites[candles2Counter];
 			candles2Counter++;
 		}
 		else if(candles3Counter <= candles3.Length){
 			if(candles3Counter < candles3.Length){
-				int dark = 1;
-				Color darkness = candles3[candles3Counter].GetComponent<SpriteRenderer>().color;
-				darkness.a = dark;
-				candles3[candles3Counter].GetComponent<SpriteRenderer>().color = darkness;
+				Color color = candles3[candles3Counter].GetComponent<SpriteRenderer>().color;
+				color.a = 1;
+				candles3[candles3Counter].GetComponent<SpriteRenderer>().color = color;
 			}
 			boards[2].sprite = board3Sprites[candles3Counter];
 			candles3Counter++;
@@ -387,41 +372,35 @@ public class DemonBury : MonoBehaviour {
 
 	public virtual void TurnOff(){
 		for(int i = 0; i < candles1.Length; i++){
-			int dark = 0;
-			Color darkness = candles1[i].GetComponent<SpriteRenderer>().color;
-			darkness.a = dark;
-			candles1[i].GetComponent<SpriteRenderer>().color = darkness;
+			Color color = candles1[i].GetComponent<SpriteRenderer>().color;
+			color.a = 0;
+			candles1[i].GetComponent<SpriteRenderer>().color = color;
 		}
 
 		for(int i = 0; i < candles2.Length; i++){
-			int dark = 0;
-			Color darkness = candles2[i].GetComponent<SpriteRenderer>().color;
-			darkness.a = dark;
-			candles2[i].GetComponent<SpriteRenderer>().color = darkness;
+			Color color = candles2[i].GetComponent<SpriteRenderer>().color;
+			color.a = 0;
+			candles2[i].GetComponent<SpriteRenderer>().color = color;
 		}
 
 		for(int i = 0; i < candles3.Length; i++){
-			int dark = 0;
-			Color darkness = candles3[i].GetComponent<SpriteRenderer>().color;
-			darkness.a = dark;
-			candles3[i].GetComponent<SpriteRenderer>().color = darkness;
+			Color color = candles3[i].GetComponent<SpriteRenderer>().color;
+			color.a = 0;
+			candles3[i].GetComponent<SpriteRenderer>().color = color;
 		}
 		
 		for(int i = 0; i < boards.Length; i++){
-			int dark = 0;
-			Color darkness = boards[i].color;
-			darkness.a = dark;
-			boards[i].color = darkness;
+			Color color = boards[i].color;
+			color.a = 0;
+			boards[i].color = color;
 
-			dark = 0;
-			darkness = fire[i].color;
-			darkness.a = dark;
-			fire[i].color = darkness;
+			color = fire[i].color;
+			color.a = 0;
+			fire[i].color = color;
 		}
 
-		int result = 1;
 		Color newColor = highlight.GetComponent<SpriteRenderer>().color;
-		newColor.a = result;
+		newColor.a = 1;
 		highlight.GetComponent<SpriteRenderer>().color = newColor;
 	}
 

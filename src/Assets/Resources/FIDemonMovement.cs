@@ -47,37 +47,32 @@ public class FIDemonMovement : MonoBehaviour {
 				break;
 			case 5:
 				MoveImmediate(new Vector3(-10.9f, -5.58f, 9.1f));
-				int mimic5 = -1;
 				Vector3 scale5 = transform.localScale;
-				scale5.x = mimic5;
+				scale5.x = -1;
 				transform.localScale = scale5;
 				break;
 			case 6:
 				MoveImmediate(new Vector3(-7.98f, -4.7f, 9.1f));
-				int mimic = -1;
 				Vector3 scale = transform.localScale;
-				scale.x = mimic;
+				scale.x = -1;
 				transform.localScale = scale;
 				break;
 			case 7:
 				MoveImmediate(new Vector3(-4.79f, -5.11f, 9.1f));
-				int mimic7 = -1;
 				Vector3 scale7 = transform.localScale;
-				scale7.x = mimic7;
+				scale7.x = -1;
 				transform.localScale = scale7;
 				break;
 			case 8:
 				StartCoroutine(MoveGradual(new Vector3(2.87f, -3.35f, 9.1f), 7.5f));
-				int mimic8 = 1;
 				Vector3 scale8 = transform.localScale;
-				scale8.x = mimic8;
+				scale8.x = 1;
 				transform.localScale = scale8;
 				break;
 			case 9:
 				MoveImmediate(new Vector3(1.45f, -2.88f, 9.1f));
-				int mimic9 = 1;
 				Vector3 scale9 = transform.localScale;
-				scale9.x = mimic9;
+				scale9.x = 1;
 				transform.localScale = scale9;
 				break;
 			case 10:

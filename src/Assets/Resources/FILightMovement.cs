@@ -19,10 +19,9 @@ public class FILightMovement : MonoBehaviour {
 	public virtual IEnumerator StartEvent(int which)  {
 
 		if (Master.allowShow)  {
-			int mimic = 1;
-			Color mimicColor = sprite.color;
-			mimicColor.a = mimic;
-			sprite.color = mimicColor;
+			Color color = sprite.color;
+			color.a = 1;
+			sprite.color = color;
 		}
 
 		if (lights.Length > which)  {
@@ -31,10 +30,9 @@ public class FILightMovement : MonoBehaviour {
 		
 		if (which == 16)  {
 			while (sprite.color.a != 0)  {
-				float mimic = Mathf.MoveTowards(sprite.color.a, 0, Time.deltaTime * 0.4f);
-				Color mimicColor = sprite.color;
-				mimicColor.a = mimic;
-				sprite.color = mimicColor;
+				Color color = sprite.color;
+				color.a = Mathf.MoveTowards(sprite.color.a, 0, Time.deltaTime * 0.4f);
+				sprite.color = color;
 				
 				yield return null;
 			}

@@ -56,14 +56,12 @@ using System.Collections;
 		currentSprite =  0 ;
 		dead =  false ;
 		deathDirection =  3 ;
-		float c = 0 ;
-		Color d = laserWarning.color ;
-		d.a = c;
-		laserWarning.color = d;
-		float b = 0 ;
-		Color a = laser.color ;
-		a.a = b;
-		laser.color = a;
+		Color warningColor = laserWarning.color ;
+		warningColor.a = 0;
+		laserWarning.color = warningColor;
+		Color laserColor = laser.color ;
+		laserColor.a = 0;
+		laser.color = laserColor;
 		buildingsBack.mainTexture = normalTextures[0] ;
 		buildingsFront.mainTexture = normalTextures[1] ;
 		whichTrainNumber =  0 ;
@@ -175,9 +173,8 @@ using System.Collections;
 				localPosition = newTrain.piece.transform.localPosition;
 				localPosition.x = startingLocation + distanceBetweenTrains * whichTrainNumber;
 				newTrain.piece.transform.localPosition = localPosition;
-				int trainZ = 0 ;
 				localPosition = newTrain.piece.transform.localPosition;
-				localPosition.z = trainZ ;
+				localPosition.z = 0 ;
 				newTrain.piece.transform.localPosition = localPosition;
 				if (whichTrainNumber > 0){
 					if (!trains[whichTrainNumber - 1].exists || trains[whichTrainNumber - 1].laser){
@@ -206,8 +203,8 @@ using System.Collections;
 				trains = AddTrackPiece(trains, newTrain);
 			}
 			bool collide = false ;
-			bool isEviled = false ;
-			int eviledExists = 0 ;
+			bool laserHit = false ;
+			int laserTrainIndex = 0 ;
 			int i = 0 ;
 			while(i < trains.Length){
 				if (!(trains[i].piece.transform.position.x >= - screenLimit)){
@@ -216,13 +213,13 @@ using System.Collections;
 				if ((trains[i].piece.transform.position.x < - 3.6f && trains[i].piece.transform.position.x > - 8.3f && trains[i].exists)){
 					collide = true ;
 					if (trains[i].laser){
-						isEviled = true ;
-						eviledExists = i ;
+						laserHit = true ;
+						laserTrainIndex = i ;
 					}
 				}
 				if ((trains[i].piece.transform.position.x < - 4.1f && trains[i].piece.transform.position.x > - 7.8f && trains[i].exists && trains[i].laser)){
-					isEviled = true ;
-					eviledExists = i ;
+					laserHit = true ;
+					laserTrainIndex = i ;
 				}
 				i += 1;
 			}
@@ -230,8 +227,8 @@ using System.Collections;
 				dead = true ;
 				StartCoroutine(Finish());
 			}
-			if (isEviled && !jumping && !finished){
-				((SpriteRenderer)trains[eviledExists].piece.GetComponent(typeof(SpriteRenderer))).sprite = evilCarSpriteOff ;
+			if (laserHit && !jumping && !finished){
+				((SpriteRenderer)trains[laserTrainIndex].piece.GetComponent(typeof(SpriteRenderer))).sprite = evilCarSpriteOff ;
 				Laser();
 				dead = true ;
 				StartCoroutine(Finish());
@@ -253,14 +250,12 @@ using System.Collections;
 	}
 	
 	public virtual void Laser(){
-		float a = 1 ;
-		Color b = laser.color ;
-		b.a = a;
-		laser.color = b;
-		float d = 1 ;
-		Color c = laserWarning.color ;
-		c.a = d;
-		laserWarning.color = c;
+		Color laserColor = laser.color ;
+		laserColor.a = 1;
+		laser.color = laserColor;
+		Color warningColor = laserWarning.color ;
+		warningColor.a = 1;
+		laserWarning.color = warningColor;
 	}
 	
 	public virtual IEnumerator Jump(){

@@ -126,18 +126,18 @@ public class CannonTwo : MonoBehaviour
 		{
 			StartCoroutine(Finish(true, 0f));
 		}
-		int num = 0;
-		while (num < Finger.identity.Length)
+		int finger = 0;
+		while (finger < Finger.identity.Length)
 		{
-			if (!Master.paused && Finger.GetExists(num) && Finger.GetInGame(num) && !clicked[num] && !finished)
+			if (!Master.paused && Finger.GetExists(finger) && Finger.GetInGame(finger) && !clicked[finger] && !finished)
 			{
-				if (!(Finger.GetPosition(num).x >= -3.22f))
+				if (!(Finger.GetPosition(finger).x >= -3.22f))
 				{
-					if (!(Finger.GetPosition(num).x >= -7.44f))
+					if (!(Finger.GetPosition(finger).x >= -7.44f))
 					{
 						playerLocation[0] = 0;
 					}
-					else if (!(Finger.GetPosition(num).x <= -5.44f))
+					else if (!(Finger.GetPosition(finger).x <= -5.44f))
 					{
 						playerLocation[0] = 2;
 					}
@@ -146,13 +146,13 @@ public class CannonTwo : MonoBehaviour
 						playerLocation[0] = 1;
 					}
 				}
-				else if (!(Finger.GetPosition(num).x <= 3.22f))
+				else if (!(Finger.GetPosition(finger).x <= 3.22f))
 				{
-					if (!(Finger.GetPosition(num).x >= 5.44f))
+					if (!(Finger.GetPosition(finger).x >= 5.44f))
 					{
 						playerLocation[2] = 0;
 					}
-					else if (!(Finger.GetPosition(num).x <= 7.44f))
+					else if (!(Finger.GetPosition(finger).x <= 7.44f))
 					{
 						playerLocation[2] = 2;
 					}
@@ -161,11 +161,11 @@ public class CannonTwo : MonoBehaviour
 						playerLocation[2] = 1;
 					}
 				}
-				else if (!(Finger.GetPosition(num).x >= -1f))
+				else if (!(Finger.GetPosition(finger).x >= -1f))
 				{
 					playerLocation[1] = 0;
 				}
-				else if (!(Finger.GetPosition(num).x <= 1f))
+				else if (!(Finger.GetPosition(finger).x <= 1f))
 				{
 					playerLocation[1] = 2;
 				}
@@ -174,20 +174,19 @@ public class CannonTwo : MonoBehaviour
 					playerLocation[1] = 1;
 				}
 			}
-			else if (!Finger.GetExists(num) || !Finger.GetInGame(num))
+			else if (!Finger.GetExists(finger) || !Finger.GetInGame(finger))
 			{
-				clicked[num] = false;
+				clicked[finger] = false;
 			}
-			num++;
+			finger++;
 		}
-		int num2 = 0;
-		while (num2 < 3)
+		int i = 0;
+		while (i < 3)
 		{
-			float num3 = Mathf.Lerp(characters[num2].transform.position.x, target[num2], Time.deltaTime * speed * 10f);
-			Vector3 vector = characters[num2].transform.position;
-			vector.x = num3;
-			characters[num2].transform.position = vector;
-			num2++;
+			Vector3 vector = characters[i].transform.position;
+			vector.x = Mathf.Lerp(characters[i].transform.position.x, target[i], Time.deltaTime * speed * 10f);
+			characters[i].transform.position = vector;
+			i++;
 		}
 	}
 
@@ -257,42 +256,40 @@ public class CannonTwo : MonoBehaviour
 
 	public virtual void Choice(int which)
 	{
-		int num = 0;
-		int num2 = Random.Range(1, 4);
-		for (; num2 == previous[which] && num < 10; num2 = Random.Range(1, 4))
+		int tries = 0;
+		int cannon = Random.Range(1, 4);
+		for (; cannon == previous[which] && tries < 10; cannon = Random.Range(1, 4))
 		{
 		}
-		previous[which] = num2;
-		int num3 = num2;
-		if (num3 == 1)
+		previous[which] = cannon;
+		if (cannon == 1)
 		{
 			StartCoroutine(fireCannon1(which));
 		}
-		else if (num3 == 2)
+		else if (cannon == 2)
 		{
 			StartCoroutine(fireCannon2(which));
 		}
-		else if (num3 == 3)
+		else if (cannon == 3)
 		{
 			StartCoroutine(fireCannon3(which));
 		}
 		if (difficulty == 2)
 		{
-			int num4 = num2;
-			num = 0;
-			for (; num2 == num4 && num < 10; num2 = Random.Range(1, 4), num++)
+			int firstCannon = cannon;
+			tries = 0;
+			for (; cannon == firstCannon && tries < 10; cannon = Random.Range(1, 4), tries++)
 			{
 			}
-			int num5 = num2;
-			if (num5 == 1)
+			if (cannon == 1)
 			{
 				StartCoroutine(fireCannon1(which));
 			}
-			else if (num5 == 2)
+			else if (cannon == 2)
 			{
 				StartCoroutine(fireCannon2(which));
 			}
-			else if (num5 == 3)
+			else if (cannon == 3)
 			{
 				StartCoroutine(fireCannon3(which));
 			}
@@ -324,9 +321,8 @@ public class CannonTwo : MonoBehaviour
 		StartCoroutine(Finish(false, 0.2f));
 		while (true)
 		{
-			float num = characters[which].transform.position.y - Time.deltaTime * 15f;
 			Vector3 vector = characters[which].transform.position;
-			vector.y = num;
+			vector.y = characters[which].transform.position.y - Time.deltaTime * 15f;
 			characters[which].transform.position = vector;
 			yield return null;
 		}
@@ -357,9 +353,8 @@ public class CannonTwo : MonoBehaviour
 		StartCoroutine(Finish(false, 0.2f));
 		while (true)
 		{
-			float num = characters[which].transform.position.y - Time.deltaTime * 5f;
 			Vector3 vector = characters[which].transform.position;
-			vector.y = num;
+			vector.y = characters[which].transform.position.y - Time.deltaTime * 5f;
 			characters[which].transform.position = vector;
 			yield return null;
 		}
@@ -390,9 +385,8 @@ public class CannonTwo : MonoBehaviour
 		StartCoroutine(Finish(false, 0.2f));
 		while (true)
 		{
-			float num = characters[which].transform.position.y - Time.deltaTime * 5f;
 			Vector3 vector = characters[which].transform.position;
-			vector.y = num;
+			vector.y = characters[which].transform.position.y - Time.deltaTime * 5f;
 			characters[which].transform.position = vector;
 			yield return null;
 		}

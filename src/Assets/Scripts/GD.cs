@@ -89,9 +89,9 @@ public class GD : MonoBehaviour {
 			yield return null;
 		ShowManager.good = true;
 		while(ShowManager.currentMusicLocation < endTime){
-			var dur = 1.3f;
+			var spread = 1.3f;
 			for(var x=0; x<centers.Length; x++)
-				centers[x] = originalCenters[x] + Random.Range(-dur, dur);
+				centers[x] = originalCenters[x] + Random.Range(-spread, spread);
 			yield return new WaitForSeconds(Random.Range(0.5f, 4.0f));
 		}
 		((ShowManager)GameObject.FindGameObjectWithTag("ShowManager").GetComponent(typeof(ShowManager))).scores[2] = score;
@@ -131,9 +131,8 @@ public class GD : MonoBehaviour {
 			}else{
 				dorbenix.dorbenix.sprite = dorbenix.dorbenixSprites[1];
 			}
-			var move = dorbenix.dorbenix.transform.position.x - dorbenix.amountToMove;
 			var dorbenixPos = dorbenix.dorbenix.transform.position;
-			dorbenixPos.x = move;
+			dorbenixPos.x = dorbenix.dorbenix.transform.position.x - dorbenix.amountToMove;
 			dorbenix.dorbenix.transform.position = dorbenixPos;
 			Direction = !Direction;
 		}

@@ -205,8 +205,7 @@ public class Master : MonoBehaviour
 	{
 		float aspect = 1;
 
-		string device = null;
-		device = "16:9";
+		string device = "16:9";
 
 		if ( Mathf.Abs((Screen.width * 1.0f) / (Screen.height * 1.0f) - 1.333f) < aspect )
 		{
@@ -567,8 +566,7 @@ public class Master : MonoBehaviour
 		PlayerPrefs.SetInt("PaidSongTwoUnlocked", 1);
 		foreach ( World world in worlds )
 		{
-			string worldName = null;
-			 worldName = world.basic.worldNameVar;
+			string worldName = world.basic.worldNameVar;
 			PlayerPrefs.SetInt(worldName, 1);
 			PlayerPrefs.SetInt(worldName + "Unlocks", 3);
 			PlayerPrefs.SetInt(worldName + "HighScore", 50);
@@ -603,8 +601,7 @@ public class Master : MonoBehaviour
 		PlayerPrefs.SetInt("PaidSongTwoUnlocked", 1);
 		foreach ( World world in worlds )
 		{
-			string worldName = null;
-			 worldName = world.basic.worldNameVar;
+			string worldName = world.basic.worldNameVar;
 			if ( worldName == "Apartment" )
 			{
 				PlayerPrefs.SetInt(worldName, 1);
@@ -638,15 +635,13 @@ public class Master : MonoBehaviour
 	{
 		if ( worldOptions.switchWorlds )
 		{
-			World temp = null;
-			temp = worlds[worldOptions.switchSpot1];
+			World temp = worlds[worldOptions.switchSpot1];
 			worlds[worldOptions.switchSpot1] = worlds[worldOptions.switchSpot2];
 			worlds[worldOptions.switchSpot2] = temp;
 		}
 		if ( worldOptions.insertWorld )
 		{
-			World[] biggerWorlds = null;
-			biggerWorlds = new World[worlds.Length + 1];
+			World[] biggerWorlds = new World[worlds.Length + 1];
 			for (int i = 0; i < biggerWorlds.Length; i++)
 			{
 				if ( i > worldOptions.insertSpot )
@@ -795,8 +790,7 @@ public class Master : MonoBehaviour
 			}
 			foreach ( World world in worlds )
 			{
-				string worldName = null;
-				worldName = world.basic.worldNameVar;
+				string worldName = world.basic.worldNameVar;
 			
 					PlayerPrefs.SetInt("SaveSystemAvailable", 0);
 					PlayerPrefs.SetInt("PaidSongOneUnlocked", 0);

@@ -88,17 +88,14 @@ public class RideShoot : MonoBehaviour{
 		groupsExist = new bool[bunches.Length];
 		movementSpeed = 20;
 		marker = 0;
-		float tempFloat = CEOHeight1;
 		Vector3 tempVector = CEO.transform.position;
-		tempVector.y = tempFloat;
+		tempVector.y = CEOHeight1;
 		CEO.transform.position = tempVector;
-		tempFloat = CEOLeftLimit;
 		tempVector = CEO.transform.position;
-		tempVector.x = tempFloat;
+		tempVector.x = CEOLeftLimit;
 		CEO.transform.position = tempVector;
-		tempFloat = CEOZ1;
 		tempVector = CEO.transform.position;
-		tempVector.z = tempFloat;
+		tempVector.z = CEOZ1;
 		CEO.transform.position = tempVector;
 		running = false;
 		bottleHit = new bool[69];
@@ -179,17 +176,14 @@ public class RideShoot : MonoBehaviour{
 				if(groupsExist[i])
 					groupsExist[i] = false;
 				if(clean){
-					int j = 0;
 					Color tempColor = bottles[i * 3].GetComponent<SpriteRenderer>().color;
-					tempColor.a = j;
+					tempColor.a = 0;
 					bottles[i * 3].GetComponent<SpriteRenderer>().color = tempColor;
-					j = 0;
 					tempColor = bottles[i * 3 + 1].GetComponent<SpriteRenderer>().color;
-					tempColor.a = j;
+					tempColor.a = 0;
 					bottles[i * 3 + 1].GetComponent<SpriteRenderer>().color = tempColor;
-					j = 0;
 					tempColor = bottles[i * 3 + 2].GetComponent<SpriteRenderer>().color;
-					tempColor.a = j;
+					tempColor.a = 0;
 					bottles[i * 3 + 2].GetComponent<SpriteRenderer>().color = tempColor;
 					bottleHit[i * 3] = true;
 					bottleHit[i * 3 + 1] = true;
@@ -231,17 +225,14 @@ public class RideShoot : MonoBehaviour{
 						tempVector.x = tempFloat;
 						CEO.transform.position = tempVector;
 					} else {
-						float tempFloat = CEOLeftLimit;
 						Vector3 tempVector = CEO.transform.position;
-						tempVector.x = tempFloat;
+						tempVector.x = CEOLeftLimit;
 						CEO.transform.position = tempVector;
-						tempFloat = CEOHeight2;
 						tempVector = CEO.transform.position;
-						tempVector.y = tempFloat;
+						tempVector.y = CEOHeight2;
 						CEO.transform.position = tempVector;
-						tempFloat = CEOZ2;
 						tempVector = CEO.transform.position;
-						tempVector.z = tempFloat;
+						tempVector.z = CEOZ2;
 						CEO.transform.position = tempVector;
 					}
 				} else {
@@ -262,17 +253,14 @@ public class RideShoot : MonoBehaviour{
 						tempVector.x = tempFloat;
 						CEO.transform.position = tempVector;
 					} else {
-						float tempFloat = CEOLeftLimit;
 						Vector3 tempVector = CEO.transform.position;
-						tempVector.x = tempFloat;
+						tempVector.x = CEOLeftLimit;
 						CEO.transform.position = tempVector;
-						tempFloat = CEOHeight3;
 						tempVector = CEO.transform.position;
-						tempVector.y = tempFloat;
+						tempVector.y = CEOHeight3;
 						CEO.transform.position = tempVector;
-						tempFloat = CEOZ3;
 						tempVector = CEO.transform.position;
-						tempVector.z = tempFloat;
+						tempVector.z = CEOZ3;
 						CEO.transform.position = tempVector;
 					}
 				} else {
@@ -353,9 +341,8 @@ public class RideShoot : MonoBehaviour{
 			bottle.position = tempVector;
 			yield return null;
 		}
-		int i = 0;
 		Color tempColor = bottle.GetComponent<SpriteRenderer>().color;
-		tempColor.a = i;
+		tempColor.a = 0;
 		bottle.GetComponent<SpriteRenderer>().color = tempColor;
 	}
 	

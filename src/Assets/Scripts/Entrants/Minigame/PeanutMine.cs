@@ -150,73 +150,62 @@ public class PeanutMine:MonoBehaviour{
 	}
 	public virtual void HitBlocks(){
 		if(!(this.finished)){
-			var sin = 0;
 			var color = (this.blocksLayer2[this.currentDepth].GetComponent(typeof(SpriteRenderer)) as SpriteRenderer ).color ;
-			color.a = sin;
+			color.a = 0;
 			(this.blocksLayer2[this.currentDepth].GetComponent(typeof(SpriteRenderer)) as SpriteRenderer ).color = color;
 			(this.blocksLayer2[this.currentDepth].GetComponent(typeof(ParticleSystem)) as ParticleSystem ).Emit(200);
 			AudioManager.PlaySound(this.crumbleSound,0.1f,Random.Range(0.8f,1.2f));
 			if(this.currentDepth > 0){
-				sin = 0;
 				color = (this.blocksLayer1[this.currentDepth - 1].GetComponent(typeof(SpriteRenderer)) as SpriteRenderer ).color ;
-				color.a = sin;
+				color.a = 0;
 				(this.blocksLayer1[this.currentDepth - 1].GetComponent(typeof(SpriteRenderer)) as SpriteRenderer ).color = color;
 				(this.blocksLayer1[this.currentDepth - 1].GetComponent(typeof(ParticleSystem)) as ParticleSystem ).Emit(200);
 				AudioManager.PlaySound(this.crumbleSound,0.1f,Random.Range(0.8f,1.2f));
-				sin = 0;
 				color = (this.blocksLayer3[this.currentDepth - 1].GetComponent(typeof(SpriteRenderer)) as SpriteRenderer ).color ;
-				color.a = sin;
+				color.a = 0;
 				(this.blocksLayer3[this.currentDepth - 1].GetComponent(typeof(SpriteRenderer)) as SpriteRenderer ).color = color;
 				(this.blocksLayer3[this.currentDepth - 1].GetComponent(typeof(ParticleSystem)) as ParticleSystem ).Emit(200);
 				AudioManager.PlaySound(this.crumbleSound,0.1f,Random.Range(0.8f,1.2f));
 			}
 			if(this.currentDepth > 1){
-				sin = 0;
 				color = (this.blocksLayer0[this.currentDepth - 2].GetComponent(typeof(SpriteRenderer)) as SpriteRenderer ).color ;
-				color.a = sin;
+				color.a = 0;
 				(this.blocksLayer0[this.currentDepth - 2].GetComponent(typeof(SpriteRenderer)) as SpriteRenderer ).color = color;
 				(this.blocksLayer0[this.currentDepth - 2].GetComponent(typeof(ParticleSystem)) as ParticleSystem ).Emit(200);
 				AudioManager.PlaySound(this.crumbleSound,0.1f,Random.Range(0.8f,1.2f));
-				sin = 0;
 				color = (this.blocksLayer4[this.currentDepth - 2].GetComponent(typeof(SpriteRenderer)) as SpriteRenderer ).color ;
-				color.a = sin;
+				color.a = 0;
 				(this.blocksLayer4[this.currentDepth - 2].GetComponent(typeof(SpriteRenderer)) as SpriteRenderer ).color = color;
 				(this.blocksLayer4[this.currentDepth - 2].GetComponent(typeof(ParticleSystem)) as ParticleSystem ).Emit(200);
 				AudioManager.PlaySound(this.crumbleSound,0.1f,Random.Range(0.8f,1.2f));
 			}
 			if(this.currentDepth == this.numberOfLayers - 1){
-				sin = 0;
 				color = (this.blocksLayer1[this.currentDepth].GetComponent(typeof(SpriteRenderer)) as SpriteRenderer ).color ;
-				color.a = sin;
+				color.a = 0;
 				(this.blocksLayer1[this.currentDepth].GetComponent(typeof(SpriteRenderer)) as SpriteRenderer ).color = color;
 				(this.blocksLayer1[this.currentDepth].GetComponent(typeof(ParticleSystem)) as ParticleSystem ).Emit(200);
 				AudioManager.PlaySound(this.crumbleSound,0.1f,Random.Range(0.8f,1.2f));
-				sin = 0;
 				color = (this.blocksLayer3[this.currentDepth].GetComponent(typeof(SpriteRenderer)) as SpriteRenderer ).color ;
-				color.a = sin;
+				color.a = 0;
 				(this.blocksLayer3[this.currentDepth].GetComponent(typeof(SpriteRenderer)) as SpriteRenderer ).color = color;
 				(this.blocksLayer3[this.currentDepth].GetComponent(typeof(ParticleSystem)) as ParticleSystem ).Emit(200);
 				AudioManager.PlaySound(this.crumbleSound,0.1f,Random.Range(0.8f,1.2f));
-				sin = 0;
 				color = (this.blocksLayer0[this.currentDepth].GetComponent(typeof(SpriteRenderer)) as SpriteRenderer ).color ;
-				color.a = sin;
+				color.a = 0;
 				(this.blocksLayer0[this.currentDepth].GetComponent(typeof(SpriteRenderer)) as SpriteRenderer ).color = color;
 				(this.blocksLayer0[this.currentDepth].GetComponent(typeof(ParticleSystem)) as ParticleSystem ).Emit(200);
-				sin = 0;
 				color = (this.blocksLayer4[this.currentDepth].GetComponent(typeof(SpriteRenderer)) as SpriteRenderer ).color ;
-				color.a = sin;
+				color.a = 0;
 				(this.blocksLayer4[this.currentDepth].GetComponent(typeof(SpriteRenderer)) as SpriteRenderer ).color = color;
 				(this.blocksLayer4[this.currentDepth].GetComponent(typeof(ParticleSystem)) as ParticleSystem ).Emit(200);
 				AudioManager.PlaySound(this.crumbleSound,0.1f,Random.Range(0.8f,1.2f));
-				sin = 0;
 				color = (this.blocksLayer0[this.currentDepth - 1].GetComponent(typeof(SpriteRenderer)) as SpriteRenderer ).color ;
-				color.a = sin;
+				color.a = 0;
 				(this.blocksLayer0[this.currentDepth - 1].GetComponent(typeof(SpriteRenderer)) as SpriteRenderer ).color = color;
 				(this.blocksLayer0[this.currentDepth - 1].GetComponent(typeof(ParticleSystem)) as ParticleSystem ).Emit(200);
 				AudioManager.PlaySound(this.crumbleSound,0.1f,Random.Range(0.8f,1.2f));
-				sin = 0;
 				color = (this.blocksLayer4[this.currentDepth - 1].GetComponent(typeof(SpriteRenderer)) as SpriteRenderer ).color ;
-				color.a = sin;
+				color.a = 0;
 				(this.blocksLayer4[this.currentDepth - 1].GetComponent(typeof(SpriteRenderer)) as SpriteRenderer ).color = color;
 				(this.blocksLayer4[this.currentDepth - 1].GetComponent(typeof(ParticleSystem)) as ParticleSystem ).Emit(200);
 			}

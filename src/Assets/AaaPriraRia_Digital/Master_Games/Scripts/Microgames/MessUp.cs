@@ -299,8 +299,7 @@ public class MessUp : MonoBehaviour
 
         while (finished == false)
         {
-            var amount = Random.value;
-            smokeGoal = amount;
+            smokeGoal = Random.value;
 
             yield return new WaitForSeconds(Random.Range(waitTime * 0.7f, waitTime * 1.3f));
         }

@@ -25,7 +25,7 @@ public int[] rocketOrder; //RocketOrder will describe which rocket will launch a
 	
 	//Explosions
 [HideInInspector]
-public float explodeHeighMinimum;
+public float explodeHeightMinimum;
 [HideInInspector]
 public float explodeHeightMaximum;
 [HideInInspector]
@@ -96,7 +96,7 @@ public virtual void  Start (){
 	exploded = new bool[3];
 	importantFinger = -1;
 	
-	explodeHeighMinimum = 0.2f;
+	explodeHeightMinimum = 0.2f;
 	explodeHeightMaximum = 6;
 	launchHeight = 1.25f;
 	leftLimit = slider1.gameObject.transform.position.x;
@@ -257,7 +257,7 @@ public virtual void  Update (){
 
 	for(var i = 0; i < 3; i++) //Checking whether or not players have left rockets. The game must wait until each one launches to know whether or not to end the game.
 	{	
-		if(rockets[i].transform.position.y > explodeHeighMinimum && rockets[i].transform.position.y < explodeHeightMaximum && Mathf.Abs(rockets[i].transform.position.x - slider1.transform.position.x) < 2 && finished == false){
+		if(rockets[i].transform.position.y > explodeHeightMinimum && rockets[i].transform.position.y < explodeHeightMaximum && Mathf.Abs(rockets[i].transform.position.x - slider1.transform.position.x) < 2 && finished == false){
 			AudioManager.PlaySound(explodeSound, 0.3f);
 			exploded[i] = true;
 			finished = true;
@@ -265,7 +265,7 @@ public virtual void  Update (){
 			Finish(false);
 		}
 		
-		if(rockets[i].transform.position.y > explodeHeighMinimum && rockets[i].transform.position.y < explodeHeightMaximum && Mathf.Abs(rockets[i].transform.position.x - slider2.transform.position.x) < 2 && finished == false)
+		if(rockets[i].transform.position.y > explodeHeightMinimum && rockets[i].transform.position.y < explodeHeightMaximum && Mathf.Abs(rockets[i].transform.position.x - slider2.transform.position.x) < 2 && finished == false)
 		{
 			exploded[i] = true;
 			finished = true;

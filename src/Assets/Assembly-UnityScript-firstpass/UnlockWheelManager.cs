@@ -244,32 +244,32 @@ public class UnlockWheelManager : MonoBehaviour
             endSprites[0] = specialSprites[0];
             endSprites[1] = specialSprites[1];
             endSprites[2] = specialSprites[2];
-            int rerCount = 50;
+            int rerollsLeft = 50;
             if (Extensions.get_length(lockedItems) > 2)
             {
                 choices[0] = lockedItems[UnityEngine.Random.Range(0, Extensions.get_length(lockedItems))];
                 choices[1] = lockedItems[UnityEngine.Random.Range(0, Extensions.get_length(lockedItems))];
-                while (choices[1] == choices[0] && rerCount > 0)
+                while (choices[1] == choices[0] && rerollsLeft > 0)
                 {
                     choices[1] = lockedItems[UnityEngine.Random.Range(0, Extensions.get_length(lockedItems))];
-                    rerCount--;
+                    rerollsLeft--;
                 }
-                rerCount = 50;
+                rerollsLeft = 50;
                 choices[2] = lockedItems[UnityEngine.Random.Range(0, Extensions.get_length(lockedItems))];
-                while ((choices[2] == choices[0] || choices[2] == choices[1]) && rerCount > 0)
+                while ((choices[2] == choices[0] || choices[2] == choices[1]) && rerollsLeft > 0)
                 {
                     choices[2] = lockedItems[UnityEngine.Random.Range(0, Extensions.get_length(lockedItems))];
-                    rerCount--;
+                    rerollsLeft--;
                 }
             }
             else if (Extensions.get_length(lockedItems) > 1)
             {
                 choices[0] = lockedItems[UnityEngine.Random.Range(0, Extensions.get_length(lockedItems))];
                 choices[1] = lockedItems[UnityEngine.Random.Range(0, Extensions.get_length(lockedItems))];
-                while (choices[1] == choices[0] && rerCount > 0)
+                while (choices[1] == choices[0] && rerollsLeft > 0)
                 {
                     choices[1] = lockedItems[UnityEngine.Random.Range(0, Extensions.get_length(lockedItems))];
-                    rerCount--;
+                    rerollsLeft--;
                 }
                 winNumber = 2;
             }

@@ -91,7 +91,7 @@ public class AmandaDance : MonoBehaviour
         character.sprite = charBadSprites;
 
         //Used to count the sum needed of every arrow's beat to figure out where to start spawning all the arrows so that they match the current beat
-        float a = 0;
+        float beatTime = 0;
         //Go through the amount of arrows determined
         for(int i = 0; i < numberOfArrows; i++)
         {
@@ -99,31 +99,31 @@ public class AmandaDance : MonoBehaviour
             arrowDone[i] = false;
 
             //If this is the first beat then start the arrows accordingly
-            if(a == 0)
+            if(beatTime == 0)
             {
                 //Calculate the start based on the start of this game and the startBeatWait
-                a = Mathf.Ceil(Time.time + startBeatWait);
+                beatTime = Mathf.Ceil(Time.time + startBeatWait);
                 //Set this beat to shown
                 beat[i] = true;
             }
             //Else, figure out the beat that the arrow should be at.
             else
             {
-                //Get a random number, if it was less than 0.5f (50%) and the difficulty is high and the last arrow spawned, then dont show this arrow and increment a by 0.25
+                //Get a random number, if it was less than 0.5f (50%) and the difficulty is high and the last arrow spawned, then dont show this arrow and increment beatTime by 0.25
                 if(Random.value < 0.5f && difficulty == 3 && beat[i - 1])
                 {
-                    a += 0.25f;
+                    beatTime += 0.25f;
                     beat[i] = false;
                 }
                 //Else, set this beat to shown
                 else
                 {
                     beat[i] = true;
-                    //If the last beat was shown, increment a by 0.5 because we have 2 quarter notes that stand for one half note. Else, increment by 0.25.
+                    //If the last beat was shown, increment beatTime by 0.5 because we have 2 quarter notes that stand for one half note. Else, increment by 0.25.
                     if(beat[i - 1])
-                        a += 0.5f;
+                        beatTime += 0.5f;
                     else
-                        a += 0.25f;
+                        beatTime += 0.25f;
                 }
             }
 
@@ -149,7 +149,7 @@ public class AmandaDance : MonoBehaviour
             }
 
             //Start the arrow where it needs to be based on the speed of the arrow, the time of this game, and the beat this arrow needs to land on
-            arrows[i].transform.position = new Vector3(arrows[i].transform.position.x, arrowGoalLocation + 0.2f + (a - Time.time) * gameSpeed, arrows[i].transform.position.z);
+            arrows[i].transform.position = new Vector3(arrows[i].transform.position.x, arrowGoalLocation + 0.2f + (beatTime - Time.time) * gameSpeed, arrows[i].transform.position.z);
         }
 
         //The length is the last arrow's time minus the start time divided by the arrow speed since the arrow needs to travel down 10 from where it started (10 times the 1 from triggering the reset times a fraction is how far it travels to 10)
@@ -259,15 +259,15 @@ public class AmandaDance : MonoBehaviour
                     leftHighlight.transform.localScale = new Vector3(0.8f, 0.8f, 0.8f);
 
                     //Go through at least once to get a random sprite
-                    int a = Random.Range(0, charGoodSprites.Length);
+                    int spriteIndex = Random.Range(0, charGoodSprites.Length);
                     //Keep doing it until the random sprite is different than the last sprite
-                    while (a == lastSprite)
-                        a = Random.Range(0, charGoodSprites.Length);
+                    while (spriteIndex == lastSprite)
+                        spriteIndex = Random.Range(0, charGoodSprites.Length);
                     //Set the last sprite to the new random sprite
-                    lastSprite = a;
+                    lastSprite = spriteIndex;
 
                     //Set the character's sprite to the new random sprite
-                    character.sprite = charGoodSprites[a];
+                    character.sprite = charGoodSprites[spriteIndex];
                 }
             }
         }
@@ -306,15 +306,15 @@ public class AmandaDance : MonoBehaviour
                     rightHighlight.transform.localScale = new Vector3(-0.8f, 0.8f, 0.8f);
 
                     //Go through at least once to get a random sprite
-                    int a = Random.Range(0, charGoodSprites.Length);
+                    int spriteIndex = Random.Range(0, charGoodSprites.Length);
                     //Keep doing it until the random sprite is different than the last sprite
-                    while (a == lastSprite)
-                        a = Random.Range(0, charGoodSprites.Length);
+                    while (spriteIndex == lastSprite)
+                        spriteIndex = Random.Range(0, charGoodSprites.Length);
                     //Set the last sprite to the new random sprite
-                    lastSprite = a;
+                    lastSprite = spriteIndex;
 
                     //Set the character sprite to the new random sprite
-                    character.sprite = charGoodSprites[a];
+                    character.sprite = charGoodSprites[spriteIndex];
                 }
             }
         }

@@ -411,18 +411,18 @@ public class GuardDog : MonoBehaviour
 
     public virtual IEnumerator DogWalk()
     {
-        int placeholder = 0;
+        int frame = 0;
 
         while (true)
         {
             yield return new WaitForSeconds(0.05f);
-            placeholder++;
+            frame++;
 
-            if (placeholder >= dogSprites.Length)
-                placeholder = 0;
+            if (frame >= dogSprites.Length)
+                frame = 0;
 
             if (dogWalking)
-                dog.GetComponent<SpriteRenderer>().sprite = dogSprites[placeholder];
+                dog.GetComponent<SpriteRenderer>().sprite = dogSprites[frame];
             else
                 dog.GetComponent<SpriteRenderer>().sprite = dogSprites[0];
 

@@ -51,12 +51,12 @@ public class HS : MonoBehaviour {
 		for(var x=0; x<words.Length; x++){
 			buttons[x] = (GameObject)Instantiate(wordPrefab, new Vector3(Random.Range(-7.9f,7.9f), Random.Range(-7.9f,7.9f), -0.1f), Quaternion.identity);
 			buttons[x].transform.parent = wordHolder;
-			var p = (HSTextObject)buttons[x].GetComponent(typeof(HSTextObject));
-			p.text = words[x];
-			p.manager = (HS)transform.GetComponent(typeof(HS));
-			p.thisOneNumber = x;
+			var wordObject = (HSTextObject)buttons[x].GetComponent(typeof(HSTextObject));
+			wordObject.text = words[x];
+			wordObject.manager = (HS)transform.GetComponent(typeof(HS));
+			wordObject.thisOneNumber = x;
 			if(times.Length > x)
-				p.tapTime = times[x];
+				wordObject.tapTime = times[x];
 		}
 		for(var x=0; x<times.Length; x++)
 			times[x] -= 0.2f;

@@ -203,62 +203,62 @@ public class Master : MonoBehaviour
 
 	virtual public string CheckDeviceType()
 	{
-		float aspect = 1;
+		float closestDifference = 1;
 
 		string device = "16:9";
 
-		if ( Mathf.Abs((Screen.width * 1.0f) / (Screen.height * 1.0f) - 1.333f) < aspect )
+		if ( Mathf.Abs((Screen.width * 1.0f) / (Screen.height * 1.0f) - 1.333f) < closestDifference )
 		{
-			aspect = Mathf.Abs((Screen.width * 1.0f) / (Screen.height * 1.0f) - 1.333f);
+			closestDifference = Mathf.Abs((Screen.width * 1.0f) / (Screen.height * 1.0f) - 1.333f);
 			device = "4:3";
 		}
-		if ( Mathf.Abs((Screen.height * 1.0f) / (Screen.width * 1.0f) - 1.333f) < aspect )
+		if ( Mathf.Abs((Screen.height * 1.0f) / (Screen.width * 1.0f) - 1.333f) < closestDifference )
 		{
-			aspect = Mathf.Abs((Screen.height * 1.0f) / (Screen.width * 1.0f) - 1.333f);
+			closestDifference = Mathf.Abs((Screen.height * 1.0f) / (Screen.width * 1.0f) - 1.333f);
 			device = "4:3";
 		}
 
-		if ( Mathf.Abs((Screen.width * 1.0f) / (Screen.height * 1.0f) - (9.0f/16.0f)) < aspect )
+		if ( Mathf.Abs((Screen.width * 1.0f) / (Screen.height * 1.0f) - (9.0f/16.0f)) < closestDifference )
 		{
-			aspect = Mathf.Abs((Screen.width * 1.0f) / (Screen.height * 1.0f) - (9.0f/16.0f));
+			closestDifference = Mathf.Abs((Screen.width * 1.0f) / (Screen.height * 1.0f) - (9.0f/16.0f));
 			device = "16:9";
 		}
-		if ( Mathf.Abs((Screen.height * 1.0f) / (Screen.width * 1.0f) - (9.0f/16.0f)) < aspect )
+		if ( Mathf.Abs((Screen.height * 1.0f) / (Screen.width * 1.0f) - (9.0f/16.0f)) < closestDifference )
 		{
-			aspect = Mathf.Abs((Screen.height * 1.0f) / (Screen.width * 1.0f) - (9.0f/16.0f));
+			closestDifference = Mathf.Abs((Screen.height * 1.0f) / (Screen.width * 1.0f) - (9.0f/16.0f));
 			device = "16:9";
 		}
 
-		if ( Mathf.Abs((Screen.width * 1.0f) / (Screen.height * 1.0f) - 0.666f) < aspect )
+		if ( Mathf.Abs((Screen.width * 1.0f) / (Screen.height * 1.0f) - 0.666f) < closestDifference )
 		{
-			aspect = Mathf.Abs((Screen.width * 1.0f) / (Screen.height * 1.0f) - 0.666f);
+			closestDifference = Mathf.Abs((Screen.width * 1.0f) / (Screen.height * 1.0f) - 0.666f);
 			device = "3:2";
 		}
-		if ( Mathf.Abs((Screen.height * 1.0f) / (Screen.width * 1.0f) - 0.666f) < aspect )
+		if ( Mathf.Abs((Screen.height * 1.0f) / (Screen.width * 1.0f) - 0.666f) < closestDifference )
 		{
-			aspect = Mathf.Abs((Screen.height * 1.0f) / (Screen.width * 1.0f) - 0.666f);
+			closestDifference = Mathf.Abs((Screen.height * 1.0f) / (Screen.width * 1.0f) - 0.666f);
 			device = "3:2";
 		}
 
-		if ( Mathf.Abs((Screen.width * 1.0f) / (Screen.height * 1.0f) - (5.0f/8.0f)) < aspect )
+		if ( Mathf.Abs((Screen.width * 1.0f) / (Screen.height * 1.0f) - (5.0f/8.0f)) < closestDifference )
 		{
-			aspect = Mathf.Abs((Screen.width * 1.0f) / (Screen.height * 1.0f) - (5.0f/8.0f));
+			closestDifference = Mathf.Abs((Screen.width * 1.0f) / (Screen.height * 1.0f) - (5.0f/8.0f));
 			device = "8:5";
 		}
-		if ( Mathf.Abs((Screen.height * 1.0f) / (Screen.width * 1.0f) - (5.0f/8.0f)) < aspect )
+		if ( Mathf.Abs((Screen.height * 1.0f) / (Screen.width * 1.0f) - (5.0f/8.0f)) < closestDifference )
 		{
-			aspect = Mathf.Abs((Screen.height * 1.0f) / (Screen.width * 1.0f) - (5.0f/8.0f));
+			closestDifference = Mathf.Abs((Screen.height * 1.0f) / (Screen.width * 1.0f) - (5.0f/8.0f));
 			device = "8:5";
 		}
 
-		if ( Mathf.Abs((Screen.width * 1.0f) / (Screen.height * 1.0f) - (3.0f/5.0f)) < aspect )
+		if ( Mathf.Abs((Screen.width * 1.0f) / (Screen.height * 1.0f) - (3.0f/5.0f)) < closestDifference )
 		{
-			aspect = Mathf.Abs((Screen.width * 1.0f) / (Screen.height * 1.0f) - (3.0f/5.0f));
+			closestDifference = Mathf.Abs((Screen.width * 1.0f) / (Screen.height * 1.0f) - (3.0f/5.0f));
 			device = "5:3";
 		}
-		if ( Mathf.Abs((Screen.height * 1.0f) / (Screen.width * 1.0f) - (3.0f/5.0f)) < aspect )
+		if ( Mathf.Abs((Screen.height * 1.0f) / (Screen.width * 1.0f) - (3.0f/5.0f)) < closestDifference )
 		{
-			aspect = Mathf.Abs((Screen.height * 1.0f) / (Screen.width * 1.0f) - (3.0f/5.0f));
+			closestDifference = Mathf.Abs((Screen.height * 1.0f) / (Screen.width * 1.0f) - (3.0f/5.0f));
 			device = "5:3";
 		}
 
@@ -737,15 +737,15 @@ public class Master : MonoBehaviour
 
 	virtual public int CurrentTick()
 	{
-		long z = System.DateTime.Now.Ticks;
-		z /= 1000000000;
+		long ticks = System.DateTime.Now.Ticks;
+		ticks /= 1000000000;
 
-		while ( z > 10000000 )
+		while ( ticks > 10000000 )
 		{
-			z -= 10000000;
+			ticks -= 10000000;
 		}
 
-		return (int)z;
+		return (int)ticks;
 	}
 
 	virtual public void SetLastTick()

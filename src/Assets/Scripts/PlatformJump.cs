@@ -130,20 +130,20 @@ public class PlatformJump : MonoBehaviour {
 		UITimer.counter = 0;
 		if(colorChange)StartCoroutine(ColorChange());
 		
-		int lastNum = 0; //This is here because of the platform state
-		int secondLastNum = 0;
+		int lastSection = 0; //This is here because of the platform state
+		int sectionBeforeLast = 0;
 		for(int g = 0; g < numberOfBlocks; g++){ //go through each block
 			float idealX = firstBlock + (g * distanceBetweenBlocks);
 			markers[g] = (GameObject)Instantiate(markerPrefab, new Vector3(idealX, 0, transform.position.z), Quaternion.identity);
 			markers[g].transform.parent = transform; //The object this code is attached to
 			markers[g].transform.name = "Space: " + g;
 
-			int r = Random.Range(0, difficulty + 1);
-			if(g > 5 && lastNum == 3 && Random.Range(0,2) == 0 && difficulty == 3) r = 4; //Random.Range returns an int (Int32) if you put in integers, so { if(Random... == 0 && difficulty == 3 (medium difficulty)) r = 4 } means that if it's at a point where originally the platform spawn chance was less than 25%, if it returns a 0 from {Random.Range(0, 2)}, then it has a 50% of spawning a platform, otherwise will spawn the default value of ground
-			else if(g > 5 && difficulty == 1 && lastNum == 0 && secondLastNum == 0) r = 1; //If not platforms, just make sure that ground is not going to spawn consecutively on hard mode
-			else if(g < 4 || lastNum != 0) r = 0; //If not ground, just make sure that we have ground spawning
+			int section = Random.Range(0, difficulty + 1);
+			if(g > 5 && lastSection == 3 && Random.Range(0,2) == 0 && difficulty == 3) section = 4; //Random.Range returns an int (Int32) if you put in integers, so { if(Random... == 0 && difficulty == 3 (medium difficulty)) section = 4 } means that if it's at a point where originally the platform spawn chance was less than 25%, if it returns a 0 from {Random.Range(0, 2)}, then it has a 50% of spawning a platform, otherwise will spawn the default value of ground
+			else if(g > 5 && difficulty == 1 && lastSection == 0 && sectionBeforeLast == 0) section = 1; //If not platforms, just make sure that ground is not going to spawn consecutively on hard mode
+			else if(g < 4 || lastSection != 0) section = 0; //If not ground, just make sure that we have ground spawning
 			
-			switch (r){ //throw up a random object
+			switch (section){ //throw up a random object
 			case 0: //just throw some ground
 				floors[g] = (GameObject)Instantiate(groundPrefab, new Vector3(idealX, groundHeight, transform.position.z), Quaternion.identity);
 				if(Random.value > 0.7f){ //cloud chance
@@ -204,8 +204,8 @@ public class PlatformJump : MonoBehaviour {
 			if(enemies[g] != null)enemies[g].transform.parent = markers[g].transform;			
 			if(platforms[g] != null)platforms[g].transform.parent = markers[g].transform;
 			
-			secondLastNum = lastNum;
-			lastNum = r;
+			sectionBeforeLast = lastSection;
+			lastSection = section;
 		}
 		movementSpeed = 12 + (speed * 1);
 		Play();

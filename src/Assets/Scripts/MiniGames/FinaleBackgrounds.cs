@@ -10,19 +10,19 @@ public class FinaleBackgrounds : MonoBehaviour {
 	}
 
 	public virtual void  Update (){
-		for(int pos=0;pos<backgrounds.Length;pos++){
-			Vector3 position = backgrounds[pos].transform.localPosition;
+		for(int i=0;i<backgrounds.Length;i++){
+			Vector3 position = backgrounds[i].transform.localPosition;
 			position.x = position.x - Time.deltaTime * speed;
-			backgrounds[pos].transform.localPosition = position;
-			if(backgrounds[pos].transform.localPosition.x<= -2.45f){
-				position = backgrounds[pos].transform.localPosition;
-				if(pos==0){
+			backgrounds[i].transform.localPosition = position;
+			if(backgrounds[i].transform.localPosition.x<= -2.45f){
+				position = backgrounds[i].transform.localPosition;
+				if(i==0){
 					position.x = backgrounds[backgrounds.Length-1].transform.localPosition.x + 2.45f;
 				}
 				else{
-					position.x = backgrounds[pos-1].transform.localPosition.x + 2.45f;
+					position.x = backgrounds[i-1].transform.localPosition.x + 2.45f;
 				}
-				backgrounds[pos].transform.localPosition = position;
+				backgrounds[i].transform.localPosition = position;
 			}
 		}
 	}

@@ -43,11 +43,11 @@ public class WorldMenuManager : UnityEngine.MonoBehaviour
         if ((UnityEngine.Application.loadedLevelName == "TitleScreen"))
         {
             MenuEffect("Options");
-            destination = ((float) -1);
+            destination = -1f;
         }
         else
         {
-            destination = ((float) 0);
+            destination = 0f;
         }
     }
     
@@ -55,7 +55,7 @@ public class WorldMenuManager : UnityEngine.MonoBehaviour
     {
         {
             UnityEngine.Color _notify_color = notify.color;
-            _notify_color.a = UnityEngine.Mathf.MoveTowards(notify.color.a, ((float) 0), (UnityEngine.Time.deltaTime * 1));
+            _notify_color.a = UnityEngine.Mathf.MoveTowards(notify.color.a, 0f, (UnityEngine.Time.deltaTime * 1));
             notify.color = _notify_color;
         }
         if (UnityEngine.Input.GetKeyDown(UnityEngine.KeyCode.Escape))
@@ -164,10 +164,10 @@ public class WorldMenuManager : UnityEngine.MonoBehaviour
     
     public virtual System.Collections.IEnumerator UpdateNamesUp()
     {
-        while ((transform.position.y > ((float) -25)) && (WorldMapManager.currentState == MapStatus.Menu))
+        while ((transform.position.y > -25f) && (WorldMapManager.currentState == MapStatus.Menu))
         {
             UnityEngine.Vector3 vec = transform.position;
-            vec.y = transform.position.y - (UnityEngine.Time.deltaTime * ((float) 70));
+            vec.y = transform.position.y - (UnityEngine.Time.deltaTime * 70f);
             transform.position = vec;
             yield return null;
         }
@@ -176,7 +176,7 @@ public class WorldMenuManager : UnityEngine.MonoBehaviour
             UnityEngine.Object.Destroy(button[i]);
             if ((option[i] != null) && (option[i] != string.Empty))
             {
-                button[i] = ((UnityEngine.GameObject) UnityEngine.Object.Instantiate(buttonPrefab, (transform.position + new UnityEngine.Vector3(((float) 0), (3.8f - (i * 2.9f)), -0.01f)), UnityEngine.Quaternion.identity));
+                button[i] = ((UnityEngine.GameObject) UnityEngine.Object.Instantiate(buttonPrefab, (transform.position + new UnityEngine.Vector3(0f, (3.8f - (i * 2.9f)), -0.01f)), UnityEngine.Quaternion.identity));
                 if ((option[i] == "Title Screen") || (option[i] == "Back"))
                 {
                     ((UnityEngine.SpriteRenderer) button[i].GetComponentInChildren(typeof(UnityEngine.SpriteRenderer))).color = exitColor;
@@ -223,10 +223,10 @@ public class WorldMenuManager : UnityEngine.MonoBehaviour
     
     public virtual System.Collections.IEnumerator UpdateNamesDown()
     {
-        while ((transform.position.y < ((float) 25)) && (WorldMapManager.currentState == MapStatus.Menu))
+        while ((transform.position.y < 25f) && (WorldMapManager.currentState == MapStatus.Menu))
         {
             UnityEngine.Vector3 vec = transform.position;
-            vec.y = transform.position.y + (UnityEngine.Time.deltaTime * ((float) 70));
+            vec.y = transform.position.y + (UnityEngine.Time.deltaTime * 70f);
             transform.position = vec;
             yield return null;
         }
@@ -235,7 +235,7 @@ public class WorldMenuManager : UnityEngine.MonoBehaviour
             UnityEngine.Object.Destroy(button[i]);
             if ((option[i] != null) && (option[i] != string.Empty))
             {
-                button[i] = ((UnityEngine.GameObject) UnityEngine.Object.Instantiate(buttonPrefab, (transform.position + new UnityEngine.Vector3(((float) 0), (3.8f - (i * 2.9f)), ((float) 0))), UnityEngine.Quaternion.identity));
+                button[i] = ((UnityEngine.GameObject) UnityEngine.Object.Instantiate(buttonPrefab, (transform.position + new UnityEngine.Vector3(0f, (3.8f - (i * 2.9f)), 0f)), UnityEngine.Quaternion.identity));
                 if ((option[i] == "Title Screen"))
                 {
                     ((UnityEngine.SpriteRenderer) button[i].GetComponentInChildren(typeof(UnityEngine.SpriteRenderer))).color = exitColor;
@@ -280,12 +280,12 @@ public class WorldMenuManager : UnityEngine.MonoBehaviour
     {
         float currentTime = UnityEngine.Time.realtimeSinceStartup;
         countdown.text = string.Empty;
-        while (((transform.position.y < ((float) 25)) 
+        while (((transform.position.y < 25f) 
                     || (countdown.text != string.Empty)))
         {
             float deltaTime = (UnityEngine.Time.realtimeSinceStartup - currentTime);
             UnityEngine.Vector3 vec = transform.position;
-            vec.y = transform.position.y + (deltaTime * ((float) 70));
+            vec.y = transform.position.y + (deltaTime * 70f);
             transform.position = vec;
             currentTime = UnityEngine.Time.realtimeSinceStartup;
             yield return null;
@@ -297,7 +297,7 @@ public class WorldMenuManager : UnityEngine.MonoBehaviour
     public virtual System.Collections.IEnumerator Continue()
     {
         float currentTime = UnityEngine.Time.realtimeSinceStartup;
-        float timer = ((float) 0);
+        float timer = 0f;
         if ((UnityEngine.Application.loadedLevelName == "MicroTester"))
         {
             UnityEngine.Color testerFade = ((MicroTester) UnityEngine.GameObject.FindGameObjectWithTag("GameController").GetComponent(typeof(MicroTester))).fade.material.color;
@@ -366,7 +366,7 @@ public class WorldMenuManager : UnityEngine.MonoBehaviour
                 managerFade.a = 0;
                 ((GameManager) UnityEngine.GameObject.FindGameObjectWithTag("GameController").GetComponent(typeof(GameManager))).fade.material.color = managerFade;
                 ((GameManager) UnityEngine.GameObject.FindGameObjectWithTag("GameController").GetComponent(typeof(GameManager))).paused = false;
-                UnityEngine.Time.timeScale = ((float) 1);
+                UnityEngine.Time.timeScale = 1f;
             }
             else
             {
@@ -389,7 +389,7 @@ public class WorldMenuManager : UnityEngine.MonoBehaviour
         else
         {
             WorldMapManager.currentState = MapStatus.Returning;
-            UnityEngine.Object.Instantiate(transition, new UnityEngine.Vector3(((float) 0), ((float) 0), -9.5f), UnityEngine.Quaternion.identity);
+            UnityEngine.Object.Instantiate(transition, new UnityEngine.Vector3(0f, 0f, -9.5f), UnityEngine.Quaternion.identity);
             StartCoroutine_Auto(LoadLevelMovement());
             if ((UnityEngine.Application.loadedLevelName == "WorldSelect"))
             {
@@ -399,10 +399,10 @@ public class WorldMenuManager : UnityEngine.MonoBehaviour
             {
                 AudioManager.PlaySoundTransition(Master.currentWorld.audio.transitionOut);
             }
-            UnityEngine.Time.timeScale = ((float) 1);
+            UnityEngine.Time.timeScale = 1f;
             yield return new UnityEngine.WaitForSeconds(0.7f);
             AudioManager.StopSong();
-            yield return new UnityEngine.WaitForSeconds(((float) 1));
+            yield return new UnityEngine.WaitForSeconds(1f);
             if ((UnityEngine.Application.loadedLevelName == "WorldSelect"))
             {
                 UnityEngine.Application.LoadLevel("TitleScreen");
@@ -419,7 +419,7 @@ public class WorldMenuManager : UnityEngine.MonoBehaviour
         while (true)
         {
             UnityEngine.Vector3 vec = transform.position;
-            vec.x = transform.position.x - (UnityEngine.Time.deltaTime * ((float) 50));
+            vec.x = transform.position.x - (UnityEngine.Time.deltaTime * 50f);
             transform.position = vec;
             yield return null;
         }

@@ -84,67 +84,67 @@ displayCounter=0;
 if (Master.device=="16:9" && display1!=null)
 {
 Vector3 position1=display1.transform.position;
-position1.x=(float)14.7;
+position1.x=14.7f;
 display1.transform.position=position1;
 displayTopHeight1=11;
 displayBottomHeight1=7;
 Vector3 position2=display2.transform.position;
-position2.x=(float)8.8;
+position2.x=8.8f;
 display2.transform.position=position2;
 displayTopHeight2=19;
-displayBottomHeight2=(float)14.4;
+displayBottomHeight2=14.4f;
 }
 else if (Master.device=="4:3" && display1!=null)
 {
 Vector3 position1=display1.transform.position;
-position1.x=(float)14.5;
+position1.x=14.5f;
 display1.transform.position=position1;
 displayTopHeight1=14;
 displayBottomHeight1=10;
 Vector3 position2=display2.transform.position;
-position2.x=(float)10.5;
+position2.x=10.5f;
 display2.transform.position=position2;
 displayTopHeight2=18;
-displayBottomHeight2=(float)13.6;
+displayBottomHeight2=13.6f;
 }
 else if (Master.device=="3:2" && display1!=null)
 {
 Vector3 position1=display1.transform.position;
-position1.x=(float)13.5;
+position1.x=13.5f;
 display1.transform.position=position1;
 displayTopHeight1=13;
 displayBottomHeight1=9;
 Vector3 position2=display2.transform.position;
-position2.x=(float)9.5;
+position2.x=9.5f;
 display2.transform.position=position2;
 displayTopHeight2=18;
-displayBottomHeight2=(float)12.6;
+displayBottomHeight2=12.6f;
 }
 else if (Master.device=="8:5" && display1!=null)
 {
 Vector3 position1=display1.transform.position;
-position1.x=(float)12.5;
+position1.x=12.5f;
 display1.transform.position=position1;
 displayTopHeight1=12;
 displayBottomHeight1=8;
 Vector3 position2=display2.transform.position;
-position2.x=(float)8.5;
+position2.x=8.5f;
 display2.transform.position=position2;
 displayTopHeight2=18;
-displayBottomHeight2=(float)12.6;
+displayBottomHeight2=12.6f;
 }
 else if (Master.device=="5:3" && display1!=null)
 {
 Vector3 position1=display1.transform.position;
-position1.x=(float)12.5;
+position1.x=12.5f;
 display1.transform.position=position1;
 displayTopHeight1=12;
 displayBottomHeight1=8;
 Vector3 position2=display2.transform.position;
-position2.x=(float)8.5;
+position2.x=8.5f;
 display2.transform.position=position2;
 displayTopHeight2=18;
-displayBottomHeight2=(float)12.6;
+displayBottomHeight2=12.6f;
 }
 currentStageWall=(GameObject)Instantiate(stageWall[PlayerPrefs.GetInt("StageWallSelection")]);
 currentStageFloor=(GameObject)Instantiate(stageFloor[PlayerPrefs.GetInt("StageFloorSelection")]);
@@ -428,7 +428,7 @@ break;
 default:
 break;
 }
-displayCounter=(float)1.5;
+displayCounter=1.5f;
  }
 
  public virtual void  UpdateAvailability ()
@@ -440,13 +440,13 @@ theaterWallAvailabilityNumber=0;
 theaterFloorAvailabilityNumber=0;
 curtainAvailabilityNumber=0;
 chairsAvailabilityNumber=0;
-stageWallAvailability=(bool[])(new bool[stageWall.Length + 1]);
-stageFloorAvailability=(bool[])(new bool[stageFloor.Length + 1]);
-ceilingAvailability=(bool[])(new bool[ceiling.Length + 1]);
-theaterWallAvailability=(bool[])(new bool[theaterWall.Length + 1]);
-theaterFloorAvailability=(bool[])(new bool[theaterFloor.Length + 1]);
-curtainAvailability=(bool[])(new bool[curtain.Length + 1]);
-chairsAvailability=(bool[])(new bool[chairs.Length + 1]);
+stageWallAvailability=new bool[stageWall.Length + 1];
+stageFloorAvailability=new bool[stageFloor.Length + 1];
+ceilingAvailability=new bool[ceiling.Length + 1];
+theaterWallAvailability=new bool[theaterWall.Length + 1];
+theaterFloorAvailability=new bool[theaterFloor.Length + 1];
+curtainAvailability=new bool[curtain.Length + 1];
+chairsAvailability=new bool[chairs.Length + 1];
 PlayerPrefs.SetInt("StageWall:"+stageWall[0].name,1);
 PlayerPrefs.SetInt("StageFloor:"+stageFloor[0].name,1);
 PlayerPrefs.SetInt("Ceiling:"+ceiling[0].name,1);

@@ -307,7 +307,7 @@ public class RolePlay : MonoBehaviour
             pos = player.transform.position;
             pos.y = player.transform.position.y - 2;
             player.transform.position = pos;
-            yield return new WaitForSeconds(cooldownTime * (float)1.1);
+            yield return new WaitForSeconds(cooldownTime * 1.1f);
             pos = player.transform.position;
             pos.x = player.transform.position.x - 2;
             player.transform.position = pos;
@@ -364,7 +364,7 @@ public class RolePlay : MonoBehaviour
         enemyHealth--;
         StartCoroutine(Shake(monster.gameObject, 20));
 
-        yield return new WaitForSeconds(cooldownTime * (float).8);
+        yield return new WaitForSeconds(cooldownTime * 0.8f);
         pos = player.transform.position;
         pos.x = player.transform.position.x + 1;
         player.transform.position = pos;

@@ -21,7 +21,7 @@ public class ArcadeHighScoreScreen : MonoBehaviour {
 
     public virtual void Start () {
         Vector3 pos = loadButton.transform.position;
-        pos.z = (float)10000;
+        pos.z = 10000f;
         loadButton.transform.position = pos;
 
         leaderBoardName = "Arcade" + ArcadeManager.lastGameVariable;

@@ -89,7 +89,7 @@ public class VolcanoEscape : MonoBehaviour {
 		{
 			waitTime = Mathf.MoveTowards(waitTime, 0.5f, 0.15f);
 		}
-		length = 3 + (float)numberOfBoulders * waitTime;
+		length = 3 + numberOfBoulders * waitTime;
 		timer = length;
 		UITimer.currentTarget = length;
 		UITimer.counter = 0;

@@ -269,7 +269,7 @@ public class PianoPlay : MonoBehaviour {
 			finished = true;
 			
 			//Do end-of-game duties on everything that listens, including the GameManager and the AudioManager.
-			GameObject.FindGameObjectWithTag("GameController").BroadcastMessage("GameComplete", (object)completionStatus, SendMessageOptions.DontRequireReceiver);
+			GameObject.FindGameObjectWithTag("GameController").BroadcastMessage("GameComplete", completionStatus, SendMessageOptions.DontRequireReceiver);
 			
 			//change the background color of the game
 			if(colorChange)

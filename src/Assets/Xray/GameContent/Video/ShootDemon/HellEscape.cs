@@ -194,7 +194,7 @@ public class HellEscape : MonoBehaviour {
 			yield return new WaitForSeconds(waitTime);
 			
 			//Do end-of-game duties on everything that listens, including the GameManager and the AudioManager.
-			GameObject.FindGameObjectWithTag("GameController").BroadcastMessage("GameComplete", (object)completionStatus, SendMessageOptions.DontRequireReceiver);
+			GameObject.FindGameObjectWithTag("GameController").BroadcastMessage("GameComplete", completionStatus, SendMessageOptions.DontRequireReceiver);
 
 			//change the background color of the game
 			if(colorChange)

@@ -19,46 +19,38 @@ public class iPadOriPhonePosition : MonoBehaviour
 			{
 				if(transform.localPosition.x == 12.5f && transform.localPosition.y == 7.3f)
 				{
-					int num = 12;
 					Vector3 newPosition = transform.localPosition;
-					newPosition.x = num;
+					newPosition.x = 12;
 					transform.localPosition = newPosition;
-					int num2 = 10;
 					Vector3 newPosition2 = transform.localPosition;
-					newPosition2.y = num2;
+					newPosition2.y = 10;
 					transform.localPosition = newPosition2;
 				}
 				if(transform.localPosition.x == 12.5f && transform.localPosition.y == -7.3f)
 				{
-					int num = 12;
 					Vector3 newPosition = transform.localPosition;
-					newPosition.x = num;
+					newPosition.x = 12;
 					transform.localPosition = newPosition;
-					float num2 = -10.5f;
 					Vector3 newPosition2 = transform.localPosition;
-					newPosition2.y = num2;
+					newPosition2.y = -10.5f;
 					transform.localPosition = newPosition2;
 				}
 				if(transform.localPosition.x == 5.29f && transform.localPosition.y == 14)
 				{
-					int num = 8;
 					Vector3 newPosition = transform.localPosition;
-					newPosition.x = num;
+					newPosition.x = 8;
 					transform.localPosition = newPosition;
-					int num2 = 14;
 					Vector3 newPosition2 = transform.localPosition;
-					newPosition2.y = num2;
+					newPosition2.y = 14;
 					transform.localPosition = newPosition2;
 				}
 				if(transform.localPosition.x == 5.29f && transform.localPosition.y == -14)
 				{
-					int num = 8;
 					Vector3 newPosition = transform.localPosition;
-					newPosition.x = num;
+					newPosition.x = 8;
 					transform.localPosition = newPosition;
-					float num2 = -14.5f;
 					Vector3 newPosition2 = transform.localPosition;
-					newPosition2.y = num2;
+					newPosition2.y = -14.5f;
 					transform.localPosition = newPosition2;
 				}
 			}
@@ -66,46 +58,38 @@ public class iPadOriPhonePosition : MonoBehaviour
 			{
 				if(transform.localPosition.x == 12.5f && transform.localPosition.y == 7.3f)
 				{
-					float num = 12.5f;
 					Vector3 newPosition = transform.localPosition;
-					newPosition.x = num;
+					newPosition.x = 12.5f;
 					transform.localPosition = newPosition;
-					float num2 = 8.5f;
 					Vector3 newPosition2 = transform.localPosition;
-					newPosition2.y = num2;
+					newPosition2.y = 8.5f;
 					transform.localPosition = newPosition2;
 				}
 				if(transform.localPosition.x == 12.5f && transform.localPosition.y == -7.3f)
 				{
-					float num = 12.5f;
 					Vector3 newPosition = transform.localPosition;
-					newPosition.x = num;
+					newPosition.x = 12.5f;
 					transform.localPosition = newPosition;
-					float num2 = -8.5f;
 					Vector3 newPosition2 = transform.localPosition;
-					newPosition2.y = num2;
+					newPosition2.y = -8.5f;
 					transform.localPosition = newPosition2;
 				}
 				if(transform.localPosition.x == 5.29f && transform.localPosition.y == 14)
 				{
-					float num = 7.3f;
 					Vector3 newPosition = transform.localPosition;
-					newPosition.x = num;
+					newPosition.x = 7.3f;
 					transform.localPosition = newPosition;
-					int num2 = 14;
 					Vector3 newPosition2 = transform.localPosition;
-					newPosition2.y = num2;
+					newPosition2.y = 14;
 					transform.localPosition = newPosition2;
 				}
 				if(transform.localPosition.x == 5.29f && transform.localPosition.y == -14)
 				{
-					float num = 7.3f;
 					Vector3 newPosition = transform.localPosition;
-					newPosition.x = num;
+					newPosition.x = 7.3f;
 					transform.localPosition = newPosition;
-					int num2 = -14;
 					Vector3 newPosition2 = transform.localPosition;
-					newPosition2.y = num2;
+					newPosition2.y = -14;
 					transform.localPosition = newPosition2;
 				}
 			}
@@ -113,46 +97,38 @@ public class iPadOriPhonePosition : MonoBehaviour
 			{
 				if(transform.localPosition.x == 12.5f && transform.localPosition.y == 7.3f)
 				{
-					int num = 12;
 					Vector3 newPosition = transform.localPosition;
-					newPosition.x = num;
+					newPosition.x = 12;
 					transform.localPosition = newPosition;
-					int num2 = 8;
 					Vector3 newPosition2 = transform.localPosition;
-					newPosition2.y = num2;
+					newPosition2.y = 8;
 					transform.localPosition = newPosition2;
 				}
 				if(transform.localPosition.x == 12.5f && transform.localPosition.y == -7.3f)
 				{
-					int num = 12;
 					Vector3 newPosition = transform.localPosition;
-					newPosition.x = num;
+					newPosition.x = 12;
 					transform.localPosition = newPosition;
-					int num2 = -8;
 					Vector3 newPosition2 = transform.localPosition;
-					newPosition2.y = num2;
+					newPosition2.y = -8;
 					transform.localPosition = newPosition2;
 				}
 				if(transform.localPosition.x == 5.29f && transform.localPosition.y == 14)
 				{
-					float num = 6.5f;
 					Vector3 newPosition = transform.localPosition;
-					newPosition.x = num;
+					newPosition.x = 6.5f;
 					transform.localPosition = newPosition;
-					int num2 = 14;
 					Vector3 newPosition2 = transform.localPosition;
-					newPosition2.y = num2;
+					newPosition2.y = 14;
 					transform.localPosition = newPosition2;
 				}
 				if(transform.localPosition.x == 5.29f && transform.localPosition.y == -14)
 				{
-					float num = 6.5f;
 					Vector3 newPosition = transform.localPosition;
-					newPosition.x = num;
+					newPosition.x = 6.5f;
 					transform.localPosition = newPosition;
-					float num2 = -14.5f;
 					Vector3 newPosition2 = transform.localPosition;
-					newPosition2.y = num2;
+					newPosition2.y = -14.5f;
 					transform.localPosition = newPosition2;
 				}
 			}
@@ -160,46 +136,38 @@ public class iPadOriPhonePosition : MonoBehaviour
 			{
 				if(transform.localPosition.x == 12.5f && transform.localPosition.y == 7.3f)
 				{
-					int num = 12;
 					Vector3 newPosition = transform.localPosition;
-					newPosition.x = num;
+					newPosition.x = 12;
 					transform.localPosition = newPosition;
-					float num2 = 7.8f;
 					Vector3 newPosition2 = transform.localPosition;
-					newPosition2.y = num2;
+					newPosition2.y = 7.8f;
 					transform.localPosition = newPosition2;
 				}
 				if(transform.localPosition.x == 12.5f && transform.localPosition.y == -7.3f)
 				{
-					int num = 12;
 					Vector3 newPosition = transform.localPosition;
-					newPosition.x = num;
+					newPosition.x = 12;
 					transform.localPosition = newPosition;
-					float num2 = -7.8f;
 					Vector3 newPosition2 = transform.localPosition;
-					newPosition2.y = num2;
+					newPosition2.y = -7.8f;
 					transform.localPosition = newPosition2;
 				}
 				if(transform.localPosition.x == 5.29f && transform.localPosition.y == 14)
 				{
-					int num = 6;
 					Vector3 newPosition = transform.localPosition;
-					newPosition.x = num;
+					newPosition.x = 6;
 					transform.localPosition = newPosition;
-					int num2 = 14;
 					Vector3 newPosition2 = transform.localPosition;
-					newPosition2.y = num2;
+					newPosition2.y = 14;
 					transform.localPosition = newPosition2;
 				}
 				if(transform.localPosition.x == 5.29f && transform.localPosition.y == -14)
 				{
-					int num = 6;
 					Vector3 newPosition = transform.localPosition;
-					newPosition.x = num;
+					newPosition.x = 6;
 					transform.localPosition = newPosition;
-					float num2 = -14.5f;
 					Vector3 newPosition2 = transform.localPosition;
-					newPosition2.y = num2;
+					newPosition2.y = -14.5f;
 					transform.localPosition = newPosition2;
 				}
 			}

@@ -92,30 +92,26 @@ public class MUS : MonoBehaviour {
 	
 	public virtual void  Update (){
 		for (var i = 0; i < hitButtons.Length; i++) {
-			var newX = leftSide + noteSpeed * (hitTimes[hitButtonBeatNumbers[i]] -
-			ShowManager.currentMusicLocation);
 			var newPosition = hitButtons[i].transform.localPosition;
-			newPosition.x = newX;
+			newPosition.x = leftSide + noteSpeed * (hitTimes[hitButtonBeatNumbers[i]] -
+			ShowManager.currentMusicLocation);
 			hitButtons[i].transform.localPosition = newPosition;
 			if (hitButtons[i].transform.localPosition.x > leftSide && hitButtons[i].transform.localPosition.x < rightSide) {
-				var newAlpha = 1;
 				var newColor = hitButtons[i].GetComponent<SpriteRenderer>().color;
-				newColor.a = newAlpha;
+				newColor.a = 1;
 				hitButtons[i].GetComponent<SpriteRenderer>().color = newColor;
 			}
 			else {
-				var newAlpha2 = 0;
 				var newColor2 = hitButtons[i].GetComponent<SpriteRenderer>().color;
-				newColor2.a = newAlpha2;
+				newColor2.a = 0;
 				hitButtons[i].GetComponent<SpriteRenderer>().color = newColor2;
 			}
 		}
 		
 		for (var i2 = 0; i2 < feedbackLights.Length; i2++) {
-			var newAlpha3 = Mathf.MoveTowards(feedbackLights[i2].color.a, 0,
-			Time.deltaTime * 4);
 			var newColor3 = feedbackLights[i2].color;
-			newColor3.a = newAlpha3;
+			newColor3.a = Mathf.MoveTowards(feedbackLights[i2].color.a, 0,
+			Time.deltaTime * 4);
 			feedbackLights[i2].color = newColor3;
 		}
 		
@@ -168,21 +164,18 @@ public class MUS : MonoBehaviour {
 		for (var i2 = 0; i2 < hitButtons.Length; i2++) {
 			hitButtonScores[i2] = 0;
 			hitButtons[i2].transform.parent = deskContentsHolder.transform;
-			var newZ = showLocationZ;
 			var newLocalPosition = hitButtons[i2].transform.localPosition;
-			newLocalPosition.z = newZ;
+			newLocalPosition.z = showLocationZ;
 			hitButtons[i2].transform.localPosition = newLocalPosition;
 			if (hitButtonTop[i2]) {
-				var newLocalY = startLocationY[0];
 				var newPosition = hitButtons[i2].transform.localPosition;
-				newPosition.y = newLocalY;
+				newPosition.y = startLocationY[0];
 				hitButtons[i2].transform.localPosition = newPosition;
 				hitButtons[i2].GetComponent<SpriteRenderer>().color = Color.red;
 			}
 			else {
-				var newLocalY2 = startLocationY[1];
 				var newPosition2 = hitButtons[i2].transform.localPosition;
-				newPosition2.y = newLocalY2;
+				newPosition2.y = startLocationY[1];
 				hitButtons[i2].transform.localPosition = newPosition2;
 				hitButtons[i2].GetComponent<SpriteRenderer>().color = Color.blue;
 			}
@@ -204,13 +197,11 @@ public class MUS : MonoBehaviour {
 				if (hitButtons[i2].transform.localPosition.x < leftSide - hitRange) {
 					if (hitButtonScores[i2] == 0) {
 						hitButtonScores[i2] = badScore;
-						var newAlpha2 = 0;
 						var newColor2 = stageLights.color;
-						newColor2.a = newAlpha2;
+						newColor2.a = 0;
 						stageLights.color = newColor2;
-						var newAlpha3 = 0;
 						var newColor3 = stageLightGlow.color;
-						newColor3.a = newAlpha3;
+						newColor3.a = 0;
 						stageLightGlow.color = newColor3;
 						Feedback(hitButtonTop[i2], 3);
 					}
@@ -224,10 +215,8 @@ public class MUS : MonoBehaviour {
 			}
 			yield return null;
 		}
-		var numHit = 0;
 		for (var i = 0; i < hitButtonScores.Length; i++) {
 			if (hitButtonScores[i] > 0) {
-				numHit += 1;
 				score += hitButtonScores[i];
 			}
 		}
@@ -239,15 +228,13 @@ public class MUS : MonoBehaviour {
 		}
 		smokeMachine.startSpeed = 3;
 		while (stageLights.color.a != 0 || stageLightGlow.color.a != 0) {
-			var newAlpha = Mathf.MoveTowards(stageLights.color.a, 0, Time.deltaTime *
-			0.5f);
 			var newColor = stageLights.color;
-			newColor.a = newAlpha;
-			stageLights.color = newColor;
-			var newAlpha2 = Mathf.MoveTowards(stageLightGlow.color.a, 0, Time.deltaTime *
+			newColor.a = Mathf.MoveTowards(stageLights.color.a, 0, Time.deltaTime *
 			0.5f);
+			stageLights.color = newColor;
 			var newColor2 = stageLightGlow.color;
-			newColor2.a = newAlpha2;
+			newColor2.a = Mathf.MoveTowards(stageLightGlow.color.a, 0, Time.deltaTime *
+			0.5f);
 			stageLightGlow.color = newColor2;
 			yield return null;
 		}
@@ -268,9 +255,8 @@ public class MUS : MonoBehaviour {
 			}
 		}
 		if (minDistance < hitRange && closestIndex != -1) {
-			var newAlphaC = 1;
 			var newColorC = feedbackLights[0].color;
-			newColorC.a = newAlphaC;
+			newColorC.a = 1;
 			feedbackLights[0].color = newColorC;
 			hitButtonScores[closestIndex] = (1 - minDistance / hitRange) / 2 +
 			0.5f;
@@ -278,13 +264,11 @@ public class MUS : MonoBehaviour {
 				hitButtonScores[closestIndex] = 1;
 				Feedback(true, 0);
 				if (Master.allowShow) {
-					var newAlpha = 1;
 					var newColor = stageLights.color;
-					newColor.a = newAlpha;
+					newColor.a = 1;
 					stageLights.color = newColor;
-					var newAlpha2 = 1;
 					var newColor2 = stageLightGlow.color;
-					newColor2.a = newAlpha2;
+					newColor2.a = 1;
 					stageLightGlow.color = newColor2;
 				}
 				LightChange();
@@ -293,13 +277,11 @@ public class MUS : MonoBehaviour {
 				hitButtonScores[closestIndex] = 0.85f;
 				Feedback(true, 1);
 				if (Master.allowShow) {
-					var newAlpha3 = 1;
 					var newColor3 = stageLights.color;
-					newColor3.a = newAlpha3;
+					newColor3.a = 1;
 					stageLights.color = newColor3;
-					var newAlpha4 = 1;
 					var newColor4 = stageLightGlow.color;
-					newColor4.a = newAlpha4;
+					newColor4.a = 1;
 					stageLightGlow.color = newColor4;
 				}
 				LightChange();
@@ -308,13 +290,11 @@ public class MUS : MonoBehaviour {
 				hitButtonScores[closestIndex] = 0.7f;
 				Feedback(true, 2);
 				if (Master.allowShow) {
-					var newAlpha5 = 0.4f;
 					var newColor5 = stageLights.color;
-					newColor5.a = newAlpha5;
+					newColor5.a = 0.4f;
 					stageLights.color = newColor5;
-					var newAlpha6 = 0.4f;
 					var newColor6 = stageLightGlow.color;
-					newColor6.a = newAlpha6;
+					newColor6.a = 0.4f;
 					stageLightGlow.color = newColor6;
 				}
 				LightChange();
@@ -322,13 +302,11 @@ public class MUS : MonoBehaviour {
 		}
 		else {
 			badCounter += 1;
-			var newAlpha7 = 0;
 			var newColor7 = stageLights.color;
-			newColor7.a = newAlpha7;
+			newColor7.a = 0;
 			stageLights.color = newColor7;
-			var newAlpha8 = 0;
 			var newColor8 = stageLightGlow.color;
-			newColor8.a = newAlpha8;
+			newColor8.a = 0;
 			stageLightGlow.color = newColor8;
 			Feedback(true, 3);
 		}
@@ -348,9 +326,8 @@ public class MUS : MonoBehaviour {
 			}
 		}
 		if (minDistance < hitRange && closestIndex != -1) {
-			var newAlphaC = 1;
 			var newColorC = feedbackLights[1].color;
-			newColorC.a = newAlphaC;
+			newColorC.a = 1;
 			feedbackLights[1].color = newColorC;
 			hitButtonScores[closestIndex] = (1 - minDistance / hitRange) / 2 +
 			0.5f;
@@ -388,9 +365,8 @@ public class MUS : MonoBehaviour {
 		else {
 			newFeedback.transform.localPosition = bottomFeedbackLocation;
 		}
-		var newX = newFeedback.transform.localPosition.x + Random.Range(-0.02f, 0.02f);
 		var newPosition = newFeedback.transform.localPosition;
-		newPosition.x = newX;
+		newPosition.x = newFeedback.transform.localPosition.x + Random.Range(-0.02f, 0.02f);
 		newFeedback.transform.localPosition = newPosition;
 	}
 	

@@ -11,25 +11,21 @@ public class MUSShowCrossStage : MonoBehaviour {
 	
 	
 	public virtual void  Start (){
-		var newY = height;
 		var newPosition = this.transform.position;
-		newPosition.y = newY;
+		newPosition.y = height;
 		this.transform.position = newPosition;
-		var newZ = 8.3f;
 		var newPosition2 = this.transform.position;
-		newPosition2.z = newZ;
+		newPosition2.z = 8.3f;
 		this.transform.position = newPosition2;
 		if (Random.value > 0.5f) {
-			var newX = 15;
 			var newPosition3 = this.transform.position;
-			newPosition3.x = newX;
+			newPosition3.x = 15;
 			this.transform.position = newPosition3;
 			goal = -15;
 		}
 		else {
-			var newX2 = -15;
 			var newPosition4 = this.transform.position;
-			newPosition4.x = newX2;
+			newPosition4.x = -15;
 			this.transform.position = newPosition4;
 			goal = 15;
 		}
@@ -38,9 +34,8 @@ public class MUSShowCrossStage : MonoBehaviour {
 	
 	public virtual IEnumerator Move (){
 		while (this.transform.position.x != goal) {
-			var newX = Mathf.MoveTowards(this.transform.position.x, goal, Time.deltaTime * speed);
 			var newPosition = this.transform.position;
-			newPosition.x = newX;
+			newPosition.x = Mathf.MoveTowards(this.transform.position.x, goal, Time.deltaTime * speed);
 			this.transform.position = newPosition;
 			yield return null;
 		}

@@ -9,13 +9,11 @@ public class MUSShowFeedback : MonoBehaviour {
 	public virtual void  Start (){}
 	
 	public virtual void  Update (){
-		var newY = this.transform.position.y + Time.deltaTime * speed;
 		var newPosition = this.transform.position;
-		newPosition.y = newY;
+		newPosition.y = this.transform.position.y + Time.deltaTime * speed;
 		this.transform.position = newPosition;
-		var newAlpha = Mathf.MoveTowards(this.GetComponent<TextMesh>().color.a, 0, Time.deltaTime * colorChangeSpeed);
 		var newColor = this.GetComponent<TextMesh>().color;
-		newColor.a = newAlpha;
+		newColor.a = Mathf.MoveTowards(this.GetComponent<TextMesh>().color.a, 0, Time.deltaTime * colorChangeSpeed);
 		this.GetComponent<TextMesh>().color = newColor;
 		if (this.GetComponent<TextMesh>().color.a == 0) {
 			Destroy(this.gameObject);

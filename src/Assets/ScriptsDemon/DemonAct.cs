@@ -51,9 +51,8 @@ public class DemonAct : MonoBehaviour
 		character.transform.position = tempPosition;
 		progress = 0;
 
-		float dx = 0;
 		Color tempColor = spotLight.color;
-		tempColor.a = dx;
+		tempColor.a = 0;
 		spotLight.color = tempColor;
 
 		//accounts for different ways a game is started
@@ -99,15 +98,13 @@ public class DemonAct : MonoBehaviour
 			}
 		}
 
-		float tempLoc = Mathf.Lerp(startLocation, endLocation, progress);
 		Vector3 tempPosition = character.transform.position;
-		tempPosition.x = tempLoc;
+		tempPosition.x = Mathf.Lerp(startLocation, endLocation, progress);
 		character.transform.position = tempPosition;
 
 		if(progress >= 1){
-			float dx = 1;
 			Color tempColor = spotLight.color;
-			tempColor.a = dx;
+			tempColor.a = 1;
 			spotLight.color = tempColor;
 
 			StartCoroutine(Finish(true, 0.5f)); //once the character reaches the end, the game is completed

@@ -82,9 +82,6 @@ public class DorbenixArrange : MonoBehaviour
 		UITimer.currentTarget = length;
 		UITimer.counter = 0;
 
-		//how close the object needs to be to the seat before it 'sticks' to it
-		float clipRange = 0.3f + 0.1f*difficulty; 
-
 		int tempRan; //a temporary number to hold onto to avoid re-using methods and to avoid re-creating the random seed a bunch of times
 		int badStartingPoints = 3 + difficulty; //how many seats should be a 'bad' color
 
@@ -114,14 +111,12 @@ public class DorbenixArrange : MonoBehaviour
 			loose[i].color = tempColor;
 
 			//Replicates the front color pattern for the beginning of the game. one is an alpha decription and the other is for clearance.
-			int dx = 1;
 			Color disc = loose[i].color;
-			disc.a = dx;
+			disc.a = 1;
 			loose[i].color = disc;
 			
-			float dz = 0.75f;
 			Color discCing = seats[i].color;
-			discCing.a = dz;
+			discCing.a = 0.75f;
 			seats[i].color = discCing;
 
 			//setting the object to the proper 'bad' seat or the proper 'good' seat
@@ -228,9 +223,8 @@ public class DorbenixArrange : MonoBehaviour
 		yield return new WaitForSeconds(0.5f);
 
 		//sets the front pattern to show that it is filled back up
-		int dz = 1;
 		Color disp = front.color;
-		disp.a = dz; 
+		disp.a = 1; 
 		front.color = disp;
 	}
 

@@ -87,8 +87,7 @@ public class HardModeToggle : MonoBehaviour
 					
 					GetComponent<SpriteRenderer>().sprite = upSprite;
 					
-					float goalYpos = subTextOrigin;
-					subText.transform.localPosition = new Vector3(subText.transform.localPosition.x, goalYpos, subText.transform.localPosition.z);
+					subText.transform.localPosition = new Vector3(subText.transform.localPosition.x, subTextOrigin, subText.transform.localPosition.z);
 				}
 				
 				else
@@ -97,8 +96,7 @@ public class HardModeToggle : MonoBehaviour
 					
 					GetComponent<SpriteRenderer>().sprite = downSprite;
 					
-					float goalYpos = subTextOrigin - 0.02f;
-					subText.transform.localPosition = new Vector3(subText.transform.localPosition.x, goalYpos, subText.transform.localPosition.z);
+					subText.transform.localPosition = new Vector3(subText.transform.localPosition.x, subTextOrigin - 0.02f, subText.transform.localPosition.z);
 				}
 			
 			else{

@@ -149,9 +149,8 @@ public class BalloonPop : MonoBehaviour {
 		(front.GetComponent(typeof(SpriteRenderer)) as SpriteRenderer).color = Color.Lerp((front.GetComponent(typeof(SpriteRenderer)) as SpriteRenderer).color, Color.white, Time.deltaTime*4);
 		if(success) 
 		{
-			int alpha = 1;
 			Color temp = CEO.color;
-			temp.a = alpha;
+			temp.a = 1;
 			CEO.color = temp; 
 			CEO.transform.position = new Vector3(Mathf.MoveTowards(CEO.transform.position.x, 7.5f, Time.deltaTime*11), CEO.transform.position.y, CEO.transform.position.z);
 		}

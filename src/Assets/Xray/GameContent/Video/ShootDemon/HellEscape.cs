@@ -93,10 +93,8 @@ public class HellEscape : MonoBehaviour {
 	
 	//Update is called once per frame
 	public virtual void Update () {
-		var doNothing = Mathf.MoveTowards(flash.color.a, 0, Time.deltaTime * 10);
-		
 		var fadedColor = flash.color;
-		fadedColor.a = doNothing;
+		fadedColor.a = Mathf.MoveTowards(flash.color.a, 0, Time.deltaTime * 10);
 		flash.color = fadedColor;
 
 		timer -= Time.deltaTime;

@@ -127,17 +127,15 @@ public class BirdFlap : MonoBehaviour {
 			momentum = Mathf.Lerp(momentum, -maximumMomentum, pipeSpeed * 0.17f * Time.deltaTime);
 		
 			for (int i = 0; i < pipes.Length; i++){
-				float oldPosition = pipes[i].transform.position.x;
 				Vector3 newPosition = pipes[i].transform.position;
-				newPosition.x = oldPosition - pipeSpeed * Time.deltaTime;
+				newPosition.x = pipes[i].transform.position.x - pipeSpeed * Time.deltaTime;
 				pipes[i].transform.position = newPosition;
 				
 				if (Mathf.Abs(pipes[i].transform.position.x - bird.transform.position.x) < pipeWidth / 2){
 					if (Mathf.Abs(pipes[i].transform.position.y - bird.transform.position.y) > gapHeight / 2 && dead == false){
-						float zRotation = 90;
 						Quaternion rotation = bird.transform.rotation;
 						Vector3 angles = rotation.eulerAngles;
-						angles.z = zRotation;
+						angles.z = 90;
 						rotation.eulerAngles = angles;
 						bird.transform.rotation = rotation;
 						dead = true;
@@ -146,16 +144,14 @@ public class BirdFlap : MonoBehaviour {
 				}
 				
 				if (pipeMovement[i]){
-					float newPos = Mathf.Sin((Time.time + pipeMovementRandomizer[i]) * 2.2f) * 4;
 					Vector3 newPositionY = pipes[i].transform.position;
-					newPositionY.y = newPos;
+					newPositionY.y = Mathf.Sin((Time.time + pipeMovementRandomizer[i]) * 2.2f) * 4;
 					pipes[i].transform.position = newPositionY;
 				}
 			}
 			
-			float newBirdPos = bird.transform.position.y + momentum * Time.deltaTime;
 			Vector3 birdNewPos = bird.transform.position;
-			birdNewPos.y = newBirdPos;
+			birdNewPos.y = bird.transform.position.y + momentum * Time.deltaTime;
 			bird.transform.position = birdNewPos;
 		}
 		
@@ -175,9 +171,8 @@ public class BirdFlap : MonoBehaviour {
 		}
 		
 		if (dead == true){
-			float newXPos = bird.transform.position.x - pipeSpeed * Time.deltaTime;
 			Vector3 birdPosition = bird.transform.position;
-			birdPosition.x = newXPos;
+			birdPosition.x = bird.transform.position.x - pipeSpeed * Time.deltaTime;
 			bird.transform.position = birdPosition;
 		}
 		

@@ -224,16 +224,14 @@ public class BloodStream : MonoBehaviour
 
 		if (target > 0)
 		{
-			var temp = Mathf.Min(target, 6f);
 			Vector3 playerPosition = player.transform.position;
-			playerPosition.x = temp;
+			playerPosition.x = Mathf.Min(target, 6f);
 			player.transform.position = playerPosition;
 		}
 		else
 		{
-			var temp = Mathf.Max(target, -6f);
 			Vector3 playerPosition = player.transform.position;
-			playerPosition.x = temp;
+			playerPosition.x = Mathf.Max(target, -6f);
 			player.transform.position = playerPosition;
 		}
 

@@ -15,16 +15,14 @@ public class LeaveButton : MonoBehaviour {
 	public virtual void Update () {
 		if(Master.vertical && vertical || !Master.vertical && !vertical) {
 			if(TheShowResultsScreen.finished) {
-				float newAlpha = 1;
 		        Color newColor = ((SpriteRenderer)GetComponent(typeof(SpriteRenderer))).color;
-		        newColor.a = newAlpha;
+		        newColor.a = 1;
 		        ((SpriteRenderer)GetComponent(typeof(SpriteRenderer))).color = newColor;
 				((ButtonSquare)GetComponent(typeof(ButtonSquare))).enabled = true;
 			}
 			else {
-				float alpha = 0;
 		        Color color = ((SpriteRenderer)GetComponent(typeof(SpriteRenderer))).color;
-		        color.a = alpha;
+		        color.a = 0;
 		        ((SpriteRenderer)GetComponent(typeof(SpriteRenderer))).color = color;
 				((ButtonSquare)GetComponent(typeof(ButtonSquare))).enabled = false;
 			}

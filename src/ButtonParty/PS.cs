@@ -73,8 +73,7 @@ public class PS : MonoBehaviour {
 		//Store the score once the last word has passed
 		if(ShowManager.currentMusicLocation > times[times.Length-1] + 1 && !finished) {
 			finished = true;
-			var so = GameObject.FindGameObjectWithTag("ShowManager").GetComponent<ShowManager>();
-			so.scores[9] = score;
+			GameObject.FindGameObjectWithTag("ShowManager").GetComponent<ShowManager>().scores[9] = score;
 		}
 	}
 	

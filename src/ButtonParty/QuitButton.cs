@@ -14,15 +14,13 @@ public class QuitButton : MonoBehaviour {
 	public void Update () {
 		//We don't want the button to work in the world select screen
 		if(manager.openingText == null) {
-			var alpha = 1;
 			var color = GetComponent<SpriteRenderer>().color;
-			color.a = alpha;
+			color.a = 1;
 			GetComponent<SpriteRenderer>().color = color;
 		}
 		else {	//The opening text is non-null- disable the quit button
-			var alpha2 = 0;
 			var color2 = GetComponent<SpriteRenderer>().color;
-			color2.a = alpha2;
+			color2.a = 0;
 			GetComponent<SpriteRenderer>().color = color2;
 		}
 		

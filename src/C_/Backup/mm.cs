@@ -174,8 +174,7 @@ public class mm : MonoBehaviour
 			markers[i].transform.name = RuntimeServices.op_Addition("Space: ", i);
 			int type = UnityEngine.Random.Range(0, difficulty + 1);
 			type = ((i <= 5 || previousType != 3 || !(UnityEngine.Random.Range(0, 1) == 0) || difficulty != 3) ? ((i <= 5 || difficulty != 1 || previousType != 0 || typeBeforePrevious != 0) ? ((i >= 4 && previousType == 0) ? type : 0) : 1) : 4);
-			int blockType = type;
-			switch (blockType)
+			switch (type)
 			{
 			case 0:
 				floors[i] = (GameObject)UnityEngine.Object.Instantiate(groundPrefab, new Vector3(blockX, groundHeight, transform.position.z), Quaternion.identity);
@@ -245,9 +244,8 @@ public class mm : MonoBehaviour
 		{
 			if (!finished)
 			{
-				float newX = markers[i].transform.position.x - movementSpeed * Time.deltaTime;
 				Vector3 position = markers[i].transform.position;
-				position.x = newX;
+				position.x = markers[i].transform.position.x - movementSpeed * Time.deltaTime;
 				markers[i].transform.position = position;
 			}
 			if (!(Mathf.Abs(markers[i].transform.position.x - player.transform.position.x + 0.5000000f) >= distanceBetweenBlocks / 2f))
@@ -303,9 +301,8 @@ public class mm : MonoBehaviour
 			velocity = 0f;
 			((PlayerManager)player.GetComponent(typeof(PlayerManager))).currentState = PlayerState.Cutscene;
 			((PlayerManager)player.GetComponent(typeof(PlayerManager))).SetSongSprite(3);
-			float deathY = player.transform.position.y + deathMovement * Time.deltaTime;
 			Vector3 position2 = player.transform.position;
-			position2.y = deathY;
+			position2.y = player.transform.position.y + deathMovement * Time.deltaTime;
 			player.transform.position = position2;
 			player.transform.Rotate(0f, 0f, 50 * Time.deltaTime);
 			deathMovement -= Time.deltaTime * 80f;
@@ -313,20 +310,18 @@ public class mm : MonoBehaviour
 		if (player.transform.position.y + velocity * Time.deltaTime >= bottom || finished)
 		{
 			canJump = false;
-			float nextY = player.transform.position.y + velocity * Time.deltaTime;
 			Vector3 position3 = player.transform.position;
-			position3.y = nextY;
+			position3.y = player.transform.position.y + velocity * Time.deltaTime;
 			player.transform.position = position3;
 		}
 		else
 		{
-			float groundY = bottom;
 			Vector3 position4 = player.transform.position;
-			position4.y = groundY;
+			position4.y = bottom;
 			player.transform.position = position4;
 			velocity = 0f;
 		}
-		canJump = ((!(Mathf.Abs(player.transform.position.y - bottom) >= 0.6000000f)) ? true : false);
+		canJump = !(Mathf.Abs(player.transform.position.y - bottom) >= 0.6000000f);
 		if (!(player.transform.position.y >= groundHeight + 3.5000000f))
 		{
 			StartCoroutine_Auto(Finish());
@@ -357,9 +352,8 @@ public class mm : MonoBehaviour
 		}
 		if (finished && !badEnd)
 		{
-			float lockedY = endLocation;
 			Vector3 position5 = player.transform.position;
-			position5.y = lockedY;
+			position5.y = endLocation;
 			player.transform.position = position5;
 		}
 	}

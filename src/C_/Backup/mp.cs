@@ -183,9 +183,8 @@ public class mp : MonoBehaviour
 							dead = true;
 							StartCoroutine_Auto(Finish());
 						}
-						float fallY = viruses[i].transform.position.y - Time.deltaTime * virusSpeed * 3f;
 						Vector3 position = viruses[i].transform.position;
-						position.y = fallY;
+						position.y = viruses[i].transform.position.y - Time.deltaTime * virusSpeed * 3f;
 						viruses[i].transform.position = position;
 					}
 				}
@@ -236,23 +235,20 @@ public class mp : MonoBehaviour
 		}
 		if (!(target <= 0f))
 		{
-			float rightX = Mathf.Min(target, 6f);
 			Vector3 position2 = player.transform.position;
-			position2.x = rightX;
+			position2.x = Mathf.Min(target, 6f);
 			player.transform.position = position2;
 		}
 		else
 		{
-			float leftX = Mathf.Max(target, -6f);
 			Vector3 position3 = player.transform.position;
-			position3.x = leftX;
+			position3.x = Mathf.Max(target, -6f);
 			player.transform.position = position3;
 		}
 		if (dead)
 		{
-			float sinkY = player.transform.position.y - Time.deltaTime * virusSpeed * 5f;
 			Vector3 position4 = player.transform.position;
-			position4.y = sinkY;
+			position4.y = player.transform.position.y - Time.deltaTime * virusSpeed * 5f;
 			player.transform.position = position4;
 		}
 	}

@@ -338,9 +338,8 @@ public void  Update (){
 				laundry[i].transform.position = laundryPositions[i];
 			}
 			remaining++; 
-			float newAlpha = Mathf.Abs(Mathf.Sin((Time.time + laundryGlowRandom[i]) * 1.2f)); 
 			Color newC = laundryGlows[i].color;
-			newC.a = newAlpha;
+			newC.a = Mathf.Abs(Mathf.Sin((Time.time + laundryGlowRandom[i]) * 1.2f));
 			laundryGlows[i].color = newC;
 		}
 	}
@@ -368,9 +367,8 @@ public void  Update (){
 				trash[i].transform.position = trashPositions[i];
 			}
 			remaining++; 
-			float newAlpha = Mathf.Abs(Mathf.Sin((Time.time + trashGlowRandom[i]) * 1.2f)); 
 			Color newC = trashGlows[i].color;
-			newC.a = newAlpha;
+			newC.a = Mathf.Abs(Mathf.Sin((Time.time + trashGlowRandom[i]) * 1.2f));
 			trashGlows[i].color = newC;
 		}
 	}
@@ -381,9 +379,8 @@ public void  Update (){
 			postersDone[i] = true;
 		if(postersDone[i])
 		{
-			float newX = Mathf.MoveTowards(posters[i].transform.localScale.x, 0.1f, Time.deltaTime);
 			Vector3 scaledPosition = posters[i].transform.localScale;
-			scaledPosition.x = newX;
+			scaledPosition.x = Mathf.MoveTowards(posters[i].transform.localScale.x, 0.1f, Time.deltaTime);
 			posters[i].transform.localScale = scaledPosition;
 			
 			posters[i].transform.position = Vector3.MoveTowards(posters[i].transform.position,posterHolder.transform.position + new Vector3(-glowRange + glowRange/10 * i, -glowRange + glowRange/10 * i, 0.01f), Time.deltaTime * 10);
@@ -403,9 +400,8 @@ public void  Update (){
 				posters[i].transform.position = postersPositions[i];
 			} 
 			remaining++; 
-			float newAlpha = Mathf.Abs(Mathf.Sin((Time.time + postersGlowRandom[i]) * 1.2f)); 
 			Color newC = postersGlows[i].color;
-			newC.a = newAlpha;
+			newC.a = Mathf.Abs(Mathf.Sin((Time.time + postersGlowRandom[i]) * 1.2f));
 			postersGlows[i].color = newC;
 		}
 	}
@@ -444,9 +440,8 @@ public IEnumerator  Clean ( int which  ){
 	clean[which].color = goodColor;
 	while(true)
 	{
-		float newAlpha = Mathf.MoveTowards(clean[which].color.a, 0, Time.deltaTime * 1.5f);
 		goodColor = clean[which].color;
-		goodColor.a = newAlpha;
+		goodColor.a = Mathf.MoveTowards(clean[which].color.a, 0, Time.deltaTime * 1.5f);
 		clean[which].color = goodColor;
 		yield return null;
 	}

@@ -224,13 +224,11 @@ public class DoomShoot : MonoBehaviour
                 clicked[i] = true;
                 RemoveAmmo();
                 AudioManager.PlaySound(gunshot, 0.55f, Random.Range(0.95f, 1.05f));
-                float fingerX = Finger.GetPosition(i).x;
                 Vector3 locationPosition = location.transform.position;
-                locationPosition.x = fingerX;
+                locationPosition.x = Finger.GetPosition(i).x;
                 location.transform.position = locationPosition;
-                float fingerY = Finger.GetPosition(i).y;
                 locationPosition = location.transform.position;
-                locationPosition.y = fingerY;
+                locationPosition.y = Finger.GetPosition(i).y;
                 location.transform.position = locationPosition;
 
                 //Checks if and which lane was killed in and kills.
@@ -344,9 +342,8 @@ public class DoomShoot : MonoBehaviour
                                 if (leftEnemyPosition < 4)
                                 {
                                     leftEnemyPosition += 1;
-                                    float height = leftLaneHeights[leftEnemyPosition];
                                     Vector3 enemyPosition = leftEnemy.transform.position;
-                                    enemyPosition.y = height;
+                                    enemyPosition.y = leftLaneHeights[leftEnemyPosition];
                                     leftEnemy.transform.position = enemyPosition;
                                     ((SpriteRenderer)leftEnemy.GetComponent(typeof(SpriteRenderer))).sprite = sprites[leftEnemyPosition];
                                     counter = 0;
@@ -396,9 +393,8 @@ public class DoomShoot : MonoBehaviour
                                 if (centerEnemyPosition < 4)
                                 {
                                     centerEnemyPosition += 1;
-                                    float height = centerLaneHeights[centerEnemyPosition];
                                     Vector3 enemyPosition = centerEnemy.transform.position;
-                                    enemyPosition.y = height;
+                                    enemyPosition.y = centerLaneHeights[centerEnemyPosition];
                                     centerEnemy.transform.position = enemyPosition;
                                     ((SpriteRenderer)centerEnemy.GetComponent(typeof(SpriteRenderer))).sprite = sprites[centerEnemyPosition];
                                     counter = 0;
@@ -448,9 +444,8 @@ public class DoomShoot : MonoBehaviour
                                 if (rightEnemyPosition < 4)
                                 {
                                     rightEnemyPosition += 1;
-                                    float height = rightLaneHeights[rightEnemyPosition];
                                     Vector3 enemyPosition = rightEnemy.transform.position;
-                                    enemyPosition.y = height;
+                                    enemyPosition.y = rightLaneHeights[rightEnemyPosition];
                                     rightEnemy.transform.position = enemyPosition;
                                     ((SpriteRenderer)rightEnemy.GetComponent(typeof(SpriteRenderer))).sprite = sprites[rightEnemyPosition];
                                     counter = 0;
@@ -528,13 +523,11 @@ public class DoomShoot : MonoBehaviour
 
         while (counter < times)
         {
-            float shakeX = origin.x + difference.x;
             Vector3 position = @object.transform.position;
-            position.x = shakeX;
+            position.x = origin.x + difference.x;
             @object.transform.position = position;
-            float shakeY = origin.y + difference.y;
             position = @object.transform.position;
-            position.y = shakeY;
+            position.y = origin.y + difference.y;
             @object.transform.position = position;
             difference.x = difference.x * -1;
 

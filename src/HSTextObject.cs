@@ -67,9 +67,8 @@ public class HSTextObject : MonoBehaviour {
 		if(!done)
 			if(timeDistance < leadUp)
 				if(timeDistance <= 0) {
-					float glowMult = 1 + timeDistance * 2;
 					Color glowColor = glow.color;
-					glowColor.a = glowMult;
+					glowColor.a = 1 + timeDistance * 2;
 					glow.color = glowColor;
 					if(timeDistance < -window) {
 						done = true;
@@ -90,14 +89,12 @@ public class HSTextObject : MonoBehaviour {
 				currentBrightness = 0;
 			}
 		
-		float alpha = currentBrightness;
         Color color = sprite.color;
-        color.a = alpha;
+        color.a = currentBrightness;
         sprite.color = color;
 		
-		float alpha2 = currentBrightness;
         Color color2 = textObject.color;
-        color2.a = alpha2;
+        color2.a = currentBrightness;
         textObject.color = color2;
 
 	}

@@ -23,17 +23,15 @@ public class RemixDifficultyButton : MonoBehaviour {
 		if (RemixManager.hardMode){
 			if (hard){
 				GetComponent<SpriteRenderer>().sprite = upSprite;
-				var h = 0;
 				var r = icon.transform.localPosition;
-				r.y = h;
+				r.y = 0;
 				icon.transform.localPosition = r;
 				icon.GetComponent<SpriteRenderer>().color = Color.white;
 			}
 			else{
 				GetComponent<SpriteRenderer>().sprite = downSprite;
-				var pressedOffset = -0.01f;
 				var t = icon.transform.localPosition;
-				t.y = pressedOffset;
+				t.y = -0.01f;
 				icon.transform.localPosition = t;
 				icon.GetComponent<SpriteRenderer>().color = Color.gray;
 			}
@@ -41,17 +39,15 @@ public class RemixDifficultyButton : MonoBehaviour {
 		else{
 			if (hard){
 				GetComponent<SpriteRenderer>().sprite = downSprite;
-				var pressedOffset = -0.01f;
 				var y = icon.transform.localPosition;
-				y.y = pressedOffset;
+				y.y = -0.01f;
 				icon.transform.localPosition = y;
 				icon.GetComponent<SpriteRenderer>().color = Color.gray;
 			}
 			else{
 				GetComponent<SpriteRenderer>().sprite = upSprite;
-				var z = 0;
 				var u = icon.transform.localPosition;
-				u.y = z;
+				u.y = 0;
 				icon.transform.localPosition = u;
 				icon.GetComponent<SpriteRenderer>().color = Color.white;
 			}

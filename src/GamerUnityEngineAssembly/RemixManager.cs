@@ -62,28 +62,24 @@ public class RemixManager : MonoBehaviour {
 		
 		if (step == 1){
 			levelSelect.transform.localScale = Vector3.Lerp(levelSelect.transform.localScale, shown, Time.deltaTime * 5);
-			var z = 0;
 			var t = levelSelect.transform.position;
-			t.z = z;
+			t.z = 0;
 			levelSelect.transform.position = t;
 			
 			difficultySelect.transform.localScale = Vector3.Lerp(difficultySelect.transform.localScale, hidden, Time.deltaTime * 5);
-			var w = 2;
 			var y = difficultySelect.transform.position;
-			y.z = w;
+			y.z = 2;
 			difficultySelect.transform.position = y;
 		}
 		else if (step == 2){
 			levelSelect.transform.localScale = Vector3.Lerp(levelSelect.transform.localScale, hidden, Time.deltaTime * 5);
-			var w2 = 2;
 			var y2 = levelSelect.transform.position;
-			y2.z = w2;
+			y2.z = 2;
 			levelSelect.transform.position = y2;
 			
 			difficultySelect.transform.localScale = Vector3.Lerp(difficultySelect.transform.localScale, shown, Time.deltaTime * 5);
-			var z2 = 0;
 			var t2 = difficultySelect.transform.position;
-			t2.z = z2;
+			t2.z = 0;
 			difficultySelect.transform.position = t2;
 		}
 		else if (step > 2){

@@ -38,36 +38,31 @@ public class RemixStepButton : MonoBehaviour {
 	public virtual void  Update (){
 		if (RemixManager.step == 1){
 			if (showOnStep1){
-				var x = Mathf.MoveTowards(transform.position.x, locations.showXLoc, Time.deltaTime * 25);
 				var s = transform.position;
-				s.x = x;
+				s.x = Mathf.MoveTowards(transform.position.x, locations.showXLoc, Time.deltaTime * 25);
 				transform.position = s;
 			}
 			else{
-				var x3 = Mathf.MoveTowards(transform.position.x, locations.hideXLoc, Time.deltaTime * 25);
 				var s2 = transform.position;
-				s2.x = x3;
+				s2.x = Mathf.MoveTowards(transform.position.x, locations.hideXLoc, Time.deltaTime * 25);
 				transform.position = s2;
 			}
 		}
 		else if (RemixManager.step == 2){
 			if (showOnStep2){
-				var x2 = Mathf.MoveTowards(transform.position.x, locations.showXLoc, Time.deltaTime * 25);
 				var s3 = transform.position;
-				s3.x = x2;
+				s3.x = Mathf.MoveTowards(transform.position.x, locations.showXLoc, Time.deltaTime * 25);
 				transform.position = s3;
 			}
 			else{
-				var x4 = Mathf.MoveTowards(transform.position.x, locations.hideXLoc, Time.deltaTime * 25);
 				var s4 = transform.position;
-				s4.x = x4;
+				s4.x = Mathf.MoveTowards(transform.position.x, locations.hideXLoc, Time.deltaTime * 25);
 				transform.position = s4;
 			}
 		}
 		else{
-			var x5 = Mathf.MoveTowards(transform.position.x, locations.hideXLoc, Time.deltaTime * 25);
 			var s5 = transform.position;
-			s5.x = x5;
+			s5.x = Mathf.MoveTowards(transform.position.x, locations.hideXLoc, Time.deltaTime * 25);
 			transform.position = s5;
 		}
 	}

@@ -32,13 +32,11 @@ public class RemixWorldButton : MonoBehaviour {
 		}
 		
 		if (games.Length <= 0){
-			var hiddenZ = -100;
 			var z = transform.position;
-			z.z = hiddenZ;
+			z.z = -100;
 			transform.position = z;
-			var hiddenY = 1000;
 			var c = transform.position;
-			c.y = hiddenY;
+			c.y = 1000;
 			transform.position = c;
 		}
 		
@@ -54,25 +52,21 @@ public class RemixWorldButton : MonoBehaviour {
 	public virtual void  Update (){
 		if (selected){
 			GetComponent<SpriteRenderer>().sprite = downSprite;
-			var pressedOffsetY = -0.01f;
 			var y = icon.transform.localPosition;
-			y.y = pressedOffsetY;
+			y.y = -0.01f;
 			icon.transform.localPosition = y;
-			var pressedOffsetX = -0.01f;
 			var z2 = icon.transform.localPosition;
-			z2.x = pressedOffsetX;
+			z2.x = -0.01f;
 			icon.transform.localPosition = z2;
 			icon.GetComponent<SpriteRenderer>().color = Color.gray;
 		}
 		else{
 			GetComponent<SpriteRenderer>().sprite = upSprite;
-			var z3 = 0;
 			var c = icon.transform.localPosition;
-			c.y = z3;
+			c.y = 0;
 			icon.transform.localPosition = c;
-			var z4 = 0;
 			var c2 = icon.transform.localPosition;
-			c2.x = z4;
+			c2.x = 0;
 			icon.transform.localPosition = c2;
 			icon.GetComponent<SpriteRenderer>().color = Color.white;
 		}

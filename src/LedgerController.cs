@@ -137,29 +137,22 @@ public class LedgerController : MonoBehaviour
 
 		if (loadedText == null)
 		{
-			float temp = blackout.color.a;
-			temp = Mathf.MoveTowards(blackout.color.a,0, Time.deltaTime);
 			Color tempColor = blackout.color;
-			tempColor.a = temp;
+			tempColor.a = Mathf.MoveTowards(blackout.color.a,0, Time.deltaTime);
 			blackout.color = tempColor;
 			
-			int temp2 = 0;
 			Color tempColor2 = border.color;
-			tempColor2.a = temp2;
+			tempColor2.a = 0;
 			border.color = tempColor2;
 		}
 		else
 		{
-			float temp = blackout.color.a;
-			temp = Mathf.MoveTowards(blackout.color.a,0.75f, Time.deltaTime);
 			Color tempColor = blackout.color;
-			tempColor.a = temp;
+			tempColor.a = Mathf.MoveTowards(blackout.color.a,0.75f, Time.deltaTime);
 			blackout.color = tempColor;
 			
-			float temp2 = border.color.a;
-			temp2 = Mathf.MoveTowards(border.color.a,1, Time.deltaTime * 8);
 			Color tempColor2 = border.color;
-			tempColor2.a = temp2;
+			tempColor2.a = Mathf.MoveTowards(border.color.a,1, Time.deltaTime * 8);
 			border.color = tempColor2;
 		}
 	}
@@ -328,14 +321,12 @@ public class LedgerController : MonoBehaviour
 		
 		while (loadedText != null)
 		{
-			float temp = Mathf.MoveTowards(blackout.color.a,0.75f, Time.deltaTime);
 			Color tempColor = blackout.color;
-			tempColor.a = temp;
+			tempColor.a = Mathf.MoveTowards(blackout.color.a,0.75f, Time.deltaTime);
 			blackout.color = tempColor;
 			
-			float temp2 = Mathf.MoveTowards(border.color.a,1, Time.deltaTime * 8);
 			Color tempColor2 = border.color;
-			tempColor2.a = temp2;
+			tempColor2.a = Mathf.MoveTowards(border.color.a,1, Time.deltaTime * 8);
 			border.color = tempColor2;
 			
 			yield return null;
@@ -344,9 +335,8 @@ public class LedgerController : MonoBehaviour
 		StartCoroutine(AudioManager.StopAll(0));
 		theaterController.PlayAudio();
 		
-		int temp3 = 0;
 		Color tempColor3 = border.color;
-		tempColor3.a = temp3;
+		tempColor3.a = 0;
 		border.color = tempColor3;
 		
 		yield return typeof(WaitForEndOfFrame);
@@ -355,9 +345,8 @@ public class LedgerController : MonoBehaviour
 		
 		while (blackout.color.a != 0)
 		{
-			float temp = Mathf.MoveTowards(blackout.color.a,0, Time.deltaTime);
 			Color tempColor = blackout.color;
-			tempColor.a = temp;
+			tempColor.a = Mathf.MoveTowards(blackout.color.a,0, Time.deltaTime);
 			blackout.color = tempColor;
 			
 			yield return null;
@@ -375,51 +364,42 @@ public class LedgerController : MonoBehaviour
 			case LedgerState.Transition:
 				break;
 			case LedgerState.Menu:
-				float temp = onScreen;
 				Vector3 tempVector = pieces.menu.transform.localPosition;
-				tempVector.x = temp;
+				tempVector.x = onScreen;
 				pieces.menu.transform.localPosition = tempVector;
 				
-				float temp2 = offScreen;
 				Vector3 tempVector2 = pieces.worlds.transform.localPosition;
-				tempVector2.x = temp2;
+				tempVector2.x = offScreen;
 				pieces.worlds.transform.localPosition = tempVector2;
 				
-				float temp3 = offScreen;
 				Vector3 tempVector3 = pieces.devRequests.transform.localPosition;
-				tempVector3.x = temp3;
+				tempVector3.x = offScreen;
 				pieces.devRequests.transform.localPosition = tempVector3;
 				break;
 			case LedgerState.Worlds:
-				float temp4 = offScreen;
 				Vector3 tempVector4 = pieces.menu.transform.localPosition;
-				tempVector4.x = temp4;
+				tempVector4.x = offScreen;
 				pieces.menu.transform.localPosition = tempVector4;
 				
-				float temp5 = onScreen;
 				Vector3 tempVector5 = pieces.worlds.transform.localPosition;
-				tempVector5.x = temp5;
+				tempVector5.x = onScreen;
 				pieces.worlds.transform.localPosition = tempVector5;
 				
-				float temp6 = offScreen;
 				Vector3 tempVector6 = pieces.devRequests.transform.localPosition;
-				tempVector6.x = temp6;
+				tempVector6.x = offScreen;
 				pieces.devRequests.transform.localPosition = tempVector6;
 				break;
 			case LedgerState.DevRequests:
-				float temp7 = offScreen;
 				Vector3 tempVector7 = pieces.menu.transform.localPosition;
-				tempVector7.x = temp7;
+				tempVector7.x = offScreen;
 				pieces.menu.transform.localPosition = tempVector7;
 				
-				float temp8 = offScreen;
 				Vector3 tempVector8 = pieces.worlds.transform.localPosition;
-				tempVector8.x = temp8;
+				tempVector8.x = offScreen;
 				pieces.worlds.transform.localPosition = tempVector8;
 				
-				float temp9 = onScreen;
 				Vector3 tempVector9 = pieces.devRequests.transform.localPosition;
-				tempVector9.x = temp9;
+				tempVector9.x = onScreen;
 				pieces.devRequests.transform.localPosition = tempVector9;
 				break;
 			case LedgerState.Leaving:
@@ -435,14 +415,12 @@ public class LedgerController : MonoBehaviour
 		
 		while(Mathf.Abs(cover.transform.localPosition.x - openLocation) > 0.01f && TheaterController.currentState == TheaterStatus.Stats)
 		{
-			float temp = Mathf.MoveTowards(cover.transform.localPosition.x, openLocation, Time.deltaTime * speed);
 			Vector3 tempVector = cover.transform.localPosition;
-			tempVector.x = temp;
+			tempVector.x = Mathf.MoveTowards(cover.transform.localPosition.x, openLocation, Time.deltaTime * speed);
 			cover.transform.localPosition = tempVector;
 			
-			float temp2 = Mathf.Lerp(cover.transform.localPosition.x, openLocation, Time.deltaTime * lerpSpeed);
 			Vector3 tempVector2 = cover.transform.localPosition;
-			tempVector2.x = temp2;
+			tempVector2.x = Mathf.Lerp(cover.transform.localPosition.x, openLocation, Time.deltaTime * lerpSpeed);
 			cover.transform.localPosition = tempVector2;
 			
 			yield return null;
@@ -508,14 +486,12 @@ public class LedgerController : MonoBehaviour
 	{
 		while(Mathf.Abs(cover.transform.localPosition.x - closedLocation) > 0.01f && TheaterController.currentState != TheaterStatus.Stats)
 		{
-			float temp = Mathf.MoveTowards(cover.transform.localPosition.x, closedLocation, Time.deltaTime * speed);
 			Vector3 tempVector = cover.transform.localPosition;
-			tempVector.x = temp;
+			tempVector.x = Mathf.MoveTowards(cover.transform.localPosition.x, closedLocation, Time.deltaTime * speed);
 			cover.transform.localPosition = tempVector;
 			
-			float temp2 = Mathf.Lerp(cover.transform.localPosition.x, closedLocation, Time.deltaTime * lerpSpeed);
 			Vector3 tempVector2 = cover.transform.localPosition;
-			tempVector2.x = temp2;
+			tempVector2.x = Mathf.Lerp(cover.transform.localPosition.x, closedLocation, Time.deltaTime * lerpSpeed);
 			cover.transform.localPosition = tempVector2;
 			
 			yield return null;

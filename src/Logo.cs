@@ -26,17 +26,15 @@ public class Logo : MonoBehaviour
 	
 	public virtual void Start()
 	{
-		var alpha = 0;
 		var panicColor = panic.GetComponent<SpriteRenderer>().color;
-		panicColor.a = alpha;
+		panicColor.a = 0;
 		panic.GetComponent<SpriteRenderer>().color = panicColor;
 		panic.transform.localScale = new Vector3(1.5F, 1.5F, 1.5F);
 		normal = true;
 		GetComponent<SpriteRenderer>().sprite = plain;
 		origin = transform.localPosition;
-		var y = transform.localPosition.y + 1;
 		var pos = transform.localPosition;
-		pos.y = y;
+		pos.y = transform.localPosition.y + 1;
 		transform.localPosition = pos;
 		StartCoroutine(HoldForIntro());
 	}
@@ -47,9 +45,8 @@ public class Logo : MonoBehaviour
 
 		while (TitleManager.currentState == TitleStatus.Intro)
 		{
-			var alpha = Mathf.MoveTowards(initialCover.GetComponent<SpriteRenderer>().color.a, 0F, (Time.deltaTime * 0.1F));
 			var coverColor = initialCover.GetComponent<SpriteRenderer>().color;
-			coverColor.a = alpha;
+			coverColor.a = Mathf.MoveTowards(initialCover.GetComponent<SpriteRenderer>().color.a, 0F, (Time.deltaTime * 0.1F));
 			initialCover.GetComponent<SpriteRenderer>().color = coverColor;
 			
 			yield return null;
@@ -65,17 +62,14 @@ public class Logo : MonoBehaviour
 
 		while (GetComponent<SpriteRenderer>().color != new Color(1F, 1F, 1F, 1F))
 		{
-			var red = Mathf.MoveTowards(GetComponent<SpriteRenderer>().color.r, 1F, (Time.deltaTime * 0.5F));
 			var redColor = GetComponent<SpriteRenderer>().color;
-			redColor.r = red;
+			redColor.r = Mathf.MoveTowards(GetComponent<SpriteRenderer>().color.r, 1F, (Time.deltaTime * 0.5F));
 			GetComponent<SpriteRenderer>().color = redColor;
-			var green = Mathf.MoveTowards(GetComponent<SpriteRenderer>().color.g, 1F, (Time.deltaTime * 0.5F));
 			var greenColor = GetComponent<SpriteRenderer>().color;
-			greenColor.g = green;
+			greenColor.g = Mathf.MoveTowards(GetComponent<SpriteRenderer>().color.g, 1F, (Time.deltaTime * 0.5F));
 			GetComponent<SpriteRenderer>().color = greenColor;
-			var blue = Mathf.MoveTowards(GetComponent<SpriteRenderer>().color.b, 1F, (Time.deltaTime * 0.5F));
 			var blueColor = GetComponent<SpriteRenderer>().color;
-			blueColor.b = blue;
+			blueColor.b = Mathf.MoveTowards(GetComponent<SpriteRenderer>().color.b, 1F, (Time.deltaTime * 0.5F));
 			GetComponent<SpriteRenderer>().color = blueColor;
 			yield return null;
 		}
@@ -101,9 +95,8 @@ public class Logo : MonoBehaviour
 		Destroy(initialCover);
 		StartCoroutine(Shake(10, new Vector2(0.01F, 0.01F)));
 		GetComponent<SpriteRenderer>().sprite = logo;
-		var alpha = 1;
 		var panicColor = panic.GetComponent<SpriteRenderer>().color;
-		panicColor.a = alpha;
+		panicColor.a = 1;
 		panic.GetComponent<SpriteRenderer>().color = panicColor;
 		StartCoroutine(Lights());
 		
@@ -125,25 +118,20 @@ public class Logo : MonoBehaviour
 	public virtual IEnumerator Shake(int numberShakes, Vector2 distance)
 	{
 		int count = 0;
-		Vector2 origin = (Vector2)transform.localPosition;
-		var startX = transform.localPosition.x + distance.x;
 		var startPosX = transform.localPosition;
-		startPosX.x = startX;
+		startPosX.x = transform.localPosition.x + distance.x;
 		transform.localPosition = startPosX;
-		var startY = transform.localPosition.y + distance.y;
 		var startPosY = transform.localPosition;
-		startPosY.y = startY;
+		startPosY.y = transform.localPosition.y + distance.y;
 		transform.localPosition = startPosY;
 
 		while (count < numberShakes)
 		{
-			var x = -transform.localPosition.x * 0.85F;
 			var posX = transform.localPosition;
-			posX.x = x;
+			posX.x = -transform.localPosition.x * 0.85F;
 			transform.localPosition = posX;
-			var y = -transform.localPosition.y * 0.85F;
 			var posY = transform.localPosition;
-			posY.y = y;
+			posY.y = -transform.localPosition.y * 0.85F;
 			transform.localPosition = posY;
 			
 			yield return new WaitForSeconds(0.004F);

@@ -37,9 +37,8 @@ public class MH : MonoBehaviour {
 		}
 	
 		tinkerbell.transform.localScale = Vector3.Lerp(tinkerbell.transform.localScale, new Vector3(numberOfTaps/goal, numberOfTaps/goal, numberOfTaps/goal), Time.deltaTime * 0.3f);
-		float alpha = (numberOfTaps/goal);
         Color color = tinkerbell.color;
-        color.a = alpha;
+        color.a = numberOfTaps/goal;
         tinkerbell.color = color;
 		
 		for(int i = 0; i < Finger.identity.Length; i++)

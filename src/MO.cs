@@ -67,9 +67,8 @@ public class MO : MonoBehaviour {
 	public virtual IEnumerator GamePlay () {
 		while(ShowManager.currentMusicLocation < startTime) yield return null;
 		while(ShowManager.currentMusicLocation < endTime) {
-			float alpha = Mathf.MoveTowards(((SpriteRenderer)spotLight.GetComponent (typeof(SpriteRenderer))).color.a, 1, Time.deltaTime);
 	        Color color = ((SpriteRenderer)spotLight.GetComponent (typeof(SpriteRenderer))).color;
-	        color.a = alpha;
+	        color.a = Mathf.MoveTowards(((SpriteRenderer)spotLight.GetComponent (typeof(SpriteRenderer))).color.a, 1, Time.deltaTime);
 	        ((SpriteRenderer)spotLight.GetComponent (typeof(SpriteRenderer))).color = color;
 			Vector3 position = spotLight.transform.position;
 			position.x = Mathf.MoveTowards(spotLight.transform.position.x, goalLocation, Time.deltaTime * 7);
@@ -81,9 +80,8 @@ public class MO : MonoBehaviour {
 		}
 		((ShowManager)GameObject.FindGameObjectWithTag("ShowManager").GetComponent(typeof(ShowManager))).scores[6] = score;
 		while(((SpriteRenderer)spotLight.GetComponent (typeof(SpriteRenderer))).color.a != 0) {
-			float fadeAlpha = Mathf.MoveTowards(((SpriteRenderer)spotLight.GetComponent (typeof(SpriteRenderer))).color.a, 0, Time.deltaTime);
 	        Color fadeColor = ((SpriteRenderer)spotLight.GetComponent (typeof(SpriteRenderer))).color;
-	        fadeColor.a = fadeAlpha;
+	        fadeColor.a = Mathf.MoveTowards(((SpriteRenderer)spotLight.GetComponent (typeof(SpriteRenderer))).color.a, 0, Time.deltaTime);
 	        ((SpriteRenderer)spotLight.GetComponent (typeof(SpriteRenderer))).color = fadeColor;
 			yield return null;
 		}

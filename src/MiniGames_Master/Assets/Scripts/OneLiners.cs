@@ -37,13 +37,11 @@ using UnityEngine;
 		allowAnswer = false;
 		correctSpot = Random.Range(0,3);
 		whatPun = Random.Range(0,setups.Length);
-		int yay = 0;
 		Color colorFade = yea.color;
-		colorFade.a = yay;
+		colorFade.a = 0;
 		yea.color = colorFade;
-		int amountOfZero = 0;
 		Color colorFront = front.color;
-		colorFront.a = amountOfZero;
+		colorFront.a = 0;
 		front.color = colorFront;
 		openText.text = string.Empty;
 		answerTexts[0].text = string.Empty;
@@ -51,17 +49,14 @@ using UnityEngine;
 		answerTexts[2].text = string.Empty;		
 		questPart1.text = string.Empty;
 		questPart3.text = string.Empty;
-		int zero = 0;
 		Color button0 = buttons[0].color;
-		button0.a = zero;
+		button0.a = 0;
 		buttons[0].color = button0;
-		int zero2 = 0;
 		Color button1 = buttons[1].color;
-		button1.a = zero2;
+		button1.a = 0;
 		buttons[1].color = button1;
-		int zero3 = 0;
 		Color button2 = buttons[2].color;
-		button2.a = zero3;
+		button2.a = 0;
 		buttons[2].color = button2;
 		if(Application.loadedLevelName == "MicroTester")
 		{
@@ -177,9 +172,8 @@ using UnityEngine;
 		{
 			StartCoroutine(SoundStuff());
 			rightTalking = true;
-			int yay = 1;
 			Color colorFade = yea.color;
-			colorFade.a = yay;
+			colorFade.a = 1;
 			yea.color = colorFade;
 			StartCoroutine(Finish(true,1.9f));
 			while(true)
@@ -210,9 +204,8 @@ using UnityEngine;
 			StartCoroutine(Finish(false,2));
 			while(true)
 			{
-				float result = leftFace.transform.position.x - 1 * Time.deltaTime * 2;
 				Vector3 temp = leftFace.transform.position;
-				temp.x = result;
+				temp.x = leftFace.transform.position.x - 1 * Time.deltaTime * 2;
 				leftFace.transform.position = temp;
 				yield return null;
 			}
@@ -221,9 +214,8 @@ using UnityEngine;
 	
 	public virtual void ShowIntro()
 	{
-		int one = 1;
 		Color frontColor = front.color;
-		frontColor.a = one;
+		frontColor.a = 1;
 		front.color = frontColor;
 		openText.text = setups[whatPun];
 		questPart1.text = "Looks like";
@@ -234,23 +226,20 @@ using UnityEngine;
 	{
 		if(spot == 0)
 		{
-			int one = 1;
 			Color buttonColors = buttons[0].color;
-			buttonColors.a = one;
+			buttonColors.a = 1;
 			buttons[0].color = buttonColors;
 		}
 		if(spot == 1)
 		{
-			int one = 1;
 			Color buttonColors = buttons[1].color;
-			buttonColors.a = one;
+			buttonColors.a = 1;
 			buttons[1].color = buttonColors;
 		}
 		if(spot == 2)
 		{
-			int one = 1;
 			Color buttonColors = buttons[2].color;
-			buttonColors.a = one;
+			buttonColors.a = 1;
 			buttons[2].color = buttonColors;
 		}
 		if(correctSpot == 0)

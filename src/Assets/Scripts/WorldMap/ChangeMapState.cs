@@ -72,7 +72,6 @@ public class ChangeMapState : MonoBehaviour
 			else if (newState == MapStatus.Clear) {
 				if (WorldMapManager.currentState == MapStatus.Confirmation) {
 					WorldMapManager.currentState = MapStatus.Clear;
-					WorldMenuManager menuManager = (WorldMenuManager)GetComponentInParent(typeof(WorldMenuManager));
 				} else if (WorldMapManager.currentState == MapStatus.Menu) {
 					WorldMapManager.currentState = MapStatus.Clear;
 					StartCoroutine(((WorldMenuManager)GetComponentInParent(typeof(WorldMenuManager))).Exit());

@@ -34,7 +34,7 @@ public class GoToWorld : MonoBehaviour
 			
 			//play out
 			AudioManager.PlaySoundTransition(Master.currentWorld.audio.transitionIn);
-			GameObject dot = (GameObject)Instantiate(transition, new Vector3(0,0,-9.5f), Quaternion.identity);
+			Instantiate(transition, new Vector3(0,0,-9.5f), Quaternion.identity);
 			
 			done = true;
 			

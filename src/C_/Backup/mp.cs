@@ -236,13 +236,13 @@ public class mp : MonoBehaviour
 		if (!(target <= 0f))
 		{
 			Vector3 position2 = player.transform.position;
-			position2.x = Mathf.Min(target, 6f);
+			position2.x = Mathf.Min(target, playerLimit);
 			player.transform.position = position2;
 		}
 		else
 		{
 			Vector3 position3 = player.transform.position;
-			position3.x = Mathf.Max(target, -6f);
+			position3.x = Mathf.Max(target, -playerLimit);
 			player.transform.position = position3;
 		}
 		if (dead)

@@ -23,32 +23,32 @@ public class RemixDifficultyButton : MonoBehaviour {
 		if (RemixManager.hardMode){
 			if (hard){
 				GetComponent<SpriteRenderer>().sprite = upSprite;
-				var r = icon.transform.localPosition;
-				r.y = 0;
-				icon.transform.localPosition = r;
+				var position = icon.transform.localPosition;
+				position.y = 0;
+				icon.transform.localPosition = position;
 				icon.GetComponent<SpriteRenderer>().color = Color.white;
 			}
 			else{
 				GetComponent<SpriteRenderer>().sprite = downSprite;
-				var t = icon.transform.localPosition;
-				t.y = -0.01f;
-				icon.transform.localPosition = t;
+				var position = icon.transform.localPosition;
+				position.y = -0.01f;
+				icon.transform.localPosition = position;
 				icon.GetComponent<SpriteRenderer>().color = Color.gray;
 			}
 		}
 		else{
 			if (hard){
 				GetComponent<SpriteRenderer>().sprite = downSprite;
-				var y = icon.transform.localPosition;
-				y.y = -0.01f;
-				icon.transform.localPosition = y;
+				var position = icon.transform.localPosition;
+				position.y = -0.01f;
+				icon.transform.localPosition = position;
 				icon.GetComponent<SpriteRenderer>().color = Color.gray;
 			}
 			else{
 				GetComponent<SpriteRenderer>().sprite = upSprite;
-				var u = icon.transform.localPosition;
-				u.y = 0;
-				icon.transform.localPosition = u;
+				var position = icon.transform.localPosition;
+				position.y = 0;
+				icon.transform.localPosition = position;
 				icon.GetComponent<SpriteRenderer>().color = Color.white;
 			}
 		}

@@ -62,25 +62,25 @@ public class RemixManager : MonoBehaviour {
 		
 		if (step == 1){
 			levelSelect.transform.localScale = Vector3.Lerp(levelSelect.transform.localScale, shown, Time.deltaTime * 5);
-			var t = levelSelect.transform.position;
-			t.z = 0;
-			levelSelect.transform.position = t;
+			var levelPosition = levelSelect.transform.position;
+			levelPosition.z = 0;
+			levelSelect.transform.position = levelPosition;
 			
 			difficultySelect.transform.localScale = Vector3.Lerp(difficultySelect.transform.localScale, hidden, Time.deltaTime * 5);
-			var y = difficultySelect.transform.position;
-			y.z = 2;
-			difficultySelect.transform.position = y;
+			var difficultyPosition = difficultySelect.transform.position;
+			difficultyPosition.z = 2;
+			difficultySelect.transform.position = difficultyPosition;
 		}
 		else if (step == 2){
 			levelSelect.transform.localScale = Vector3.Lerp(levelSelect.transform.localScale, hidden, Time.deltaTime * 5);
-			var y2 = levelSelect.transform.position;
-			y2.z = 2;
-			levelSelect.transform.position = y2;
+			var levelPosition = levelSelect.transform.position;
+			levelPosition.z = 2;
+			levelSelect.transform.position = levelPosition;
 			
 			difficultySelect.transform.localScale = Vector3.Lerp(difficultySelect.transform.localScale, shown, Time.deltaTime * 5);
-			var t2 = difficultySelect.transform.position;
-			t2.z = 0;
-			difficultySelect.transform.position = t2;
+			var difficultyPosition = difficultySelect.transform.position;
+			difficultyPosition.z = 0;
+			difficultySelect.transform.position = difficultyPosition;
 		}
 		else if (step > 2){
 			levelSelect.transform.localScale = Vector3.Lerp(levelSelect.transform.localScale, hidden, Time.deltaTime * 5);
@@ -94,13 +94,13 @@ public class RemixManager : MonoBehaviour {
 			leaving = true;
 			for (var i = 0; i < worldButtons.Length; i++){
 				if (worldButtons[i] != null){
-					var w = worldButtons[i].GetComponent<RemixWorldButton>();
-					if (w.selected){
-						for (var j = 0; j < w.games.Length; j++){
-							loadGames = AddObject(loadGames, w.games[j]);
+					var button = worldButtons[i].GetComponent<RemixWorldButton>();
+					if (button.selected){
+						for (var j = 0; j < button.games.Length; j++){
+							loadGames = AddObject(loadGames, button.games[j]);
 						}
 						
-						bossGames = AddObject(bossGames, w.bossGame);
+						bossGames = AddObject(bossGames, button.bossGame);
 					}
 				}
 			}

@@ -38,32 +38,32 @@ public class RemixStepButton : MonoBehaviour {
 	public virtual void  Update (){
 		if (RemixManager.step == 1){
 			if (showOnStep1){
-				var s = transform.position;
-				s.x = Mathf.MoveTowards(transform.position.x, locations.showXLoc, Time.deltaTime * 25);
-				transform.position = s;
+				var position = transform.position;
+				position.x = Mathf.MoveTowards(transform.position.x, locations.showXLoc, Time.deltaTime * 25);
+				transform.position = position;
 			}
 			else{
-				var s2 = transform.position;
-				s2.x = Mathf.MoveTowards(transform.position.x, locations.hideXLoc, Time.deltaTime * 25);
-				transform.position = s2;
+				var position = transform.position;
+				position.x = Mathf.MoveTowards(transform.position.x, locations.hideXLoc, Time.deltaTime * 25);
+				transform.position = position;
 			}
 		}
 		else if (RemixManager.step == 2){
 			if (showOnStep2){
-				var s3 = transform.position;
-				s3.x = Mathf.MoveTowards(transform.position.x, locations.showXLoc, Time.deltaTime * 25);
-				transform.position = s3;
+				var position = transform.position;
+				position.x = Mathf.MoveTowards(transform.position.x, locations.showXLoc, Time.deltaTime * 25);
+				transform.position = position;
 			}
 			else{
-				var s4 = transform.position;
-				s4.x = Mathf.MoveTowards(transform.position.x, locations.hideXLoc, Time.deltaTime * 25);
-				transform.position = s4;
+				var position = transform.position;
+				position.x = Mathf.MoveTowards(transform.position.x, locations.hideXLoc, Time.deltaTime * 25);
+				transform.position = position;
 			}
 		}
 		else{
-			var s5 = transform.position;
-			s5.x = Mathf.MoveTowards(transform.position.x, locations.hideXLoc, Time.deltaTime * 25);
-			transform.position = s5;
+			var position = transform.position;
+			position.x = Mathf.MoveTowards(transform.position.x, locations.hideXLoc, Time.deltaTime * 25);
+			transform.position = position;
 		}
 	}
 	

@@ -32,12 +32,12 @@ public class RemixWorldButton : MonoBehaviour {
 		}
 		
 		if (games.Length <= 0){
-			var z = transform.position;
-			z.z = -100;
-			transform.position = z;
-			var c = transform.position;
-			c.y = 1000;
-			transform.position = c;
+			var position = transform.position;
+			position.z = -100;
+			transform.position = position;
+			var position2 = transform.position;
+			position2.y = 1000;
+			transform.position = position2;
 		}
 		
 		if (PlayerPrefs.HasKey(worldVar + "RemixIsSelected") && PlayerPrefs.GetInt(worldVar + "RemixIsSelected") == 1){
@@ -52,22 +52,22 @@ public class RemixWorldButton : MonoBehaviour {
 	public virtual void  Update (){
 		if (selected){
 			GetComponent<SpriteRenderer>().sprite = downSprite;
-			var y = icon.transform.localPosition;
-			y.y = -0.01f;
-			icon.transform.localPosition = y;
-			var z2 = icon.transform.localPosition;
-			z2.x = -0.01f;
-			icon.transform.localPosition = z2;
+			var position = icon.transform.localPosition;
+			position.y = -0.01f;
+			icon.transform.localPosition = position;
+			var position2 = icon.transform.localPosition;
+			position2.x = -0.01f;
+			icon.transform.localPosition = position2;
 			icon.GetComponent<SpriteRenderer>().color = Color.gray;
 		}
 		else{
 			GetComponent<SpriteRenderer>().sprite = upSprite;
-			var c = icon.transform.localPosition;
-			c.y = 0;
-			icon.transform.localPosition = c;
-			var c2 = icon.transform.localPosition;
-			c2.x = 0;
-			icon.transform.localPosition = c2;
+			var position = icon.transform.localPosition;
+			position.y = 0;
+			icon.transform.localPosition = position;
+			var position2 = icon.transform.localPosition;
+			position2.x = 0;
+			icon.transform.localPosition = position2;
 			icon.GetComponent<SpriteRenderer>().color = Color.white;
 		}
 	}

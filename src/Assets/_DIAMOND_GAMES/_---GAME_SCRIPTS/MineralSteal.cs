@@ -138,15 +138,15 @@ public class MineralSteal : MonoBehaviour
 		{
 			thisOrder = order3;
 		}
-		int num = 0;
+		int i = 0;
 		while (true)
 		{
-			if (num >= lasers.Length)
+			if (i >= lasers.Length)
 			{
 				break;
 			}
-			((SpriteRenderer)lasers[num].GetComponent(typeof(SpriteRenderer))).sprite = laserSprites[0];
-			num++;
+			((SpriteRenderer)lasers[i].GetComponent(typeof(SpriteRenderer))).sprite = laserSprites[0];
+			i++;
 		}
 		laserSpeed = 0.1f + 0.2f / (float)speed;
 		length = laserSpeed * 24f;
@@ -175,19 +175,19 @@ public class MineralSteal : MonoBehaviour
 		}
 		if (importantFinger == -1)
 		{
-			int num = 0;
+			int i = 0;
 			while (true)
 			{
-				if (num >= Finger.identity.Length)
+				if (i >= Finger.identity.Length)
 				{
 					break;
 				}
-				if (Finger.GetExists(num) && Finger.GetInGame(num))
+				if (Finger.GetExists(i) && Finger.GetInGame(i))
 				{
-					importantFinger = num;
+					importantFinger = i;
 					break;
 				}
-				num++;
+				i++;
 			}
 		}
 		if (Finger.GetExists(importantFinger) && !Master.paused)
@@ -204,16 +204,16 @@ public class MineralSteal : MonoBehaviour
 			}
 			else
 			{
-				Color color2 = robotNot.color;
-				color2.a = 0f;
-				robotNot.color = color2;
+				Color color = robotNot.color;
+				color.a = 0f;
+				robotNot.color = color;
 			}
 		}
 		else if (!Finger.GetExists(importantFinger))
 		{
-			Color color3 = robotNot.color;
-			color3.a = 0f;
-			robotNot.color = color3;
+			Color color = robotNot.color;
+			color.a = 0f;
+			robotNot.color = color;
 			importantFinger = -1;
 		}
 		if (!finished)

@@ -183,19 +183,19 @@ public class SortItems : MonoBehaviour
 		
     }
 
-    public virtual IEnumerator  Drop ( int itemValue ,   int pipe  ){
+    public virtual IEnumerator  Drop ( int index ,   int pipe  ){
         
         AudioManager.PlaySound(pipeSound);
-        if(items[itemValue].itemValue != pipe)
+        if(items[index].itemValue != pipe)
         {
             pipes[pipe].color = new Color(pipes[pipe].color.r, pipes[pipe].color.g, pipes[pipe].color.b, 1);
             StartCoroutine(Finish(false, 1));
         }
         
-        while(Mathf.Abs(items[itemValue].item.transform.position.y + 8) > 0.1f)
+        while(Mathf.Abs(items[index].item.transform.position.y + 8) > 0.1f)
         {
-            items[itemValue].item.transform.position = new Vector3(items[itemValue].item.transform.position.x, Mathf.MoveTowards(items[itemValue].item.transform.position.y, -8, Time.deltaTime*10), items[itemValue].item.transform.position.z);
-            items[itemValue].item.transform.position = new Vector3(Mathf.Lerp(items[itemValue].item.transform.position.x, locations[pipe], Time.deltaTime*1), items[itemValue].item.transform.position.y, items[itemValue].item.transform.position.z);
+            items[index].item.transform.position = new Vector3(items[index].item.transform.position.x, Mathf.MoveTowards(items[index].item.transform.position.y, -8, Time.deltaTime*10), items[index].item.transform.position.z);
+            items[index].item.transform.position = new Vector3(Mathf.Lerp(items[index].item.transform.position.x, locations[pipe], Time.deltaTime*1), items[index].item.transform.position.y, items[index].item.transform.position.z);
             
             yield return null;
         }

@@ -211,9 +211,9 @@ public class TentacleSwing : MonoBehaviour{
         {
             chainsProgress[which] += Time.deltaTime*gameSpeed*chainsWaitTime[which];
             
-            float currentState = Mathf.Sin(chainsProgress[which])*3.6f + 3.6f;
+            float frame = Mathf.Sin(chainsProgress[which])*3.6f + 3.6f;
             
-            (chains[which].GetComponent(typeof(SpriteRenderer)) as SpriteRenderer).sprite = chainSprites[Mathf.Clamp(Mathf.RoundToInt(currentState), 0, chainSprites.Length-1)];
+            (chains[which].GetComponent(typeof(SpriteRenderer)) as SpriteRenderer).sprite = chainSprites[Mathf.Clamp(Mathf.RoundToInt(frame), 0, chainSprites.Length-1)];
             
             if(attached == which && !finished)
             {

@@ -486,12 +486,12 @@ public partial class TextManager : MonoBehaviour {
 
 	#region Sprite and Timing Code
 	public MouthState[] ChangeMouthValue(MouthState[] mouthArray, int spriteValue){
-		MouthState[] newMouthArray = mouthArray;
-		mouthArray = new MouthState[newMouthArray.Length + 1];
+		MouthState[] oldMouthArray = mouthArray;
+		mouthArray = new MouthState[oldMouthArray.Length + 1];
 		mouthArray[mouthArray.Length-1] = new MouthState();
 
-		for(int i=0; i< newMouthArray.Length; i++)
-			mouthArray[i] = newMouthArray[i];
+		for(int i=0; i< oldMouthArray.Length; i++)
+			mouthArray[i] = oldMouthArray[i];
 
 		mouthArray[mouthArray.Length-1].time = AudioManager.GetLocation();
 		mouthArray[mouthArray.Length-1].sprite = spriteValue;
@@ -501,39 +501,39 @@ public partial class TextManager : MonoBehaviour {
 
 	public IEnumerator MouthShape(int position, bool isBackground) {
 		int count = 0;
-		int lastFrame = 0;
+		int shownLine = 0;
 
 		while (true) {
-			if (lastFrame != lineMarker) {
+			if (shownLine != lineMarker) {
 				count = 0;
-				lastFrame = lineMarker;
+				shownLine = lineMarker;
 			}
 
 			if (isBackground) {
-				if (lines[lastFrame].background.mouth.Length > count) {
-					while (AudioManager.GetLocation() < lines[lastFrame].background.mouth[count].time) yield return null;
+				if (lines[shownLine].background.mouth.Length > count) {
+					while (AudioManager.GetLocation() < lines[shownLine].background.mouth[count].time) yield return null;
 
-					if (lines[lastFrame].background.mouth.Length > count) SetSprite(currentBackground , lines[lastFrame].background.mouth[count].sprite, lines[lastFrame].background.mouth[count].phoneme);
+					if (lines[shownLine].background.mouth.Length > count) SetSprite(currentBackground , lines[shownLine].background.mouth[count].sprite, lines[shownLine].background.mouth[count].phoneme);
 
 					count++;
 				}
 			}
 			if (!isBackground) {
-				if (position == 0 && lines[lastFrame].leftSide.mouth.Length > count)  {
-					while (AudioManager.GetLocation() < lines[lastFrame].leftSide.mouth[count].time) yield return null;
-					if (lines[lastFrame].leftSide.mouth.Length > count) SetSprite(spriteObjects[0], lines[lastFrame].leftSide.mouth[count].sprite, lines[lastFrame].leftSide.mouth[count].phoneme);
+				if (position == 0 && lines[shownLine].leftSide.mouth.Length > count)  {
+					while (AudioManager.GetLocation() < lines[shownLine].leftSide.mouth[count].time) yield return null;
+					if (lines[shownLine].leftSide.mouth.Length > count) SetSprite(spriteObjects[0], lines[shownLine].leftSide.mouth[count].sprite, lines[shownLine].leftSide.mouth[count].phoneme);
 
 					count++;
 				}
-				if (position == 1 && lines[lastFrame].rightSide.mouth.Length > count) {
-					while (AudioManager.GetLocation() + 0.015f < lines[lastFrame].rightSide.mouth[count].time) yield return null;
-					if (lines[lastFrame].rightSide.mouth.Length > count) SetSprite(spriteObjects[1], lines[lastFrame].rightSide.mouth[count].sprite, lines[lastFrame].rightSide.mouth[count].phoneme);
+				if (position == 1 && lines[shownLine].rightSide.mouth.Length > count) {
+					while (AudioManager.GetLocation() + 0.015f < lines[shownLine].rightSide.mouth[count].time) yield return null;
+					if (lines[shownLine].rightSide.mouth.Length > count) SetSprite(spriteObjects[1], lines[shownLine].rightSide.mouth[count].sprite, lines[shownLine].rightSide.mouth[count].phoneme);
 
 					count++;
 				}
-				if (position == 2 && lines[lastFrame].center.mouth.Length > count) {
-					while (AudioManager.GetLocation() + 0.015f < lines[lastFrame].center.mouth[count].time) yield return null;
-					if (lines[lastFrame].center.mouth.Length > count) SetSprite(spriteObjects[2], lines[lastFrame].center.mouth[count].sprite, lines[lastFrame].center.mouth[count].phoneme);
+				if (position == 2 && lines[shownLine].center.mouth.Length > count) {
+					while (AudioManager.GetLocation() + 0.015f < lines[shownLine].center.mouth[count].time) yield return null;
+					if (lines[shownLine].center.mouth.Length > count) SetSprite(spriteObjects[2], lines[shownLine].center.mouth[count].sprite, lines[shownLine].center.mouth[count].phoneme);
 
 					count++;
 				}

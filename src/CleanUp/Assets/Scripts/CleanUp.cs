@@ -379,9 +379,9 @@ public void  Update (){
 			postersDone[i] = true;
 		if(postersDone[i])
 		{
-			Vector3 scaledPosition = posters[i].transform.localScale;
-			scaledPosition.x = Mathf.MoveTowards(posters[i].transform.localScale.x, 0.1f, Time.deltaTime);
-			posters[i].transform.localScale = scaledPosition;
+			Vector3 scale = posters[i].transform.localScale;
+			scale.x = Mathf.MoveTowards(posters[i].transform.localScale.x, 0.1f, Time.deltaTime);
+			posters[i].transform.localScale = scale;
 			
 			posters[i].transform.position = Vector3.MoveTowards(posters[i].transform.position,posterHolder.transform.position + new Vector3(-glowRange + glowRange/10 * i, -glowRange + glowRange/10 * i, 0.01f), Time.deltaTime * 10);
 			Color newC = postersGlows[i].color;

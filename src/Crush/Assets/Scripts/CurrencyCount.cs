@@ -42,19 +42,19 @@ public class CurrencyCount : MonoBehaviour {
 	public IEnumerator CoinAnimate () {
 		animating = true;
 		
-		int placeholder = 1;
-		while(placeholder != 0)
+		int frame = 1;
+		while(frame != 0)
 		{
 			yield return new WaitForSeconds(.02f);
-			coin.sprite = coinSprites[placeholder];
-			if(placeholder + 1 < coinSprites.Length)
-				placeholder++;
+			coin.sprite = coinSprites[frame];
+			if(frame + 1 < coinSprites.Length)
+				frame++;
 			else
-				placeholder = 0;
+				frame = 0;
 		}
 		
 		yield return new WaitForSeconds(.02f);
-		coin.sprite = coinSprites[placeholder];
+		coin.sprite = coinSprites[frame];
 		
 		animating = false;
 		

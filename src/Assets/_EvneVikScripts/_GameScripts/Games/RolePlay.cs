@@ -319,20 +319,20 @@ public class RolePlay : MonoBehaviour
 
     public virtual System.Collections.IEnumerator EnemyMovement()
     {
-        int placeHolder = 0;
+        int frame = 0;
         while (true)
         {
             if (!enemyDead)
                 if (!enemyAttacking)
                 {
 
-                    monster.sprite = normalMonsterSprites[placeHolder];
+                    monster.sprite = normalMonsterSprites[frame];
 
                     yield return new WaitForSeconds(.2f);
-                    placeHolder++;
+                    frame++;
 
-                    if (placeHolder >= normalMonsterSprites.Length)
-                        placeHolder = 0;
+                    if (frame >= normalMonsterSprites.Length)
+                        frame = 0;
                 }
                 else
                     monster.sprite = attackingMonsterSprite;

@@ -56,9 +56,9 @@ public class PhoneCall : MonoBehaviour
 		numberDistance = 2;
 		buttonDistance = 2;
 		int number = Random.Range(0, possibleNumbersText.Length);
-		pages[0].numberText = possibleNumbersText[number] as string;
-		pages[0].phoneNumber = possibleNumbers[number] as string;
-		currentPage = Random.Range(1, ((System.Array)pages).Length);
+		pages[0].numberText = possibleNumbersText[number];
+		pages[0].phoneNumber = possibleNumbers[number];
+		currentPage = Random.Range(1, pages.Length);
 		goalNumber = pages[0].phoneNumber;
 		float a = 0;
 		Color color  = front.color;
@@ -108,7 +108,7 @@ public class PhoneCall : MonoBehaviour
 		if (!(timer >= 0) && !finished) StartCoroutine_Auto(Finish(false, 0));
 		if (importantFinger == -1)
 		{
-			for (int i = 0; i < ((int)(Finger.identity.Length)); i++)
+			for (int i = 0; i < Finger.identity.Length; i++)
 			{
 				if (Finger.GetExists(i) && Finger.GetInGame(i))
 				{
@@ -123,7 +123,7 @@ public class PhoneCall : MonoBehaviour
 			{
 				float distance = 1000;
 				int button = -1;
-				for (int j = 0; j < ((int)(numbers.Length)); j++)
+				for (int j = 0; j < numbers.Length; j++)
 				{
 					if (Vector2.Distance(Finger.GetPosition(importantFinger), (Vector2)(numbers[j].transform.position)) < distance)
 					{
@@ -176,7 +176,7 @@ public class PhoneCall : MonoBehaviour
 		if (!finished)
 		{
 			currentPage += 1;
-			if (!(currentPage < ((int)(pages.Length))))
+			if (!(currentPage < pages.Length))
 			{
 				currentPage = 0;
 			}
@@ -193,7 +193,7 @@ public class PhoneCall : MonoBehaviour
 			currentPage -= 1;
 			if (!(currentPage >= 0))
 			{
-				currentPage = ((int)(pages.Length)) - 1;
+				currentPage = pages.Length - 1;
 			}
 			currentNumber = string.Empty;
 			currentNumberDisplay = string.Empty;
@@ -213,7 +213,7 @@ public class PhoneCall : MonoBehaviour
 			finished = true;
 			yield return new WaitForSeconds(waitTime);
 			GameObject.FindGameObjectWithTag("GameController").BroadcastMessage("GameComplete", completionStatus, SendMessageOptions.DontRequireReceiver);
-			if (colorChange) GameObject.FindGameObjectWithTag("WorldUI").BroadcastMessage("ChangeBackgroundColor", (System.Object)new Color(0, 0, 0, 0), SendMessageOptions.DontRequireReceiver);
+			if (colorChange) GameObject.FindGameObjectWithTag("WorldUI").BroadcastMessage("ChangeBackgroundColor", new Color(0, 0, 0, 0), SendMessageOptions.DontRequireReceiver);
 		}
 	}
 	
@@ -297,7 +297,7 @@ public class PhoneCall : MonoBehaviour
 	public virtual IEnumerator ColorChange()
 	{
 		while (timer > length - 0.5f) yield return null;
-		GameObject.FindGameObjectWithTag("WorldUI").BroadcastMessage("ChangeBackgroundColor", (System.Object)colorForChange, SendMessageOptions.DontRequireReceiver);
+		GameObject.FindGameObjectWithTag("WorldUI").BroadcastMessage("ChangeBackgroundColor", colorForChange, SendMessageOptions.DontRequireReceiver);
         yield return null;
 	}
 	

@@ -91,9 +91,9 @@ public class StewCook : MonoBehaviour
 		timer = length;
 		UITimer.currentTarget = length;
 		UITimer.counter = 0;
-		for (int i = 0; i < ((int)(requiredFoodNumbers.Length)); i++)
+		for (int i = 0; i < requiredFoodNumbers.Length; i++)
 		{
-			int num = Random.Range(0, ((int)(goodFoods.Length)));
+			int num = Random.Range(0, goodFoods.Length);
 			requiredFoodNumbers[i] = num;
 			requiredFoodDone[i] = false;
 			requiredGood[i] = (GameObject)(GameObject.Instantiate(goodFoods[requiredFoodNumbers[i]]));
@@ -113,18 +113,18 @@ public class StewCook : MonoBehaviour
 			((SpriteRenderer)requiredGood[i].GetComponent(typeof(SpriteRenderer))).color = Color.black;
 		}
 		int garbageCount = -1;
-		for (int i = 0; i < ((int)(spinningFoods.Length)); i++)
+		for (int i = 0; i < spinningFoods.Length; i++)
 		{
 			if (!(Random.value >= 0.2f))
 			{
-				spinningFoods[i] = (GameObject)(GameObject.Instantiate(garbage[Random.Range(0, ((System.Array)garbage).Length)]));
+				spinningFoods[i] = (GameObject)(GameObject.Instantiate(garbage[Random.Range(0, garbage.Length)]));
 				spinningFoodsValues[i] = -1;
 				spinningFoodsGood[i] = false;
 			}
 			else
 			{
 				garbageCount++;
-				if (garbageCount == ((int)(goodFoods.Length))) garbageCount = 0;
+				if (garbageCount == goodFoods.Length) garbageCount = 0;
 				spinningFoods[i] = (GameObject)(GameObject.Instantiate(goodFoods[garbageCount]));
 				spinningFoodsValues[i] = garbageCount;
 				spinningFoodsGood[i] = true;
@@ -148,17 +148,17 @@ public class StewCook : MonoBehaviour
 			StartCoroutine_Auto(Finish(false, 0));
 			AudioManager.PlaySound(burn, 1);
 		}
-		for (int i = 0; i < ((int)(Finger.identity.Length)); i++)
+		for (int i = 0; i < Finger.identity.Length; i++)
 			{
-				if (!(((bool)(Master.paused))) && Finger.GetExists(i) && Finger.GetInGame(i) && !clicked[i] && !finished)
+				if (!Master.paused && Finger.GetExists(i) && Finger.GetInGame(i) && !clicked[i] && !finished)
 				{
 					float distance = 1000;
 					int food = -1;
-					for (int j = 0; j < ((int)(spinningFoods.Length)); j++)
+					for (int j = 0; j < spinningFoods.Length; j++)
 					{
 						if (Vector2.Distance(Finger.GetPosition(i), (Vector2)(spinningFoods[j].transform.position)) < distance)
 						{
-							if (!(((bool)(spinningFoodsDone[j]))))
+							if (!spinningFoodsDone[j])
 							{
 								distance = Vector2.Distance(Finger.GetPosition(i), (Vector2)(spinningFoods[j].transform.position));
 								food = j;
@@ -173,22 +173,22 @@ public class StewCook : MonoBehaviour
 				}
 				else if (!Finger.GetExists(i) || !Finger.GetInGame(i))
 				{
-					for (int j = 0; j < ((int)(spinningFoods.Length)); j++)
+					for (int j = 0; j < spinningFoods.Length; j++)
 					{
 						if (spinningFoodsHeld[j] == i) spinningFoodsHeld[j] = -1;
 					}
 					clicked[i] = false;
 				}	
 			}
-		for (int i = 0; i < ((int)(spinningFoods.Length)); i++)
+		for (int i = 0; i < spinningFoods.Length; i++)
 		{
 			if (Vector2.Distance((Vector2)(spinningFoods[i].transform.position), goalLocation) < submitDistance && !spinningFoodsDone[i])
 			{
 				spinningFoodsDone[i] = true;
-				if (((bool)(spinningFoodsGood[i])))
+				if (spinningFoodsGood[i])
 				{
-					int remaining = ((int)(requiredFoodNumbers.Length));
-					for (int j = 0; j < ((int)(requiredFoodNumbers.Length)); j++)
+					int remaining = requiredFoodNumbers.Length;
+					for (int j = 0; j < requiredFoodNumbers.Length; j++)
 					{
 						if (requiredFoodDone[j])
 						{
@@ -205,7 +205,7 @@ public class StewCook : MonoBehaviour
 					}
 					if (remaining == 0)
 					{
-						 if (!(((bool)(this.finished)))) AudioManager.PlaySound(bubbles, 1);
+						 if (!this.finished) AudioManager.PlaySound(bubbles, 1);
 						StartCoroutine_Auto(Finish(true, 1));
 						particleObject.emissionRate = 140;
 						particleObject.startColor = goodColor;
@@ -239,7 +239,7 @@ public class StewCook : MonoBehaviour
 			}
 			else
 			{
-				spinningFoods[i].transform.position = (Vector3)Finger.GetPosition(spinningFoodsHeld[i]);
+				spinningFoods[i].transform.position = Finger.GetPosition(spinningFoodsHeld[i]);
 				int newAlpha2 = 1;
 				Color color  = ((SpriteRenderer)spinningFoods[i].GetComponent(typeof(SpriteRenderer))).color;
 				color.a = newAlpha2;
@@ -250,7 +250,7 @@ public class StewCook : MonoBehaviour
 	
 	public virtual IEnumerator Play()
 	{
-		for (int i = 0; i < ((int)(spinningFoods.Length)); i++)
+		for (int i = 0; i < spinningFoods.Length; i++)
 		{
 			StartCoroutine_Auto(SendFood(i));
 			yield return new WaitForSeconds(3 / gameSpeed);
@@ -260,7 +260,7 @@ public class StewCook : MonoBehaviour
 	public virtual IEnumerator SendFood(int number)
 	{
 		spinningFoodsPosition[number] = locations[1];
-		for (int i = 2; i < ((int)(locations.Length)) - 1; i++)
+		for (int i = 2; i < locations.Length - 1; i++)
 		{
 			while (Vector2.Distance((Vector2)(spinningFoodsPosition[number]), (Vector2)(locations[i])) > 0.1f)
 			{
@@ -268,7 +268,7 @@ public class StewCook : MonoBehaviour
 				yield return null;
 			}
 		}
-		spinningFoodsPosition[number] = locations[((int)(locations.Length)) - 1];
+		spinningFoodsPosition[number] = locations[locations.Length - 1];
         yield break;
 	}
 
@@ -279,14 +279,14 @@ public class StewCook : MonoBehaviour
 			finished = true;
 			yield return new WaitForSeconds(waitTime);
 			GameObject.FindGameObjectWithTag("GameController").BroadcastMessage("GameComplete", completionStatus, SendMessageOptions.DontRequireReceiver);
-			if (colorChange) GameObject.FindGameObjectWithTag("WorldUI").BroadcastMessage("ChangeBackgroundColor", (System.Object)new Color(0, 0, 0, 0), SendMessageOptions.DontRequireReceiver);
+			if (colorChange) GameObject.FindGameObjectWithTag("WorldUI").BroadcastMessage("ChangeBackgroundColor", new Color(0, 0, 0, 0), SendMessageOptions.DontRequireReceiver);
 		}
 	}
 
 	public virtual IEnumerator ColorChange()
 	{
 		while (timer > length - 0.5f) yield return null;
-		GameObject.FindGameObjectWithTag("WorldUI").BroadcastMessage("ChangeBackgroundColor", (System.Object)colorForChange, SendMessageOptions.DontRequireReceiver);
+		GameObject.FindGameObjectWithTag("WorldUI").BroadcastMessage("ChangeBackgroundColor", colorForChange, SendMessageOptions.DontRequireReceiver);
         yield return null;
 	}
 	

@@ -187,10 +187,10 @@ public class CrystalGaze : MonoBehaviour
 				{
 					for (int j = 0; j < goal; j++)
 					{
-						if (!(Vector3.Distance((Vector3)(Finger.GetPosition(i)), crystals[j].transform.position) >= num2) && !success[j])
+						if (!(Vector3.Distance(Finger.GetPosition(i), crystals[j].transform.position) >= num2) && !success[j])
 						{
 							num = j;
-							num2 = Vector3.Distance((Vector3)(Finger.GetPosition(i)), crystals[j].transform.position);
+							num2 = Vector3.Distance(Finger.GetPosition(i), crystals[j].transform.position);
 						}
 					}
 					if (!(num2 >= grabDistance))
@@ -201,7 +201,7 @@ public class CrystalGaze : MonoBehaviour
 				}
 				else
 				{
-					crystals[attachedCrystals[i]].transform.position = (Vector3)(Finger.GetPosition(i));
+					crystals[attachedCrystals[i]].transform.position = Finger.GetPosition(i);
 				}
 			}
 			else

@@ -64,47 +64,47 @@ public class MoveIcons : MonoBehaviour
 	{
 		if (worldMapObject.position.x > leftLimit || PlayerPrefs.GetInt("PackingPeanutFactoryFirstOpeningPlayed") == 0 || WorldMapManager.currentState != MapStatus.Clear)
 		{
-			float a = Mathf.MoveTowards(((SpriteRenderer)((Component)leftNotifierHorizontal).GetComponent(typeof(SpriteRenderer))).color.a, 0f, Time.deltaTime);
-			Color color = ((SpriteRenderer)((Component)leftNotifierHorizontal).GetComponent(typeof(SpriteRenderer))).color;
+			float a = Mathf.MoveTowards(((SpriteRenderer)leftNotifierHorizontal.GetComponent(typeof(SpriteRenderer))).color.a, 0f, Time.deltaTime);
+			Color color = ((SpriteRenderer)leftNotifierHorizontal.GetComponent(typeof(SpriteRenderer))).color;
 			color.a = a;
-			((SpriteRenderer)((Component)leftNotifierHorizontal).GetComponent(typeof(SpriteRenderer))).color = color;
-			float a3 = Mathf.MoveTowards(((SpriteRenderer)((Component)leftNotifierVertical).GetComponent(typeof(SpriteRenderer))).color.a, 0f, Time.deltaTime);
-			Color color3 = ((SpriteRenderer)((Component)leftNotifierVertical).GetComponent(typeof(SpriteRenderer))).color;
+			((SpriteRenderer)leftNotifierHorizontal.GetComponent(typeof(SpriteRenderer))).color = color;
+			float a3 = Mathf.MoveTowards(((SpriteRenderer)leftNotifierVertical.GetComponent(typeof(SpriteRenderer))).color.a, 0f, Time.deltaTime);
+			Color color3 = ((SpriteRenderer)leftNotifierVertical.GetComponent(typeof(SpriteRenderer))).color;
 			color3.a = a3;
-			((SpriteRenderer)((Component)leftNotifierVertical).GetComponent(typeof(SpriteRenderer))).color = color3;
+			((SpriteRenderer)leftNotifierVertical.GetComponent(typeof(SpriteRenderer))).color = color3;
 		}
 		else
 		{
 			float a5 = Mathf.Abs(Mathf.Sin(Time.time) / 1.5f) + 0.1f;
-			Color color5 = ((SpriteRenderer)((Component)leftNotifierHorizontal).GetComponent(typeof(SpriteRenderer))).color;
+			Color color5 = ((SpriteRenderer)leftNotifierHorizontal.GetComponent(typeof(SpriteRenderer))).color;
 			color5.a = a5;
-			((SpriteRenderer)((Component)leftNotifierHorizontal).GetComponent(typeof(SpriteRenderer))).color = color5;
+			((SpriteRenderer)leftNotifierHorizontal.GetComponent(typeof(SpriteRenderer))).color = color5;
 			float a7 = Mathf.Abs(Mathf.Sin(Time.time) / 1.5f) + 0.1f;
-			Color color7 = ((SpriteRenderer)((Component)leftNotifierVertical).GetComponent(typeof(SpriteRenderer))).color;
+			Color color7 = ((SpriteRenderer)leftNotifierVertical.GetComponent(typeof(SpriteRenderer))).color;
 			color7.a = a7;
-			((SpriteRenderer)((Component)leftNotifierVertical).GetComponent(typeof(SpriteRenderer))).color = color7;
+			((SpriteRenderer)leftNotifierVertical.GetComponent(typeof(SpriteRenderer))).color = color7;
 		}
 		if (worldMapObject.position.x < rightLimit || PlayerPrefs.GetInt("PackingPeanutFactoryFirstOpeningPlayed") == 0 || WorldMapManager.currentState != MapStatus.Clear)
 		{
-			float a9 = Mathf.MoveTowards(((SpriteRenderer)((Component)rightNotifierHorizontal).GetComponent(typeof(SpriteRenderer))).color.a, 0f, Time.deltaTime);
-			Color color9 = ((SpriteRenderer)((Component)rightNotifierHorizontal).GetComponent(typeof(SpriteRenderer))).color;
+			float a9 = Mathf.MoveTowards(((SpriteRenderer)rightNotifierHorizontal.GetComponent(typeof(SpriteRenderer))).color.a, 0f, Time.deltaTime);
+			Color color9 = ((SpriteRenderer)rightNotifierHorizontal.GetComponent(typeof(SpriteRenderer))).color;
 			color9.a = a9;
-			((SpriteRenderer)((Component)rightNotifierHorizontal).GetComponent(typeof(SpriteRenderer))).color = color9;
-			float a11 = Mathf.MoveTowards(((SpriteRenderer)((Component)rightNotifierVertical).GetComponent(typeof(SpriteRenderer))).color.a, 0f, Time.deltaTime);
-			Color color11 = ((SpriteRenderer)((Component)rightNotifierVertical).GetComponent(typeof(SpriteRenderer))).color;
+			((SpriteRenderer)rightNotifierHorizontal.GetComponent(typeof(SpriteRenderer))).color = color9;
+			float a11 = Mathf.MoveTowards(((SpriteRenderer)rightNotifierVertical.GetComponent(typeof(SpriteRenderer))).color.a, 0f, Time.deltaTime);
+			Color color11 = ((SpriteRenderer)rightNotifierVertical.GetComponent(typeof(SpriteRenderer))).color;
 			color11.a = a11;
-			((SpriteRenderer)((Component)rightNotifierVertical).GetComponent(typeof(SpriteRenderer))).color = color11;
+			((SpriteRenderer)rightNotifierVertical.GetComponent(typeof(SpriteRenderer))).color = color11;
 		}
 		else
 		{
 			float a13 = Mathf.Abs(Mathf.Sin(Time.time) / 1.5f) + 0.1f;
-			Color color13 = ((SpriteRenderer)((Component)rightNotifierHorizontal).GetComponent(typeof(SpriteRenderer))).color;
+			Color color13 = ((SpriteRenderer)rightNotifierHorizontal.GetComponent(typeof(SpriteRenderer))).color;
 			color13.a = a13;
-			((SpriteRenderer)((Component)rightNotifierHorizontal).GetComponent(typeof(SpriteRenderer))).color = color13;
+			((SpriteRenderer)rightNotifierHorizontal.GetComponent(typeof(SpriteRenderer))).color = color13;
 			float a15 = Mathf.Abs(Mathf.Sin(Time.time) / 1.5f) + 0.1f;
-			Color color15 = ((SpriteRenderer)((Component)rightNotifierVertical).GetComponent(typeof(SpriteRenderer))).color;
+			Color color15 = ((SpriteRenderer)rightNotifierVertical.GetComponent(typeof(SpriteRenderer))).color;
 			color15.a = a15;
-			((SpriteRenderer)((Component)rightNotifierVertical).GetComponent(typeof(SpriteRenderer))).color = color15;
+			((SpriteRenderer)rightNotifierVertical.GetComponent(typeof(SpriteRenderer))).color = color15;
 		}
 	}
 

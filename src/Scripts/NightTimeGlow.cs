@@ -18,12 +18,12 @@ public class NightTimeGlow : MonoBehaviour
 
 	public virtual void Update()
 	{
-		if ((SpriteRenderer)((Component)this).GetComponent(typeof(SpriteRenderer)) != null)
+		if ((SpriteRenderer)GetComponent(typeof(SpriteRenderer)) != null)
 		{
-			float a = Mathf.MoveTowards(((SpriteRenderer)((Component)this).GetComponent(typeof(SpriteRenderer))).color.a, currentBrightness, Time.deltaTime * 0.3f);
-			Color color = ((SpriteRenderer)((Component)this).GetComponent(typeof(SpriteRenderer))).color;
+			float a = Mathf.MoveTowards(((SpriteRenderer)GetComponent(typeof(SpriteRenderer))).color.a, currentBrightness, Time.deltaTime * 0.3f);
+			Color color = ((SpriteRenderer)GetComponent(typeof(SpriteRenderer))).color;
 			color.a = a;
-			((SpriteRenderer)((Component)this).GetComponent(typeof(SpriteRenderer))).color = color;
+			((SpriteRenderer)GetComponent(typeof(SpriteRenderer))).color = color;
 		}
 	}
 

@@ -13,17 +13,17 @@ public class NightTimeOnly : MonoBehaviour
 
 	public virtual void Start()
 	{
-		sprite = (SpriteRenderer)((Component)this).GetComponent(typeof(SpriteRenderer));
+		sprite = (SpriteRenderer)GetComponent(typeof(SpriteRenderer));
 		if (TimeManager.state == TimeState.NightNormal || TimeManager.state == TimeState.NightEvil)
 		{
 		}
 		else
 		{
-			((Renderer)sprite).enabled = false;
+			sprite.enabled = false;
 		}
 		if (worldVar != string.Empty && PlayerPrefs.GetInt(worldVar) != 1)
 		{
-			((Renderer)sprite).enabled = false;
+			sprite.enabled = false;
 		}
 	}
 

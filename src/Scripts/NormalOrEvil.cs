@@ -12,18 +12,18 @@ public class NormalOrEvil : MonoBehaviour
 	{
 		if (PlayerPrefs.GetInt("WorldMapState") == 1 && normal || (PlayerPrefs.GetInt("WorldMapState") != 1 && !normal))
 		{
-			if ((SpriteRenderer)((Component)this).GetComponent(typeof(SpriteRenderer)) != null)
+			if ((SpriteRenderer)GetComponent(typeof(SpriteRenderer)) != null)
 			{
-				((Renderer)(SpriteRenderer)((Component)this).GetComponent(typeof(SpriteRenderer))).enabled = false;
+				((SpriteRenderer)GetComponent(typeof(SpriteRenderer))).enabled = false;
 			}
-			if ((ParticleSystem)((Component)this).GetComponent(typeof(ParticleSystem)) != null)
+			if ((ParticleSystem)GetComponent(typeof(ParticleSystem)) != null)
 			{
-				((ParticleSystem)((Component)this).GetComponent(typeof(ParticleSystem))).enableEmission = false;
+				((ParticleSystem)GetComponent(typeof(ParticleSystem))).enableEmission = false;
 			}
 		}
-		if (PlayerPrefs.GetInt("IgnoreTimeOfDay") == 1 && (ParticleSystem)((Component)this).GetComponent(typeof(ParticleSystem)) != null)
+		if (PlayerPrefs.GetInt("IgnoreTimeOfDay") == 1 && (ParticleSystem)GetComponent(typeof(ParticleSystem)) != null)
 		{
-			((ParticleSystem)((Component)this).GetComponent(typeof(ParticleSystem))).enableEmission = false;
+			((ParticleSystem)GetComponent(typeof(ParticleSystem))).enableEmission = false;
 		}
 	}
 

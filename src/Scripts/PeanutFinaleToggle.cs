@@ -20,7 +20,7 @@ public class PeanutFinaleToggle : MonoBehaviour
 
 	public virtual void Start()
 	{
-		controller = (Master)((Component)Camera.main).GetComponent(typeof(Master));
+		controller = (Master)Camera.main.GetComponent(typeof(Master));
 		worldOpen = false;
 		StartCoroutine_Auto(Check());
 	}
@@ -29,18 +29,18 @@ public class PeanutFinaleToggle : MonoBehaviour
 	{
 		if (Master.currentWorld.basic.worldNameVar == "Finale" && worldOpen)
 		{
-			((SpriteRenderer)((Component)this).GetComponent(typeof(SpriteRenderer))).sprite = peanutSprite;
-			((ButtonSquare)((Component)this).GetComponent(typeof(ButtonSquare))).enabled = true;
+			((SpriteRenderer)GetComponent(typeof(SpriteRenderer))).sprite = peanutSprite;
+			((ButtonSquare)GetComponent(typeof(ButtonSquare))).enabled = true;
 		}
 		else if (Master.currentWorld.basic.worldNameVar == "PackingPeanutFactory" && worldOpen)
 		{
-			((SpriteRenderer)((Component)this).GetComponent(typeof(SpriteRenderer))).sprite = finaleSprite;
-			((ButtonSquare)((Component)this).GetComponent(typeof(ButtonSquare))).enabled = true;
+			((SpriteRenderer)GetComponent(typeof(SpriteRenderer))).sprite = finaleSprite;
+			((ButtonSquare)GetComponent(typeof(ButtonSquare))).enabled = true;
 		}
 		else
 		{
-			((ButtonSquare)((Component)this).GetComponent(typeof(ButtonSquare))).enabled = false;
-			((SpriteRenderer)((Component)this).GetComponent(typeof(SpriteRenderer))).sprite = null;
+			((ButtonSquare)GetComponent(typeof(ButtonSquare))).enabled = false;
+			((SpriteRenderer)GetComponent(typeof(SpriteRenderer))).sprite = null;
 		}
 	}
 

@@ -14,7 +14,7 @@ public class Shine : MonoBehaviour
 
 	public virtual void Start()
 	{
-		material = ((Renderer)((Component)this).GetComponent(typeof(Renderer))).material;
+		material = ((Renderer)GetComponent(typeof(Renderer))).material;
 		counter = 0f;
 	}
 

@@ -92,7 +92,7 @@ public class ArcadeManager : MonoBehaviour
 	{
 		left = false;
 		currentSelection = 0;
-		master = (Master)((Component)Camera.main).GetComponent(typeof(Master));
+		master = (Master)Camera.main.GetComponent(typeof(Master));
 		games = master.arcadeGames;
 		distance = 23f;
 		speed = 10f;
@@ -132,7 +132,7 @@ public class ArcadeManager : MonoBehaviour
 		TalkButton.talkWait = helloSounds[soundIndex].length;
 		if (PlayerPrefs.GetInt("Sound") == 0)
 		{
-			((AudioSource)((Component)this).GetComponent(typeof(AudioSource))).enabled = false;
+			((AudioSource)GetComponent(typeof(AudioSource))).enabled = false;
 		}
 	}
 
@@ -310,7 +310,7 @@ public class ArcadeManager : MonoBehaviour
 		currentResults = (GameObject)Instantiate(resultsScreen);
 		yield return new WaitForSeconds(0.6f);
 		AudioManager.PlaySong(frontMusic, 0.5f);
-		while ((UnityEngine.Object)currentResults != (UnityEngine.Object)null)
+		while (currentResults != null)
 		{
 			yield return null;
 		}
@@ -322,7 +322,7 @@ public class ArcadeManager : MonoBehaviour
 		ArcadeState oldState = default(ArcadeState);
 		oldState = currentState;
 		currentState = ArcadeState.Notification;
-		StartCoroutine_Auto(((Master)((Component)Camera.main).GetComponent(typeof(Master))).LaunchNotification(notificationText, type));
+		StartCoroutine_Auto(((Master)Camera.main.GetComponent(typeof(Master))).LaunchNotification(notificationText, type));
 		while (Master.notifying)
 		{
 			yield return null;

@@ -54,7 +54,7 @@ public class Reveal : MonoBehaviour
 
     public virtual IEnumerator Title()
     {
-        yield return new WaitForSeconds((float)6);
+        yield return new WaitForSeconds(6f);
         UnityEngine.Object.Destroy(gameObject);
     }
 

@@ -68,22 +68,22 @@ public class RevealU : MonoBehaviour
 
     public virtual IEnumerator Title()
     {
-        yield return new WaitForSeconds((float)1);
+        yield return new WaitForSeconds(1f);
         while (title[0].transform.position.x > 0.011f)
         {
             Vector3 position = title[0].transform.position;
-            position.x = Mathf.Lerp(title[0].transform.position.x, (float)0, Time.deltaTime * textSpeed);
+            position.x = Mathf.Lerp(title[0].transform.position.x, 0f, Time.deltaTime * textSpeed);
             title[0].transform.position = position;
             yield return null;
         }
         while (title[0].transform.position.x > -30f)
         {
             Vector3 position = title[0].transform.position;
-            position.x = Mathf.Lerp(title[0].transform.position.x, (float)-50, Time.deltaTime * textSpeed);
+            position.x = Mathf.Lerp(title[0].transform.position.x, -50f, Time.deltaTime * textSpeed);
             title[0].transform.position = position;
             yield return null;
         }
-        yield return new WaitForSeconds((float)2);
+        yield return new WaitForSeconds(2f);
         UnityEngine.Object.Destroy(gameObject);
     }
 

@@ -72,7 +72,7 @@ public class nw : MonoBehaviour {
  		var index = 0;
 		while (index < System.Linq.Enumerable.Count(objectsOnScreen))
 		{ 
-			if (((GameObject)objectsOnScreen[index]) != null && !finished){
+			if (objectsOnScreen[index] != null && !finished){
 				objectsOnScreen[index].transform.parent = transform;
 				if (objectsOnScreen[index].transform.position.y <= -10 && !finished){
 					Finish();
@@ -82,7 +82,7 @@ public class nw : MonoBehaviour {
 							if (!objectsOnScreenTarget[index]) {
 								if (Mathf.Abs(objectsOnScreen[index].transform.position.x-crate.transform.position.x) <4) {
 									objectsOnScreenTarget[index] = true;
-									((ParticleSystem) objectsOnScreen[index].GetComponent<ParticleSystem>()).Emit(15);
+									objectsOnScreen[index].GetComponent<ParticleSystem>().Emit(15);
 								}
 							}
 						}
@@ -94,7 +94,7 @@ public class nw : MonoBehaviour {
                     objectPosition.y = newY;
                     objectsOnScreen[index].transform.position = objectPosition;
 				} else {
-					if (index<System.Linq.Enumerable.Count(objectsOnScreen)-10 && ((GameObject)objectsOnScreen[index]) != null) {
+					if (index<System.Linq.Enumerable.Count(objectsOnScreen)-10 && objectsOnScreen[index] != null) {
 						Destroy(objectsOnScreen[index]);
 					}
 					objectsOnScreen[index].transform.position = Vector3.MoveTowards(objectsOnScreen[index].transform.position, new Vector3(crate.transform.position.x, crate.transform.position.y, objectsOnScreen[index].transform.position.z), Time.deltaTime * 10);

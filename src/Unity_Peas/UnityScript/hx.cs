@@ -239,7 +239,7 @@ public class hx : MonoBehaviour
                 if( plateFullness[thisPlate] < 2 && firstNotify == false ) {
 
                     firstNotify = true;
-                    ( ( Transform) this.transform).BroadcastMessage("NextNotify", SendMessageOptions.DontRequireReceiver );
+                    transform.BroadcastMessage("NextNotify", SendMessageOptions.DontRequireReceiver );
                 }
             }
             else if( !finished ) Finish(false);

@@ -21,7 +21,7 @@ public class UndoCustomizationChanges : MonoBehaviour
 		GameObject[] all = GameObject.FindGameObjectsWithTag("Player");
 		for (int count = all.Length; i < count; ++i)
 		{
-			if (((PlayerWalking) ((Transform) all[i].transform).GetComponent(typeof(PlayerWalking))) == null)
+			if (((PlayerWalking) all[i].transform.GetComponent(typeof(PlayerWalking))) == null)
 			{
 				player = all[i];
 			}

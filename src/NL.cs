@@ -46,17 +46,15 @@ public partial class NL : MonoBehaviour
             if (pressable >= 0)
             {
 
-                float num = Mathf.MoveTowards(lights[i].color.a, 1, Time.deltaTime * 22);
                 Color color = lights[i].color;
-                float alpha = color.a = num;
-                Color color2 = lights[i].color = color;
+                color.a = Mathf.MoveTowards(color.a, 1, Time.deltaTime * 22);
+                lights[i].color = color;
             }
             else
             {
-                float num2 = Mathf.MoveTowards(lights[i].color.a, 0, Time.deltaTime * 22);
-                Color color3 = lights[i].color;
-                float alpha2 = color3.a = num2;
-                Color color4 = lights[i].color = color3;
+                Color color = lights[i].color;
+                color.a = Mathf.MoveTowards(color.a, 0, Time.deltaTime * 22);
+                lights[i].color = color;
             }
         }
         if (Input.GetKeyDown("space"))

@@ -19,10 +19,9 @@ public partial class NLShowLights : MonoBehaviour
     {
         if (Master.allowShow)
         {
-            int num = 1;
             Color color = sprite.color;
-            float alpha = color.a = num;
-            Color color2 = sprite.color = color;
+            color.a = 1;
+            sprite.color = color;
         }
         if (lights.Length > which)
         {

@@ -55,10 +55,8 @@ public class hx : MonoBehaviour
         failBackMove = false;
         int i;
 
-        int h = 12;
         Vector3 tempPos = failBack.transform.position;
-        float b;
-        tempPos.y = b = h;
+        tempPos.y = 12;
         failBack.transform.position = tempPos;
 
         clickWait = 0.1f;
@@ -113,10 +111,8 @@ public class hx : MonoBehaviour
     {
         if( failBackMove ) {
 
-            float b;
-            float a = Mathf.MoveTowards(failBack.transform.position.y, 0, Time.deltaTime * 10);
             Vector3 tempPos = failBack.transform.position;
-            tempPos.y = b = a;
+            tempPos.y = Mathf.MoveTowards(failBack.transform.position.y, 0, Time.deltaTime * 10);
             failBack.transform.position = tempPos;
         }
         clickWait -= Time.deltaTime;
@@ -143,19 +139,15 @@ public class hx : MonoBehaviour
         for( i = 0; i < peopleSpeed.Length; i++ ) { 
             if(Mathf.Abs( people[i].transform.position.x + peopleSpeed[i] * Time.deltaTime ) > 9)
             {
-                float a;
-                float d = people[i].transform.localScale.x * -1;
                 Vector3 tempScale = people[i].transform.localScale;
-                tempScale.x = a = d;
+                tempScale.x = people[i].transform.localScale.x * -1;
                 people[i].transform.localScale = tempScale;
                 peopleSpeed[i] = -peopleSpeed[i];
             }
             else
             {
-                float c;
-                float h = people[i].transform.position.x + peopleSpeed[i] * Time.deltaTime;
                 Vector3 tempPos = people[i].transform.position;
-                tempPos.x = c = h;
+                tempPos.x = people[i].transform.position.x + peopleSpeed[i] * Time.deltaTime;
                 people[i].transform.position = tempPos;
             }
         }

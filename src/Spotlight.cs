@@ -11,9 +11,8 @@ public class Spotlight : MonoBehaviour
 	public virtual void Start()
 	{
 		goal = 1;
-		var alpha = 1;
 		var color = GetComponent<SpriteRenderer>().color;
-		color.a = alpha;
+		color.a = 1;
 		GetComponent<SpriteRenderer>().color = color;
 		StartCoroutine(Turn());
 	}
@@ -30,21 +29,18 @@ public class Spotlight : MonoBehaviour
 	{
 		while (AudioManager.GetLocation() < 2.2F || TitleManager.currentState == TitleStatus.Intro)
 		{
-			var x = 0;
 			var posX = transform.position;
-			posX.x = x;
+			posX.x = 0;
 			transform.position = posX;
-			var y = 12.5F;
 			var posY = transform.position;
-			posY.y = y;
+			posY.y = 12.5F;
 			transform.position = posY;
 			yield return null;
 		}
 
 		goal = 0.6F;
-		var alpha = 0.6F;
 		var color = GetComponent<SpriteRenderer>().color;
-		color.a = alpha;
+		color.a = 0.6F;
 		GetComponent<SpriteRenderer>().color = color;
 
 		while (true)

@@ -26,9 +26,8 @@ public class StageLight : MonoBehaviour
 	public virtual void Start()
 	{
 		sprite = GetComponent<SpriteRenderer>();
-		var alpha = 0;
 		var color = sprite.color;
-		color.a = alpha;
+		color.a = 0;
 		sprite.color = color;
 		on = false;
 		goal = 0;

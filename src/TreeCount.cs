@@ -49,9 +49,8 @@ public class TreeCount : MonoBehaviour {
 	public void Start(){
 		failBackMove = false;
 	
-		float backgroundPosition = 12;
 		Vector3 failBackPosition = failBack.transform.position;
-		failBackPosition.y = backgroundPosition;
+		failBackPosition.y = 12;
 		failBack.transform.position = failBackPosition;
 	
 		currentTree = 0;

@@ -261,9 +261,8 @@ public class DollarStoreManager : MonoBehaviour
 
 	public IEnumerator HideCharacter ()
 	{
-		int tempA = 0;
 		Color color = bottom.color;
-		color.a = tempA;
+		color.a = 0;
 		bottom.color = color;
 		float tempY = characterTop;
 		Vector3 tempPos = character.transform.position;
@@ -273,9 +272,8 @@ public class DollarStoreManager : MonoBehaviour
 			hole.sprite = holeSprites[i];
 			yield return new WaitForSeconds (0.04f);
 		}
-		int tempN = 1;
 		color = bottom.color;
-		color.a = tempN;
+		color.a = 1;
 		bottom.color = color;
 		while (Mathf.Abs(character.transform.position.y - characterBottom) > 0.05f) {
 			float tempNY = Mathf.MoveTowards (character.transform.position.y, characterBottom, Time.deltaTime * 20);
@@ -284,17 +282,14 @@ public class DollarStoreManager : MonoBehaviour
 			character.transform.position = tempPos;
 			yield return null;
 		}
-		int tempZ = 0;
 		color = character.color;
-		color.a = tempZ;
+		color.a = 0;
 		character.color = color;
-		tempZ = 0;
 		color = characterMouth.color;
-		color.a = tempZ;
+		color.a = 0;
 		characterMouth.color = color;
-		tempZ = 0;
 		color = bottom.color;
-		color.a = tempZ;
+		color.a = 0;
 		bottom.color = color;
 		for (int i = holeSprites.Length - 1; i >= 0; i--) {
 			hole.sprite = holeSprites [i];
@@ -305,17 +300,14 @@ public class DollarStoreManager : MonoBehaviour
 
 	public IEnumerator ShowCharacter ()
 	{
-		int tempA = 0;
 		Color color = bottom.color;
-		color.a = tempA;
+		color.a = 0;
 		bottom.color = color;
-		tempA = 0;
 		color = character.color;
-		color.a = tempA;
+		color.a = 0;
 		character.color = color;
-		tempA = 0;
 		color = characterMouth.color;
-		color.a = tempA;
+		color.a = 0;
 		characterMouth.color = color;
 		float tempStartY = characterBottom;
 		Vector3 tempStartPos = character.transform.position;
@@ -326,17 +318,14 @@ public class DollarStoreManager : MonoBehaviour
 			i++;
 			yield return new WaitForSeconds (0.04f);
 		}
-		tempA = 1;
 		color = bottom.color;
-		color.a = tempA;
+		color.a = 1;
 		bottom.color = color;
-		tempA = 1;
 		color = character.color;
-		color.a = tempA;
+		color.a = 1;
 		character.color = color;
-		tempA = 1;
 		color = characterMouth.color;
-		color.a = tempA;
+		color.a = 1;
 		characterMouth.color = color;
 			while (Mathf.Abs(character.transform.position.y - characterTop) > 0.05f) {
 				float tempY = Mathf.MoveTowards (character.transform.position.y, characterTop, Time.deltaTime * 20);
@@ -345,9 +334,8 @@ public class DollarStoreManager : MonoBehaviour
 				character.transform.position = tempPos;
 				yield return null;
 			}
-			int tempB = 0;
 			color = bottom.color;
-			color.a = tempB;
+			color.a = 0;
 			bottom.color = color;
 			for (int i = holeSprites.Length - 1; i >= 0; i--) {
 				hole.sprite = holeSprites [i];
@@ -534,8 +522,7 @@ public class DollarStoreManager : MonoBehaviour
 	public IEnumerator CheatFlash ()
 	{
 		Color tempColor = cheatFlash.color;
-		float tempA = 1;
-		tempColor.a = tempA;
+		tempColor.a = 1;
 		cheatFlash.color = tempColor;
 		while (cheatFlash.color.a != 0) {
 			float tempB = Mathf.MoveTowards (cheatFlash.color.a, 0, Time.deltaTime * 2);

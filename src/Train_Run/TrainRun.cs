@@ -174,9 +174,8 @@ public class TrainRun : MonoBehaviour
 				p2 = trainAdd.piece.transform.localPosition;
 				p2.x = p1;
 				trainAdd.piece.transform.localPosition = p2;
-				p1 = 0;
 				p2 = trainAdd.piece.transform.localPosition;
-				p2.z = p1;
+				p2.z = 0;
 				trainAdd.piece.transform.localPosition = p2;
 				
 				
@@ -315,9 +314,8 @@ public class TrainRun : MonoBehaviour
 		{
 			GetComponent<SpriteRenderer>().color = Color.red;
 			front.color = Color.black;
-			var p1 = 0.6f;
 			var p2 = front.color;
-			p2.a = p1;
+			p2.a = 0.6f;
 			front.color = p2;
 			buildingsBack.mainTexture = bwTextures[0];
 			buildingsFront.mainTexture = bwTextures[1];

@@ -60,9 +60,8 @@ public class PhoneCall : MonoBehaviour
 		pages[0].phoneNumber = possibleNumbers[number];
 		currentPage = Random.Range(1, pages.Length);
 		goalNumber = pages[0].phoneNumber;
-		float a = 0;
 		Color color  = front.color;
-		color.a = a;
+		color.a = 0;
 		front.color = color;
 		if (Application.loadedLevelName == "MicroTester")
 		{
@@ -286,9 +285,8 @@ public class PhoneCall : MonoBehaviour
 			{
 				AudioManager.PlaySound(ring, 1); 
 				StartCoroutine_Auto(Finish(true, 0.5f));
-				float a = 1;
 				Color color  = front.color;
-				color.a = a;
+				color.a = 1;
 				front.color = color;
 			}
 		}

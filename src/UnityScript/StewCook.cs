@@ -106,9 +106,8 @@ public class StewCook : MonoBehaviour
 			Vector3 newPosition2 = requiredGood[i].transform.position;
 			newPosition2.x = newX;
 			requiredGood[i].transform.position = newPosition2;
-			int newZ = 3;
 			Vector3 newPosition3 = requiredGood[i].transform.position;
-			newPosition3.z = newZ;
+			newPosition3.z = 3;
 			requiredGood[i].transform.position = newPosition3;
 			((SpriteRenderer)requiredGood[i].GetComponent(typeof(SpriteRenderer))).color = Color.black;
 		}
@@ -223,9 +222,8 @@ public class StewCook : MonoBehaviour
 				if (spinningFoodsDone[i])
 				{
 					spinningFoods[i].transform.position = Vector2.MoveTowards((Vector2)(spinningFoods[i].transform.position), goalLocation, Time.deltaTime * 20);
-					int newZ = 10;
 					Vector3 newPosition = spinningFoods[i].transform.position;
-					newPosition.z = newZ;
+					newPosition.z = 10;
 					spinningFoods[i].transform.position = newPosition;
 				}
 				else
@@ -240,9 +238,8 @@ public class StewCook : MonoBehaviour
 			else
 			{
 				spinningFoods[i].transform.position = Finger.GetPosition(spinningFoodsHeld[i]);
-				int newAlpha2 = 1;
 				Color color  = ((SpriteRenderer)spinningFoods[i].GetComponent(typeof(SpriteRenderer))).color;
-				color.a = newAlpha2;
+				color.a = 1;
 				((SpriteRenderer)spinningFoods[i].GetComponent(typeof(SpriteRenderer))).color = color;
 			}
 		}

@@ -50,24 +50,21 @@ public class SpaceBreathe : MonoBehaviour
 		}
 		currentSpaceman = 0;
 		{
-			var for_zero = 0;
 			var _hx0 = light1.color;
-			_hx0.a=for_zero;
+			_hx0.a=0;
 			light1.color=_hx0;
 		}
 		{
-			var for_zero0 = 0;
 			var _hx1 = light2.color;
-			_hx1.a=for_zero0;
+			_hx1.a=0;
 			light2.color=_hx1;
 		}
 		importantFinger = -1;
 		clicked = false;
 		launched = false;
 		{
-			var for_screenWidth__object_for_for_ = 22;
 			var _hx2 = bar.transform.localScale;
-			_hx2.x=for_screenWidth__object_for_for_;
+			_hx2.x=22;
 			bar.transform.localScale=_hx2;
 		}
 		barGoals = new float[]{ 14.4f, 16, 17.6f };
@@ -195,9 +192,8 @@ public class SpaceBreathe : MonoBehaviour
 			asteroids[0].transform.position=_hx2;
 			if(asteroids[0].transform.position.y>limit)
 			{
-				var _hx5 = -14;
 				var _hx4 = asteroids[0].transform.position;
-				_hx4.y=_hx5;
+				_hx4.y=-14;
 				asteroids[0].transform.position=_hx4;
 			}
 		}

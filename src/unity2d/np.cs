@@ -43,9 +43,8 @@ public class np : MonoBehaviour {
 		
 		int i = 0;
 		
-		int position = 12;
 		var failBackPosition = failBack.transform.position;
-		failBackPosition.y = position;
+		failBackPosition.y = 12;
 		failBack.transform.position = failBackPosition;
 		
 		clickWait = 0.1f;

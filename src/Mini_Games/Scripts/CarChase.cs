@@ -353,11 +353,9 @@ public class CarChase : MonoBehaviour {
 
 			newExplosion.transform.localScale = new Vector3(1.5f, 1.5f, 1.5f);
 			
-			float deadZ = -0.38f;
-
 			Vector3 deadPosition = newExplosion.transform.localPosition;
 			
-			deadPosition.z = deadZ;
+			deadPosition.z = -0.38f;
 			
 			newExplosion.transform.localPosition = deadPosition;
 			

@@ -124,8 +124,7 @@ public class BreakOut : MonoBehaviour
 			}
 		}
 		var brickColor = bricks[destroyingIndex].color;
-		var alpha = 0;
-		brickColor.a = alpha;
+		brickColor.a = 0;
 		bricks[destroyingIndex].color = brickColor;
 		brickExists[destroyingIndex] = false;
 	}
@@ -153,9 +152,8 @@ public class BreakOut : MonoBehaviour
 				else if (!(balls[i].transform.position.y + momentum[i].y * Time.deltaTime > -9))
 				{
 					momentum[i].y = 0;
-					var outY = -30;
 					var outPosition = balls[i].transform.position;
-					outPosition.y = outY;
+					outPosition.y = -30;
 					balls[i].transform.position = outPosition;
 				}
 				if (!(Mathf.Abs(balls[i].transform.position.y - paddle.transform.position.y) >= paddleHeight / 2))
@@ -198,9 +196,8 @@ public class BreakOut : MonoBehaviour
 								mostRecentBurst = GameObject.Instantiate(burst, bricks[j].transform.position, Quaternion.identity) as GameObject;
 								mostRecentBurst.transform.parent = transform;
 								brickExists[j] = false;
-								var hitAlpha = 0;
 								var hitColor = bricks[j].color;
-								hitColor.a = hitAlpha;
+								hitColor.a = 0;
 								bricks[j].color = hitColor;
 								if (!(Mathf.Abs(bricks[j].transform.position.x - balls[i].transform.position.x) <= brickWidth * 2 / 3))
 								{
@@ -258,16 +255,14 @@ public class BreakOut : MonoBehaviour
 				paddle.transform.position = paddlePosition;
 				if (!(paddle.transform.position.x <= 8))
 				{
-					var rightLimit = 8;
 					var rightPosition = paddle.transform.position;
-					rightPosition.x = rightLimit;
+					rightPosition.x = 8;
 					paddle.transform.position = rightPosition;
 				}
 				if (!(paddle.transform.position.x >= -8))
 				{
-					var leftLimit = -8;
 					var leftPosition = paddle.transform.position;
-					leftPosition.x = leftLimit;
+					leftPosition.x = -8;
 					paddle.transform.position = leftPosition;
 				}
 			}

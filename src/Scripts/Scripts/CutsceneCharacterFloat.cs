@@ -65,30 +65,26 @@ public class CutsceneCharacterFloat : MonoBehaviour
 			characters[i].transform.Rotate(new Vector3(0, 0, rotateAmount[i]) * Time.deltaTime);
 			if (!(characters[i].transform.position.x <= 25))
 			{
-				int num = -25;
 				Vector3 position3 = characters[i].transform.position;
-				position3.x = num;
+				position3.x = -25;
 				characters[i].transform.position = position3;
 			}
 			if (!(characters[i].transform.position.x >= -25))
 			{
-				int num2 = 25;
 				Vector3 position4 = characters[i].transform.position;
-				position4.x = num2;
+				position4.x = 25;
 				characters[i].transform.position = position4;
 			}
 			if (!(characters[i].transform.position.y <= 25))
 			{
-				int num3 = -25;
 				Vector3 position5 = characters[i].transform.position;
-				position5.y = num3;
+				position5.y = -25;
 				characters[i].transform.position = position5;
 			}
 			if (!(characters[i].transform.position.y >= -25))
 			{
-				int num4 = 25;
 				Vector3 position6 = characters[i].transform.position;
-				position6.y = num4;
+				position6.y = 25;
 				characters[i].transform.position = position6;
 			}
 		}

@@ -90,14 +90,12 @@ public class LightCombine : MonoBehaviour
         CyanTempColor.a = 0;
         successLightThings[0].color = CyanTempColor;
 
-        int MagentaAlpha = 0;
         Color MagentaTempColor = successLightThings[1].color;
-        MagentaTempColor.a = MagentaAlpha;
+        MagentaTempColor.a = 0;
         successLightThings[1].color = MagentaTempColor;
 
-        int YellowAlpha = 0;
         Color YellowTempColor = successLightThings[2].color;
-        YellowTempColor.a = YellowAlpha;
+        YellowTempColor.a = 0;
         successLightThings[2].color = YellowTempColor;
 
         if (Application.loadedLevelName == "MicroTester")
@@ -184,21 +182,18 @@ public class LightCombine : MonoBehaviour
             lensesPlugged[c] = false;
 
 
-            int AlphaCount1 = 0;
             Color TempColor1 = lenses[c].color;
-            TempColor1.a = AlphaCount1;
+            TempColor1.a = 0;
             lenses[c].color = TempColor1;
 
-            int MoveX1 = 1000;
             Vector3 TempPosition1 = lenses[c].transform.position;
-            TempPosition1.x = MoveX1;
+            TempPosition1.x = 1000;
             lenses[c].transform.position = TempPosition1;
         }
         for (int c= 0; c < headers.Length; c++)
         {
-            int AlphaCount2 = 0;
             Color TempColor2 = headers[c].color;
-            TempColor2.a = AlphaCount2;
+            TempColor2.a = 0;
             headers[c].color = TempColor2;
         }
 
@@ -262,9 +257,8 @@ public class LightCombine : MonoBehaviour
             {
                 if (optionChoices[d] == c)
                 {
-                    int AlphaCount3 = 1;
                     Color TempColor3 = allowableLenses[c].color;
-                    TempColor3.a = AlphaCount3;
+                    TempColor3.a = 1;
                     allowableLenses[c].color = TempColor3;
 
                     allowableLenses[c].transform.position = lensLocations[d];
@@ -275,16 +269,14 @@ public class LightCombine : MonoBehaviour
         {
             if (c == lensChoices[0] || c == lensChoices[1])
             {
-                int AlphaCount4 = 1;
                 Color TempColor4 = allowableHeader[c].color;
-                TempColor4.a = AlphaCount4;
+                TempColor4.a = 1;
                 allowableHeader[c].color = TempColor4;
             }
             else
             {
-                int AlphaCount5 = 0;
                 Color TempColor5 = allowableHeader[c].color;
-                TempColor5.a = AlphaCount5;
+                TempColor5.a = 0;
                 allowableHeader[c].color = TempColor5;
             }
         }
@@ -406,9 +398,8 @@ public class LightCombine : MonoBehaviour
         {
             if (c < gameProgress)
             {
-                float AlphaCount6 = .27f;
                 Color TempColor6 = successLightThings[c].color;
-                TempColor6.a = AlphaCount6;
+                TempColor6.a = .27f;
                 successLightThings[c].color = TempColor6;
             }
         }

@@ -56,9 +56,8 @@ public class MicroPay : MonoBehaviour
     {
         
         //set colors
-        int AlphaCount1 = 0;
         Color TempColor1 = cover.color;
-        TempColor1.a = AlphaCount1;
+        TempColor1.a = 0;
         cover.color = TempColor1;
 
         float MoveX1 = creditsDisplay.transform.position.x + 100;
@@ -172,9 +171,8 @@ public class MicroPay : MonoBehaviour
         yield return new WaitForSeconds(waitTime);
 
 
-        int AlphaCount2 = 1;
         Color TempColor2 = cover.color;
-        TempColor2.a = AlphaCount2;
+        TempColor2.a = 1;
         cover.color = TempColor2;
 
 

@@ -121,10 +121,10 @@ public class mx : MonoBehaviour
 
 				//Determine starting lane
 				if(rand == 0)
-					enemyCars[currentCar].transform.position = new Vector3(-4.5f, enemyCars[currentCar].transform.position.y, enemyCars[currentCar].transform.position.z);
+					enemyCars[currentCar].transform.position = new Vector3(lane0Location, enemyCars[currentCar].transform.position.y, enemyCars[currentCar].transform.position.z);
 
 				if(rand == 2)
-					enemyCars[currentCar].transform.position = new Vector3(4.5f, enemyCars[currentCar].transform.position.y, enemyCars[currentCar].transform.position.z);
+					enemyCars[currentCar].transform.position = new Vector3(lane2Location, enemyCars[currentCar].transform.position.y, enemyCars[currentCar].transform.position.z);
 
 				currentCar++;
 			}
@@ -139,18 +139,18 @@ public class mx : MonoBehaviour
 
 				//Determine starting lane
 				if(rand == 0)
-					enemyTrucks[currentTruck].transform.position = new Vector3(-4.5f, enemyTrucks[currentTruck].transform.position.y, enemyTrucks[currentTruck].transform.position.z);
+					enemyTrucks[currentTruck].transform.position = new Vector3(lane0Location, enemyTrucks[currentTruck].transform.position.y, enemyTrucks[currentTruck].transform.position.z);
 
 				if(rand == 1)
 				{
 					if(Random.value < 0.5f)
-						enemyTrucks[currentTruck].transform.position = new Vector3(-4.5f, enemyTrucks[currentTruck].transform.position.y, enemyTrucks[currentTruck].transform.position.z);
+						enemyTrucks[currentTruck].transform.position = new Vector3(lane0Location, enemyTrucks[currentTruck].transform.position.y, enemyTrucks[currentTruck].transform.position.z);
 					else
-						enemyTrucks[currentTruck].transform.position = new Vector3(4.5f, enemyTrucks[currentTruck].transform.position.y, enemyTrucks[currentTruck].transform.position.z);
+						enemyTrucks[currentTruck].transform.position = new Vector3(lane2Location, enemyTrucks[currentTruck].transform.position.y, enemyTrucks[currentTruck].transform.position.z);
 				}
 
 				if(rand == 2)
-					enemyTrucks[currentTruck].transform.position = new Vector3(4.5f, enemyTrucks[currentTruck].transform.position.y, enemyTrucks[currentTruck].transform.position.z);
+					enemyTrucks[currentTruck].transform.position = new Vector3(lane2Location, enemyTrucks[currentTruck].transform.position.y, enemyTrucks[currentTruck].transform.position.z);
 
 				currentTruck++;
 			}

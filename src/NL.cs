@@ -79,11 +79,11 @@ public partial class NL : MonoBehaviour
         yield return new WaitForSeconds(pressableTime + 0.3f);
 
         //FinalScore
-        float NE = 0;
+        float successes = 0;
         for (int i = 0; i < events.Length; i++)
             if (events[i].success)
-                NE++;
-        score = Mathf.Max(NE / events.Length * 100 - badScore * incorrectPresses, 0);
+                successes++;
+        score = Mathf.Max(successes / events.Length * 100 - badScore * incorrectPresses, 0);
         ((ShowManager)(GameObject.FindGameObjectWithTag("ShowManager").GetComponent(typeof(ShowManager)))).scores[4] = score;
         yield return new WaitForSeconds(5); //it will destroy this object by that point, should be enough time for anything else to be done
         Destroy(gameObject);

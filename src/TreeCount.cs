@@ -100,11 +100,11 @@ public class TreeCount : MonoBehaviour {
 		for (int i = 0; i < numberOfTrees; i++){
 			treeDone[i] = false;
 			
-			int num;
-			num = Random.Range(0, allowable);
+			int treeType;
+			treeType = Random.Range(0, allowable);
 			trees[i] = (GameObject)Instantiate(treePrefab, treeStartValue + new Vector3(0, 0, 0.01f * i), Quaternion.identity);
 			
-			switch(num){
+			switch(treeType){
 			case 0:
 			case 3:
 			case 6:
@@ -112,7 +112,7 @@ public class TreeCount : MonoBehaviour {
 				break;
 			}
 			
-			switch(num){
+			switch(treeType){
 			case 1:
 			case 4:
 			case 7:
@@ -120,7 +120,7 @@ public class TreeCount : MonoBehaviour {
 				break;
 			}
 			
-			switch(num){
+			switch(treeType){
 			case 2:
 			case 5:
 			case 8:
@@ -128,8 +128,8 @@ public class TreeCount : MonoBehaviour {
 				break;
 			}
 			
-			treeSpriteValues[i] = num;
-			trees[i].GetComponent<SpriteRenderer>().sprite = treeSprites1[num];
+			treeSpriteValues[i] = treeType;
+			trees[i].GetComponent<SpriteRenderer>().sprite = treeSprites1[treeType];
 			trees[i].transform.parent = transform;
 		}
 		

@@ -51,16 +51,16 @@ public class FI : UnityEngine.MonoBehaviour
             if (0 <= pressable)
             {
                 var tempA = UnityEngine.Mathf.MoveTowards(lights[i].color.a, 1, UnityEngine.Time.deltaTime * 22);
-                var d = lights[i].color;
-                d.a = tempA;
-                lights[i].color = d;
+                var color = lights[i].color;
+                color.a = tempA;
+                lights[i].color = color;
             }
             else
             {
                 var tempA2 = UnityEngine.Mathf.MoveTowards(lights[i].color.a, 0, UnityEngine.Time.deltaTime * 22);
-                var p = lights[i].color;
-                p.a = tempA2;
-                lights[i].color = p;
+                var color = lights[i].color;
+                color.a = tempA2;
+                lights[i].color = color;
             }
 
             i++;
@@ -71,19 +71,19 @@ public class FI : UnityEngine.MonoBehaviour
 
     public virtual System.Collections.IEnumerator GamePlay()
     {
-        var x = 0;
-        while (x < events.Length)
+        var eventNumber = 0;
+        while (eventNumber < events.Length)
         {
-            while (ShowManager.currentMusicLocation < events[x].time)
+            while (ShowManager.currentMusicLocation < events[eventNumber].time)
             {
                 yield return null;
             }
 
             ShowManager.good = true;
             pressable = pressableTime;
-            pressableEvent = x;
-            StartCoroutine(BackUp(x));
-            x++;
+            pressableEvent = eventNumber;
+            StartCoroutine(BackUp(eventNumber));
+            eventNumber++;
         }
 
         yield return new UnityEngine.WaitForSeconds(pressableTime + 0.3f);

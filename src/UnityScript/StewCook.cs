@@ -111,7 +111,7 @@ public class StewCook : MonoBehaviour
 			requiredGood[i].transform.position = newPosition3;
 			((SpriteRenderer)requiredGood[i].GetComponent(typeof(SpriteRenderer))).color = Color.black;
 		}
-		int garbageCount = -1;
+		int goodFoodIndex = -1;
 		for (int i = 0; i < spinningFoods.Length; i++)
 		{
 			if (!(Random.value >= 0.2f))
@@ -122,10 +122,10 @@ public class StewCook : MonoBehaviour
 			}
 			else
 			{
-				garbageCount++;
-				if (garbageCount == goodFoods.Length) garbageCount = 0;
-				spinningFoods[i] = (GameObject)(GameObject.Instantiate(goodFoods[garbageCount]));
-				spinningFoodsValues[i] = garbageCount;
+				goodFoodIndex++;
+				if (goodFoodIndex == goodFoods.Length) goodFoodIndex = 0;
+				spinningFoods[i] = (GameObject)(GameObject.Instantiate(goodFoods[goodFoodIndex]));
+				spinningFoodsValues[i] = goodFoodIndex;
 				spinningFoodsGood[i] = true;
 			}
 			spinningFoods[i].transform.parent = transform;

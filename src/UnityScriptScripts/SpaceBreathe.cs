@@ -82,10 +82,10 @@ public class SpaceBreathe : MonoBehaviour
 		length = 4+3/speed;
 		timer = length;
 		asteroids = new GameObject[difficulty];
-		var speed_ = Random.Range(5,14);
+		var firstAsteroidOffset = Random.Range(5,14);
 		for(var i = 0; i<asteroids.Length; i+=1)
 		{
-			asteroids[i]=((GameObject)Object.Instantiate(asteroidPrefab,new Vector3(0,-speed_-6*i,3),Quaternion.identity));
+			asteroids[i]=((GameObject)Object.Instantiate(asteroidPrefab,new Vector3(0,-firstAsteroidOffset-6*i,3),Quaternion.identity));
 			asteroids[i].transform.parent = transform;
 			if(i>0)asteroids[i].transform.parent = asteroids[0].transform;
 		}
@@ -94,11 +94,11 @@ public class SpaceBreathe : MonoBehaviour
 		UITimer.counter = 0;
 		for(var i = 0; i<asteroids.Length; i+=1)
 		{
-			var _ai = 0;
-			var _na = asteroids[i].GetComponentsInChildren(typeof(ParticleSystem));
-			for(var _ai_ = _na.Length; _ai<_ai_; _ai+=1)
+			var j = 0;
+			var particles = asteroids[i].GetComponentsInChildren(typeof(ParticleSystem));
+			for(var count = particles.Length; j<count; j+=1)
 			{
-				var p = _na[_ai]as ParticleSystem;
+				var p = particles[j]as ParticleSystem;
 				p.startSpeed = 1-9*speed;
 			}
 		}

@@ -102,24 +102,24 @@ public class ArcadeManager : MonoBehaviour
 		displayPosition = new int[Extensions.get_length(games) + 1];
 		faces = new SpriteRenderer[Extensions.get_length(games) + 1];
 		displays[Extensions.get_length(games)] = (GameObject)Instantiate(mainScreen);
-		int num = 0;
+		int i = 0;
 		Vector3 position = displays[Extensions.get_length(games)].transform.position;
 		position.z = displays[Extensions.get_length(games)].transform.position.z + 10f;
 		displays[Extensions.get_length(games)].transform.position = position;
-		for (num = 0; num < Extensions.get_length(displays) - 1; num++)
+		for (i = 0; i < Extensions.get_length(displays) - 1; i++)
 		{
-			displays[num] = (GameObject)Instantiate(cabinetPrefab);
-			Vector3 cabinetPosition = displays[num].transform.position;
-			cabinetPosition.z = displays[num].transform.position.z + 1f;
-			displays[num].transform.position = cabinetPosition;
-			int num4 = 0;
-			Component[] componentsInChildren = displays[num].GetComponentsInChildren(typeof(SpriteRenderer));
-			for (int length = componentsInChildren.Length; num4 < length; num4++)
+			displays[i] = (GameObject)Instantiate(cabinetPrefab);
+			Vector3 cabinetPosition = displays[i].transform.position;
+			cabinetPosition.z = displays[i].transform.position.z + 1f;
+			displays[i].transform.position = cabinetPosition;
+			int j = 0;
+			Component[] componentsInChildren = displays[i].GetComponentsInChildren(typeof(SpriteRenderer));
+			for (int length = componentsInChildren.Length; j < length; j++)
 			{
-				if (((SpriteRenderer)componentsInChildren[num4]).transform.name == "Face")
+				if (((SpriteRenderer)componentsInChildren[j]).transform.name == "Face")
 				{
-					((SpriteRenderer)componentsInChildren[num4]).sprite = games[num].cabinet;
-					faces[num] = (SpriteRenderer)componentsInChildren[num4];
+					((SpriteRenderer)componentsInChildren[j]).sprite = games[i].cabinet;
+					faces[i] = (SpriteRenderer)componentsInChildren[j];
 				}
 			}
 		}

@@ -321,11 +321,11 @@ public class CarChase : MonoBehaviour {
 		for (int i = 0; i < enemyCars.Length; i++){
 			float newY = enemyCars[i].transform.position.y - Time.deltaTime*carSpeed*0.6f;
 			
-			Vector3 newTruckPosition = enemyCars[i].transform.position;
+			Vector3 newCarPosition = enemyCars[i].transform.position;
 			
-			newTruckPosition.y = newY;
+			newCarPosition.y = newY;
 			
-			enemyCars[i].transform.position = newTruckPosition;
+			enemyCars[i].transform.position = newCarPosition;
 			
 			//CarCollision
 			if(Mathf.Abs(enemyCars[i].transform.position.x - player.transform.position.x) < carHitDistance*0.65f)

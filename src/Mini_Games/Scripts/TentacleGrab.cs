@@ -134,7 +134,7 @@ public class TentacleGrab : MonoBehaviour {
 	
 	//TentacleStuff
 	public virtual IEnumerator Play (){
-		float shakeAmotherunt = 0.3f;
+		float grabTimeLeft = 0.3f;
 		
 		while(true){
 			bool grabbing = false;
@@ -186,11 +186,11 @@ public class TentacleGrab : MonoBehaviour {
 				shakeAmount = 0;
 			
 			if(grabbing)
-				shakeAmotherunt -= Time.deltaTime;
+				grabTimeLeft -= Time.deltaTime;
 			else
-				shakeAmotherunt = 0.3f;
+				grabTimeLeft = 0.3f;
 			
-			if(shakeAmotherunt < 0)
+			if(grabTimeLeft < 0)
 				Finish(false, 1);
 			
 			yield return null;

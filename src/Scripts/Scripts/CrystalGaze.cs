@@ -124,9 +124,9 @@ public class CrystalGaze : MonoBehaviour
 		success = new bool[goal];
 		for (int i = 0; i < goal; i++)
 		{
-			int num = UnityEngine.Random.Range(0, highlightPrefabs.Length);
-			crystals[i] = Instantiate(crystalPrefabs[num]);
-			highlights[i] = Instantiate(highlightPrefabs[num]);
+			int kind = UnityEngine.Random.Range(0, highlightPrefabs.Length);
+			crystals[i] = Instantiate(crystalPrefabs[kind]);
+			highlights[i] = Instantiate(highlightPrefabs[kind]);
 			glows[i] = Instantiate(glow);
 			crystals[i].transform.parent = transform;
 			highlights[i].transform.parent = transform;
@@ -181,22 +181,22 @@ public class CrystalGaze : MonoBehaviour
 		{
 			if (!Master.paused && Finger.GetExists(i) && Finger.GetInGame(i) && !finished)
 			{
-				int num = -1;
-				float num2 = 100;
+				int closest = -1;
+				float closestDistance = 100;
 				if (attachedCrystals[i] == -1)
 				{
 					for (int j = 0; j < goal; j++)
 					{
-						if (!(Vector3.Distance(Finger.GetPosition(i), crystals[j].transform.position) >= num2) && !success[j])
+						if (!(Vector3.Distance(Finger.GetPosition(i), crystals[j].transform.position) >= closestDistance) && !success[j])
 						{
-							num = j;
-							num2 = Vector3.Distance(Finger.GetPosition(i), crystals[j].transform.position);
+							closest = j;
+							closestDistance = Vector3.Distance(Finger.GetPosition(i), crystals[j].transform.position);
 						}
 					}
-					if (!(num2 >= grabDistance))
+					if (!(closestDistance >= grabDistance))
 					{
-						touched[num] = true;
-						attachedCrystals[i] = num;
+						touched[closest] = true;
+						attachedCrystals[i] = closest;
 					}
 				}
 				else

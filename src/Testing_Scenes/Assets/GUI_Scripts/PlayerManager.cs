@@ -162,10 +162,10 @@ public class PlayerManager : MonoBehaviour {
 		
 		int modify;
 		modify = 0;
-		int f;
-		f = 0;
-		int g;
-		g = 0;
+		int attempts;
+		attempts = 0;
+		int previousSelection;
+		previousSelection = 0;
 
 		if(change > 0) 
 			modify = 1;
@@ -175,12 +175,12 @@ public class PlayerManager : MonoBehaviour {
 		switch(part){
 			case "hair":
 				
-				g = PlayerPrefs.GetInt("HairSelection");
+				previousSelection = PlayerPrefs.GetInt("HairSelection");
 				
 				// This for loop determines whether the item the player is attempting to switch to is available. If so, the loop ends. If not, it checks the next object
 				// over. If the player made an attempt to go around the entire array (50 passes), the loop ends without making any changes.
-			     for (f = 0; (PlayerPrefs.GetInt("HairSelection") + change < 0 || hairAvailability[PlayerPrefs.GetInt("HairSelection") + change] == false) 
-					 && f < 50; f++){
+			     for (attempts = 0; (PlayerPrefs.GetInt("HairSelection") + change < 0 || hairAvailability[PlayerPrefs.GetInt("HairSelection") + change] == false) 
+					 && attempts < 50; attempts++){
 			
 			         change += modify;
 
@@ -196,10 +196,10 @@ public class PlayerManager : MonoBehaviour {
 					
 				}
 			    
-			    if((f >= 50 || change == 0) && !Master.notifying){
+			    if((attempts >= 50 || change == 0) && !Master.notifying){
 					
 					Announcement("You haven't unlocked any hair styles yet!");
-					PlayerPrefs.SetInt("HairSelection", g);
+					PlayerPrefs.SetInt("HairSelection", previousSelection);
 				
 				}else{
 					
@@ -210,12 +210,12 @@ public class PlayerManager : MonoBehaviour {
 				
 			case "eyes":
 				
-				g = PlayerPrefs.GetInt("EyesSelection");
+				previousSelection = PlayerPrefs.GetInt("EyesSelection");
 				
 				// This for loop determines whether the item the player is attempting to switch to is available. If so, the loop ends. If not, it checks the next object
 				// over. If the player made an attempt to go around the entire array (50 passes), the loop ends without making any changes.
-			     for (f = 0; (PlayerPrefs.GetInt("EyesSelection") + change < 0 || eyesAvailability[PlayerPrefs.GetInt("EyesSelection") + change] == false) 
-					 && f < 50; f++){
+			     for (attempts = 0; (PlayerPrefs.GetInt("EyesSelection") + change < 0 || eyesAvailability[PlayerPrefs.GetInt("EyesSelection") + change] == false) 
+					 && attempts < 50; attempts++){
 					
 			         change += modify;
 				
@@ -231,10 +231,10 @@ public class PlayerManager : MonoBehaviour {
 					
 				}
 
-			    if((f >= 50 || change == 0) && !Master.notifying){
+			    if((attempts >= 50 || change == 0) && !Master.notifying){
 					
 					Announcement("You haven't unlocked any eye types yet!");
-					PlayerPrefs.SetInt("EyesSelection", g);
+					PlayerPrefs.SetInt("EyesSelection", previousSelection);
 				
 				}else{
 					
@@ -245,12 +245,12 @@ public class PlayerManager : MonoBehaviour {
 
 			case "top":
 				
-				g = PlayerPrefs.GetInt("TopSelection");
+				previousSelection = PlayerPrefs.GetInt("TopSelection");
 				
 				// This for loop determines whether the item the player is attempting to switch to is available. If so, the loop ends. If not, it checks the next object
 				// over. If the player made an attempt to go around the entire array (50 passes), the loop ends without making any changes.
-			     for (f = 0; (PlayerPrefs.GetInt("TopSelection") + change < 0 || topsAvailability[PlayerPrefs.GetInt("TopSelection") + change] == false) 
-					 && f < 50; f++){
+			     for (attempts = 0; (PlayerPrefs.GetInt("TopSelection") + change < 0 || topsAvailability[PlayerPrefs.GetInt("TopSelection") + change] == false) 
+					 && attempts < 50; attempts++){
 					
 			         change += modify;
 
@@ -266,10 +266,10 @@ public class PlayerManager : MonoBehaviour {
 					
 				}
 			    
-			    if((f >= 50 || change == 0) && !Master.notifying){
+			    if((attempts >= 50 || change == 0) && !Master.notifying){
 					
 					Announcement("You haven't unlocked any tops yet!");
-					PlayerPrefs.SetInt("TopSelection", g);
+					PlayerPrefs.SetInt("TopSelection", previousSelection);
 				
 				}else{
 					
@@ -280,12 +280,12 @@ public class PlayerManager : MonoBehaviour {
 				
 			case "bottom":
 				
-				g = PlayerPrefs.GetInt("BottomSelection");
+				previousSelection = PlayerPrefs.GetInt("BottomSelection");
 				
 				// This for loop determines whether the item the player is attempting to switch to is available. If so, the loop ends. If not, it checks the next object
 				// over. If the player made an attempt to go around the entire array (50 passes), the loop ends without making any changes.
-			     for (f = 0; (PlayerPrefs.GetInt("BottomSelection") + change < 0 || bottomsAvailability[PlayerPrefs.GetInt("BottomSelection") + change] == false) 
-					 && f < 50; f++){
+			     for (attempts = 0; (PlayerPrefs.GetInt("BottomSelection") + change < 0 || bottomsAvailability[PlayerPrefs.GetInt("BottomSelection") + change] == false) 
+					 && attempts < 50; attempts++){
 
 			         change += modify;
 
@@ -300,10 +300,10 @@ public class PlayerManager : MonoBehaviour {
 					
 				}
 
-			    if((f >= 50 || change == 0) && !Master.notifying){
+			    if((attempts >= 50 || change == 0) && !Master.notifying){
 					
 					Announcement("You haven't unlocked any bottoms yet!");
-					PlayerPrefs.SetInt("BottomSelection", g);
+					PlayerPrefs.SetInt("BottomSelection", previousSelection);
 				
 				}else{
 					PlayerPrefs.SetInt("BottomSelection", PlayerPrefs.GetInt("BottomSelection") + change);

@@ -102,7 +102,7 @@ public class mx : MonoBehaviour
 		//Generate enemy cars
 		for(int i = 0; i < numberOfVehicles; i++)
 		{
-			int rand = Random.Range(0, 3);
+			int lane = Random.Range(0, 3);
 
 			//Determine whether to spawn
 			float rand2 = Random.value;
@@ -120,10 +120,10 @@ public class mx : MonoBehaviour
 				enemyCars[currentCar].transform.localScale = new Vector3(1, 1, 1);
 
 				//Determine starting lane
-				if(rand == 0)
+				if(lane == 0)
 					enemyCars[currentCar].transform.position = new Vector3(lane0Location, enemyCars[currentCar].transform.position.y, enemyCars[currentCar].transform.position.z);
 
-				if(rand == 2)
+				if(lane == 2)
 					enemyCars[currentCar].transform.position = new Vector3(lane2Location, enemyCars[currentCar].transform.position.y, enemyCars[currentCar].transform.position.z);
 
 				currentCar++;
@@ -138,10 +138,10 @@ public class mx : MonoBehaviour
 				enemyTrucks[currentTruck].transform.localScale = new Vector3(1, 1, 1);
 
 				//Determine starting lane
-				if(rand == 0)
+				if(lane == 0)
 					enemyTrucks[currentTruck].transform.position = new Vector3(lane0Location, enemyTrucks[currentTruck].transform.position.y, enemyTrucks[currentTruck].transform.position.z);
 
-				if(rand == 1)
+				if(lane == 1)
 				{
 					if(Random.value < 0.5f)
 						enemyTrucks[currentTruck].transform.position = new Vector3(lane0Location, enemyTrucks[currentTruck].transform.position.y, enemyTrucks[currentTruck].transform.position.z);
@@ -149,7 +149,7 @@ public class mx : MonoBehaviour
 						enemyTrucks[currentTruck].transform.position = new Vector3(lane2Location, enemyTrucks[currentTruck].transform.position.y, enemyTrucks[currentTruck].transform.position.z);
 				}
 
-				if(rand == 2)
+				if(lane == 2)
 					enemyTrucks[currentTruck].transform.position = new Vector3(lane2Location, enemyTrucks[currentTruck].transform.position.y, enemyTrucks[currentTruck].transform.position.z);
 
 				currentTruck++;
@@ -281,14 +281,14 @@ public class mx : MonoBehaviour
 		{
 			if(enemyTrucks[i].transform.position.y > 11.5f)
 			{
-				float p = enemyTrucks[i].transform.position.y - Time.deltaTime * carSpeed * 0.6f;
-				enemyTrucks[i].transform.position = new Vector3(enemyTrucks[i].transform.position.x, p, enemyTrucks[i].transform.position.z);
+				float newY = enemyTrucks[i].transform.position.y - Time.deltaTime * carSpeed * 0.6f;
+				enemyTrucks[i].transform.position = new Vector3(enemyTrucks[i].transform.position.x, newY, enemyTrucks[i].transform.position.z);
 			}
 			
 			else
 			{
-				float p = enemyTrucks[i].transform.position.y - Time.deltaTime * carSpeed * 0.45f;
-				enemyTrucks[i].transform.position = new Vector3(enemyTrucks[i].transform.position.x, p, enemyTrucks[i].transform.position.z);
+				float newY = enemyTrucks[i].transform.position.y - Time.deltaTime * carSpeed * 0.45f;
+				enemyTrucks[i].transform.position = new Vector3(enemyTrucks[i].transform.position.x, newY, enemyTrucks[i].transform.position.z);
 			}				
 			
 
@@ -304,8 +304,8 @@ public class mx : MonoBehaviour
 		//Move Cars
 		for(int i = 0; i < enemyCars.Length; i++)
 		{
-			float p = enemyCars[i].transform.position.y - Time.deltaTime * carSpeed * 0.6f;
-			enemyCars[i].transform.position = new Vector3(enemyCars[i].transform.position.x, p, enemyCars[i].transform.position.z);
+			float newY = enemyCars[i].transform.position.y - Time.deltaTime * carSpeed * 0.6f;
+			enemyCars[i].transform.position = new Vector3(enemyCars[i].transform.position.x, newY, enemyCars[i].transform.position.z);
 
 			if(Mathf.Abs (enemyCars[i].transform.position.x - player.transform.position.x) < carHitDistance * 0.65f)			
 			{

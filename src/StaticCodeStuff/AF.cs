@@ -118,60 +118,54 @@ public class AF : UnityEngine.MonoBehaviour
             if (-1 == selected)
             {
                 float dist = 1000;
-                var min = -1;
+                var nearest = -1;
                 if (UnityEngine.Vector2.Distance(Finger.GetPosition(importantFinger), lipstick.transform.position) < dist)
                 {
                     dist = UnityEngine.Vector2.Distance(Finger.GetPosition(importantFinger), lipstick.transform.position);
-                    min = 0;
+                    nearest = 0;
                 }
 
                 if (UnityEngine.Vector2.Distance(Finger.GetPosition(importantFinger), blush.transform.position) < dist)
                 {
                     dist = UnityEngine.Vector2.Distance(Finger.GetPosition(importantFinger), blush.transform.position);
-                    min = 1;
+                    nearest = 1;
                 }
 
                 if (UnityEngine.Vector2.Distance(Finger.GetPosition(importantFinger), mascara.transform.position) < dist)
                 {
                     dist = UnityEngine.Vector2.Distance(Finger.GetPosition(importantFinger), mascara.transform.position);
-                    min = 2;
+                    nearest = 2;
                 }
 
-                if (dist < 3) selected = min;
+                if (dist < 3) selected = nearest;
             }
 
             if (0 == selected)
             {
-                var tempA = Finger.GetPosition(importantFinger).x;
-                var p = lipstick.transform.position;
-                p.x = tempA;
-                lipstick.transform.position = p;
-                var tempA2 = Finger.GetPosition(importantFinger).y;
-                var e = lipstick.transform.position;
-                e.y = tempA2;
-                lipstick.transform.position = e;
+                var position = lipstick.transform.position;
+                position.x = Finger.GetPosition(importantFinger).x;
+                lipstick.transform.position = position;
+                position = lipstick.transform.position;
+                position.y = Finger.GetPosition(importantFinger).y;
+                lipstick.transform.position = position;
             }
             else if (1 == selected)
             {
-                var tempA3 = Finger.GetPosition(importantFinger).x;
-                var l = blush.transform.position;
-                l.x = tempA3;
-                blush.transform.position = l;
-                var tempA4 = Finger.GetPosition(importantFinger).y;
-                var d = blush.transform.position;
-                d.y = tempA4;
-                blush.transform.position = d;
+                var position = blush.transform.position;
+                position.x = Finger.GetPosition(importantFinger).x;
+                blush.transform.position = position;
+                position = blush.transform.position;
+                position.y = Finger.GetPosition(importantFinger).y;
+                blush.transform.position = position;
             }
             else if (2 == selected)
             {
-                var tempA5 = Finger.GetPosition(importantFinger).x;
-                var p2 = mascara.transform.position;
-                p2.x = tempA5;
-                mascara.transform.position = p2;
-                var tempA6 = Finger.GetPosition(importantFinger).y;
-                var e2 = mascara.transform.position;
-                e2.y = tempA6;
-                mascara.transform.position = e2;
+                var position = mascara.transform.position;
+                position.x = Finger.GetPosition(importantFinger).x;
+                mascara.transform.position = position;
+                position = mascara.transform.position;
+                position.y = Finger.GetPosition(importantFinger).y;
+                mascara.transform.position = position;
             }
         }
         else if (!Finger.GetExists(importantFinger))
@@ -191,10 +185,9 @@ public class AF : UnityEngine.MonoBehaviour
             while (blushIndex < faces[face].blushOpacities.Length)
             {
                 if (UnityEngine.Vector2.Distance(faces[face].blushObjects[blushIndex].transform.position, blush.transform.position) < colorDistance) faces[face].blushOpacities[blushIndex] = UnityEngine.Mathf.MoveTowards(faces[face].blushOpacities[blushIndex], 1, UnityEngine.Time.deltaTime * speedOfChange);
-                var tempA7 = faces[face].blushOpacities[blushIndex];
-                var rgba = ((UnityEngine.SpriteRenderer)faces[face].blushObjects[blushIndex].GetComponent(typeof(UnityEngine.SpriteRenderer))).color;
-                rgba.a = tempA7;
-                ((UnityEngine.SpriteRenderer)faces[face].blushObjects[blushIndex].GetComponent(typeof(UnityEngine.SpriteRenderer))).color = rgba;
+                var color = ((UnityEngine.SpriteRenderer)faces[face].blushObjects[blushIndex].GetComponent(typeof(UnityEngine.SpriteRenderer))).color;
+                color.a = faces[face].blushOpacities[blushIndex];
+                ((UnityEngine.SpriteRenderer)faces[face].blushObjects[blushIndex].GetComponent(typeof(UnityEngine.SpriteRenderer))).color = color;
                 blushIndex++;
             }
 
@@ -202,10 +195,9 @@ public class AF : UnityEngine.MonoBehaviour
             while (mascaraIndex < faces[face].mascaraOpacities.Length)
             {
                 if (UnityEngine.Vector2.Distance(faces[face].mascaraObjects[mascaraIndex].transform.position, mascara.transform.position) < colorDistance) faces[face].mascaraOpacities[mascaraIndex] = UnityEngine.Mathf.MoveTowards(faces[face].mascaraOpacities[mascaraIndex], 1, UnityEngine.Time.deltaTime * speedOfChange);
-                var tempA8 = faces[face].mascaraOpacities[mascaraIndex];
-                var u = ((UnityEngine.SpriteRenderer)faces[face].mascaraObjects[mascaraIndex].GetComponent(typeof(UnityEngine.SpriteRenderer))).color;
-                u.a = tempA8;
-                ((UnityEngine.SpriteRenderer)faces[face].mascaraObjects[mascaraIndex].GetComponent(typeof(UnityEngine.SpriteRenderer))).color = u;
+                var color = ((UnityEngine.SpriteRenderer)faces[face].mascaraObjects[mascaraIndex].GetComponent(typeof(UnityEngine.SpriteRenderer))).color;
+                color.a = faces[face].mascaraOpacities[mascaraIndex];
+                ((UnityEngine.SpriteRenderer)faces[face].mascaraObjects[mascaraIndex].GetComponent(typeof(UnityEngine.SpriteRenderer))).color = color;
                 mascaraIndex++;
             }
 
@@ -213,10 +205,9 @@ public class AF : UnityEngine.MonoBehaviour
             while (lipstickIndex < faces[face].lipstickOpacities.Length)
             {
                 if (UnityEngine.Vector2.Distance(faces[face].lipstickObjects[lipstickIndex].transform.position, lipstick.transform.position) < colorDistance) faces[face].lipstickOpacities[lipstickIndex] = UnityEngine.Mathf.MoveTowards(faces[face].lipstickOpacities[lipstickIndex], 1, UnityEngine.Time.deltaTime * speedOfChange);
-                var tempA9 = faces[face].lipstickOpacities[lipstickIndex];
-                var ev = ((UnityEngine.SpriteRenderer)faces[face].lipstickObjects[lipstickIndex].GetComponent(typeof(UnityEngine.SpriteRenderer))).color;
-                ev.a = tempA9;
-                ((UnityEngine.SpriteRenderer)faces[face].lipstickObjects[lipstickIndex].GetComponent(typeof(UnityEngine.SpriteRenderer))).color = ev;
+                var color = ((UnityEngine.SpriteRenderer)faces[face].lipstickObjects[lipstickIndex].GetComponent(typeof(UnityEngine.SpriteRenderer))).color;
+                color.a = faces[face].lipstickOpacities[lipstickIndex];
+                ((UnityEngine.SpriteRenderer)faces[face].lipstickObjects[lipstickIndex].GetComponent(typeof(UnityEngine.SpriteRenderer))).color = color;
                 lipstickIndex++;
             }
 
@@ -226,7 +217,7 @@ public class AF : UnityEngine.MonoBehaviour
 
     public virtual System.Collections.IEnumerator GamePlay()
     {
-        var passed = (endTime - startTime) / 4;
+        var faceInterval = (endTime - startTime) / 4;
         while (ShowManager.currentMusicLocation < startTime)
         {
             yield return null;
@@ -235,7 +226,7 @@ public class AF : UnityEngine.MonoBehaviour
         var index = 0;
         while (index < faces.Length)
         {
-            while (ShowManager.currentMusicLocation < startTime + passed * index)
+            while (ShowManager.currentMusicLocation < startTime + faceInterval * index)
             {
                 yield return null;
             }
@@ -292,10 +283,9 @@ public class AF : UnityEngine.MonoBehaviour
     {
         while (UnityEngine.Mathf.Abs(faces[which].face.transform.position.y - -2.5f) > 0.2f)
         {
-            var tempA = UnityEngine.Mathf.MoveTowards(faces[which].face.transform.position.y, -2.5f, UnityEngine.Time.deltaTime * 25);
-            var i = faces[which].face.transform.position;
-            i.y = tempA;
-            faces[which].face.transform.position = i;
+            var position = faces[which].face.transform.position;
+            position.y = UnityEngine.Mathf.MoveTowards(faces[which].face.transform.position.y, -2.5f, UnityEngine.Time.deltaTime * 25);
+            faces[which].face.transform.position = position;
             yield return null;
         }
     }
@@ -304,10 +294,9 @@ public class AF : UnityEngine.MonoBehaviour
     {
         while (UnityEngine.Mathf.Abs(faces[which].face.transform.position.y - -24.5f) > 0.2f)
         {
-            var tempA = UnityEngine.Mathf.MoveTowards(faces[which].face.transform.position.y, -24.5f, UnityEngine.Time.deltaTime * 25);
-            var l = faces[which].face.transform.position;
-            l.y = tempA;
-            faces[which].face.transform.position = l;
+            var position = faces[which].face.transform.position;
+            position.y = UnityEngine.Mathf.MoveTowards(faces[which].face.transform.position.y, -24.5f, UnityEngine.Time.deltaTime * 25);
+            faces[which].face.transform.position = position;
             yield return null;
         }
     }

@@ -52,86 +52,74 @@ public class ArcadeSign : MonoBehaviour
 	{
 		if (on[0])
 		{
-			float a = Mathf.MoveTowards(letter0A.color.a, brightness[0], speed * Time.deltaTime);
 			Color color = letter0A.color;
-			color.a = a;
+			color.a = Mathf.MoveTowards(letter0A.color.a, brightness[0], speed * Time.deltaTime);
 			letter0A.color = color;
 		}
 		else
 		{
-			float a3 = Mathf.MoveTowards(letter0A.color.a, 0f, speed * Time.deltaTime);
 			Color color3 = letter0A.color;
-			color3.a = a3;
+			color3.a = Mathf.MoveTowards(letter0A.color.a, 0f, speed * Time.deltaTime);
 			letter0A.color = color3;
 		}
 		if (on[1])
 		{
-			float a5 = Mathf.MoveTowards(letter1R.color.a, brightness[1], speed * Time.deltaTime);
 			Color color5 = letter1R.color;
-			color5.a = a5;
+			color5.a = Mathf.MoveTowards(letter1R.color.a, brightness[1], speed * Time.deltaTime);
 			letter1R.color = color5;
 		}
 		else
 		{
-			float a7 = Mathf.MoveTowards(letter1R.color.a, 0f, speed * Time.deltaTime);
 			Color color7 = letter1R.color;
-			color7.a = a7;
+			color7.a = Mathf.MoveTowards(letter1R.color.a, 0f, speed * Time.deltaTime);
 			letter1R.color = color7;
 		}
 		if (on[2])
 		{
-			float a9 = Mathf.MoveTowards(letter2C.color.a, brightness[2], speed * Time.deltaTime);
 			Color color9 = letter2C.color;
-			color9.a = a9;
+			color9.a = Mathf.MoveTowards(letter2C.color.a, brightness[2], speed * Time.deltaTime);
 			letter2C.color = color9;
 		}
 		else
 		{
-			float a11 = Mathf.MoveTowards(letter2C.color.a, 0f, speed * Time.deltaTime);
 			Color color11 = letter2C.color;
-			color11.a = a11;
+			color11.a = Mathf.MoveTowards(letter2C.color.a, 0f, speed * Time.deltaTime);
 			letter2C.color = color11;
 		}
 		if (on[3])
 		{
-			float a13 = Mathf.MoveTowards(letter3A.color.a, brightness[3], speed * Time.deltaTime);
 			Color color13 = letter3A.color;
-			color13.a = a13;
+			color13.a = Mathf.MoveTowards(letter3A.color.a, brightness[3], speed * Time.deltaTime);
 			letter3A.color = color13;
 		}
 		else
 		{
-			float a15 = Mathf.MoveTowards(letter3A.color.a, 0f, speed * Time.deltaTime);
 			Color color15 = letter3A.color;
-			color15.a = a15;
+			color15.a = Mathf.MoveTowards(letter3A.color.a, 0f, speed * Time.deltaTime);
 			letter3A.color = color15;
 		}
 		if (on[4])
 		{
-			float a17 = Mathf.MoveTowards(letter4D.color.a, brightness[4], speed * Time.deltaTime);
 			Color color17 = letter4D.color;
-			color17.a = a17;
+			color17.a = Mathf.MoveTowards(letter4D.color.a, brightness[4], speed * Time.deltaTime);
 			letter4D.color = color17;
 		}
 		else
 		{
-			float a19 = Mathf.MoveTowards(letter4D.color.a, 0f, speed * Time.deltaTime);
 			Color color19 = letter4D.color;
-			color19.a = a19;
+			color19.a = Mathf.MoveTowards(letter4D.color.a, 0f, speed * Time.deltaTime);
 			letter4D.color = color19;
 		}
 		if (on[5])
 		{
-			float a21 = Mathf.MoveTowards(letter5E.color.a, brightness[5], speed * Time.deltaTime);
 			Color color21 = letter5E.color;
-			color21.a = a21;
+			color21.a = Mathf.MoveTowards(letter5E.color.a, brightness[5], speed * Time.deltaTime);
 			letter5E.color = color21;
 		}
 		else
 		{
-			float a23 = Mathf.MoveTowards(letter5E.color.a, 0f, speed * Time.deltaTime);
 			Color color23 = letter5E.color;
-			color23.a = a23;
+			color23.a = Mathf.MoveTowards(letter5E.color.a, 0f, speed * Time.deltaTime);
 			letter5E.color = color23;
 		}
 	}

@@ -64,46 +64,38 @@ public class MoveIcons : MonoBehaviour
 	{
 		if (worldMapObject.position.x > leftLimit || PlayerPrefs.GetInt("PackingPeanutFactoryFirstOpeningPlayed") == 0 || WorldMapManager.currentState != MapStatus.Clear)
 		{
-			float a = Mathf.MoveTowards(((SpriteRenderer)leftNotifierHorizontal.GetComponent(typeof(SpriteRenderer))).color.a, 0f, Time.deltaTime);
 			Color color = ((SpriteRenderer)leftNotifierHorizontal.GetComponent(typeof(SpriteRenderer))).color;
-			color.a = a;
+			color.a = Mathf.MoveTowards(((SpriteRenderer)leftNotifierHorizontal.GetComponent(typeof(SpriteRenderer))).color.a, 0f, Time.deltaTime);
 			((SpriteRenderer)leftNotifierHorizontal.GetComponent(typeof(SpriteRenderer))).color = color;
-			float a3 = Mathf.MoveTowards(((SpriteRenderer)leftNotifierVertical.GetComponent(typeof(SpriteRenderer))).color.a, 0f, Time.deltaTime);
 			Color color3 = ((SpriteRenderer)leftNotifierVertical.GetComponent(typeof(SpriteRenderer))).color;
-			color3.a = a3;
+			color3.a = Mathf.MoveTowards(((SpriteRenderer)leftNotifierVertical.GetComponent(typeof(SpriteRenderer))).color.a, 0f, Time.deltaTime);
 			((SpriteRenderer)leftNotifierVertical.GetComponent(typeof(SpriteRenderer))).color = color3;
 		}
 		else
 		{
-			float a5 = Mathf.Abs(Mathf.Sin(Time.time) / 1.5f) + 0.1f;
 			Color color5 = ((SpriteRenderer)leftNotifierHorizontal.GetComponent(typeof(SpriteRenderer))).color;
-			color5.a = a5;
+			color5.a = Mathf.Abs(Mathf.Sin(Time.time) / 1.5f) + 0.1f;
 			((SpriteRenderer)leftNotifierHorizontal.GetComponent(typeof(SpriteRenderer))).color = color5;
-			float a7 = Mathf.Abs(Mathf.Sin(Time.time) / 1.5f) + 0.1f;
 			Color color7 = ((SpriteRenderer)leftNotifierVertical.GetComponent(typeof(SpriteRenderer))).color;
-			color7.a = a7;
+			color7.a = Mathf.Abs(Mathf.Sin(Time.time) / 1.5f) + 0.1f;
 			((SpriteRenderer)leftNotifierVertical.GetComponent(typeof(SpriteRenderer))).color = color7;
 		}
 		if (worldMapObject.position.x < rightLimit || PlayerPrefs.GetInt("PackingPeanutFactoryFirstOpeningPlayed") == 0 || WorldMapManager.currentState != MapStatus.Clear)
 		{
-			float a9 = Mathf.MoveTowards(((SpriteRenderer)rightNotifierHorizontal.GetComponent(typeof(SpriteRenderer))).color.a, 0f, Time.deltaTime);
 			Color color9 = ((SpriteRenderer)rightNotifierHorizontal.GetComponent(typeof(SpriteRenderer))).color;
-			color9.a = a9;
+			color9.a = Mathf.MoveTowards(((SpriteRenderer)rightNotifierHorizontal.GetComponent(typeof(SpriteRenderer))).color.a, 0f, Time.deltaTime);
 			((SpriteRenderer)rightNotifierHorizontal.GetComponent(typeof(SpriteRenderer))).color = color9;
-			float a11 = Mathf.MoveTowards(((SpriteRenderer)rightNotifierVertical.GetComponent(typeof(SpriteRenderer))).color.a, 0f, Time.deltaTime);
 			Color color11 = ((SpriteRenderer)rightNotifierVertical.GetComponent(typeof(SpriteRenderer))).color;
-			color11.a = a11;
+			color11.a = Mathf.MoveTowards(((SpriteRenderer)rightNotifierVertical.GetComponent(typeof(SpriteRenderer))).color.a, 0f, Time.deltaTime);
 			((SpriteRenderer)rightNotifierVertical.GetComponent(typeof(SpriteRenderer))).color = color11;
 		}
 		else
 		{
-			float a13 = Mathf.Abs(Mathf.Sin(Time.time) / 1.5f) + 0.1f;
 			Color color13 = ((SpriteRenderer)rightNotifierHorizontal.GetComponent(typeof(SpriteRenderer))).color;
-			color13.a = a13;
+			color13.a = Mathf.Abs(Mathf.Sin(Time.time) / 1.5f) + 0.1f;
 			((SpriteRenderer)rightNotifierHorizontal.GetComponent(typeof(SpriteRenderer))).color = color13;
-			float a15 = Mathf.Abs(Mathf.Sin(Time.time) / 1.5f) + 0.1f;
 			Color color15 = ((SpriteRenderer)rightNotifierVertical.GetComponent(typeof(SpriteRenderer))).color;
-			color15.a = a15;
+			color15.a = Mathf.Abs(Mathf.Sin(Time.time) / 1.5f) + 0.1f;
 			((SpriteRenderer)rightNotifierVertical.GetComponent(typeof(SpriteRenderer))).color = color15;
 		}
 	}

@@ -50,16 +50,14 @@ public class FI : UnityEngine.MonoBehaviour
         {
             if (0 <= pressable)
             {
-                var tempA = UnityEngine.Mathf.MoveTowards(lights[i].color.a, 1, UnityEngine.Time.deltaTime * 22);
                 var color = lights[i].color;
-                color.a = tempA;
+                color.a = UnityEngine.Mathf.MoveTowards(lights[i].color.a, 1, UnityEngine.Time.deltaTime * 22);
                 lights[i].color = color;
             }
             else
             {
-                var tempA2 = UnityEngine.Mathf.MoveTowards(lights[i].color.a, 0, UnityEngine.Time.deltaTime * 22);
                 var color = lights[i].color;
-                color.a = tempA2;
+                color.a = UnityEngine.Mathf.MoveTowards(lights[i].color.a, 0, UnityEngine.Time.deltaTime * 22);
                 lights[i].color = color;
             }
 

@@ -102,9 +102,8 @@ public class StewCook : MonoBehaviour
 			Vector3 newPosition = requiredGood[i].transform.position;
 			newPosition.y = -7.3f;
 			requiredGood[i].transform.position = newPosition;
-			float newX = -3.7f + i * 1.48f;
 			Vector3 newPosition2 = requiredGood[i].transform.position;
-			newPosition2.x = newX;
+			newPosition2.x = -3.7f + i * 1.48f;
 			requiredGood[i].transform.position = newPosition2;
 			Vector3 newPosition3 = requiredGood[i].transform.position;
 			newPosition3.z = 3;
@@ -229,9 +228,8 @@ public class StewCook : MonoBehaviour
 				else
 				{
 					spinningFoods[i].transform.position = spinningFoodsPosition[i];
-					float newAlpha = Mathf.Abs(spinningFoods[i].transform.position.y - 8);
 					Color color  = ((SpriteRenderer)spinningFoods[i].GetComponent(typeof(SpriteRenderer))).color;
-					color.a = newAlpha;
+					color.a = Mathf.Abs(spinningFoods[i].transform.position.y - 8);
 					((SpriteRenderer)spinningFoods[i].GetComponent(typeof(SpriteRenderer))).color = color;
 				}
 			}

@@ -216,13 +216,11 @@ public class CrystalGaze : MonoBehaviour
 				highlights[k].transform.position = highlightPositions[k];
 				if (!touched[k])
 				{
-					float x = crystalPositions[k].x + Mathf.Sin(Time.deltaTime + delays[k]) * 0.5f;
 					Vector3 position = crystals[k].transform.position;
-					position.x = x;
+					position.x = crystalPositions[k].x + Mathf.Sin(Time.deltaTime + delays[k]) * 0.5f;
 					crystals[k].transform.position = position;
-					float y = crystalPositions[k].y + Mathf.Sin(Time.deltaTime + delays[k]) * 0.25f;
 					Vector3 position2 = crystals[k].transform.position;
-					position2.y = y;
+					position2.y = crystalPositions[k].y + Mathf.Sin(Time.deltaTime + delays[k]) * 0.25f;
 					crystals[k].transform.position = position2;
 				}
 				if (!(Vector3.Distance(crystals[k].transform.position, highlights[k].transform.position) >= distanceAllowed) && !success[k])
@@ -234,20 +232,17 @@ public class CrystalGaze : MonoBehaviour
 			if (success[k])
 			{
 				crystals[k].transform.position = Vector3.MoveTowards(crystals[k].transform.position, highlights[k].transform.position, Time.deltaTime);
-				float highlightAlpha = Mathf.MoveTowards(((SpriteRenderer)highlights[k].GetComponent(typeof(SpriteRenderer))).color.a, 0, Time.deltaTime);
 				Color highlightColor = ((SpriteRenderer)highlights[k].GetComponent(typeof(SpriteRenderer))).color;
-				highlightColor.a = highlightAlpha;
+				highlightColor.a = Mathf.MoveTowards(((SpriteRenderer)highlights[k].GetComponent(typeof(SpriteRenderer))).color.a, 0, Time.deltaTime);
 				((SpriteRenderer)highlights[k].GetComponent(typeof(SpriteRenderer))).color = highlightColor;
-				float crystalAlpha = Mathf.MoveTowards(((SpriteRenderer)crystals[k].GetComponent(typeof(SpriteRenderer))).color.a, 0, Time.deltaTime);
 				Color crystalColor = ((SpriteRenderer)crystals[k].GetComponent(typeof(SpriteRenderer))).color;
-				crystalColor.a = crystalAlpha;
+				crystalColor.a = Mathf.MoveTowards(((SpriteRenderer)crystals[k].GetComponent(typeof(SpriteRenderer))).color.a, 0, Time.deltaTime);
 				((SpriteRenderer)crystals[k].GetComponent(typeof(SpriteRenderer))).color = crystalColor;
 			}
 			else
 			{
-				float num3 = 0.6f + Mathf.Sin(Time.time) / 3;
 				Color pulseColor = ((SpriteRenderer)highlights[k].GetComponent(typeof(SpriteRenderer))).color;
-				pulseColor.a = num3;
+				pulseColor.a = 0.6f + Mathf.Sin(Time.time) / 3;
 				((SpriteRenderer)highlights[k].GetComponent(typeof(SpriteRenderer))).color = pulseColor;
 			}
 		}
@@ -262,17 +257,15 @@ public class CrystalGaze : MonoBehaviour
 		currentNumber++;
 		while (((SpriteRenderer)glows[number].GetComponent(typeof(SpriteRenderer))).color.a != 1)
 		{
-			float num = Mathf.MoveTowards(((SpriteRenderer)glows[number].GetComponent(typeof(SpriteRenderer))).color.a, 1, Time.deltaTime * 1.3f);
 			Color color = ((SpriteRenderer)glows[number].GetComponent(typeof(SpriteRenderer))).color;
-			color.a = num;
+			color.a = Mathf.MoveTowards(((SpriteRenderer)glows[number].GetComponent(typeof(SpriteRenderer))).color.a, 1, Time.deltaTime * 1.3f);
 			((SpriteRenderer)glows[number].GetComponent(typeof(SpriteRenderer))).color = color;
 			yield return null;
 		}
 		while (((SpriteRenderer)glows[number].GetComponent(typeof(SpriteRenderer))).color.a != 0)
 		{
-			float num2 = Mathf.MoveTowards(((SpriteRenderer)glows[number].GetComponent(typeof(SpriteRenderer))).color.a, 0, Time.deltaTime * 1.3f);
 			Color color2 = ((SpriteRenderer)glows[number].GetComponent(typeof(SpriteRenderer))).color;
-			color2.a = num2;
+			color2.a = Mathf.MoveTowards(((SpriteRenderer)glows[number].GetComponent(typeof(SpriteRenderer))).color.a, 0, Time.deltaTime * 1.3f);
 			((SpriteRenderer)glows[number].GetComponent(typeof(SpriteRenderer))).color = color2;
 			yield return null;
 		}

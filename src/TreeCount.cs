@@ -140,9 +140,8 @@ public class TreeCount : MonoBehaviour {
 	
 	public void Update () {
 		if(failBackMove){
-			float failBackMovePos = Mathf.MoveTowards(failBack.transform.position.y, 0, Time.deltaTime * 10);
 			Vector3 failBackPosition = failBack.transform.position;
-			failBackPosition.y = failBackMovePos;
+			failBackPosition.y = Mathf.MoveTowards(failBack.transform.position.y, 0, Time.deltaTime * 10);
 			failBack.transform.position = failBackPosition;
 		}
 	
@@ -162,27 +161,23 @@ public class TreeCount : MonoBehaviour {
 				if (i <= currentTree){
 					if (trees[i].transform.position.y > moveHeight){
 						if (trees[i].transform.position.y < goalHeight){
-							float yPos = Mathf.MoveTowards(trees[i].transform.position.y, goalHeight + 0.1f, Time.deltaTime * 9);
 							Vector3 treePosition = trees[i].transform.position;
-							treePosition.y = yPos;
+							treePosition.y = Mathf.MoveTowards(trees[i].transform.position.y, goalHeight + 0.1f, Time.deltaTime * 9);
 							trees[i].transform.position = treePosition;
 							
 							if (Mathf.Abs(trees[i].transform.position.x - goal2) < 2.5f){
-								float xPos = Mathf.MoveTowards(trees[i].transform.position.x, goal2, Time.deltaTime * 9);
 								Vector3 treePos = trees[i].transform.position;
-								treePos.x = xPos;
+								treePos.x = Mathf.MoveTowards(trees[i].transform.position.x, goal2, Time.deltaTime * 9);
 								trees[i].transform.position = treePos;
 							}
 							else if (Mathf.Abs(trees[i].transform.position.x - goal3) < 2.5f){
-								float xPos = Mathf.MoveTowards(trees[i].transform.position.x, goal3, Time.deltaTime * 9);
 								Vector3 treePos = trees[i].transform.position;
-								treePos.x = xPos;
+								treePos.x = Mathf.MoveTowards(trees[i].transform.position.x, goal3, Time.deltaTime * 9);
 								trees[i].transform.position = treePos;
 							}
 							else if (Mathf.Abs(trees[i].transform.position.x - goal4) < 2.5f){
-								float xPos = Mathf.MoveTowards(trees[i].transform.position.x, goal4, Time.deltaTime * 9);
 								Vector3 treePos = trees[i].transform.position;
-								treePos.x = xPos;
+								treePos.x = Mathf.MoveTowards(trees[i].transform.position.x, goal4, Time.deltaTime * 9);
 								trees[i].transform.position = treePos;
 							}
 						}
@@ -191,14 +186,12 @@ public class TreeCount : MonoBehaviour {
 				
 				if (i < currentTree){
 					if (treeDone[i] == false || trees[i].transform.position.x != treeGoal[i]){
-						float yPos4 = Mathf.MoveTowards(trees[i].transform.position.y, goalHeight, Time.deltaTime*2);
 						Vector3 treePos4 = trees[i].transform.position;
-						treePos4.y = yPos4;
+						treePos4.y = Mathf.MoveTowards(trees[i].transform.position.y, goalHeight, Time.deltaTime*2);
 						trees[i].transform.position = treePos4;
 						
-						float xPos4 = Mathf.MoveTowards(trees[i].transform.position.x, treeGoal[i], Time.deltaTime*6);
 						Vector3 treePos5 = trees[i].transform.position;
-						treePos5.x = xPos4;
+						treePos5.x = Mathf.MoveTowards(trees[i].transform.position.x, treeGoal[i], Time.deltaTime*6);
 						trees[i].transform.position = treePos5;
 		
 						if (trees[i].transform.position.x == treeGoal[i]){
@@ -214,15 +207,13 @@ public class TreeCount : MonoBehaviour {
 					}
 					else if (i < currentTree){
 						if (treeRingValues[i] == treeRingSubmitted[i]){
-							float yPos3 = Mathf.MoveTowards(trees[i].transform.position.y, 3, Time.deltaTime*6);
 							Vector3 treePos3 = trees[i].transform.position;
-							treePos3.y = yPos3;
+							treePos3.y = Mathf.MoveTowards(trees[i].transform.position.y, 3, Time.deltaTime*6);
 							trees[i].transform.position = treePos3;
 						}
 						else {
-							float yPos2 = Mathf.MoveTowards(trees[i].transform.position.y, 1.12f, Time.deltaTime*6);
 							Vector3 treePos2 = trees[i].transform.position;
-							treePos2.y = yPos2;
+							treePos2.y = Mathf.MoveTowards(trees[i].transform.position.y, 1.12f, Time.deltaTime*6);
 							trees[i].transform.position = treePos2;
 						}
 					}

@@ -104,13 +104,11 @@ public class DollarStoreManager : MonoBehaviour
 			dollarMusic.volume = Mathf.MoveTowards (dollarMusic.volume, 1, Time.deltaTime * 2);
 			cheatMusic.volume = Mathf.MoveTowards (cheatMusic.volume, 0, Time.deltaTime * 2);
 			mainScreen.transform.localPosition = Vector3.MoveTowards (mainScreen.transform.localPosition, Vector3.zero, Time.deltaTime * 4);
-			float y = Mathf.MoveTowards (cheatScreenButtons.transform.position.y, 10, Time.deltaTime * 25);
 			Vector3 tempPosition = cheatScreenButtons.transform.position;
-			tempPosition.y = y;
+			tempPosition.y = Mathf.MoveTowards (cheatScreenButtons.transform.position.y, 10, Time.deltaTime * 25);
 			cheatScreenButtons.transform.position = tempPosition;
-			float x = Mathf.MoveTowards (cheatScreenButtons.transform.position.x, 10, Time.deltaTime * 25);
 			tempPosition = cheatScreenButtons.transform.position;
-			tempPosition.x = x;
+			tempPosition.x = Mathf.MoveTowards (cheatScreenButtons.transform.position.x, 10, Time.deltaTime * 25);
 			cheatScreenButtons.transform.position = tempPosition;
 			float tempAlpha = Mathf.MoveTowards (blackout.color.a, 0, Time.deltaTime);
 			Color tempColor = blackout.color;
@@ -123,31 +121,26 @@ public class DollarStoreManager : MonoBehaviour
 			break;
 		case DollarStoreStatus.Leaving:
 			mainScreen.transform.localPosition = Vector3.MoveTowards (mainScreen.transform.localPosition, Vector3.zero, Time.deltaTime * 4);
-			float tempY = Mathf.MoveTowards (cheatScreenButtons.transform.position.y, 10, Time.deltaTime * 25);
 			Vector3 tempPos = cheatScreenButtons.transform.position;
-			tempPos.y = tempY;
+			tempPos.y = Mathf.MoveTowards (cheatScreenButtons.transform.position.y, 10, Time.deltaTime * 25);
 			cheatScreenButtons.transform.position = tempPos;
-			float tempX = Mathf.MoveTowards (cheatScreenButtons.transform.position.x, 10, Time.deltaTime * 25);
 			tempPos = cheatScreenButtons.transform.position;
-			tempPos.x = tempX;
+			tempPos.x = Mathf.MoveTowards (cheatScreenButtons.transform.position.x, 10, Time.deltaTime * 25);
 			cheatScreenButtons.transform.position = tempPos;
 			break;
 		case DollarStoreStatus.Active:
 			dollarMusic.volume = 0;
 			cheatMusic.volume = 0;
 			mainScreen.transform.localPosition = Vector3.MoveTowards (mainScreen.transform.localPosition, Vector3.zero, Time.deltaTime * 4);
-			float tempIY = Mathf.MoveTowards (cheatScreenButtons.transform.position.y, 10, Time.deltaTime * 25);
 			Vector3 tempIPos = cheatScreenButtons.transform.position;
-			tempIPos.y = tempIY;
+			tempIPos.y = Mathf.MoveTowards (cheatScreenButtons.transform.position.y, 10, Time.deltaTime * 25);
 			cheatScreenButtons.transform.position = tempIPos;
-			float tempIX = Mathf.MoveTowards (cheatScreenButtons.transform.position.x, 10, Time.deltaTime * 25);
 			tempIPos = cheatScreenButtons.transform.position;
-			tempIPos.x = tempIX;
+			tempIPos.x = Mathf.MoveTowards (cheatScreenButtons.transform.position.x, 10, Time.deltaTime * 25);
 			cheatScreenButtons.transform.position = tempIPos;
 			if (curtain) {
-				float tempIAlpha = Mathf.MoveTowards (blackout.color.a, 0.75f, Time.deltaTime);
 				Color tempIColor = blackout.color;
-				tempIColor.a = tempIAlpha;
+				tempIColor.a = Mathf.MoveTowards (blackout.color.a, 0.75f, Time.deltaTime);
 				blackout.color = tempIColor;
 				tempAlpha = Mathf.MoveTowards (border.color.a, 1, Time.deltaTime * 8);
 				tempColor = border.color;
@@ -264,9 +257,8 @@ public class DollarStoreManager : MonoBehaviour
 		Color color = bottom.color;
 		color.a = 0;
 		bottom.color = color;
-		float tempY = characterTop;
 		Vector3 tempPos = character.transform.position;
-		tempPos.y = tempY;
+		tempPos.y = characterTop;
 		character.transform.position = tempPos;
 		for (int i = 0; i < holeSprites.Length; i++) {
 			hole.sprite = holeSprites[i];
@@ -276,9 +268,8 @@ public class DollarStoreManager : MonoBehaviour
 		color.a = 1;
 		bottom.color = color;
 		while (Mathf.Abs(character.transform.position.y - characterBottom) > 0.05f) {
-			float tempNY = Mathf.MoveTowards (character.transform.position.y, characterBottom, Time.deltaTime * 20);
 			tempPos = character.transform.position;
-			tempPos.y = tempNY;
+			tempPos.y = Mathf.MoveTowards (character.transform.position.y, characterBottom, Time.deltaTime * 20);
 			character.transform.position = tempPos;
 			yield return null;
 		}
@@ -309,9 +300,8 @@ public class DollarStoreManager : MonoBehaviour
 		color = characterMouth.color;
 		color.a = 0;
 		characterMouth.color = color;
-		float tempStartY = characterBottom;
 		Vector3 tempStartPos = character.transform.position;
-		tempStartPos.y = tempStartY;
+		tempStartPos.y = characterBottom;
 		character.transform.position = tempStartPos;
 		for (int i = 0; i < holeSprites.Length; i++) {
 			hole.sprite = holeSprites [i];
@@ -328,9 +318,8 @@ public class DollarStoreManager : MonoBehaviour
 		color.a = 1;
 		characterMouth.color = color;
 			while (Mathf.Abs(character.transform.position.y - characterTop) > 0.05f) {
-				float tempY = Mathf.MoveTowards (character.transform.position.y, characterTop, Time.deltaTime * 20);
 				Vector3 tempPos = character.transform.position;
-				tempPos.y = tempY;
+				tempPos.y = Mathf.MoveTowards (character.transform.position.y, characterTop, Time.deltaTime * 20);
 				character.transform.position = tempPos;
 				yield return null;
 			}
@@ -525,9 +514,8 @@ public class DollarStoreManager : MonoBehaviour
 		tempColor.a = 1;
 		cheatFlash.color = tempColor;
 		while (cheatFlash.color.a != 0) {
-			float tempB = Mathf.MoveTowards (cheatFlash.color.a, 0, Time.deltaTime * 2);
 			Color tempCol = cheatFlash.color;
-			tempCol.a = tempB;
+			tempCol.a = Mathf.MoveTowards (cheatFlash.color.a, 0, Time.deltaTime * 2);
 			cheatFlash.color = tempCol;
 			yield return null;
 		}

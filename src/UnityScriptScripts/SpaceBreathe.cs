@@ -186,9 +186,8 @@ public class SpaceBreathe : MonoBehaviour
 		}
 		if(asteroids.Length>0)
 		{
-			var _hx3 = asteroids[0].transform.position.y+Time.deltaTime*spacemanSpeed*2;
 			var _hx2 = asteroids[0].transform.position;
-			_hx2.y=_hx3;
+			_hx2.y=asteroids[0].transform.position.y+Time.deltaTime*spacemanSpeed*2;
 			asteroids[0].transform.position=_hx2;
 			if(asteroids[0].transform.position.y>limit)
 			{
@@ -205,13 +204,11 @@ public class SpaceBreathe : MonoBehaviour
 		currentSpaceman++;
 		while(spaceman[currentSpaceman-1].transform.position.x<8 && !finished)
 		{
-			var _hx3 = Mathf.Cos(spaceman[currentSpaceman-1].transform.position.x/4);
 			var _hx2 = spaceman[currentSpaceman-1].transform.position;
-			_hx2.y=_hx3;
+			_hx2.y=Mathf.Cos(spaceman[currentSpaceman-1].transform.position.x/4);
 			spaceman[currentSpaceman-1].transform.position=_hx2;
-			var _hx1 = Mathf.MoveTowards(spaceman[currentSpaceman-1].transform.position.x,8.1f,Time.deltaTime*spacemanSpeed*2);
 			var _hx0 = spaceman[currentSpaceman-1].transform.position;
-			_hx0.x=_hx1;
+			_hx0.x=Mathf.MoveTowards(spaceman[currentSpaceman-1].transform.position.x,8.1f,Time.deltaTime*spacemanSpeed*2);
 			spaceman[currentSpaceman-1].transform.position=_hx0;
 			yield return null;
 		}
@@ -227,13 +224,11 @@ public class SpaceBreathe : MonoBehaviour
 		particleThing[currentSpaceman].emissionRate = 300;
 		while(spaceman[currentSpaceman].transform.position.x<-2 && !finished)
 		{
-			var _hx1 = Mathf.Cos(spaceman[currentSpaceman].transform.position.x/6);
 			var _hx0 = spaceman[currentSpaceman].transform.position;
-			_hx0.y=_hx1;
+			_hx0.y=Mathf.Cos(spaceman[currentSpaceman].transform.position.x/6);
 			spaceman[currentSpaceman].transform.position=_hx0;
-			var _hx3 = Mathf.MoveTowards(spaceman[currentSpaceman].transform.position.x,-2.1f,Time.deltaTime*spacemanSpeed*2);
 			var _hx2 = spaceman[currentSpaceman].transform.position;
-			_hx2.x=_hx3;
+			_hx2.x=Mathf.MoveTowards(spaceman[currentSpaceman].transform.position.x,-2.1f,Time.deltaTime*spacemanSpeed*2);
 			spaceman[currentSpaceman].transform.position=_hx2;
 			yield return null;
 		}
@@ -242,9 +237,8 @@ public class SpaceBreathe : MonoBehaviour
 		StartCoroutine(Finish(false,0.8f));
 		while(true)
 		{
-			var _hx5 = spaceman[currentSpaceman].transform.position.y-Time.deltaTime*spacemanSpeed*2.6f;
 			var _hx4 = spaceman[currentSpaceman].transform.position;
-			_hx4.y=_hx5;
+			_hx4.y=spaceman[currentSpaceman].transform.position.y-Time.deltaTime*spacemanSpeed*2.6f;
 			spaceman[currentSpaceman].transform.position=_hx4;
 			yield return null;
 		}
@@ -255,21 +249,17 @@ public class SpaceBreathe : MonoBehaviour
 		StartCoroutine(Finish(false,1));
 		while(true)
 		{
-			var _hx1 = Mathf.Abs(Mathf.Sin(Time.time*6));
 			var _hx0 = light1.color;
-			_hx0.a=_hx1;
+			_hx0.a=Mathf.Abs(Mathf.Sin(Time.time*6));
 			light1.color=_hx0;
-			var _hx3 = Mathf.Abs(Mathf.Sin(Time.time*6));
 			var _hx2 = light2.color;
-			_hx2.a=_hx3;
+			_hx2.a=Mathf.Abs(Mathf.Sin(Time.time*6));
 			light2.color=_hx2;
-			var _hx5 = spaceman[currentSpaceman-1].transform.position.y+Time.deltaTime*spacemanSpeed*3;
 			var _hx4 = spaceman[currentSpaceman-1].transform.position;
-			_hx4.y=_hx5;
+			_hx4.y=spaceman[currentSpaceman-1].transform.position.y+Time.deltaTime*spacemanSpeed*3;
 			spaceman[currentSpaceman-1].transform.position=_hx4;
-			var _hx7 = spaceman[currentSpaceman-1].transform.position.x+Time.deltaTime;
 			var _hx6 = spaceman[currentSpaceman-1].transform.position;
-			_hx6.x=_hx7;
+			_hx6.x=spaceman[currentSpaceman-1].transform.position.x+Time.deltaTime;
 			spaceman[currentSpaceman-1].transform.position=_hx6;
 			yield return null;
 		}

@@ -91,9 +91,8 @@ public class np : MonoBehaviour {
 	    
 		if (failBackMove)
 		{
-			var newY = Mathf.MoveTowards(failBack.transform.position.y, 0f, Time.deltaTime * 10f);
 			var failBackPosition = failBack.transform.position;
-			failBackPosition.y = newY;
+			failBackPosition.y = Mathf.MoveTowards(failBack.transform.position.y, 0f, Time.deltaTime * 10f);
 			failBack.transform.position = failBackPosition;
 		}
 		
@@ -127,17 +126,15 @@ public class np : MonoBehaviour {
 		{
 			if (Mathf.Abs(people[i].transform.position.x + (peopleSpeed[i] * Time.deltaTime)) > 9)
 			{
-				var position = people[i].transform.localScale.x * -1;
                 var scale = people[i].transform.localScale;
-                scale.x = position;
+                scale.x = people[i].transform.localScale.x * -1;
                 people[i].transform.localScale = scale;
                 
                 peopleSpeed[i] *= -1;
 			} else
 			{
-				var x = people[i].transform.position.x + (peopleSpeed[i] * Time.deltaTime);
                 var personPosition = people[i].transform.position;
-                personPosition.x = x;
+                personPosition.x = people[i].transform.position.x + (peopleSpeed[i] * Time.deltaTime);
                 people[i].transform.position = personPosition;
 			}		
 			i++;

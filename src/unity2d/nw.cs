@@ -89,9 +89,8 @@ public class nw : MonoBehaviour {
 					}
 				}
 				if (!objectsOnScreenTarget[index]) {
-					var newY = objectsOnScreen[index].transform.position.y - (Time.deltaTime * (5 + (speed * 5)));
                     var objectPosition = objectsOnScreen[index].transform.position;
-                    objectPosition.y = newY;
+                    objectPosition.y = objectsOnScreen[index].transform.position.y - (Time.deltaTime * (5 + (speed * 5)));
                     objectsOnScreen[index].transform.position = objectPosition;
 				} else {
 					if (index<System.Linq.Enumerable.Count(objectsOnScreen)-10 && objectsOnScreen[index] != null) {
@@ -100,9 +99,8 @@ public class nw : MonoBehaviour {
 					objectsOnScreen[index].transform.position = Vector3.MoveTowards(objectsOnScreen[index].transform.position, new Vector3(crate.transform.position.x, crate.transform.position.y, objectsOnScreen[index].transform.position.z), Time.deltaTime * 10);
 				    if (((SpriteRenderer) objectsOnScreen[index].GetComponent(typeof(SpriteRenderer))).color.a != 0)
 				    {
-					    var alpha = 0;
                         var color = ((SpriteRenderer) objectsOnScreen[index].GetComponent(typeof(SpriteRenderer))).color;
-                        color.a = alpha;
+                        color.a = 0;
                         ((SpriteRenderer)objectsOnScreen[index].GetComponent(typeof(SpriteRenderer))).color = color;
 					    
 					    AudioManager.PlaySound(catchSound, 0.17f, Random.Range(0.5f, 0.7f));
@@ -135,9 +133,8 @@ public class nw : MonoBehaviour {
 			}
 		}
 		
-		var crateX = newPosition / 1;
         var cratePosition = crate.transform.position;
-        cratePosition.x = crateX;
+        cratePosition.x = newPosition / 1;
         crate.transform.position = cratePosition;
 	}
 	

@@ -141,9 +141,8 @@ public class BreakOut : MonoBehaviour
 				{
 					momentum[i].x = momentum[i].x * -1;
 				}
-				var newX = balls[i].transform.position.x + momentum[i].x * Time.deltaTime;
 				var ballPosition = balls[i].transform.position;
-				ballPosition.x = newX;
+				ballPosition.x = balls[i].transform.position.x + momentum[i].x * Time.deltaTime;
 				balls[i].transform.position = ballPosition;
 				if (!(balls[i].transform.position.y + momentum[i].y * Time.deltaTime < 9))
 				{
@@ -160,9 +159,8 @@ public class BreakOut : MonoBehaviour
 				{
 					if (!(Mathf.Abs(balls[i].transform.position.x - paddle.transform.position.x) >= paddleWidth / 2))
 					{
-						var bounceY = paddle.transform.position.y + paddleHeight / 1.9f;
 						var bouncePosition = balls[i].transform.position;
-						bouncePosition.y = bounceY;
+						bouncePosition.y = paddle.transform.position.y + paddleHeight / 1.9f;
 						balls[i].transform.position = bouncePosition;
 						momentum[i].y = momentum[i].y * -1;
 						momentum[i].x = momentum[i].x + (balls[i].transform.position.x - paddle.transform.position.x) * 5;
@@ -176,9 +174,8 @@ public class BreakOut : MonoBehaviour
 						}
 					}
 				}
-				var newY = balls[i].transform.position.y + momentum[i].y * Time.deltaTime;
 				var movedPosition = balls[i].transform.position;
-				movedPosition.y = newY;
+				movedPosition.y = balls[i].transform.position.y + momentum[i].y * Time.deltaTime;
 				balls[i].transform.position = movedPosition;
 				if (momentum[i].y == 0)
 				{
@@ -249,9 +246,8 @@ public class BreakOut : MonoBehaviour
 		{
 			if (!(Mathf.Abs(Finger.GetPosition(importantFinger).x - paddle.transform.position.x) >= paddleWidth))
 			{
-				var fingerX = Finger.GetPosition(importantFinger).x;
 				var paddlePosition = paddle.transform.position;
-				paddlePosition.x = fingerX;
+				paddlePosition.x = Finger.GetPosition(importantFinger).x;
 				paddle.transform.position = paddlePosition;
 				if (!(paddle.transform.position.x <= 8))
 				{

@@ -324,14 +324,12 @@ public class LightCombine : MonoBehaviour
             if (Vector3.Distance(allowableLenses[importantLens].transform.position, Finger.GetPosition(importantFinger)) < 10)
             {
                 lensesPlugged[importantLens] = false;
-                float MoveX2 = Finger.GetPosition(importantFinger).x - 1;
                 Vector3 TempPosition2 = allowableLenses[importantLens].transform.position;
-                TempPosition2.x = MoveX2;
+                TempPosition2.x = Finger.GetPosition(importantFinger).x - 1;
                 allowableLenses[importantLens].transform.position = TempPosition2;
 
-                float MoveY = Finger.GetPosition(importantFinger).y + 1;
                 Vector3 TempPosition3 = allowableLenses[importantLens].transform.position;
-                TempPosition3.y = MoveY;
+                TempPosition3.y = Finger.GetPosition(importantFinger).y + 1;
                 allowableLenses[importantLens].transform.position = TempPosition3;
             }
             else

@@ -60,24 +60,20 @@ public class MicroPay : MonoBehaviour
         TempColor1.a = 0;
         cover.color = TempColor1;
 
-        float MoveX1 = creditsDisplay.transform.position.x + 100;
         Vector3 TempPosition1 = creditsDisplay.transform.position;
-        TempPosition1.x = MoveX1;
+        TempPosition1.x = creditsDisplay.transform.position.x + 100;
         creditsDisplay.transform.position = TempPosition1;
 
-        float MoveX2 = inDisplay.transform.position.x + 100;
         Vector3 TempPosition2 = inDisplay.transform.position;
-        TempPosition2.x = MoveX2;
+        TempPosition2.x = inDisplay.transform.position.x + 100;
         inDisplay.transform.position = TempPosition2;
 
-        float MoveX3 = neededDisplay.transform.position.x + 100;
         Vector3 TempPosition3 = neededDisplay.transform.position;
-        TempPosition3.x = MoveX3;
+        TempPosition3.x = neededDisplay.transform.position.x + 100;
         neededDisplay.transform.position = TempPosition3;
 
-        float MoveX4 = button.transform.position.x + 100;
         Vector3 TempPosition4 = button.transform.position;
-        TempPosition4.x = MoveX4;
+        TempPosition4.x = button.transform.position.x + 100;
         button.transform.position = TempPosition4;
 
         allow = false;
@@ -177,24 +173,20 @@ public class MicroPay : MonoBehaviour
 
 
 
-        float MoveX1 = creditsDisplay.transform.position.x - 100;
         Vector3 TempPosition1 = creditsDisplay.transform.position;
-        TempPosition1.x = MoveX1;
+        TempPosition1.x = creditsDisplay.transform.position.x - 100;
         creditsDisplay.transform.position = TempPosition1;
 
-        float MoveX2 = inDisplay.transform.position.x - 100;
         Vector3 TempPosition2 = inDisplay.transform.position;
-        TempPosition2.x = MoveX2;
+        TempPosition2.x = inDisplay.transform.position.x - 100;
         inDisplay.transform.position = TempPosition2;
 
-        float MoveX3 = neededDisplay.transform.position.x - 100;
         Vector3 TempPosition3 = neededDisplay.transform.position;
-        TempPosition3.x = MoveX3;
+        TempPosition3.x = neededDisplay.transform.position.x - 100;
         neededDisplay.transform.position = TempPosition3;
 
-        float MoveX4 = button.transform.position.x - 100;
         Vector3 TempPosition4 = button.transform.position;
-        TempPosition4.x = MoveX4;
+        TempPosition4.x = button.transform.position.x - 100;
         button.transform.position = TempPosition4;
 
         allow = true;

@@ -8,7 +8,7 @@ namespace Host.Microgames
 		public static void Setup(GameObject prefab)
 		{
 			global::GuardDog game = prefab.GetComponent<global::GuardDog>();
-			game.player = (GameObject)Object.Instantiate(Prefabs.Player());
+			game.player = Object.Instantiate(Prefabs.Player());
 			game.player.transform.parent = prefab.transform;
 			game.player.transform.localPosition = new Vector3(0, -6, 0);
 			game.dog = Art.Object("Dog", prefab.transform, 0, -4);

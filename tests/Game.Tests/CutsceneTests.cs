@@ -63,7 +63,7 @@ namespace Game.Tests
 		public void ATextPlaysItsLinesOnTheSongsTimeWithItsSidesAndMouthsThenEndsFinished()
 		{
 			InScene();
-			TextManager text = ((GameObject)Object.Instantiate(Talk())).GetComponent<TextManager>();
+			TextManager text = Object.Instantiate(Talk()).GetComponent<TextManager>();
 			RunToSong(0.6f);
 			Assert.True(global::Master.inCutscene);
 			Assert.Equal("Hello there.", Shown(text));
@@ -99,7 +99,7 @@ namespace Game.Tests
 		public void ATapOnTheTextBoxEndsTheTextAndItsSong()
 		{
 			InScene();
-			TextManager text = ((GameObject)Object.Instantiate(Talk())).GetComponent<TextManager>();
+			TextManager text = Object.Instantiate(Talk()).GetComponent<TextManager>();
 			RunToSong(0.3f);
 			Tap(-7.74f, 10);
 			Assert.True(text.finished);
@@ -149,7 +149,7 @@ namespace Game.Tests
 			InScene();
 			GameObject prefab = Host.Cutscenes.Text("Talk", true, 1, "Hi!");
 			prefab.GetComponent<TextManager>().lines[0].center = new SideInfo { sprite = Host.Prefabs.Player(), flip = true, frown = true, spriteType = 5, mouth = new[] { Mouth(0.3f, 1), Mouth(0.6f, 2) } };
-			TextManager text = ((GameObject)Object.Instantiate(prefab)).GetComponent<TextManager>();
+			TextManager text = Object.Instantiate(prefab).GetComponent<TextManager>();
 			RunToSong(0.4f);
 			PlayerManager player = text.spriteObjects[2].GetComponent<PlayerManager>();
 			MouthMovement mouth = player.currentMouth.GetComponent<MouthMovement>();
@@ -170,7 +170,7 @@ namespace Game.Tests
 		{
 			InScene();
 			PlayerPrefs.SetInt("ThisPlayersSecretNumber", 1234567);
-			TextManager text = ((GameObject)Object.Instantiate(FirstOpening("PackingPeanutFactory"))).GetComponent<TextManager>();
+			TextManager text = Object.Instantiate(FirstOpening("PackingPeanutFactory")).GetComponent<TextManager>();
 			Assert.True(RunUntil(() => text.lineMarker == 5, 6));
 			Run(0.2f);
 			Assert.Equal("1234567", Shown(text));
@@ -193,7 +193,7 @@ namespace Game.Tests
 			Assert.True(text.finished);
 			Assert.True(RunUntil(() => GameManager.pausable, 5));
 
-			text = ((GameObject)Object.Instantiate(FirstOpening("HighSchool"))).GetComponent<TextManager>();
+			text = Object.Instantiate(FirstOpening("HighSchool")).GetComponent<TextManager>();
 			Run(0.5f);
 			Tap(-6, 0);
 			Assert.Equal("Gideon", PlayerPrefs.GetString("PlayerLover"));
@@ -207,7 +207,7 @@ namespace Game.Tests
 			InScene();
 			foreach (string world in new[] { "PackingPeanutFactory", "Museum", "GameDev", "Movies", "Finale", "HighSchool" })
 			{
-				TextManager text = ((GameObject)Object.Instantiate(FirstOpening(world))).GetComponent<TextManager>();
+				TextManager text = Object.Instantiate(FirstOpening(world)).GetComponent<TextManager>();
 				RunToSong(0.7f);
 				Assert.NotNull(text.spriteObjects[2].GetComponent<PlayerManager>());
 				GameObject props = text.currentBackground;
@@ -248,7 +248,7 @@ namespace Game.Tests
 				Host.Art.Object("CreditsText", credits.transform).AddComponent<TextMesh>();
 				prefab.GetComponent<TextManager>().credits = new CreditsInfo { credits = new[] { "Music", "A very long name for the art credit" }, waitTime = 0.5f };
 			});
-			TextManager text = ((GameObject)Object.Instantiate(prefab)).GetComponent<TextManager>();
+			TextManager text = Object.Instantiate(prefab).GetComponent<TextManager>();
 			RunToSong(0.3f);
 			Transform slide = text.transform.Find("Credits");
 			Assert.Equal(0, text.credits.distanceProgress);

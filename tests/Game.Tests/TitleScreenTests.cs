@@ -165,7 +165,7 @@ namespace Game.Tests
 			PlayerPrefs.SetInt("Hair:Hair2", 1);
 			PlayerPrefs.SetInt("TopColor", 3);
 			Home();
-			PlayerManager other = ((GameObject)Object.Instantiate(Find<TitleManager>().playerPrefab)).GetComponent<PlayerManager>();
+			PlayerManager other = Object.Instantiate(Find<TitleManager>().playerPrefab).GetComponent<PlayerManager>();
 			TapAt(TitleScreen.CustomizeButton);
 			Assert.Equal(TitleStatus.CustomizeNoColor, TitleManager.currentState);
 			Assert.Equal(3, PlayerManager.save[6]);

@@ -13,7 +13,7 @@ namespace UnityScript.Lang
 
 		public Array(IEnumerable values) { foreach (object v in values) items.Add(v); }
 
-		public static explicit operator Array(System.Array values) { return new Array((IEnumerable)values); }
+		public static explicit operator Array(System.Array values) { return new Array(values); }
 
 		public int length { get { return items.Count; } }
 
@@ -24,7 +24,7 @@ namespace UnityScript.Lang
 		/// <summary>A new array of this array's items followed by those of the others.</summary>
 		public Array Concat(params IEnumerable[] others)
 		{
-			Array r = new Array((IEnumerable)items);
+			Array r = new Array(items);
 			foreach (IEnumerable o in others) foreach (object v in o) r.items.Add(v);
 			return r;
 		}

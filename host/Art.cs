@@ -82,9 +82,9 @@ namespace Host
 			if (type == typeof(GameObject)) return Object(name, parent);
 			if (type == typeof(Transform)) return Object(name, parent).transform;
 			if (type == typeof(SpriteRenderer) || type == typeof(Renderer)) return Object(name, parent).GetComponent<SpriteRenderer>();
-			if (type == typeof(TextMesh)) { GameObject g = Object(name, parent); return g.AddComponent<TextMesh>(); }
-			if (type == typeof(ParticleSystem)) { GameObject g = Object(name, parent); return g.AddComponent<ParticleSystem>(); }
-			if (type == typeof(AudioSource)) { GameObject g = Object(name, parent); return g.AddComponent<AudioSource>(); }
+			if (type == typeof(TextMesh)) return Object(name, parent).AddComponent<TextMesh>();
+			if (type == typeof(ParticleSystem)) return Object(name, parent).AddComponent<ParticleSystem>();
+			if (type == typeof(AudioSource)) return Object(name, parent).AddComponent<AudioSource>();
 			if (type.IsArray && type.GetArrayRank() == 1)
 			{
 				Type e = type.GetElementType();

@@ -21,13 +21,12 @@ namespace Host
 			items = new GameObject[PerPart];
 			for (int i = 0; i < PerPart; i++)
 			{
-				string prefix = part + ":";
 				items[i] = Art.Prefab(part + i, go =>
 				{
 					go.AddComponent<SpriteRenderer>().sprite = Art.Sprite(part + i);
 					Prefabs.Frames(go.AddComponent<AnimationManager>(), part + i, 4);
 					VariablePrefix v = go.AddComponent<VariablePrefix>();
-					v.variablePrefix = prefix;
+					v.variablePrefix = part + ":";
 					v.objectTypeImage = Art.Sprite(part);
 					v.unlockText = part + " " + i;
 				});

@@ -190,8 +190,7 @@ namespace Host
 			Art.Fill(mover, 2);
 			foreach (string field in new[] { "times", "timeNumber" })
 			{
-				var f = typeof(T).GetField(field);
-				f.SetValue(mover, field == "times" ? (object)Every(from, 6) : Alternate(6));
+				typeof(T).GetField(field).SetValue(mover, field == "times" ? (object)Every(from, 6) : Alternate(6));
 			}
 			return mover;
 		}

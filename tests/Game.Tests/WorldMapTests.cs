@@ -227,7 +227,7 @@ namespace Game.Tests
 		[Fact]
 		public void ThePeanutFinaleToggleSwapsTheWorldOnceTheFinaleIsOpen()
 		{
-			WorldMapManager map = Map();
+			Map();
 			TapWorld("PackingPeanutFactory");
 			Run(1.5f);
 			Assert.False(GameObject.Find("PeanutFinale").GetComponent<ButtonSquare>().enabled);
@@ -235,7 +235,7 @@ namespace Game.Tests
 			Assert.Equal("PackingPeanutFactory", Master.currentWorld.basic.worldNameVar);
 
 			Restart();
-			map = Map("Finale");
+			WorldMapManager map = Map("Finale");
 			TapWorld("PackingPeanutFactory");
 			Assert.Equal("Finale", Master.currentWorld.basic.worldNameVar);
 			TapPlaybill(MapScene.PeanutFinale);

@@ -148,7 +148,7 @@ namespace Game.Tests
 			TapPlaybill(MapScene.Close);
 			Assert.Equal(MapStatus.Clear, WorldMapManager.currentState);
 			Run(1.5f);
-			Assert.Equal(-40, map.playbill.position.y, 2);
+			Assert.Equal(map.playbillHidden, map.playbill.position.y, 2);
 
 			TapWorld("GameDev");
 			Assert.Equal(MapStatus.Notification, WorldMapManager.currentState);

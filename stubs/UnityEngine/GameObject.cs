@@ -33,12 +33,6 @@ namespace UnityEngine
 
 		public GameObject gameObject { get { return this; } }
 
-		public Renderer renderer { get { return GetComponent<Renderer>(); } }
-
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-
-		public Camera camera { get { return GetComponent<Camera>(); } }
-
 		public bool activeSelf { get { return activeSelfFlag; } }
 
 		public bool activeInHierarchy

@@ -85,12 +85,6 @@ namespace UnityEngine
 
 		public string tag { get { return go.tag; } set { go.tag = value; } }
 
-		public Renderer renderer { get { return GetComponent<Renderer>(); } }
-
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-
-		public Camera camera { get { return GetComponent<Camera>(); } }
-
 		public Component GetComponent(Type type) { return go.GetComponent(type); }
 
 		public Component GetComponent(string type) { return go.GetComponent(type); }

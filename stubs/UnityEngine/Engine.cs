@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine: the frame loop. This static entry is the stand-in's own (no Unity type
 // has it): host/ and tests use it to build scenes, step frames and feed touches and keys.
-// It runs Awake, OnEnable, Start, FixedUpdate, Update, coroutines, Invoke, LateUpdate, end-of-frame
+// It runs Awake, OnEnable, Start, FixedUpdate, Update, coroutines, LateUpdate, end-of-frame
 // coroutines, Destroy at the end of the frame, SendMessage/BroadcastMessage and Application.LoadLevel.
 using System;
 using System.Collections;
@@ -146,15 +146,7 @@ namespace UnityEngine
 			}
 			Time.deltaTime = dt;
 			foreach (MonoBehaviour mb in Behaviours()) if (Live(mb)) Call(mb, "Update");
-			foreach (MonoBehaviour mb in Behaviours())
-			{
-				foreach (var inv in mb.invokes.Where(i => i.Value <= Time.time).ToList())
-				{
-					mb.invokes.Remove(inv);
-					if (Live(mb)) Call(mb, inv.Key);
-				}
-				ResumeCoroutines(mb, false);
-			}
+			foreach (MonoBehaviour mb in Behaviours()) ResumeCoroutines(mb, false);
 			foreach (MonoBehaviour mb in Behaviours()) if (Live(mb)) Call(mb, "LateUpdate");
 			foreach (GameObject g in AllObjects())
 			{

@@ -147,7 +147,6 @@ namespace UnityEngine
 	{
 		internal bool awoken, started;
 		internal readonly List<Coroutine> coroutines = new List<Coroutine>();
-		internal readonly List<KeyValuePair<string, float>> invokes = new List<KeyValuePair<string, float>>();
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
 
@@ -170,8 +169,6 @@ namespace UnityEngine
 		{
 			foreach (Coroutine c in coroutines) c.done = true;
 		}
-
-		public void Invoke(string methodName, float time) { invokes.Add(new KeyValuePair<string, float>(methodName, Time.time + time)); }
 
 		public static void print(object message) { Debug.Log(message); }
 	}

@@ -379,7 +379,7 @@ namespace UnityEngine
 
 		internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine)
 		{
-			Coroutine c = new Coroutine { owner = mb };
+			Coroutine c = new Coroutine();
 			c.stack.Push(routine);
 			mb.coroutines.Add(c);
 			Advance(c);

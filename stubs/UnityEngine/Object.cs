@@ -176,7 +176,6 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-		internal MonoBehaviour owner;
 		internal bool done;
 		internal float waitUntil = -1f;
 		internal bool waitEndOfFrame;

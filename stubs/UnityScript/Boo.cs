@@ -1,14 +1,6 @@
 // Stand-in for the Boo runtime: the RuntimeServices operators that the decompiled UnityScript calls.
 using System;
 
-namespace Boo.Lang
-{
-	/// <summary>Boo's built-in functions; the decompiled files import this namespace and call none of them.</summary>
-	public static class Builtins
-	{
-	}
-}
-
 namespace Boo.Lang.Runtime
 {
 	/// <summary>Boo's late-bound operators: + joins strings, an array * an int count repeats the array that many times, == compares by value.</summary>

@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace Host.Microgames
 {
-	using Type = System.Type; // not the game\'s enum Type (SpriteChoice)
+	using Type = System.Type; // not the game's enum Type (SpriteChoice)
 
 	public static class CarChase
 	{

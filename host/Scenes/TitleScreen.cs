@@ -7,7 +7,7 @@ using UnityEngine;
 
 namespace Host.Scenes
 {
-	using Type = System.Type; // not the game\'s enum Type (SpriteChoice)
+	using Type = System.Type; // not the game's enum Type (SpriteChoice)
 
 	public static class TitleScreen
 	{

@@ -3,8 +3,6 @@ using UnityEngine;
 
 namespace Host.Microgames
 {
-	using Type = System.Type; // not the game's enum Type (SpriteChoice)
-
 	public static class mx
 	{
 		public static void Setup(GameObject prefab) { CarChase.Road(prefab, typeof(ExplosionManager)); }

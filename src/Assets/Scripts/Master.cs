@@ -353,14 +353,14 @@ public class Master : MonoBehaviour
 		CheckArcadeUnlocks();
 		if ( unlockAll )
 		{
-			UnlockArcadeGames(true);
 			UnlockAllOptions();
+			UnlockArcadeGames(true);
 			UnlockCustomizeOptions(true);
 		}
 		if ( unlockAct1 )
 		{
-			UnlockArcadeGames(true);
 			UnlockAct1Options();
+			UnlockArcadeGames(true);
 			UnlockCustomizeOptions(true);
 		}
 		for (int i = 0; i < worlds.Length; i++)

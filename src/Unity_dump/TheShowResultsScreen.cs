@@ -77,13 +77,15 @@ public class TheShowResultsScreen : MonoBehaviour
 		finalScore.text = Mathf.Ceil(totalScore).ToString();
 		
 		// Sets the high scores on Google Play.
-		Social.ReportScore((long)totalScore, Master.currentWorld.basic.androidEasyKey, DidItWork);
-		Social.ReportScore((long)totalScore, Master.currentWorld.basic.androidHardKey, DidItWork);
+		if (!Master.hardMode)
+			Social.ReportScore((long)totalScore, Master.currentWorld.basic.androidEasyKey, DidItWork);
+		else
+			Social.ReportScore((long)totalScore, Master.currentWorld.basic.androidHardKey, DidItWork);
 		
-		if ((int)Mathf.Floor(totalScore) > PlayerPrefs.GetInt(Master.currentWorld.basic.worldNameVar + "HighScore"))
+		if (!Master.hardMode && (int)Mathf.Floor(totalScore) > PlayerPrefs.GetInt(Master.currentWorld.basic.worldNameVar + "HighScore"))
 			PlayerPrefs.SetInt(Master.currentWorld.basic.worldNameVar + "HighScore", (int)Mathf.Floor(totalScore));
 			
-		if ((int)Mathf.Floor(totalScore) > PlayerPrefs.GetInt(Master.currentWorld.basic.worldNameVar + "HighScoreHard"))
+		if (Master.hardMode && (int)Mathf.Floor(totalScore) > PlayerPrefs.GetInt(Master.currentWorld.basic.worldNameVar + "HighScoreHard"))
 			PlayerPrefs.SetInt(Master.currentWorld.basic.worldNameVar + "HighScoreHard", (int)Mathf.Floor(totalScore));
 
 		if (Master.allowShow)

@@ -27,6 +27,7 @@ namespace Game.Tests
 			}
 			Load("GameStart");
 			Run(0.1f);
+			Master.hardMode = perform; // as the map's toggle sets it at show time
 			Master.currentWorld = Find<Master>().worlds.First(w => w.basic.worldNameVar == "Theater");
 			foreach (string world in beaten) PlayerPrefs.SetInt(world + "BeatEndPlayed", 1);
 			Load("TheShow");
@@ -125,7 +126,8 @@ namespace Game.Tests
 			{
 				if (perform) Restart();
 				StartShow(perform, "PackingPeanutFactory");
-				if (perform) { PlayerPrefs.SetInt("TheaterHighScore", 150); PlayerPrefs.SetInt("TheaterHighScoreHard", 150); }
+				if (perform) PlayerPrefs.SetInt("TheaterHighScoreHard", 150);
+				Logs.Clear();
 				int coins = PlayerPrefs.GetInt("CurrencyNumber");
 				Reach(Show.Timeline[0].start);
 				for (int i = 0; i < 4; i++) TraceLetter(Find<PPF>(), true);
@@ -139,8 +141,10 @@ namespace Game.Tests
 				Assert.True(RunUntil(() => TheShowResultsScreen.finished, 5));
 				Assert.Equal(new[] { "100", "0", "0" }, results.sceneScores.Take(3).Select(t => t.text));
 				Assert.Equal("100", results.finalScore.text);
-				Assert.Equal(perform ? 150 : 100, PlayerPrefs.GetInt("TheaterHighScore"));
-				Assert.Equal(perform ? 150 : 100, PlayerPrefs.GetInt("TheaterHighScoreHard"));
+				Assert.Equal(100, PlayerPrefs.GetInt("TheaterHighScore")); // the rehearsal's
+				Assert.Equal(perform ? 150 : 0, PlayerPrefs.GetInt("TheaterHighScoreHard"));
+				Assert.Equal(new[] { "Social.ReportScore Theater" + (perform ? "Hard" : "Easy") + " 100: not connected" },
+					Logs.Where(l => l.StartsWith("Social.ReportScore")));
 				Assert.Equal(coins + (perform ? 20 : 0), PlayerPrefs.GetInt("CurrencyNumber"));
 				Assert.Equal(perform ? 1 : 0, PlayerPrefs.GetInt("ShowDate:" + Master.date));
 				Assert.Contains("Score submission failed.", Logs);

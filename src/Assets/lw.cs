@@ -62,6 +62,7 @@ public class lw : MonoBehaviour {
 			difficulty = (int) (1 + score * 0.01f);
 		}
 		
+		timer -= Time.deltaTime;
 		int i;
 		if (importantFinger == -1) {
 			for (i = 0; i < Finger.identity.Length; i++) {

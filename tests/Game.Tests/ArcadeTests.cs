@@ -133,6 +133,28 @@ namespace Game.Tests
 			Assert.True(Errors.Count == 0, string.Join("\n", Errors.Take(1)));
 		}
 
+		[Theory]
+		[InlineData("ne")]
+		[InlineData("lw")]
+		public void AGameWithColorChangeTintsTheWorldUIHalfASecondIn(string game)
+		{
+			Enter(5);
+			PlayerPrefs.SetInt("Arcade" + game, 1);
+			MonoBehaviour script = (MonoBehaviour)manager.games.First(g => g.name == game).game.GetComponent(game);
+			script.GetType().GetField("colorChange").SetValue(script, true);
+			script.GetType().GetField("colorForChange").SetValue(script, Color.red);
+			GameObject worldUI = new GameObject("WorldUI") { tag = "WorldUI" };
+			DarknessChange background = worldUI.AddComponent<DarknessChange>();
+			worldUI.AddComponent<SpriteRenderer>();
+			Select(game);
+			TapAt(Arcade.Play);
+			Assert.True(RunUntil(() => manager.currentGame != null, 5));
+			Run(0.4f);
+			Assert.NotEqual(Color.red, background.objectColor);
+			Run(0.2f);
+			Assert.Equal(Color.red, background.objectColor);
+		}
+
 		[Fact]
 		public void UnlockingAPaidGameCostsItsPriceAndWithoutCoinsNothingIsPaid()
 		{

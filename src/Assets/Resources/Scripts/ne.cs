@@ -89,6 +89,7 @@ using System.Collections;
 			ArcadeTimer.currentTime = score;
 			difficulty = (int)(1 + score * 0.01f);
 		}
+		timer -= Time.deltaTime;
 		Vector2 tracksOffset = tracks.mainTextureOffset;
 		tracksOffset.x += Time.deltaTime * gameSpeed * 0.5f ;
 		tracks.mainTextureOffset = tracksOffset;

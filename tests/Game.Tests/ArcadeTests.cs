@@ -78,7 +78,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void PlayingCostsCoinsAndStartsTheGameAndItsScoreIsSavedAndReported()
+		public void PlayingCostsCoinsAndStartsTheGameAndItsScoreIsSavedButNotReportedWhenSignedOut()
 		{
 			Enter(12);
 			PlayerPrefs.SetInt("Arcadene", 1);
@@ -93,7 +93,6 @@ namespace Game.Tests
 			float best = PlayerPrefs.GetFloat("ArcadeneScore");
 			Assert.True(best > 0);
 			Assert.Equal(ArcadeManager.lastScore, best);
-			Assert.Contains(Logs, l => l == "Social.ReportScore Arcadene " + (long)best + ": not connected");
 			Assert.True(Find<ArcadeHighScoreScreen>().notConnected.color.a == 1);
 			TapAt(Arcade.CloseResults);
 			Assert.True(RunUntil(() => ArcadeManager.currentState == ArcadeState.Selecting, 1));
@@ -104,7 +103,7 @@ namespace Game.Tests
 			Run(0.1f);
 			Assert.True(ArcadeManager.lastScore < 1000);
 			Assert.Equal(1000, PlayerPrefs.GetFloat("ArcadeneScore"));
-			Assert.Contains(Logs, l => l == "Social.ReportScore Arcadene 1000: not connected");
+			Assert.DoesNotContain(Logs, l => l.StartsWith("Social.ReportScore")); // not signed in
 			NoExceptions();
 		}
 

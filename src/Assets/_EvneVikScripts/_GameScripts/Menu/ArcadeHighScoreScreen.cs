@@ -32,11 +32,10 @@ public class ArcadeHighScoreScreen : MonoBehaviour {
         if (PlayerPrefs.GetFloat("Arcade" + ArcadeManager.unlockGameVariable + "Score") < latestScore)
             PlayerPrefs.SetFloat("Arcade" + ArcadeManager.unlockGameVariable + "Score", latestScore);
 
-        Social.ReportScore((long)PlayerPrefs.GetFloat(leaderBoardName + "Score"), leaderBoardName, DidItWork);
-
         Social.localUser.Authenticate((bool success) => {
             if (success)
             {
+                Social.ReportScore((long)PlayerPrefs.GetFloat(leaderBoardName + "Score"), leaderBoardName, DidItWork);
                 FinishStart();
             }
             else

@@ -9,7 +9,7 @@ public class TestMaster : MonoBehaviour {
 	public int lives;
 	
 	public virtual void Awake(){
-		Screen.SetResolution(30, 240, true);
+		Screen.SetResolution(320, 240, true);
 		DontDestroyOnLoad(gameObject);
 	}
 	

@@ -327,6 +327,7 @@ namespace Game.Tests
 			TestGame game = Find<TestGame>();
 			Assert.Equal("TestGame!", Find<Instruction>().text);
 			Assert.Equal(2, Engine.AllObjects().Count(g => g.GetComponent<Controls>() != null));
+			Assert.Equal((320, 240), (Screen.width, Screen.height));
 			Run(1);
 			Assert.All(Find<global::MicroTester>().gameCovers, c => Assert.Equal(c.GetComponent<GameCover>().destination, c.transform.position));
 			Assert.True(RunUntil(() => Find<TestGame>() != game && Find<TestGame>() != null, 8));
